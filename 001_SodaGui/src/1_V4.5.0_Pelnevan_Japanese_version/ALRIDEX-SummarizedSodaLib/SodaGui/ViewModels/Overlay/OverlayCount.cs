@@ -1,0 +1,12 @@
+namespace SodaGui.ViewModels.Overlay
+{
+
+    public enum OverlayCount
+    {
+        First,
+        Second,
+        Third,
+        Fourth
+    }
+
+}

@@ -1,0 +1,6 @@
+namespace SodaGui.Models
+{
+    public class MainModel
+    {
+    }
+}

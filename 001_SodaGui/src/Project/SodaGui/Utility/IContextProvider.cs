@@ -1,0 +1,7 @@
+namespace SodaGui.Utility
+{
+    public interface INamedValueProvider
+    {
+        string GetValueForKey(string key);
+    }
+}

@@ -1,0 +1,9 @@
+using System.Collections.Generic;
+
+namespace SodaGui.Interface
+{
+    public interface ICompareTabViewModel
+    {
+        List<System.Windows.Media.Imaging.RenderTargetBitmap> GetScreenImages();
+    }
+}

@@ -1,0 +1,9 @@
+using SodaCoreWrapper;
+
+namespace SodaGui.Interface
+{
+    public interface ITemplatePageViewModel
+    {
+        bool SetWrapperPage(WizardStepPageWrapper stepPageWrap);
+    }
+}

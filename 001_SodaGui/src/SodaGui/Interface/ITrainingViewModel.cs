@@ -1,0 +1,9 @@
+using SodaGui.Models;
+
+namespace SodaGui.Interface
+{
+    public interface ITrainingViewModel
+    {
+        void SetTraining(Training tm);
+    }
+}

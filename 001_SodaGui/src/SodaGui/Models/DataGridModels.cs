@@ -1,0 +1,18 @@
+namespace SodaGui.Models
+{
+    public enum DataGridBorderPos
+    {
+        Left,
+        Right,
+        Top,
+        Bottom,
+        LeftTop,
+        RightBottom,
+        TopRightBottom,
+        LeftRightBottom,
+        LeftRightTop,
+        LeftTopBottom,
+        All,
+        None
+    }
+}

@@ -1,0 +1,12 @@
+namespace SodaGui.Models.Overlay.Dataset.Template
+{
+    /// <summary>
+    /// ウィザードのベース
+    /// </summary>
+    public class TemplateWizardPageBaseModel
+    {
+        public TemplateWizardPageBaseModel()
+        {
+        }
+    }
+}

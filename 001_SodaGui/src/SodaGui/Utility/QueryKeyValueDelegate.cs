@@ -1,0 +1,4 @@
+namespace SodaGui.Utility
+{
+    public delegate string QueryKeyValueDelegate(string key);
+}

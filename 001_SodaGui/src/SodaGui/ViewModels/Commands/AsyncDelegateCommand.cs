@@ -1,0 +1,6 @@
+namespace SodaGui.ViewModels.Commands
+{
+    public delegate bool CanExecuteDelegate(object parameter);
+
+    public delegate void CommandEventDelegate(object parameter);
+}

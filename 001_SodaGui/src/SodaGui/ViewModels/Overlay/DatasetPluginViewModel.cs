@@ -1,0 +1,42 @@
+using System;
+using SodaCoreWrapper;
+using SodaGui.Models;
+using SodaGui.Models.Config;
+using SodaGui.Properties;
+using SodaGui.Utility;
+using SodaGui.Utilty;
+using SodaGui.ViewModels.Bases;
+using SodaGui.ViewModels.Commands;
+using SodaGui.ViewModels.Content;
+using SodaGui.ViewModels.Heatmap;
+using SodaGui.ViewModels.Items;
+using SodaGui.ViewModels.Overlay.ProcessParams.Dataset;
+using SodaGui.Views.Controls;
+using SodaGui.Views.Overlay;
+using log4net.Layout;
+using System.Runtime.CompilerServices;
+using System.Windows;
+using Newtonsoft.Json;
+using LiveCharts.Wpf;
+using System.Windows.Controls;
+using System.Windows.Threading;
+using log4net;
+using System.Timers;
+
+namespace SodaGui.ViewModels.Overlay
+{
+    public class DatasetPluginViewItem
+    {
+        public DatasetPluginViewItem() { }
+
+        public string Title { get; set; }
+
+        public PluginItemType Type { get; set; }
+
+        public PluginItemElement Element { get; set; }
+
+        public int ColumnSpan { get; set; }
+
+        public bool IsNewRow { get; set; }
+    }
+}

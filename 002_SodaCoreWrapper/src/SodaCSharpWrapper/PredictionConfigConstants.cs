@@ -1,0 +1,9 @@
+using System.Diagnostics.CodeAnalysis;
+
+namespace SodaCoreWrapper
+{
+    public class PredictionConfigConstants
+    {
+        public static int EvalRetDefault = 5;
+    }
+}

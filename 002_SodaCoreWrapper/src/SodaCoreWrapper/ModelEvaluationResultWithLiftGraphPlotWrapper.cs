@@ -1,0 +1,53 @@
+using System.Runtime.InteropServices;
+
+namespace SodaCoreWrapper
+{
+    public class ModelEvaluationResultWithLiftGraphPlotWrapper : ModelEvaluationResultClassifyWrapper
+    {
+        #region Constructors
+        unsafe internal ModelEvaluationResultWithLiftGraphPlotWrapper(sodacore.ModelEvaluationResultWithLiftGraphPlot_i* pIF
+            ) : base((sodacore.ModelEvaluationResultClassify_i*)pIF)
+        {
+        }
+        #endregion
+        #region Methods
+        void unmanagedResources()
+        {
+        }
+        void managedResources()
+        {
+        }
+        internal void init()
+        {
+        }
+
+        internal void term([MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)] bool fromDestruct)
+        {
+        }
+        #endregion
+        [System.Runtime.ExceptionServices.HandleProcessCorruptedStateExceptions()]
+        protected override void Dispose([MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)] bool A_0)
+        {
+            if (A_0)
+            {
+                try
+                {
+                }
+                finally
+                {
+                    base.Dispose(true);
+                }
+            }
+            else
+            {
+                try
+                {
+                }
+                finally
+                {
+                    base.Dispose(false);
+                }
+            }
+        }
+    }
+}

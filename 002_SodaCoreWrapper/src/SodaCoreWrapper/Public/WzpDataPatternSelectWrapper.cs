@@ -1,0 +1,60 @@
+using System;
+using System.Windows.Controls;
+using sodacore;
+
+
+namespace SodaCoreWrapper
+{
+  public enum DataPatternIDs
+  {
+    Undefined,
+    Single,
+    Double,
+    Transpose,
+    MatrixSeriesTime,
+    MatrixTimeSeries
+  }
+
+
+  public class WzpDataPatternSelectWrapper : WizardStepPageWrapper
+  {
+    internal unsafe WzpDataPatternSelectWrapper(WzpDataPatternSelect_i* pIF) : base(pIF)
+    {
+    }
+
+    internal void init()
+    {
+    }
+
+    internal void term(bool fromDestruct)
+    {
+    }
+
+    protected override void Dispose(bool _dispose)
+    {
+      if(_dispose)
+      {
+        try
+        {
+          term(true);
+          term(false);
+        }
+        finally
+        {
+          base.Dispose(_dispose);
+        }
+      }
+      else
+      {
+        try
+        {
+          term(false);
+        }
+        finally
+        {
+          base.Dispose(_dispose);
+        }
+      }
+    }
+  }
+}
