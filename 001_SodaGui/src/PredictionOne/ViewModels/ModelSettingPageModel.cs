@@ -34,71 +34,10 @@ using System.Windows.Controls;
 
 namespace SodaGui.ViewModels
 {
-    public class ModelSettingPageModel : ProjectModelPageModel
+    public partial class ModelSettingPageModel : ProjectModelPageModel
     {
         #region プロパティ
 
-        /// <summary>
-        /// DataInsight一覧
-        /// </summary>
-        public ObservableCollection<ModelListItem> DataInsightItemList { get; set; }
-
-        /// <summary>
-        /// トレーニングモデルの結果View
-        /// </summary>
-        public ModelResultView ModelResultView { get; set; }
-
-        /// <summary>
-        /// トレーニングモデルの結果ビューモデル
-        /// </summary>
-        internal ModelResultViewModel ModelResultViewModel
-        {
-            get { return ModelResultView.DataContext as ModelResultViewModel; }
-        }
-
-        /// <summary>
-        /// データセットの結果View
-        /// </summary>
-        public DatasetResultView DatasetResultView { get; set; }
-
-        /// <summary>
-        /// データインサイトの結果View
-        /// </summary>
-        public DataInsightResultView DataInsightResultView { get; set; }
-
-        /// <summary>
-        /// トレーニング一覧
-        /// </summary>
-        public ObservableCollection<ModelListItem> TrainingModelItemList { get; set; }
-
-        /// <summary>
-        /// データセット一覧
-        /// </summary>
-        public ObservableCollection<ModelListItem> DataSetItemList { get; set; }
-
-
-        public bool IsFavoriteCheckEnable
-        {
-            get
-            {
-                if ((null != TrainingModelItemList) &&
-                    TrainingModelItemList.Where(item => item.ProjectLearnItems.FirstOrDefault(pLearn => pLearn.IsActive) != null).Count() > 0)
-                {
-                    return true;
-                }
-                if ((null != DataSetItemList) &&
-                    DataSetItemList.Where(item => item.ProjectLearnItems.FirstOrDefault(pLearn => pLearn.IsActive) != null).Count() > 0)
-                {
-                    return true;
-                }
-                if ((null != DataInsightItemList) &&
-                    DataInsightItemList.Where(item => item.ProjectLearnItems.FirstOrDefault(pLearn => pLearn.IsActive) != null).Count() > 0)
-                {
-                    return true;
-                }
-                return false;
-            }
-        }
         #endregion
 
         #region データセット
