@@ -36,6 +36,7 @@ namespace LiveCharts.Wpf
             seriesChildren = new ChartChildren(AddLogicalChild, RemoveLogicalChild, this);
             axisXChildren = new ChartChildren(AddLogicalChild, RemoveLogicalChild, this);
             axisYChildren = new ChartChildren(AddLogicalChild, RemoveLogicalChild, this);
+            SetCurrentValue(SeriesProperty, new SeriesCollection());
             SetCurrentValue(AxisXProperty, new AxesCollection());
             SetCurrentValue(AxisYProperty, new AxesCollection());
             Loaded += (sender, e) => ReleaseChildren(false);
@@ -513,7 +514,6 @@ namespace LiveCharts.Wpf
                     {
                         var text = Text(scale.Axis.Format(section.Value), Foreground, FontSize);
                         var at = scale.Vertical ? new Point(area.Left + 2, position - text.Height) : new Point(position - text.Width / 2, area.Top);
-                        dc.DrawRectangle(Background ?? Brushes.White, null, new Rect(at, new Size(text.Width, text.Height)));
                         dc.DrawText(text, at);
                     }
                 }
