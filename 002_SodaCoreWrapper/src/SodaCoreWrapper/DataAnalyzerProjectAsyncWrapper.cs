@@ -2,7 +2,7 @@ using System.Runtime.InteropServices;
 
 namespace SodaCoreWrapper
 {
-    public class DataAnalyzerProjectAsyncWrapper : DataAnalyzerProjectWrapper
+    public partial class DataAnalyzerProjectAsyncWrapper : DataAnalyzerProjectWrapper
     {
         #region Constructors
         unsafe internal DataAnalyzerProjectAsyncWrapper(sodacore.DataAnalyzerProjectAsync_i* pIF

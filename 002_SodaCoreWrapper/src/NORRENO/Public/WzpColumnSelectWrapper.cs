@@ -4,15 +4,6 @@ using sodacore;
 
 namespace SodaCoreWrapper
 {
-  public enum WzdColumnSelectPageTypeIDs
-  {
-    Undefined,
-    Normal,
-    MultiSteps,
-    Timeline,
-    Target
-  }
-
   public class WzpColumnSelectWrapper : WzpProcessorStepWrapper
   {
     internal unsafe WzpColumnSelectWrapper(WzpColumnSelect_i* pIF) : base((WzpProcessorStep_i*)pIF)

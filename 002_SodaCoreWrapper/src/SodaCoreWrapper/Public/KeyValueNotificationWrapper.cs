@@ -5,7 +5,7 @@ using sodacore;
 
 namespace SodaCoreWrapper
 {
-  public class KeyValueNotificationWrapper : NotificationWrapper
+  public partial class KeyValueNotificationWrapper : NotificationWrapper
   {
     internal unsafe KeyValueNotificationWrapper(KeyValueNotification_i* pIF) : base(pIF)
     {

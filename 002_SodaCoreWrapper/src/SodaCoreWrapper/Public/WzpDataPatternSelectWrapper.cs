@@ -5,16 +5,6 @@ using sodacore;
 
 namespace SodaCoreWrapper
 {
-  public enum DataPatternIDs
-  {
-    Undefined,
-    Single,
-    Double,
-    Transpose,
-    MatrixSeriesTime,
-    MatrixTimeSeries
-  }
-
 
   public class WzpDataPatternSelectWrapper : WizardStepPageWrapper
   {

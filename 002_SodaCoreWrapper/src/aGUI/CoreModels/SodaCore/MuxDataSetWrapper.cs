@@ -5,7 +5,7 @@ namespace SodaCoreWrapper
     ///</summary>
     public class MuxDataSetWrapper : AsyncExportableDataSetWrapper  
     {
-        internal  unsafe MuxDataSetWrapper(sodacore.MuxDataSet_i* pIF) : base(pIF)  
+        internal  unsafe MuxDataSetWrapper(sodacore.MuxDataSet_i* pIF) : base((sodacore.AsyncExportableDataSet_i*)pIF)  
         {
         }
 

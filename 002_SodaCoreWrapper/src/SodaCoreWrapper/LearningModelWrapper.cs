@@ -1,0 +1,16 @@
+namespace SodaCoreWrapper
+{
+    /// <summary>学習済みモデルの基底です。</summary>
+    public class LearningModelWrapper : SodaIFWrapper
+    {
+        internal unsafe LearningModelWrapper(sodacore.LearningModel_i* pIF)
+            : base(pIF)
+        {
+        }
+
+        private protected unsafe LearningModelWrapper(void* pIF)
+            : base(pIF)
+        {
+        }
+    }
+}

@@ -1,0 +1,45 @@
+namespace SodaCoreWrapper
+{
+    /// <summary>
+    /// 評価結果のポインタを、エンジンオブジェクトが実装する最も具体的なインタフェースのラッパーにします
+    /// (C++/CLI の TryWrap&lt;T&gt; テンプレートの 6 つの実体)。実装していなければ null です。
+    /// </summary>
+    internal static unsafe class WrapperFactory
+    {
+        internal static ModelEvaluationResultWrapper TryWrapEvalResult1(sodacore.NativeHandle028* sp)
+        {
+            var p = sodacore.Native.QueryInterface<sodacore.ModelEvaluationResultWithLiftGraphPlot_i>(sp->p);
+            return p == null ? null : new ModelEvaluationResultWithLiftGraphPlotWrapper(p);
+        }
+
+        internal static ModelEvaluationResultWrapper TryWrapEvalResult2(sodacore.NativeHandle028* sp)
+        {
+            var p = sodacore.Native.QueryInterface<sodacore.ModelEvaluationResultWithGraphPlots_i>(sp->p);
+            return p == null ? null : new ModelEvaluationResultWithGraphPlotsWrapper(p);
+        }
+
+        internal static ModelEvaluationResultWrapper TryWrapEvalResult3(sodacore.NativeHandle028* sp)
+        {
+            var p = sodacore.Native.QueryInterface<sodacore.ModelEvaluationResultClassify_i>(sp->p);
+            return p == null ? null : new ModelEvaluationResultClassifyWrapper(p);
+        }
+
+        internal static ModelEvaluationResultWrapper TryWrapEvalResult4(sodacore.NativeHandle028* sp)
+        {
+            var p = sodacore.Native.QueryInterface<sodacore.ModelEvaluationResultMultiClassify_i>(sp->p);
+            return p == null ? null : new ModelEvaluationResultMultiClassifyWrapper(p);
+        }
+
+        internal static ModelEvaluationResultWrapper TryWrapEvalResult5(sodacore.NativeHandle028* sp)
+        {
+            var p = sodacore.Native.QueryInterface<sodacore.ModelEvaluationResultRegression_i>(sp->p);
+            return p == null ? null : new ModelEvaluationResultRegressionWrapper(p);
+        }
+
+        internal static ModelEvaluationResultWrapper TryWrapEvalResult6(sodacore.NativeHandle028* sp)
+        {
+            var p = sodacore.Native.QueryInterface<sodacore.ModelEvaluationResultTimeRegression_i>(sp->p);
+            return p == null ? null : new ModelEvaluationResultTimeRegressionWrapper(p);
+        }
+    }
+}

@@ -1,0 +1,21 @@
+// Stand-in for the native SodaCore engine: prediction entry points of the analyzer project.
+using sodacore.Engine;
+
+namespace sodacore
+{
+    public unsafe partial struct DataAnalyzerProjectAsync_i
+    {
+        private Project O => (Project)Native.Target(self);
+
+        /// <summary>予測を始める。oldModel があればモデル更新 (新旧モデル) の予測。</summary>
+        public int PredictAsync(LearningModel_i* model, LearningModel_i* oldModel, ModelEvaluationResult_i* eval,
+            string dataFilePath, string primaryColumnName, int outFormat,
+            string validDataPath, string invalidDataPath, string skipDataPath, ProcessInfo_i* procInfo,
+            int outputConfig, double threshold, double oldThreshold, long limitCount, long reasonCountLimit, bool withReason,
+            AsyncPredictionTask_i** task)
+        {
+            *task = null;
+            return ErrorInfo.Fail(new EngineException(ResultCodes.E_NOTIMPL, "Prediction is not available in this engine stand-in yet."));
+        }
+    }
+}

@@ -1,0 +1,23 @@
+// Stand-in for the native SodaCore engine (sodacore.dll): plain native types the wrapper names.
+namespace sodacore
+{
+    /// <summary>出力ファイル形式 (エンジン側の ID)。</summary>
+    public enum FileOutputFormatIDs
+    {
+        Unknown = 0,
+        CSV = 1,
+        TSV = 2
+    }
+
+    /// <summary>インタフェーススマートポインタの基底 (SodaIFPtr&lt;T&gt;)。</summary>
+    public unsafe struct SodaIFPtrBase
+    {
+        public void* p;
+    }
+
+    /// <summary>SodaIFPtr&lt;ModelEvaluationResult_i&gt; (逆コンパイラが付けた名前)。</summary>
+    public unsafe struct NativeHandle028
+    {
+        public ModelEvaluationResult_i* p;
+    }
+}
