@@ -34,6 +34,13 @@ namespace sodacore.Engine
         public const int E_UNSUPPORTED_CHARSET = -2147483619;
         public const int E_UNSUPPORTED_FILETYPE = -2147483618;
         public const int E_NOT_FOUND = -2147483610;
+        public const int E_TOO_MANY_COLUMNS = -2147483621;
+        public const int E_TOO_MANY_DEFECTIVE_DATA = -2147483615;
+        public const int E_LICENSE_NOT_FOUND = -2147483519;
+        public const int E_FEATURE_NOT_FOUND = -2147483518;
+        public const int E_LICENSE_NOT_ACTIVATED = -2147483502;
+        public const int E_INVALID_LICENSE_KEY = -2147483498;
+        public const int E_NETWORK_COULD_NOT_CONNECT = -2147483485;
     }
 
     /// <summary>エンジン処理の失敗。</summary>
@@ -59,8 +66,8 @@ namespace sodacore.Engine
     /// <summary>エラー情報: キーと値 (int, string, 入れ子の ErrorInfo のリスト)。</summary>
     public class ErrorInfo
     {
-        public const string KeyCode = "ErrorCode";
-        public const string KeyMessage = "Message";
+        public const string KeyCode = "SodaRet";
+        public const string KeyMessage = "CoreErrMsg";
 
         public ErrorInfo(int code, string message)
         {
@@ -73,6 +80,13 @@ namespace sodacore.Engine
         public int Code => (int)Values[KeyCode];
 
         public string Message => (string)Values[KeyMessage];
+
+        /// <summary>値を足す (キー名は SodaCoreWrapper.ErrorInfoKeys)。</summary>
+        public ErrorInfo With(string key, object value)
+        {
+            Values[key] = value;
+            return this;
+        }
 
         [ThreadStatic]
         private static ErrorInfo last;
