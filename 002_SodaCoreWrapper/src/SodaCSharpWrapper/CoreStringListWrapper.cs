@@ -24,7 +24,7 @@ using System.Security.Permissions;
 
 namespace SodaCoreWrapper
 {
-    public class CoreStringListWrapper : CoreStringImmutableListWrapper
+    public partial class CoreStringListWrapper : CoreStringImmutableListWrapper
     {
         internal unsafe CoreStringListWrapper([In] sodacore.CoreStringList_i* pIF)
             : base(pIF)

@@ -34,5 +34,63 @@ namespace SodaCoreWrapper
             : base(pIF)
         {
         }
+
+        private unsafe sodacore.Column_i* Column => IF<sodacore.Column_i>();
+
+        public unsafe int GetColumnId()
+        {
+            return Column->GetColumnId();
+        }
+
+        public unsafe CoreStringWrapper GetColumnName()
+        {
+            return CoreStringWrapper.FromString(Column->GetColumnName());
+        }
+
+        public unsafe ColumnTypeID GetColumnType()
+        {
+            return (ColumnTypeID)Column->GetColumnType();
+        }
+
+        /// <summary>型を変えます。値がその型に合わなければ SodaCoreException。</summary>
+        public unsafe void SetColumnType(ColumnTypeID type)
+        {
+            SodaError.Check(Column->SetColumnType((int)type));
+        }
+
+        /// <summary>目的変数にしたときに学習できる種類 (LeanabilityFlags の和)。</summary>
+        public unsafe int GetLearnabilityTypes()
+        {
+            return Column->GetLearnabilityTypes();
+        }
+
+        public unsafe ColumnStatisticsWrapper GetStatistics()
+        {
+            var p = Column->GetStatistics();
+            return p == null ? null : new ColumnStatisticsWrapper(p);
+        }
+
+        public unsafe ColumnUsage GetUsage()
+        {
+            return (ColumnUsage)Column->GetUsage();
+        }
+
+        /// <summary>列の値がその型として読めるか。</summary>
+        public unsafe bool IsCompatibleColumnType(CandidateTypeFlags flags)
+        {
+            return Column->IsCompatibleColumnType((int)flags);
+        }
+
+        /// <summary>ColumAttributeFlags の属性を持つか。</summary>
+        public unsafe bool QueryAttrValue(uint attr)
+        {
+            return Column->QueryAttrValue(attr);
+        }
+
+        /// <summary>時系列予測のデータに要る列か。</summary>
+        public unsafe bool IsRequiredInTLForcastingData()
+        {
+            return Column->IsRequiredInTLForcastingData();
+        }
     }
 }

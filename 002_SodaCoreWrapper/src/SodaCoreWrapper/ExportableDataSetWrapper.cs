@@ -12,5 +12,11 @@ namespace SodaCoreWrapper
             : base(pIF)
         {
         }
+
+        /// <summary>CSV/TSV (UTF-8) で書き出します。</summary>
+        public unsafe void Export(PathStringWrapper path, OutputFileFormat format)
+        {
+            SodaError.Check(IF<sodacore.ExportableDataSet_i>()->Export(path.GetStr(), (int)Module1.ToFileOutputFormatID(format)));
+        }
     }
 }

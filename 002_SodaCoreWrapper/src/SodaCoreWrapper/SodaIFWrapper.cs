@@ -42,7 +42,7 @@ namespace SodaCoreWrapper
         {
             if (m_pIF == null)
             {
-                throw new ObjectDisposedException(GetType().Name);
+                throw new SodaWrapperException(GetType().Name + " has been disposed.");
             }
             return (T*)m_pIF;
         }

@@ -406,7 +406,7 @@ namespace SodaCoreWrapper {
 
 #region PathStringListWrapper
 
-	public class PathStringListWrapper : PathStringImmutableListWrapper {
+	public partial class PathStringListWrapper : PathStringImmutableListWrapper {
 
 		internal unsafe PathStringListWrapper(sodacore.PathStringList_i* pIF) :
 			base(pIF)

@@ -4,7 +4,7 @@ using sodacore;
 
 namespace SodaCoreWrapper
 {
-  public class MessageNotificationWrapper : NotificationWrapper
+  public partial class MessageNotificationWrapper : NotificationWrapper
   {
     internal unsafe MessageNotificationWrapper(MessageNotification_i* pIF) : base(pIF)
     {

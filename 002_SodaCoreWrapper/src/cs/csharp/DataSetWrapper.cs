@@ -3,7 +3,7 @@ using System.Runtime.ExceptionServices;
 
 namespace SodaCoreWrapper
 {
-    public class DataSetWrapper : AsyncExportableDataSetWrapper
+    public partial class DataSetWrapper : AsyncExportableDataSetWrapper
     {
         internal unsafe DataSetWrapper(sodacore.DataSet_i* pIF) : base((sodacore.AsyncExportableDataSet_i*)pIF){}
 
