@@ -50,6 +50,12 @@ namespace SodaCoreWrapper
                 SodaError.Check(f->CreateObject("NotificationListener", &p));
                 return new AsyncNotificationSinkWrapper(p);
             }
+            if (type == typeof(LibraryInfoWrapper))
+            {
+                sodacore.LibraryInfo_i* p;
+                SodaError.Check(f->CreateObject("LibraryInfo", &p));
+                return new LibraryInfoWrapper(p);
+            }
             throw new SodaCoreException((int)SodaResult.SODA_E_CLASSNOTFOUND, "Class not found: " + type?.Name);
         }
     }

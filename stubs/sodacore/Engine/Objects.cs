@@ -24,6 +24,8 @@ namespace sodacore.Engine
                 return new RowScanner();
             case "NotificationListener":
                 return new NotificationListener();
+            case "LibraryInfo":
+                return new LicenseStore();
             default:
                 throw new EngineException(-2147483639, "Class not found: " + className);
             }
