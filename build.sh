@@ -23,8 +23,8 @@ set +e
 mono "$runner" tests/SodaGui.Tests/bin/Release/net48/SodaGui.Tests.dll -noshadow -nologo -xml "$result"
 rc=$?
 set -e
-passed=$(grep -o '<test [^>]*result="Pass"' "$result" | wc -l)
-failed=$(grep -o '<test [^>]*result="Fail"' "$result" | wc -l)
+passed=$(grep -o '<test [^>]*result="Pass"' "$result" | wc -l || true)
+failed=$(grep -o '<test [^>]*result="Fail"' "$result" | wc -l || true)
 echo "Tests: $passed passed, $failed failed"
 if [ "$rc" -ne 0 ] || [ "$failed" -ne 0 ] || [ "$passed" -eq 0 ]; then
   exit 1
