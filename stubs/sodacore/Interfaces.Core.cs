@@ -124,3 +124,57 @@ namespace sodacore
         public object GetResult() => O.Result;
     }
 }
+
+namespace sodacore
+{
+    public unsafe partial struct ProcessInfo_i
+    {
+        private ProcessInfo O => (ProcessInfo)Native.Target(self);
+        public ProcessInfo Object => O;
+        public int GetProcessStatus() => O.Status;
+        public long GetEstimatedProcessTime() => O.EstimatedProcessTime;
+        public double GetProgress() => O.Progress;
+    }
+
+    public unsafe partial struct ProcessInfoMap_i
+    {
+        private ProcessInfo O => (ProcessInfo)Native.Target(self);
+        public ProcessInfo_i* GetChildInfo(long key) => Native.New<ProcessInfo_i>(O.Child(key));
+        public SInt64ImmutableList_i* GetChildKeyList() => Native.New<SInt64ImmutableList_i>(new List<long>(O.Children.Keys));
+    }
+
+    public unsafe partial struct SInt64ImmutableList_i
+    {
+        private IntPtr self;
+        private List<long> O => (List<long>)Native.Target(self);
+        public int GetSize() => O.Count;
+        public long GetAt(int index) => O[index];
+        public List<long> ToList() => new List<long>(O);
+    }
+
+    public unsafe partial struct SIntImmutableList_i
+    {
+        private IntPtr self;
+        private List<int> O => (List<int>)Native.Target(self);
+        public int GetSize() => O.Count;
+        public int GetAt(int index) => O[index];
+        public List<int> ToList() => new List<int>(O);
+    }
+
+    public unsafe partial struct SIntCoreStringMap_i
+    {
+        private IntPtr self;
+        private SortedDictionary<int, string> O => (SortedDictionary<int, string>)Native.Target(self);
+        public int GetSize() => O.Count;
+        public SIntImmutableList_i* GetKeyList() => Native.New<SIntImmutableList_i>(new List<int>(O.Keys));
+        public CoreString_i* GetValue(int key) { string v; return O.TryGetValue(key, out v) ? Native.New<CoreString_i>(new StringValue(v)) : null; }
+    }
+
+    public unsafe partial struct PropertySet_i
+    {
+        private IntPtr self;
+        private PropertySet O => (PropertySet)Native.Target(self);
+        public PropertySet Object => O;
+        public void Set(string key, object value) => O.Values[key] = value;
+    }
+}

@@ -37,5 +37,11 @@ namespace SodaCoreWrapper
             }
             return rc;
         }
+
+        /// <summary>string のリストにします (ToStringList と同じ)。</summary>
+        public List<string> ConvertWrapperList()
+        {
+            return ToStringList();
+        }
     }
 }

@@ -1,5 +1,3 @@
-using System.Collections.Generic;
-
 namespace SodaCoreWrapper
 {
     /// <summary>通知やエラー情報の値 1 つです。</summary>
@@ -35,22 +33,34 @@ namespace SodaCoreWrapper
             return IF<sodacore.MsgParam_i>()->GetString();
         }
 
-        /// <summary>値がエラー情報のリストのとき、その要素。</summary>
-        public unsafe List<ErrorInfoWrapper> GetErrorInfoList()
+        /// <summary>値がエラー情報のリストのとき、そのリスト。</summary>
+        public unsafe ErrorInfoListWrapper GetErrorInfoList()
         {
-            var p = IF<sodacore.MsgParam_i>();
-            var rc = new List<ErrorInfoWrapper>();
-            int cnt = p->GetErrorInfoCount();
-            for (int i = 0; i < cnt; i++)
-            {
-                rc.Add(new ErrorInfoWrapper(p->GetErrorInfoAt(i)));
-            }
-            return rc;
+            return new ErrorInfoListWrapper(IF<sodacore.MsgParam_i>());
         }
 
         public override string ToString()
         {
             return GetString();
+        }
+    }
+
+    /// <summary>エラー情報のリスト (値がエラー情報のリストの MsgParam) です。</summary>
+    public class ErrorInfoListWrapper : SodaIFWrapper
+    {
+        internal unsafe ErrorInfoListWrapper(sodacore.MsgParam_i* pIF)
+            : base(sodacore.Native.New<sodacore.MsgParam_i>(sodacore.Native.Target(pIF)))
+        {
+        }
+
+        public unsafe int GetCount()
+        {
+            return IF<sodacore.MsgParam_i>()->GetErrorInfoCount();
+        }
+
+        public unsafe ErrorInfoWrapper GetAt(int index)
+        {
+            return new ErrorInfoWrapper(IF<sodacore.MsgParam_i>()->GetErrorInfoAt(index));
         }
     }
 }

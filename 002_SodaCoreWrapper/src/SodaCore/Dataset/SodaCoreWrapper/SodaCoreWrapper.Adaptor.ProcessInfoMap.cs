@@ -10,7 +10,7 @@ using System.Runtime.ExceptionServices;
 
 namespace SodaCoreWrapper
 {
-    public class ProcessInfoMapWrapper : ProcessInfoWrapper
+    public partial class ProcessInfoMapWrapper : ProcessInfoWrapper
     {
         unsafe internal ProcessInfoMapWrapper( sodacore.ProcessInfoMap_i* pIF ) : base(pIF)
         {
