@@ -88,6 +88,29 @@ namespace SodaGui.Tests
         }
 
         [Fact]
+        public void CalculateStatistics_FindsTargetValueAndCorrelation()
+        {
+            var path = Write("s.csv", "x,noise,y\n1,5,no\n2,3,no\n3,4,yes\n4,3,yes\n5,5,yes\n");
+            var columns = project.GetColumnListFromDataFile(path);
+            using (var ctx = project.CreateCalcStatContext())
+            {
+                ctx.SetModelType((int)LearnModelType.kType_Classify);
+                ctx.SetCalcConfig(columns, project.CreateLearningConfig((int)CVFoldConstants.NoCV, columns));
+                ctx.SetDataSetPath(path);
+                ctx.SetTargetColumnInfo(CoreStringWrapper.FromString("y"), null);
+                var task = ctx.CalculateStatisticsAsync(null);
+                Assert.Equal(IAsyncTaskProxy.WaitResult.WaitComplete, task.WaitFor(10000));
+                var stat = task.GetStatistics();
+
+                Assert.Equal("y", stat.GetTargetColumn().GetColumnName().GetStr());
+                Assert.Equal("yes", stat.GetTargetValue().GetStr());
+                var x = stat.GetColumnList().GetByName(CoreStringWrapper.FromString("x")).GetStatistics();
+                Assert.InRange(x.GetCoRCoef(), 0.8, 1.0);
+                Assert.Equal(1, stat.GetDataSetConcatInfo().GetTableCount());
+            }
+        }
+
+        [Fact]
         public void GetColumnListFromDataFile_MissingFileIsFileNotExist()
         {
             var ex = Assert.Throws<SodaCoreException>(() =>

@@ -10,7 +10,7 @@ using System.Runtime.ExceptionServices;
 
 namespace SodaCoreWrapper
 {
-    public class AsyncCalcStatTaskWrapper : AsyncApiTaskWrapper
+    public partial class AsyncCalcStatTaskWrapper : AsyncApiTaskWrapper
     {
         unsafe internal AsyncCalcStatTaskWrapper( sodacore.AsyncCalcStatTask_i* pIF ) : base(pIF)
         {

@@ -10,7 +10,7 @@ using System.Runtime.ExceptionServices;
 
 namespace SodaCoreWrapper
 {
-    public class DataSetTableWrapper : DataSetTablePredictWrapper
+    public partial class DataSetTableWrapper : DataSetTablePredictWrapper
     {
         unsafe internal DataSetTableWrapper( sodacore.DataSetTable_i* pIF ) : base(pIF)
         {
