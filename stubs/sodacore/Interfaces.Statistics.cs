@@ -120,3 +120,21 @@ namespace sodacore
         public int GetTableRelationType() => O.RelationType;
     }
 }
+
+namespace sodacore
+{
+    public unsafe partial struct TimeStampStatistics_i
+    {
+        private IntPtr self;
+        private TimeStampStats O => (TimeStampStats)Native.Target(self);
+        public int GetMaxForcastableLength() => O.MaxForecastableLength;
+        public long GetTimeUnitInterval() => O.TimeUnitInterval;
+        public int GetTimeUnitID() => O.TimeUnitId;
+    }
+
+    /// <summary>データセットの表どうしの結合の関係。</summary>
+    public unsafe partial struct DataSetTableRelation_i
+    {
+        private IntPtr self;
+    }
+}

@@ -185,3 +185,32 @@ namespace sodacore.Engine
         }
     }
 }
+
+namespace sodacore.Engine
+{
+    /// <summary>時系列の時刻の統計: 時間単位とその間隔、時刻の数、予測できる最大の長さ。</summary>
+    public class TimeStampStats
+    {
+        /// <summary>予測できる長さは、学習に使える時刻の数のこの割合まで。</summary>
+        public const double ForecastableRate = 0.5;
+
+        public TimeStampStats(List<double> unixTimes)
+        {
+            int unit;
+            long interval;
+            ColumnAnalyzer.TimeUnitOf(unixTimes, out unit, out interval);
+            TimeUnitId = unit;
+            TimeUnitInterval = interval;
+            Count = unixTimes.Distinct().Count();
+            MaxForecastableLength = (int)Math.Floor(Count * ForecastableRate);
+        }
+
+        public int TimeUnitId { get; }
+
+        public long TimeUnitInterval { get; }
+
+        public int Count { get; }
+
+        public int MaxForecastableLength { get; }
+    }
+}
