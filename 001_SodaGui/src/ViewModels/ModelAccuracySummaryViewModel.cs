@@ -2,7 +2,7 @@ using SodaCoreWrapper;
 using SodaGui.Converter;
 using SodaGui.Interface;
 using SodaGui.Models;
-using SodaGui.Resources;
+using SodaGui.Properties;
 using SodaGui.Utility;
 using SodaGui.ViewModels.Bases;
 using SodaGui.ViewModels.Commands;

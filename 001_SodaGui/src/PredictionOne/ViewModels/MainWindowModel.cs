@@ -3,7 +3,7 @@ using System.Windows.Controls;
 using System.Windows.Input;
 
 using SodaGui.Models;
-using SodaGui.Resources;
+using SodaGui.Properties;
 using SodaGui.Utility;
 using SodaGui.ViewModels.Bases;
 using SodaGui.ViewModels.Commands;

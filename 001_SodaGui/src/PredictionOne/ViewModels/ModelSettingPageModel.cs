@@ -3,6 +3,7 @@ using log4net;
 using SodaGui.Collections;
 using SodaGui.Models;
 using SodaGui.Properties;
+using SodaRes = SodaGui.Properties.Resources;
 using SodaGui.Utility;
 using SodaGui.ViewModels.AccountInfo;
 using SodaGui.ViewModels.Bases;
@@ -466,7 +467,7 @@ namespace SodaGui.ViewModels
 
                         result = Resources.IDS_InsightExport_Complete;
                         MsgBoxPresenter.ShowMessageBox(
-                            nameof(SodaRes.IDS_DataInsightExport_CompleteMsg),
+                            nameof(SodaRes.IDS_InsightExport_Complete),
                             null,
                             result,
                             (MsgResultState compstate, object compparam) =>
@@ -486,7 +487,7 @@ namespace SodaGui.ViewModels
                     {
                         result = Resources.IDS_InsightExport_Failed;
                         MsgBoxPresenter.ShowMessageBox(
-                            nameof(SodaRes.IDS_DataInsightExport_FailedMsg),
+                            nameof(SodaRes.IDS_InsightExport_Failed),
                             null,
                             result);
                     }
@@ -503,7 +504,7 @@ namespace SodaGui.ViewModels
                                 $"{nameof(ErrorMessage)} = '{exceptionMessage}'");
                 string result = Resources.IDS_InsightExport_Failed;
                 MsgBoxPresenter.ShowMessageBox(
-                        nameof(SodaRes.IDS_DataInsightExport_FailedMsg),
+                        nameof(SodaRes.IDS_InsightExport_Failed),
                         null,
                         result);
             }
@@ -552,7 +553,7 @@ namespace SodaGui.ViewModels
                 if (di == null)
                 {
                     resultMsg = Resources.IDS_InsightImport_Failed;
-                    resultMsgID = nameof(SodaRes.IDS_DataInsightImport_Failed);
+                    resultMsgID = nameof(SodaRes.IDS_InsightImport_Failed);
                     return;
                 }
 
@@ -563,12 +564,12 @@ namespace SodaGui.ViewModels
                 if (AddDataInsightItem(di))
                 {
                     resultMsg = Resources.IDS_InsightImport_Complete;
-                    resultMsgID = nameof(SodaRes.IDS_DataInsightImport_Complete);
+                    resultMsgID = nameof(SodaRes.IDS_InsightImport_Complete);
                 }
                 else
                 {
                     resultMsg = Resources.IDS_InsightImport_Failed;
-                    resultMsgID = nameof(SodaRes.IDS_DataInsightImport_Failed);
+                    resultMsgID = nameof(SodaRes.IDS_InsightImport_Failed);
                 }
             }
             catch (Exception ex)
@@ -577,7 +578,7 @@ namespace SodaGui.ViewModels
                 Logger.Error($"[{nameof(Error)}] {nameof(OnImportDataInsight)} " +
                                 $"{nameof(ErrorMessage)} = '{exceptionMessage}'");
                 resultMsg = Resources.IDS_InsightImport_Failed;
-                resultMsgID = nameof(SodaRes.IDS_DataInsightImport_Failed);
+                resultMsgID = nameof(SodaRes.IDS_InsightImport_Failed);
             }
             finally
             {

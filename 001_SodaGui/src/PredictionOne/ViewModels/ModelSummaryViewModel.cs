@@ -9,7 +9,7 @@ using System.Windows.Media.Imaging;
 
 using SodaGui.Interface;
 using SodaGui.Models;
-using SodaGui.Resources;
+using SodaGui.Properties;
 using SodaGui.Utility;
 using SodaGui.ViewModels.Bases;
 using SodaGui.ViewModels.Commands;

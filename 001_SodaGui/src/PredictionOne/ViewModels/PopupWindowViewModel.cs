@@ -4,7 +4,7 @@ using System.Windows;
 using System.Windows.Input;
 using System.Windows.Threading;
 
-using SodaGui.Resources;
+using SodaGui.Properties;
 using SodaGui.Utility;
 using SodaGui.ViewModels.Bases;
 using SodaGui.ViewModels.Commands;

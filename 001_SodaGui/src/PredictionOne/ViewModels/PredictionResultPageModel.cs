@@ -7,7 +7,6 @@ using Microsoft.Win32;
 
 using SodaGui.Models;
 using SodaGui.Properties;
-using SodaGui.Resources;
 using SodaGui.Utility;
 using SodaGui.ViewModels.Bases;
 using SodaGui.ViewModels.Commands;

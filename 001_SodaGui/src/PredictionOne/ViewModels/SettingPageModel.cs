@@ -4,7 +4,6 @@ using System.Windows.Controls;
 using SodaGui.Interface;
 using SodaGui.Models;
 using SodaGui.Properties;
-using SodaGui.Resources;
 using SodaGui.ViewModels.Bases;
 using SodaGui.Views;
 

@@ -4,7 +4,7 @@ using System.Windows.Controls;
 using System.Windows.Input;
 
 using SodaGui.Models;
-using SodaGui.Resources;
+using SodaGui.Properties;
 using SodaGui.ViewModels.Bases;
 using SodaGui.ViewModels.Commands;
 using SodaGui.Views;

@@ -62,8 +62,8 @@ namespace SodaGui.Constants
             SoftwareInfoInappHelpFormURL = Resources.IDS_SoftwareInfo_URL_InAppHelp_Form_SNC;
             MainWindowTitle = Resources.IDS_MainWindow_Title;
             FeedbackSendDescriptionSub2 = Resources.IDS_FeedbackSend_Description_Sub2_SNC;
-            FeedbackSendSupportURL = Resources.IDS_FeedbackSend_SupportURL_SNC;
-            FeedbackSendSupportDisplayURL = Resources.IDS_FeedbackSend_SupportURL_SNC;
+            FeedbackSendSupportURL = Resources.IDS_FeedbackSend_SupportURL_CALLALIO;
+            FeedbackSendSupportDisplayURL = Resources.IDS_FeedbackSend_SupportURL_CALLALIO;
 
         }
 

@@ -1,6 +1,6 @@
 using SodaGui.Logics;
 using SodaGui.Models;
-using SodaGui.Resources;
+using SodaGui.Properties;
 using SodaGui.Utility;
 using SodaGui.ViewModels.Commands;
 using SodaGui.ViewModels.Items;

@@ -1,7 +1,7 @@
 using Microsoft.Win32;
 using SodaGui.Interface;
 using SodaGui.Models;
-using SodaGui.Resources;
+using SodaGui.Properties;
 using SodaGui.Utility;
 using SodaGui.ViewModels.Bases;
 using SodaGui.ViewModels.Commands;

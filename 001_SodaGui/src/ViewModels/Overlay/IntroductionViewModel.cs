@@ -31,9 +31,9 @@ namespace SodaGui.ViewModels.Overlay
 
 				if (Constants.DistTypeConstants.Constants.AppDistType == Constants.DistType.PRIRATIX) {
 					ShowPRIRATIXContents = true;
-					FormUrl = Resources.IDS_Introduction_PRIRATIX_Support_Form_Url;
-					FormUrlDisplayText = Resources.IDS_Introduction_PRIRATIX_Support_Form_Display_Url;
-					FormLinkRight = Resources.IDS_Introduction_Internal_PRIRATIX_Support_Form_Right;
+					FormUrl = Resources.IDS_Introduction_SFG_Support_Form_Url;
+					FormUrlDisplayText = Resources.IDS_Introduction_SFG_Support_Form_Display_Url;
+					FormLinkRight = Resources.IDS_Introduction_Internal_SFG_Support_Form_Right;
 				}
 			}
 			else {

@@ -1,6 +1,6 @@
 using System;
 using System.Collections.Generic;
-using SodaGui.Resources;
+using SodaGui.Properties;
 using System.Linq;
 using System.Windows;
 using System.Windows.Media;
