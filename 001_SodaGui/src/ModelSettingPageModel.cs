@@ -175,8 +175,8 @@ namespace SodaGui.ViewModels
                                 }
                             },
                             MsgButtonStyle.OKCancel,
-                            buttonNameLeft: Properties.Resources.IDS_NoASCContain_TutorialOpenBtn,
-                            buttonNameRight: Properties.Resources.IDS_NoASCContain_CancelBtn);
+                            okLabel: Properties.Resources.IDS_NoASCContain_TutorialOpenBtn,
+                            cancelLabel: Properties.Resources.IDS_NoASCContain_CancelBtn);
                     }
                     else
                     {

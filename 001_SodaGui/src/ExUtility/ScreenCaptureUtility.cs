@@ -7,7 +7,7 @@ using System.Windows.Media.Imaging;
 
 namespace SodaGui.Utility
 {
-    class ScreenCaptureUtility
+    static class ScreenCaptureUtility
     {
         public static RenderTargetBitmap CaptureElement(FrameworkElement element)
         {
@@ -73,7 +73,7 @@ namespace SodaGui.Utility
             }
         }
 
-        public static void SaveToPngFile(System.Drawing.Bitmap bitmap, string path)
+        public static void SaveToPngFile(this System.Drawing.Bitmap bitmap, string path)
         {
             using (var filestream = new FileStream(path, FileMode.Create))
             {

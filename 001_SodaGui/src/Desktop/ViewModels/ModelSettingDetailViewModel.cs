@@ -1217,7 +1217,7 @@ namespace SodaGui.ViewModels
             {
                 string innerException = ex.Message ?? string.Empty;
                 Logger.Error($"[Error]OutPutScreenImage  Error='{innerException}'");
-                MsgBoxPresenter.ShowMessageBox("IDS_Output_Error", null, Resources.IDS_Output_Error, null, MsgButtonStyle.OK, HorizontalAlignment.Center, autoClose: true);
+                MsgBoxPresenter.ShowMessageBox("IDS_Output_Error", null, Resources.IDS_Output_Error, null, MsgButtonStyle.OK, HorizontalAlignment.Center);
             }
             finally
             {
@@ -1248,7 +1248,7 @@ namespace SodaGui.ViewModels
             }
             catch
             {
-                MsgBoxPresenter.ShowMessageBox("IDS_ErrorMsg_FileOpenFailed", null, Resources.IDS_ErrorMsg_FileOpenFailed, null, MsgButtonStyle.OK, HorizontalAlignment.Center, autoCloseParent: false, autoClose: true);
+                MsgBoxPresenter.ShowMessageBox("IDS_ErrorMsg_FileOpenFailed", null, Resources.IDS_ErrorMsg_FileOpenFailed, null, MsgButtonStyle.OK, HorizontalAlignment.Center);
             }
         }
 
@@ -1279,7 +1279,7 @@ namespace SodaGui.ViewModels
             }
             catch
             {
-                MsgBoxPresenter.ShowMessageBox("IDS_ErrorMsg_FileOpenFailed", null, Resources.IDS_ErrorMsg_FileOpenFailed, null, MsgButtonStyle.OK, HorizontalAlignment.Center, autoCloseParent: false, autoClose: true);
+                MsgBoxPresenter.ShowMessageBox("IDS_ErrorMsg_FileOpenFailed", null, Resources.IDS_ErrorMsg_FileOpenFailed, null, MsgButtonStyle.OK, HorizontalAlignment.Center);
             }
         }
 

@@ -4,7 +4,7 @@ using Newtonsoft.Json;
 using SodaCoreWrapper;
 using SodaGui.Properties;
 using SodaGui.Utility;
-using SodaGui.ViewModels.Popups;
+using SodaGui.ViewModels.Popup;
 using System;
 using System.Collections.Generic;
 using System.IO;

@@ -2,7 +2,7 @@ using System;
 using System.Windows.Controls;
 using SodaCoreWrapper;
 using SodaGui.ViewModels;
-using SodaGui.ViewModels.Popups;
+using SodaGui.ViewModels.Popup;
 
 namespace SodaGui.Models
 {

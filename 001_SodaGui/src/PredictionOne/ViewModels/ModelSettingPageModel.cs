@@ -227,8 +227,8 @@ namespace SodaGui.ViewModels
                             datasetWizardVM,
                             verticalAlignment: VerticalAlignment.Stretch,
                             horizontalAlignment: HorizontalAlignment.Stretch,
-                            cancelDelegate: null,
-                            showLaunching: false
+                            handle_: null,
+                            cancelable: false
                         );
                 }
                 catch (Exception ex)
@@ -283,7 +283,7 @@ namespace SodaGui.ViewModels
                 viewModel.CompleteEvent += CreateDatasetSuccess;
                 viewModel.Load();
 
-                OverlayViewModel.Instance.ShowOverlay(view, viewModel, verticalAlignment: VerticalAlignment.Stretch, horizontalAlignment: HorizontalAlignment.Stretch, cancelDelegate: null, showLaunching: true);
+                OverlayViewModel.Instance.ShowOverlay(view, viewModel, verticalAlignment: VerticalAlignment.Stretch, horizontalAlignment: HorizontalAlignment.Stretch, handle_: null, cancelable: true);
             }
             catch (Exception ex)
             {

@@ -13,6 +13,7 @@ namespace SodaGui.Models
         LeftRightTop,
         LeftTopBottom,
         All,
-        None
+        None,
+        LeftRight
     }
 }

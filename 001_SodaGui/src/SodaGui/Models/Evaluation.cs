@@ -41,5 +41,8 @@ namespace SodaGui.Models
         Name,
         [LocalizedDescription("IDS_Enum_SortType_Name", typeof(Resources))]
         UpdateDate,
+        Loss,
+        LogLoss,
+        ValidationLoss,
     }
 }

@@ -64,33 +64,33 @@ namespace SodaGui.Models
             //Row記録
             int col = 0;
             DataRow row1 = dataTable.NewRow();
-            var emptyCell = new DataGridCellItem(string.Empty, isMlt: true);
+            var emptyCell = new DataGridCellItem(string.Empty, isTitleConvertLineSpace: true);
             emptyCell.BorderPos = DataGridBorderPos.RightBottom;
             row1[col] = emptyCell;
             col++;
             for (i = 0; i < labelCount; i++)
             {
-                DataGridCellItem cellItem = new DataGridCellItem(sortLabels[i].Object.ToString(), isMlt: true);
+                DataGridCellItem cellItem = new DataGridCellItem(sortLabels[i].Object.ToString(), isTitleConvertLineSpace: true);
                 cellItem.BorderPos = DataGridBorderPos.TopRightBottom;
                 row1[col] = cellItem;
                 col++;
             }
 
             DataGridCellItem cellItem1;
-            cellItem1 = new DataGridCellItem(Resources.IDS_EvaluationResult_Mlt_Prediction_Total, isMlt: true);
+            cellItem1 = new DataGridCellItem(Resources.IDS_EvaluationResult_Mlt_Prediction_Total, isTitleConvertLineSpace: true);
             cellItem1.Foreground = DataGridCellColor.Positive;
             cellItem1.BorderPos = DataGridBorderPos.TopRightBottom;
             cellItem1.IsBold = true;
             row1[col] = cellItem1;
             col++;
 
-            cellItem1 = new DataGridCellItem(string.Empty, isMlt: true);
+            cellItem1 = new DataGridCellItem(string.Empty, isTitleConvertLineSpace: true);
             cellItem1.BorderPos = DataGridBorderPos.None;
             row1[col] = cellItem1;
             emptyColumnIndex = col;
             col++;
 
-            var cellItem4 = new DataGridCellItem("", isMlt: false);
+            var cellItem4 = new DataGridCellItem("", isTitleConvertLineSpace: false);
             cellItem4.BorderPos = DataGridBorderPos.LeftRightTop;
             var footerItem = cellItem4;
             row1[col] = cellItem4;
@@ -109,7 +109,7 @@ namespace SodaGui.Models
 
                 col = 0;
                 DataRow row = dataTable.NewRow();
-                DataGridCellItem cellItem2 = new DataGridCellItem(strLabel, isMlt: true);
+                DataGridCellItem cellItem2 = new DataGridCellItem(strLabel, isTitleConvertLineSpace: true);
                 cellItem2.BorderPos = DataGridBorderPos.LeftRightBottom;
                 row[col] = cellItem2;
                 col++;
@@ -121,7 +121,7 @@ namespace SodaGui.Models
                     dRowTotal += dValue;
 
                     DataGridCellItem cellItem3;
-                    cellItem3 = new DataGridCellItem(ValueUtility.ToString(dValue), isMlt: true);
+                    cellItem3 = new DataGridCellItem(ValueUtility.ToString(dValue), isTitleConvertLineSpace: true);
                     cellItem3.BorderPos = (DataGridBorderPos.RightBottom);
                     cellItem3.FontSize = (DataGridCellFontSize.MLarge);
                     if (i == j)
@@ -145,7 +145,7 @@ namespace SodaGui.Models
                     Logger.Error(string.Format("[Error] GetConfusionMatrix DataError ErrorCode = {0}", ex.ErrorCode));
                     dMapValue = 0;
                 }
-                cellItem2 = new DataGridCellItem(ValueUtility.ToString(dMapValue, "{0:0.0000}"), isMlt: true);
+                cellItem2 = new DataGridCellItem(ValueUtility.ToString(dMapValue, "{0:0.0000}"), isTitleConvertLineSpace: true);
                 cellItem2.BorderPos = DataGridBorderPos.RightBottom;
                 cellItem2.Foreground = DataGridCellColor.Positive;
                 cellItem2.IsBold = true;
@@ -153,7 +153,7 @@ namespace SodaGui.Models
                 col++;
                 col++;
 
-                cellItem2 = new DataGridCellItem(dRowTotal.ToString(), isMlt: true);
+                cellItem2 = new DataGridCellItem(dRowTotal.ToString(), isTitleConvertLineSpace: true);
                 cellItem2.BorderPos = (i + 1 == labelCount ? DataGridBorderPos.LeftRightBottom : DataGridBorderPos.LeftRight);
                 row[col] = cellItem2;
 
@@ -166,7 +166,7 @@ namespace SodaGui.Models
             col = 0;
             DataRow row2 = dataTable.NewRow();
             DataGridCellItem cellItem5;
-            cellItem5 = new DataGridCellItem(Resources.IDS_EvaluationResult_Mlt_RealNumber_Total, isMlt: true);
+            cellItem5 = new DataGridCellItem(Resources.IDS_EvaluationResult_Mlt_RealNumber_Total, isTitleConvertLineSpace: true);
             cellItem5.BorderPos = DataGridBorderPos.LeftRightBottom;
             cellItem5.Foreground = DataGridCellColor.Positive;
             cellItem5.IsBold = true;
@@ -187,14 +187,14 @@ namespace SodaGui.Models
                     dMapValue = 0;
                 }
 
-                cellItem5 = new DataGridCellItem(ValueUtility.ToString(dMapValue, "{0:0.0000}"), isMlt: true);
+                cellItem5 = new DataGridCellItem(ValueUtility.ToString(dMapValue, "{0:0.0000}"), isTitleConvertLineSpace: true);
                 cellItem5.BorderPos = DataGridBorderPos.RightBottom;
                 cellItem5.Foreground = DataGridCellColor.Positive;
                 cellItem5.IsBold = true;
                 row2[col] = cellItem5;
                 col++;
             }
-            cellItem5 = new DataGridCellItem(string.Empty, isMlt: true);
+            cellItem5 = new DataGridCellItem(string.Empty, isTitleConvertLineSpace: true);
             cellItem5.BorderPos = DataGridBorderPos.RightBottom;
             row2[col] = cellItem5;
             col++;

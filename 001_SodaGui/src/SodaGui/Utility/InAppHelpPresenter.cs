@@ -44,7 +44,7 @@ namespace SodaGui.Utility
         /// <param name="page">表示中ページ</param>
         /// <param name="helpBtnClick">ヘルプボタンからの表示要求かどうか</param>
         /// <param name="cursorPos">カーソル位置(サイズはSystemParameters上のサイズ</param>
-        public static void ShowInAppHelp(object page, bool helpBtnClick, Point cursorPos = default(Point))
+        public static void ShowInAppHelp(object page, bool helpBtnClick = false, Point cursorPos = default(Point))
         {
             // 出力先画面をPredictionOneに設定
             instance.OwnerWindow = Application.Current.MainWindow;

@@ -105,7 +105,7 @@ namespace SodaGui.ViewModels
             }
 
             Training training = SelectedTrItem.SelectedTraining;
-            if (training == null || PredictionType.NoPrediction == training.PredictionType)
+            if (training == null || PredictionType.Unset == training.PredictionType)
             {
                 View = null;
                 return;
@@ -269,7 +269,7 @@ namespace SodaGui.ViewModels
                                              , true
                                              , true
                                              , true
-                                             , error: true);
+                                             );
             }
             finally
             {

@@ -5,7 +5,7 @@ using SodaGui.Utility;
 using SodaGui.ViewModels.Commands;
 using SodaGui.ViewModels.Items;
 using SodaGui.Views;
-using SodaGui.Views.Popups;
+using SodaGui.Views.Popup;
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;

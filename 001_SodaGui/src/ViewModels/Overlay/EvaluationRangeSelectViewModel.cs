@@ -339,7 +339,7 @@ namespace SodaGui.ViewModels.Overlay
 		{
 			foreach (var data in Training.TrainingDatas) {
 				if (!data.Name.Equals(targetName) && data.IsUsed) {
-					if (data.DataType == TrainingDataType.Date || data.DataType == TrainingDataType.Numerical) {
+					if (data.DataType == TrainingDataType.Date || data.DataType == TrainingDataType.Number) {
 						TargetColumnList.Add(new ComboBoxItemContext(data.Name, data));
 					}
 				}
@@ -367,7 +367,7 @@ namespace SodaGui.ViewModels.Overlay
 
 					var statics = trainingData.Column.GetStatistics();
 
-					if (trainingData.DataType == TrainingDataType.Numerical) {
+					if (trainingData.DataType == TrainingDataType.Number) {
 						TimeType = TimeUnitType.DataOrder;
 					}
 					else {

@@ -29,7 +29,7 @@ namespace SodaGui.ViewModels.Overlay
 				FormLinkLeft = Resources.IDS_Introduction_Internal_Support_Form_Left;
 				FormLinkRight = Resources.IDS_Introduction_Internal_Support_Form_Right;
 
-				if (Constants.DistTypeConstants.Constants.AppDistType == Constants.DistType.PRIRATIX) {
+				if (Constants.DistTypeConstants.Constants.AppDistType == Constants.DistType.SFG) {
 					ShowPRIRATIXContents = true;
 					FormUrl = Resources.IDS_Introduction_PRIRATIX_Support_Form_Url;
 					FormUrlDisplayText = Resources.IDS_Introduction_PRIRATIX_Support_Form_Display_Url;

@@ -333,7 +333,7 @@ namespace SodaGui.ViewModels
         private void UpdateProperties()
         {
             Training training = this.SelectedTrItem.SelectedTraining;
-            if (training == null || training.PredictionType == PredictionType.NONE)
+            if (training == null || training.PredictionType == PredictionType.Unset)
             {
                 this.HasTraining = false;
                 this.ModelName = string.Empty;
@@ -475,7 +475,7 @@ namespace SodaGui.ViewModels
                         new LicenseErrorMsgViewModel() { Text = Properties.Resources.IDS_LicenseError_NoExecutePrediction },
                         VerticalAlignment.Center,
                         HorizontalAlignment.Center,
-                        isModal: true);
+                        cancelable: true);
             }
             else if ((training = this.SelectedTrItem.SelectedTraining).IsCreateFromDataset && training.BaseDataset != null &&
                         (SettingManager.UsedFeatureInfo == null || !SettingManager.UsedFeatureInfo.HasLicensedPermission(CreateDatasetFeatureId))) // データセットから作ったモデルの時はデータセット作成可能なライセンスが必要
@@ -485,7 +485,7 @@ namespace SodaGui.ViewModels
                         new LicenseErrorMsgViewModel() { Text = Properties.Resources.IDS_LicenseError_NoExecuteCreateDataset },
                         VerticalAlignment.Center,
                         HorizontalAlignment.Center,
-                        isModal: true);
+                        cancelable: true);
             }
             else
             {

@@ -22,7 +22,13 @@ namespace SodaGui.Models
         Negative50,
         Negative40,
         Negative20,
-        Gray
+        Gray,
+        Primary,
+        Secondary,
+        Red,
+        Blue,
+        Black_40,
+        Black_70
     }
 
     public enum DataGridCellFontSize

@@ -356,7 +356,7 @@ namespace SodaGui.ViewModels.Items
             // 並び替え後のプロジェクト/モデルの一時リスト
             var sortLearnedItemsList = new List<ModelListItemBase>();
 
-            if (type == EvaluationType.TrainingEnd)
+            if (type == EvaluationType.Default)
             {
                 foreach (var ti in this.ProjectLearnItems)
                 {

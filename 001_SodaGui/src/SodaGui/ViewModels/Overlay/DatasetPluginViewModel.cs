@@ -4,7 +4,6 @@ using SodaGui.Models;
 using SodaGui.Models.Config;
 using SodaGui.Properties;
 using SodaGui.Utility;
-using SodaGui.Utilty;
 using SodaGui.ViewModels.Bases;
 using SodaGui.ViewModels.Commands;
 using SodaGui.ViewModels.Content;

@@ -1,4 +1,4 @@
-using SodaGui.Bases.Interface;
+using SodaGui.Interface;
 using SodaGui.Models;
 using SodaGui.Properties;
 using SodaGui.Utility;

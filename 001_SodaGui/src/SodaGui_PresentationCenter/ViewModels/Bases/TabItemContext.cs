@@ -1,4 +1,4 @@
-using SodaGui.Bases.Interface;
+using SodaGui.Interface;
 using System.Windows;
 namespace SodaGui.ViewModels.Bases
 {

@@ -83,7 +83,7 @@ namespace SodaGui.ViewModels.Overlay.DataInsight
         public void OnProgressChanged(Utility.ProgressStatus status)
         {
 
-            if(status.ProcStatus == ProgressStatus.ProcessStatus.Already
+            if(status.ProcStatus == ProcStatus.Completed
                 && status.EstimatedTime == status.ElapsedTime)
             {
                 return;

@@ -53,7 +53,7 @@ namespace SodaGui.ViewModels.Overlay
             var targetDataTypes = new List<TrainingData>();
             foreach (var data in tm.TrainingDatas)
             {
-                if (data.DataType == TrainingDataType.Date || data.DataType == TrainingDataType.Decimal)
+                if (data.DataType == TrainingDataType.Date || data.DataType == TrainingDataType.Number)
                 {
                     if (data.IsUsed)
                     {

@@ -8,7 +8,7 @@ namespace SodaGui.Utility
     /// <summary>
     /// Utility class for value
     /// </summary>
-    public class ValueUtility
+    public static class ValueUtility
     {
         /// <summary>
         /// Value to string
@@ -66,7 +66,7 @@ namespace SodaGui.Utility
         /// </summary>
         /// <param name="vlaue">vlaue</param>
         /// <returns>string value</returns>
-        public static string PredaValueToString(double value)
+        public static string PredaValueToString(this double value)
         {
             string ret = string.Empty;
 
@@ -156,7 +156,7 @@ namespace SodaGui.Utility
         /// </summary>
         /// <param name="dt">target datetime</param>
         /// <returns>converted datetime value</returns>
-        public static double ConvertTimeValue(DateTime dt)
+        public static double ConvertTimeValue(this DateTime dt)
         {
             return dt.Ticks / System.TimeSpan.FromMinutes(1).Ticks;
         }
@@ -279,7 +279,7 @@ namespace SodaGui.Utility
         /// </summary>
         /// <param name="predPeriod">pred period</param>
         /// <returns>unit period</returns>
-        public static string GetUnitStr(PredPeriodUnit predPeriod)
+        public static string GetUnitStr(this PredPeriodUnit predPeriod)
         {
             string word = string.Empty;
 

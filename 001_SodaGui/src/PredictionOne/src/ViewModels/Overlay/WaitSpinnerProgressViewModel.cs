@@ -9,7 +9,7 @@ using SodaGui.Utility;
 using SodaGui.ViewModels.Bases;
 using SodaGui.ViewModels.Commands;
 
-namespace SodaGui.ViewModels
+namespace SodaGui.ViewModels.Overlay
 {
     class WaitSpinnerProgressViewModel : SharedPropertyBase
     {

@@ -688,7 +688,7 @@ namespace SodaGui.ViewModels.Overlay
                         }
                         // 計算プロセスタイムをログに格納
                         string estimatedTimeListMsec = $"{learningStateDict[LearningState.CalculateDataSetStat].ProcessingTime.ToString()}_{learningStateDict[LearningState.Learning].ProcessingTime.ToString()}_{learningStateDict[LearningState.Evaluator].ProcessingTime.ToString()}_{learningStateDict[LearningState.Analysis].ProcessingTime.ToString()}";
-                        LogSendManager.SetLogElement(LogKeyName.EstimatedTimeSecond, (totalLearningStateTime / 1000).ToString());
+                        LogSendManager.SetLogElement(LogKeyName.TrainEvalEstimatedTimeSec, (totalLearningStateTime / 1000).ToString());
                         LogSendManager.SetLogElement(LogKeyName.EstimatedTimeListMsec, estimatedTimeListMsec);
 
                         isInitialLearningStateDict = true;

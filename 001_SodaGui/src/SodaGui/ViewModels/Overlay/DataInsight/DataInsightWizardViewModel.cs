@@ -14,6 +14,7 @@ using SodaGui.Views.Overlay.DataInsight;
 
 namespace SodaGui.ViewModels.Overlay.DataInsight
 {
+	using DataInsight = SodaGui.Models.DataInsight;
 	/// <summary>
 	/// データインサイトウィンドウのViewModelクラス。
 	/// </summary>

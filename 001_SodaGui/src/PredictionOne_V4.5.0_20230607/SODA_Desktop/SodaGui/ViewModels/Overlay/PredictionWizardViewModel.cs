@@ -20,7 +20,7 @@ namespace SodaGui.ViewModels.Overlay
 
         private readonly Training training;
 
-        private Stack<PageData> pageStack = new Stack<PageData>();
+        private Stack<PageData<PredictionWizardPageViewModelBase>> pageStack = new Stack<PageData<PredictionWizardPageViewModelBase>>();
 
         public PredictionWizardViewModel(Training training)
         {
@@ -59,7 +59,7 @@ namespace SodaGui.ViewModels.Overlay
             }
         }
 
-        private PageData CurrentPage
+        private PageData<PredictionWizardPageViewModelBase> CurrentPage
         {
             get
             {
@@ -86,7 +86,7 @@ namespace SodaGui.ViewModels.Overlay
         private void PushPage(FrameworkElement view, PredictionWizardPageViewModelBase viewModel)
         {
             view.DataContext = viewModel;
-            PageData pd = new PageData(view, viewModel);
+            var pd = new PageData<PredictionWizardPageViewModelBase>(view, viewModel);
             pageStack.Push(pd);
             NotifyPropertyChanged(nameof(Phase));
             NotifyPropertyChanged(nameof(CloseCmd));

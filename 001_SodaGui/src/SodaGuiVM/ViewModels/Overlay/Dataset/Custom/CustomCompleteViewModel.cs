@@ -1,4 +1,4 @@
-using SodaGui.Bases;
+using SodaGui.ViewModels.Bases;
 using SodaGui.Models;
 using SodaGui.ViewModels.Commands;
 using SodaGui.ViewModels.Items;

@@ -1,4 +1,3 @@
-using SodaGui.Bases;
 using SodaCoreWrapper;
 using SodaGui.Models;
 using SodaGui.Models.Overlay.Dataset.Custom;

@@ -1,5 +1,5 @@
 using SodaCoreWrapper;
-using SodaGui.Bases;
+using SodaGui.ViewModels.Bases;
 using SodaGui.Models;
 using SodaGui.ViewModels.Commands;
 using SodaGui.ViewModels.Items;

@@ -199,7 +199,7 @@ namespace SodaGui.ViewModels.Overlay
                 MsgBoxPresenter.ShowOverlayMessageBox(resultMessageCode, null, text, delegate
                 {
                     GoBackEvent();
-                }, MsgButtonStyle.OK, HorizontalAlignment.Center, MsgBoxTextColor.Black, null, null, isModeless: true, isEscEnabled: true, isCloseButtonColorEnable: false, null, "", "", strParam, strParam2, clickListener: false, isHyperlinkOpen: true);
+                }, MsgButtonStyle.OK, HorizontalAlignment.Center, MsgBoxTextColor.Black, null, null, true, true, false, null, "", "", strParam, strParam2, false, true);
             }
         }
 
