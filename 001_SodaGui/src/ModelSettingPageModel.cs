@@ -456,7 +456,7 @@ namespace SodaGui.ViewModels
                                     var bottomMargin = new Thickness(0, 0, 30, 30);
 
                                     // サイズはビューのXAML定義の固定値を設定
-                                    var windowMinHeight = ovm.QuestionnaireType == QuestionnaireViewModel.DataTypes.Image ? (ovm.IsShowUnknown ? 648 : 616) : 436;
+                                    var windowMinHeight = ovm.QuestionnaireType == QuestionnaireType.TYPE_A ? (ovm.IsShowUnknown ? 648 : 616) : 436;
                                     // タイトルバー高さを加算
                                     windowMinHeight += 55;
 
