@@ -44,7 +44,7 @@ namespace SodaGui.ViewModels.Overlay
         public event EventHandler OnClosed;
 
         /// <summary>
-        /// 表示中のView
+        /// 表示中のView（閉じた後も最後に表示したViewを保持する）
         /// </summary>
         public FrameworkElement OverlayContent
         {
@@ -162,7 +162,7 @@ namespace SodaGui.ViewModels.Overlay
         }
 
         /// <summary>
-        /// オーバーレイを閉じる。閉じた後で OnClosed と CloseDelegete を呼ぶ。
+        /// オーバーレイを閉じる（非表示にする）。閉じた後で OnClosed と CloseDelegete を呼ぶ。
         /// </summary>
         public void CloseOverlay()
         {
@@ -175,7 +175,6 @@ namespace SodaGui.ViewModels.Overlay
             this.cancelDelegate = null;
 
             this.OverlayVisibility = Visibility.Collapsed;
-            this.OverlayContent = null;
             this.IsCancelable = false;
             this.OverlayMaxWidth = double.PositiveInfinity;
             this.OverlayMaxHeight = double.PositiveInfinity;
