@@ -167,8 +167,8 @@ namespace SodaGui.ViewModels
                             datasetWizardVM,
                             verticalAlignment: VerticalAlignment.Stretch,
                             horizontalAlignment: HorizontalAlignment.Stretch,
-                            cancelDelegate: null,
-                            showLaunching: false
+                            handle_: null,
+                            cancelable: false
                         );
                 }
                 catch (Exception ex)
@@ -223,7 +223,7 @@ namespace SodaGui.ViewModels
                 viewModel.CompleteEvent += CreateDatasetSuccess;
                 viewModel.Load();
 
-                OverlayViewModel.Instance.ShowOverlay(view, viewModel, verticalAlignment: VerticalAlignment.Stretch, horizontalAlignment: HorizontalAlignment.Stretch, cancelDelegate: null, showLaunching: true);
+                OverlayViewModel.Instance.ShowOverlay(view, viewModel, verticalAlignment: VerticalAlignment.Stretch, horizontalAlignment: HorizontalAlignment.Stretch, handle_: null, cancelable: true);
             }
             catch (Exception ex)
             {
