@@ -80,7 +80,7 @@ namespace SodaGui.Models
 
                     CoreStringListWrapper dispNameForCombine = CoreStringListWrapper.FromList(coreStringCombineDispNameList);
                     dataAnalyzerProject.ExportAnalysisSummaryWithRankAscendingOrder(tm.Core.AnalysisResult, tm.GetEvaluatonResultWrap(),
-                        OutputFileFormat.Csv, PathStringWrapper.FromString(outputPath), CoreStringWrapper.FromString(SettingManager.CultureName),
+                        OutputFileFormat.CSV, PathStringWrapper.FromString(outputPath), CoreStringWrapper.FromString(SettingManager.CultureName),
                         filter, CoreStringWrapper.FromString(label), CoreStringWrapper.FromString(series), dispNameForCombine);
                 }
             }

@@ -240,7 +240,7 @@ namespace SodaGui.Models
                 var pathWrapper = (PathStringWrapper)tm.Core.ClassFactory.CreateObject(typeof(PathStringWrapper));
                 pathWrapper.SetStr(path);
 
-                tm.Core.DataAnalyzerProject.ExportConfusionMatrix(resultMlt, OutputFileFormat.Csv, pathWrapper);
+                tm.Core.DataAnalyzerProject.ExportConfusionMatrix(resultMlt, OutputFileFormat.CSV, pathWrapper);
             }
             catch (Exception ex)
             {

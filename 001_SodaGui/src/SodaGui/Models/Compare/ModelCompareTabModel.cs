@@ -486,7 +486,7 @@ namespace SodaGui.Models
         {
             try
             {
-                mcrw.ExportCorrectMatrix(OutputFileFormat.csv, PathStringWrapper.FromString(outputPath));
+                mcrw.ExportCorrectMatrix(OutputFileFormat.CSV, PathStringWrapper.FromString(outputPath));
             }
             catch (Exception ex)
             {
@@ -501,7 +501,7 @@ namespace SodaGui.Models
             {
                 if (analyzer != null && evalWrap != null)
                 {
-                    analyzer.ExportConfusionMatrix(evalWrap, OutputFileFormat.csv, PathStringWrapper.FromString(outputPath));
+                    analyzer.ExportConfusionMatrix(evalWrap, OutputFileFormat.CSV, PathStringWrapper.FromString(outputPath));
                 }
             }
             catch (Exception ex)
@@ -514,7 +514,7 @@ namespace SodaGui.Models
         {
             try
             {
-                mcrw.ExportComparationMetrics(OutputFileFormat.csv, PathStringWrapper.FromString(outputPath));
+                mcrw.ExportComparationMetrics(OutputFileFormat.CSV, PathStringWrapper.FromString(outputPath));
             }
             catch (Exception ex)
             {

@@ -233,7 +233,7 @@ namespace SodaGui.Utility
                 evalRet = DataAnalyzerProject.EvaluatorClassify(
                     lmc, evalDataFilePathWrapper, targetValueForROCWrapper, cvPredFileOutPath,
                     PredictionConfigConstants.EvalRetDefault,
-                    OutputFileFormat.Csv,
+                    OutputFileFormat.CSV,
                     processInfo
                     );
             }
@@ -270,7 +270,7 @@ namespace SodaGui.Utility
                 evalRet = DataAnalyzerProject.EvaluatorMultiClassify(
                     lmc, evalDataFilePathWrapper, cvPredFileOutPath,
                     PredictionConfigConstants.EvalRetDefault,
-                    OutputFileFormat.Csv,
+                    OutputFileFormat.CSV,
                     processInfo);
             }
             catch (SodaCoreException ex)
@@ -305,7 +305,7 @@ namespace SodaGui.Utility
                 evalRet = DataAnalyzerProject.EvaluatorRegression(
                     lmr, evalDataFilePathWrapper, cvPredFileOutPath,
                     PredictionConfigConstants.EvalRetDefault,
-                    OutputFileFormat.Csv,
+                    OutputFileFormat.CSV,
                     processInfo);
             }
             catch (SodaCoreException ex)
@@ -340,7 +340,7 @@ namespace SodaGui.Utility
                 evalRet = DataAnalyzerProject.EvaluatorTimeRegression(
                     lmr, evalDataFilePathWrapper, cvPredFileOutPath,
                     PredictionConfigConstants.EvalRetDefault,
-                    OutputFileFormat.Csv,
+                    OutputFileFormat.CSV,
                     processInfo);
             }
             catch (SodaCoreException ex)
@@ -561,7 +561,7 @@ namespace SodaGui.Utility
                 PathStringWrapper psw = (PathStringWrapper)ClassFactory.CreateObject(typeof(PathStringWrapper));
                 psw.SetStr(saveTo);
 
-                DataAnalyzerProject.SaveColumnSelectionInfo(psw, OutputFileFormat.Tsv, orgList, selected);
+                DataAnalyzerProject.SaveColumnSelectionInfo(psw, OutputFileFormat.TSV, orgList, selected);
                 ret = true;
             }
             catch (SodaCoreException ex)

@@ -345,7 +345,7 @@ namespace SodaGui.Models.Overlay
                 {
                     var asyncRes = async.SplitDataSetAsync(srcFilePath, dataOutputFormat, dataOutputFormat, dataShuffle, null);
                     token.SetAsyncTaskProxy(asyncRes);
-                    do { } while (asyncRes.WaitFor(1000) == IAsyncTaskProxy.WaitResult.TimedOut);
+                    do { } while (asyncRes.WaitFor(1000) == IAsyncTaskProxy.WaitResult.WaitTimeOut);
                     token.SetAsyncTaskProxy(null);
 
                     var psList = asyncRes.GetPathList();
@@ -411,7 +411,7 @@ namespace SodaGui.Models.Overlay
                 DataSetMuxerWrapper dataSetMuxerWrapper = tm.Core.DataSetMuxerWrap;
                 AsyncApiTaskWrapper asyncRes = dataSetMuxerWrapper.BuildMuxedDataSetAsync(null);
                 token.SetAsyncTaskProxy(asyncRes);
-                do { } while (asyncRes.WaitFor(1000) == IAsyncTaskProxy.WaitResult.TimedOut);
+                do { } while (asyncRes.WaitFor(1000) == IAsyncTaskProxy.WaitResult.WaitTimeOut);
                 token.SetAsyncTaskProxy(null);
 
                 var trainDataset = dataSetMuxerWrapper.GetTrainDataSet();
@@ -510,7 +510,7 @@ namespace SodaGui.Models.Overlay
                 {
                     var asyncRes = async.SplitDataSetAsync(srcFilePath, dataOutputFormat, dataOutputFormat, dataShuffle, null);
                     token.SetAsyncTaskProxy(asyncRes);
-                    do { } while (asyncRes.WaitFor(1000) == IAsyncTaskProxy.WaitResult.TimedOut);
+                    do { } while (asyncRes.WaitFor(1000) == IAsyncTaskProxy.WaitResult.WaitTimeOut);
                     token.SetAsyncTaskProxy(null);
 
                     var psList = asyncRes.GetPathList();
@@ -751,7 +751,7 @@ namespace SodaGui.Models.Overlay
 
                             estimationTimerTask = ctx.ExecEstimationAsync();
                             token.SetAsyncTaskProxy(estimationTimerTask);
-                            do { } while (estimationTimerTask.WaitFor(1000) == IAsyncTaskProxy.WaitResult.TimedOut);
+                            do { } while (estimationTimerTask.WaitFor(1000) == IAsyncTaskProxy.WaitResult.WaitTimeOut);
                             token.SetAsyncTaskProxy(null);
 
 
@@ -909,7 +909,7 @@ namespace SodaGui.Models.Overlay
 
                                     var calcStatTask = ctx.CalculateStatisticsAsync(pi);
                                     token.SetAsyncTaskProxy(calcStatTask);
-                                    do { } while (calcStatTask.WaitFor(1000) == IAsyncTaskProxy.WaitResult.TimedOut);
+                                    do { } while (calcStatTask.WaitFor(1000) == IAsyncTaskProxy.WaitResult.WaitTimeOut);
                                     token.SetAsyncTaskProxy(null);
                                     core.DataSetStatistics = calcStatTask.GetStatistics();
 
@@ -938,7 +938,7 @@ namespace SodaGui.Models.Overlay
                                 //評価データの読み込みが正常に行えるかのチェック
                                 var checkTask = async.CheckCorrectDataAvailabilityAsync(pathTestDataPath, core.DataSetStatistics, 1);
                                 token.SetAsyncTaskProxy(checkTask);
-                                do { } while (checkTask.WaitFor(1000) == IAsyncTaskProxy.WaitResult.TimedOut);
+                                do { } while (checkTask.WaitFor(1000) == IAsyncTaskProxy.WaitResult.WaitTimeOut);
                                 token.SetAsyncTaskProxy(null);
                                 checkTask.Join();
                             }
@@ -960,7 +960,7 @@ namespace SodaGui.Models.Overlay
                                 //学習実行
                                 var learnTask = async.LearningClassifyAsync(pathTrainDataPath, pathStatisticsPath, core.DataSetStatistics, cvInfo, pi);
                                 token.SetAsyncTaskProxy(learnTask);
-                                do { } while (learnTask.WaitFor(1000) == IAsyncTaskProxy.WaitResult.TimedOut);
+                                do { } while (learnTask.WaitFor(1000) == IAsyncTaskProxy.WaitResult.WaitTimeOut);
                                 token.SetAsyncTaskProxy(null);
 
                                 var end = DateTimeExtension.ConvertCurrentCultureDatetime(DateTime.Now);
@@ -1012,17 +1012,17 @@ namespace SodaGui.Models.Overlay
 
                                     taskEvalTask = comp.RunEvalCompareAsync(core.LearningModelClassify, trainPre.UsingLeaningModel,
                                         trainPre.Core.ModelEvaluationResultWithGraphPlots, pathTestDataPath, predTgValue, UnknownTargetValuePolicy,
-                                        reasonCountLimit, OutputFileFormat.UNKNOWN, pi, NotificationSink);
+                                        reasonCountLimit, OutputFileFormat.Default, pi, NotificationSink);
 
                                 }
                                 else
                                 {
                                     taskEvalTask = async.EvaluatorClassifyAsync(core.LearningModelClassify, pathTestDataPath, predTgValue, pathEvalOutcome,
-                                        PredictionConfigConstants.EvalRetDefault, OutputFileFormat.UNKNOWN, pi);
+                                        PredictionConfigConstants.EvalRetDefault, OutputFileFormat.Default, pi);
                                 }
 
                                 token.SetAsyncTaskProxy(taskEvalTask);
-                                do { } while (taskEvalTask.WaitFor(1000) == IAsyncTaskProxy.WaitResult.TimedOut);
+                                do { } while (taskEvalTask.WaitFor(1000) == IAsyncTaskProxy.WaitResult.WaitTimeOut);
                                 token.SetAsyncTaskProxy(null);
 
                                 if (taskEvalTask is AsyncEvaluationTaskWrapper)
@@ -1070,7 +1070,7 @@ namespace SodaGui.Models.Overlay
                                 var task = async.GenerateAdviceAsync(core.LearningModelClassify, tgSrcStrColumnName, pathTrainDataPath, pathTestDataPath,
                                     pathTestDataPath, pi);
                                 token.SetAsyncTaskProxy(task);
-                                do { } while (task.WaitFor(1000) == IAsyncTaskProxy.WaitResult.TimedOut);
+                                do { } while (task.WaitFor(1000) == IAsyncTaskProxy.WaitResult.WaitTimeOut);
                                 token.SetAsyncTaskProxy(null);
 
                                 adviceRet = task.GetAdviceResult();
@@ -1101,7 +1101,7 @@ namespace SodaGui.Models.Overlay
                                 }
 
                                 token.SetAsyncTaskProxy(task);
-                                do { } while (task.WaitFor(1000) == IAsyncTaskProxy.WaitResult.TimedOut);
+                                do { } while (task.WaitFor(1000) == IAsyncTaskProxy.WaitResult.WaitTimeOut);
                                 token.SetAsyncTaskProxy(null);
 
                                 if (task is AsyncAnalysisTaskWrapper)
@@ -1299,7 +1299,7 @@ namespace SodaGui.Models.Overlay
 
                             estimationTimerTask = ctx.ExecEstimationAsync();
                             token.SetAsyncTaskProxy(estimationTimerTask);
-                            do { } while (estimationTimerTask.WaitFor(1000) == IAsyncTaskProxy.WaitResult.TimedOut);
+                            do { } while (estimationTimerTask.WaitFor(1000) == IAsyncTaskProxy.WaitResult.WaitTimeOut);
                             token.SetAsyncTaskProxy(null);
 
                             ProcessInfMap = estimationTimerTask.GetProcessInfoMap();
@@ -1454,7 +1454,7 @@ namespace SodaGui.Models.Overlay
                                     }
                                     var calcStatTask = ctx.CalculateStatisticsAsync(pi);
                                     token.SetAsyncTaskProxy(calcStatTask);
-                                    do { } while (calcStatTask.WaitFor(1000) == IAsyncTaskProxy.WaitResult.TimedOut);
+                                    do { } while (calcStatTask.WaitFor(1000) == IAsyncTaskProxy.WaitResult.WaitTimeOut);
                                     token.SetAsyncTaskProxy(null);
                                     core.DataSetStatistics = calcStatTask.GetStatistics();
                                 }
@@ -1482,7 +1482,7 @@ namespace SodaGui.Models.Overlay
                                 //評価データ
                                 var checkTask = async.CheckCorrectDataAvailabilityAsync(pathTestDataPath, core.DataSetStatistics, 1);
                                 token.SetAsyncTaskProxy(checkTask);
-                                do { } while (checkTask.WaitFor(1000) == IAsyncTaskProxy.WaitResult.TimedOut); ;
+                                do { } while (checkTask.WaitFor(1000) == IAsyncTaskProxy.WaitResult.WaitTimeOut); ;
                                 token.SetAsyncTaskProxy(null);
                                 checkTask.Join();
                             }
@@ -1504,7 +1504,7 @@ namespace SodaGui.Models.Overlay
                                 //学習実行
                                 var learnTask = async.LearningClassifyAsync(pathTrainDataPath, pathStatisticsPath, core.DataSetStatistics, cvInfo, pi);
                                 token.SetAsyncTaskProxy(learnTask);
-                                do { } while (learnTask.WaitFor(1000) == IAsyncTaskProxy.WaitResult.TimedOut);
+                                do { } while (learnTask.WaitFor(1000) == IAsyncTaskProxy.WaitResult.WaitTimeOut);
                                 token.SetAsyncTaskProxy(null);
 
                                 var end = DateTimeExtension.ConvertCurrentCultureDatetime(DateTime.Now);
@@ -1554,17 +1554,17 @@ namespace SodaGui.Models.Overlay
                                     var reasonCountLimit = SettingManager.PredictReasonCountLimit;
 
                                     taskEvalTask = comp.RunEvalCompareAsync(core.LearningModelClassify, trainPre.UsingLeaningModel, trainPre.Core.ModelEvaluationResultMultiClassify,
-                                        pathTestDataPath, tgSrcStrColumnName, UnknownTargetValuePolicy, reasonCountLimit, OutputFileFormat.UNKNOWN, pi,
+                                        pathTestDataPath, tgSrcStrColumnName, UnknownTargetValuePolicy, reasonCountLimit, OutputFileFormat.Default, pi,
                                         NotificationSink);
                                 }
                                 else
                                 {
                                     taskEvalTask = async.EvaluatorMultiClassifyAsync(core.LearningModelClassify, pathTestDataPath, pathEvalOutcome,
-                                        PredictionConfigConstants.EvalRetDefault, OutputFileFormat.UNKNOWN, pi);
+                                        PredictionConfigConstants.EvalRetDefault, OutputFileFormat.Default, pi);
                                 }
 
                                 token.SetAsyncTaskProxy(taskEvalTask);
-                                do { } while (taskEvalTask.WaitFor(1000) == IAsyncTaskProxy.WaitResult.TimedOut);
+                                do { } while (taskEvalTask.WaitFor(1000) == IAsyncTaskProxy.WaitResult.WaitTimeOut);
                                 token.SetAsyncTaskProxy(null);
 
                                 if (taskEvalTask is AsyncEvaluationTaskWrapper)
@@ -1612,7 +1612,7 @@ namespace SodaGui.Models.Overlay
                                 var task = async.GenerateAdviceAsync(core.LearningModelClassify, predTgValue, pathTrainDataPath, pathTestDataPath,
                                     pathTestDataPath, pi);
                                 token.SetAsyncTaskProxy(task);
-                                do { } while (task.WaitFor(1000) == IAsyncTaskProxy.WaitResult.TimedOut);
+                                do { } while (task.WaitFor(1000) == IAsyncTaskProxy.WaitResult.WaitTimeOut);
                                 token.SetAsyncTaskProxy(null);
 
                                 adviceRet = task.GetAdviceResult();
@@ -1641,7 +1641,7 @@ namespace SodaGui.Models.Overlay
                                 }
 
                                 token.SetAsyncTaskProxy(task);
-                                do { } while (task.WaitFor(1000) == IAsyncTaskProxy.WaitResult.TimedOut);
+                                do { } while (task.WaitFor(1000) == IAsyncTaskProxy.WaitResult.WaitTimeOut);
                                 token.SetAsyncTaskProxy(null);
 
                                 if (task is AsyncAnalysisTaskWrapper)
@@ -1875,7 +1875,7 @@ namespace SodaGui.Models.Overlay
 
                             estimationTimerTask = ctx.ExecEstimationAsync();
                             token.SetAsyncTaskProxy(estimationTimerTask);
-                            do { } while (estimationTimerTask.WaitFor(1000) == IAsyncTaskProxy.WaitResult.TimedOut);
+                            do { } while (estimationTimerTask.WaitFor(1000) == IAsyncTaskProxy.WaitResult.WaitTimeOut);
                             token.SetAsyncTaskProxy(null);
 
                             ProcessInfMap = estimationTimerTask.GetProcessInfoMap();
@@ -2050,7 +2050,7 @@ namespace SodaGui.Models.Overlay
 
                                     var calcStatTask = ctx.CalculateStatisticsAsync(pi);
                                     token.SetAsyncTaskProxy(calcStatTask);
-                                    do { } while (calcStatTask.WaitFor(1000) == IAsyncTaskProxy.WaitResult.TimedOut);
+                                    do { } while (calcStatTask.WaitFor(1000) == IAsyncTaskProxy.WaitResult.WaitTimeOut);
                                     token.SetAsyncTaskProxy(null);
                                     core.DataSetStatistics = calcStatTask.GetStatistics();
                                 }
@@ -2078,7 +2078,7 @@ namespace SodaGui.Models.Overlay
                                 AsyncApiTaskWrapper check = null;
                                 check = async.CheckCorrectDataAvailabilityAsync(pathTestDataPath, core.DataSetStatistics, 1);
                                 token.SetAsyncTaskProxy(check);
-                                do { } while (check.WaitFor(1000) == IAsyncTaskProxy.WaitResult.TimedOut);
+                                do { } while (check.WaitFor(1000) == IAsyncTaskProxy.WaitResult.WaitTimeOut);
                                 token.SetAsyncTaskProxy(null);
                                 check.Join();
                             }
@@ -2110,7 +2110,7 @@ namespace SodaGui.Models.Overlay
                                 }
 
                                 token.SetAsyncTaskProxy(learnTask);
-                                do { } while (learnTask.WaitFor(1000) == IAsyncTaskProxy.WaitResult.TimedOut);
+                                do { } while (learnTask.WaitFor(1000) == IAsyncTaskProxy.WaitResult.WaitTimeOut);
                                 token.SetAsyncTaskProxy(null);
 
                                 var end = DateTimeExtension.ConvertCurrentCultureDatetime(DateTime.Now);
@@ -2158,7 +2158,7 @@ namespace SodaGui.Models.Overlay
                                 if (isTimeLine)
                                 {
                                     taskEvalTask = async.EvaluatorTimeRegressionAsync(core.LearningModelTimeRegression, pathTestDataPath, pathEvalOutcome,
-                                        PredictionConfigConstants.EvalRetDefault, OutputFileFormat.UNKNOWN, pi);
+                                        PredictionConfigConstants.EvalRetDefault, OutputFileFormat.Default, pi);
                                 }
                                 else if (tm.IsModelUpdateModel)
                                 {
@@ -2174,16 +2174,16 @@ namespace SodaGui.Models.Overlay
 
                                     taskEvalTask = comp.RunEvalCompareAsync(core.LearningModelRegression, trainPre.UsingLeaningModel,
                                         trainPre.Core.ModelEvaluationResultRegression, pathTestDataPath, tmpColName, UnknownTargetValuePolicy,
-                                        reasonCountLimit, OutputFileFormat.UNKNOWN, pi, NotificationSink);
+                                        reasonCountLimit, OutputFileFormat.Default, pi, NotificationSink);
                                 }
                                 else
                                 {
                                     taskEvalTask = async.EvaluatorRegressionAsync(core.LearningModelRegression, pathTestDataPath, pathEvalOutcome,
-                                        PredictionConfigConstants.EvalRetDefault, OutputFileFormat.UNKNOWN, pi);
+                                        PredictionConfigConstants.EvalRetDefault, OutputFileFormat.Default, pi);
                                 }
 
                                 token.SetAsyncTaskProxy(taskEvalTask);
-                                do { } while (taskEvalTask.WaitFor(1000) == IAsyncTaskProxy.WaitResult.TimedOut);
+                                do { } while (taskEvalTask.WaitFor(1000) == IAsyncTaskProxy.WaitResult.WaitTimeOut);
                                 token.SetAsyncTaskProxy(null);
 
                                 if (isTimeLine)
@@ -2252,7 +2252,7 @@ namespace SodaGui.Models.Overlay
                                 }
 
                                 token.SetAsyncTaskProxy(task);
-                                do { } while (task.WaitFor(1000) == IAsyncTaskProxy.WaitResult.TimedOut);
+                                do { } while (task.WaitFor(1000) == IAsyncTaskProxy.WaitResult.WaitTimeOut);
                                 token.SetAsyncTaskProxy(null);
 
                                 adviceRet = task.GetAdviceResult();
@@ -2289,7 +2289,7 @@ namespace SodaGui.Models.Overlay
                                 }
 
                                 token.SetAsyncTaskProxy(task);
-                                do { } while (task.WaitFor(1000) == IAsyncTaskProxy.WaitResult.TimedOut);
+                                do { } while (task.WaitFor(1000) == IAsyncTaskProxy.WaitResult.WaitTimeOut);
                                 token.SetAsyncTaskProxy(null);
 
                                 if (task is AsyncAnalysisTaskWrapper)
@@ -2364,7 +2364,7 @@ namespace SodaGui.Models.Overlay
 
                 var task = pp.BuildJoinedDataSetAsync(tm.CvInfo, pi, NotificationSink); ;
                 token.SetAsyncTaskProxy(task);
-                do { } while (task.WaitFor(1000) == IAsyncTaskProxy.WaitResult.TimedOut);
+                do { } while (task.WaitFor(1000) == IAsyncTaskProxy.WaitResult.WaitTimeOut);
                 token.SetAsyncTaskProxy(null);
 
                 //キャンセル確認。

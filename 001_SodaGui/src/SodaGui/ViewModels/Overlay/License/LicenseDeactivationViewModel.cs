@@ -116,7 +116,7 @@ namespace SodaGui.ViewModels.Overlay.License
 
                             token.SetAsyncTaskProxy(task);
 
-                            while (task.WaitFor(1000) == IAsyncTaskProxy.WaitResult.Timeouted)
+                            while (task.WaitFor(1000) == IAsyncTaskProxy.WaitResult.WaitTimeOut)
                             {
                             }
 

@@ -88,7 +88,7 @@ namespace SodaGui.Models.Overlay
 
                     //	マージした予測データセットを出力
                     var preprocessPredictDataFilePrefix = Path.Combine(FileUtility.GetCoreWorkPath(), Resources.IDS_Prediction_ModelUpdate_MuxedFileName);
-                    ((ExportableDataSetWrapper)datasetPredictionWrp.GetPredictionDataSet()).Export(PathStringWrapper.FromString(preprocessPredictDataFilePrefix), OutputFileFormat.OFF_CSV);
+                    ((ExportableDataSetWrapper)datasetPredictionWrp.GetPredictionDataSet()).Export(PathStringWrapper.FromString(preprocessPredictDataFilePrefix), OutputFileFormat.CSV);
 
                     preprocessDataFile = preprocessPredictDataFilePrefix;
                 }
@@ -127,7 +127,7 @@ namespace SodaGui.Models.Overlay
                     token.SetAsyncTaskProxy(estimateTask);
 
                     //	推定終了待ち
-                    while (estimateTask.WaitFor(1000U) == IAsyncTaskProxy.WaitResult.WR_Timeout)
+                    while (estimateTask.WaitFor(1000U) == IAsyncTaskProxy.WaitResult.WaitTimeOut)
                     {
                         //	待ち状態
                     }
@@ -192,7 +192,7 @@ namespace SodaGui.Models.Overlay
                 token.SetAsyncTaskProxy(taskTimeEstimation);
 
                 //推定終了待ち
-                while (taskTimeEstimation.WaitFor(1000U) == IAsyncTaskProxy.WaitResult.WR_Timeout)
+                while (taskTimeEstimation.WaitFor(1000U) == IAsyncTaskProxy.WaitResult.WaitTimeOut)
                 {
                     //待ち状態
                 }
@@ -243,7 +243,7 @@ namespace SodaGui.Models.Overlay
                 tokenSrc.SetAsyncTaskProxy(taskDataCombine);
 
                 //推定終了待ち
-                while (taskDataCombine.WaitFor(1000U) == IAsyncTaskProxy.WaitResult.WR_Timeout)
+                while (taskDataCombine.WaitFor(1000U) == IAsyncTaskProxy.WaitResult.WaitTimeOut)
                 {
                     //待ち状態
                 }
@@ -263,7 +263,7 @@ namespace SodaGui.Models.Overlay
                 var outputPath = (PathStringWrapper)training.Core.ClassFactory.CreateObject(typeof(PathStringWrapper));
                 outputPath.SetStr(predictOutPutPath);
 
-                ((ExportableDataSetWrapper)datasetPredictionPreproc.GetOutputPredictDataSet()).Export(outputPath, OutputFileFormat.OFF_CSV);
+                ((ExportableDataSetWrapper)datasetPredictionPreproc.GetOutputPredictDataSet()).Export(outputPath, OutputFileFormat.CSV);
 
                 return Tuple.Create(predictOutPutPath, errorInfo);
             });
@@ -513,7 +513,7 @@ namespace SodaGui.Models.Overlay
             {
                 return SodaGuiResult.E_Failed;
             }
-            OutputFileFormat outFileFmt = OutputFileFormat.OFF_CSV;
+            OutputFileFormat outFileFmt = OutputFileFormat.CSV;
 
             var csvFileOutputPath = string.IsNullOrEmpty(limitValidDataPath) ? Path.Combine(tm.TrainingPath, "Prediction_Valid.csv") : limitValidDataPath;
             var invalidFileOutputPath = Path.Combine(tm.TrainingPath, "Prediction_Invalid.csv");
@@ -628,7 +628,7 @@ namespace SodaGui.Models.Overlay
                 token.SetAsyncTaskProxy(predictionTask);
 
                 //タスク終了待ち
-                while (predictionTask.WaitFor(1000U) == IAsyncTaskProxy.WaitResult.WR_Timeout)
+                while (predictionTask.WaitFor(1000U) == IAsyncTaskProxy.WaitResult.WaitTimeOut)
                 {
                     //待ち状態
                 }
@@ -668,7 +668,7 @@ namespace SodaGui.Models.Overlay
             {
                 return SodaGuiResult.E_Failed;
             }
-            OutputFileFormat outFileFmt = OutputFileFormat.OFF_CSV;
+            OutputFileFormat outFileFmt = OutputFileFormat.CSV;
 
             var csvFileOutputPath = string.IsNullOrEmpty(limitValidDataPath) ? Path.Combine(tm.TrainingPath, "Prediction_Valid.csv") : limitValidDataPath;
             var invalidFileOutputPath = Path.Combine(tm.TrainingPath, "Prediction_Invalid.csv");
@@ -788,7 +788,7 @@ namespace SodaGui.Models.Overlay
                 token.SetAsyncTaskProxy(predictionTask);
 
                 //タスク終了待ち
-                while (predictionTask.WaitFor(1000U) == IAsyncTaskProxy.WaitResult.WR_Timeout)
+                while (predictionTask.WaitFor(1000U) == IAsyncTaskProxy.WaitResult.WaitTimeOut)
                 {
                     //待ち状態
                 }

@@ -464,7 +464,7 @@ namespace SodaGui.ViewModels.Overlay
                     });
                     if (result == SodaGuiResult.Success)
                     {
-                        DataSetPredictionPreprocWrap.GetOutputPredictDataSet().Export(predictOutPutPathWrap, OutputFileFormat.Csv);
+                        DataSetPredictionPreprocWrap.GetOutputPredictDataSet().Export(predictOutPutPathWrap, OutputFileFormat.CSV);
                         GoNextEvent(false, predictOutPutPath, true);
                     }
                     else
