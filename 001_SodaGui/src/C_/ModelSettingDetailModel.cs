@@ -519,16 +519,16 @@ namespace SodaGui.Models
                         switch (item.DataType)
                         {
                             case TrainingDataType.Date:
-                                column.SetColumnType(ColumnWrapper.ColumnTypeID.Date);
+                                column.SetColumnType(ColumnWrapper.ColumnTypeID.DATE);
                                 break;
                             case TrainingDataType.Number:
-                                column.SetColumnType(ColumnWrapper.ColumnTypeID.Number);
+                                column.SetColumnType(ColumnWrapper.ColumnTypeID.REAL);
                                 break;
                             case TrainingDataType.Text:
-                                column.SetColumnType(ColumnWrapper.ColumnTypeID.Text);
+                                column.SetColumnType(ColumnWrapper.ColumnTypeID.TEXT);
                                 break;
                             default:
-                                column.SetColumnType(ColumnWrapper.ColumnTypeID.Unknown);
+                                column.SetColumnType(ColumnWrapper.ColumnTypeID.None);
                                 break;
                         }
 

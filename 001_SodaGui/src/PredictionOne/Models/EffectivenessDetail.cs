@@ -61,7 +61,7 @@ namespace SodaGui.Models
             this.Occupancy = summarizedFeatureAndScore.GetOccupancy();
             this.IsValueRange = summarizedFeatureAndScore.IsValueRange();
             this.IsValueRangeTypeItem = summarizedFeatureAndScore.IsValueRangeTypeItem();
-            if (this.IsValueRange && columnType == ColumnWrapper.ColumnTypeID.Integer)
+            if (this.IsValueRange && columnType == ColumnWrapper.ColumnTypeID.INTEGER)
             {
                 int cLB;
                 int cUB;
@@ -70,7 +70,7 @@ namespace SodaGui.Models
                 this.UppeBound = cUB;
                 this.Name = this.GetIntegerValueRangeString(cLB, cUB, summarizedFeatureAndScore.GetLowerBound(), summarizedFeatureAndScore.GetUppeBound());
             }
-            else if (this.IsValueRange && columnType == ColumnWrapper.ColumnTypeID.FastDouble)
+            else if (this.IsValueRange && columnType == ColumnWrapper.ColumnTypeID.REAL)
             {
                 this.LowerBound = summarizedFeatureAndScore.GetLowerBound();
                 this.UppeBound = summarizedFeatureAndScore.GetUppeBound();

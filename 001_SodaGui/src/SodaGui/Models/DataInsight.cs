@@ -1205,7 +1205,7 @@ namespace SodaGui.Models
                             td.DataType = TrainingDataType.Date;
                             break;
                         case ColumnWrapper.ColumnTypeID.INTEGER:
-                        case ColumnWrapper.ColumnTypeID.DOUBLE:
+                        case ColumnWrapper.ColumnTypeID.REAL:
                             td.DataType = TrainingDataType.Number;
                             break;
                         case ColumnWrapper.ColumnTypeID.STRING:

@@ -116,17 +116,17 @@ namespace SodaGui.Models
                     string showType = string.Empty;
                     switch (columnType)
                     {
-                        case ColumnWrapper.ColumnTypeID.Date:
+                        case ColumnWrapper.ColumnTypeID.DATE:
                             showType = Properties.Resources.IDS_Enum_TrainingDataType_Date;
                             break;
-                        case ColumnWrapper.ColumnTypeID.Double:
-                        case ColumnWrapper.ColumnTypeID.Long:
+                        case ColumnWrapper.ColumnTypeID.REAL:
+                        case ColumnWrapper.ColumnTypeID.INTEGER:
                             showType = Properties.Resources.IDS_Enum_TrainingDataType_Number;
                             break;
-                        case ColumnWrapper.ColumnTypeID.String:
+                        case ColumnWrapper.ColumnTypeID.STRING:
                             showType = Properties.Resources.IDS_Enum_TrainingDataType_String;
                             break;
-                        case ColumnWrapper.ColumnTypeID.Text:
+                        case ColumnWrapper.ColumnTypeID.TEXT:
                             showType = Properties.Resources.IDS_Enum_TrainingDataType_Text;
                             break;
                     }

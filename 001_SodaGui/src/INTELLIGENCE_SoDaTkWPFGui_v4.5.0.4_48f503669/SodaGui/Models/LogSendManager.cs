@@ -2500,18 +2500,18 @@ namespace SodaGui.Models
                         string dataTypeString = string.Empty;
                         switch (dataType)
                         {
-                            case ColumnWrapper.ColumnTypeID.DATE_TIME:
+                            case ColumnWrapper.ColumnTypeID.DATETIME:
                                 {
                                     dataTypeString = "d";
                                     break;
                                 }
-                            case ColumnWrapper.ColumnTypeID.NUMERICAL:
-                            case ColumnWrapper.ColumnTypeID.BOOLEAN:
+                            case ColumnWrapper.ColumnTypeID.REAL:
+                            case ColumnWrapper.ColumnTypeID.INTEGER:
                                 {
                                     dataTypeString = "n";
                                     break;
                                 }
-                            case ColumnWrapper.ColumnTypeID.CATEGORY:
+                            case ColumnWrapper.ColumnTypeID.STRING:
                                 {
                                     dataTypeString = "c";
                                     break;

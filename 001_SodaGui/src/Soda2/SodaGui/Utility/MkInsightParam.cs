@@ -80,7 +80,7 @@ namespace SodaGui.Utility {
         public ColumnWrapper.ColumnTypeID Type { get; set; }
 
         public MkInsightColumnItem() :
-            this(string.Empty, ColumnWrapper.ColumnTypeID.NONE) {
+            this(string.Empty, ColumnWrapper.ColumnTypeID.None) {
         }
 
         public MkInsightColumnItem(string name, ColumnWrapper.ColumnTypeID type) {
@@ -94,10 +94,10 @@ namespace SodaGui.Utility {
             case ColumnWrapper.ColumnTypeID.INTEGER:
                 result_str = "integer";
                 break;
-            case ColumnWrapper.ColumnTypeID.FLOAT:
+            case ColumnWrapper.ColumnTypeID.REAL:
                 result_str = "float";
                 break;
-            case ColumnWrapper.ColumnTypeID.STRINGS:
+            case ColumnWrapper.ColumnTypeID.STRING:
                 result_str = "string";
                 break;
             case ColumnWrapper.ColumnTypeID.DATETIME:
@@ -106,7 +106,7 @@ namespace SodaGui.Utility {
             case ColumnWrapper.ColumnTypeID.TEXT:
                 result_str = "text";
                 break;
-            case ColumnWrapper.ColumnTypeID.BLANK:
+            case ColumnWrapper.ColumnTypeID.None:
                 result_str = "empty";
                 break;
             }

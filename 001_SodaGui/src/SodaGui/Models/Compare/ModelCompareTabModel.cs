@@ -42,7 +42,7 @@ namespace SodaGui.Models
             for (int relevantCol = 0; relevantCol < relevantCnt; relevantCol++)
             {
                 var tmpRelevant = summaryData.GetAt(relevantCol);
-                var tmpItem = new Effectiveness(summaryData.GetAt(relevantCol), SodaCoreWrapper.ColumnWrapper.ColumnTypeID.NA, type);
+                var tmpItem = new Effectiveness(summaryData.GetAt(relevantCol), SodaCoreWrapper.ColumnWrapper.ColumnTypeID.None, type);
                 timelineObjs.Add(tmpItem);
             }
 

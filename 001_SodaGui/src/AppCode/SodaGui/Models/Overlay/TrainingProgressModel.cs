@@ -255,10 +255,10 @@ namespace SodaGui.Models.Overlay
                                 column.SetColumnType(ColumnWrapper.ColumnTypeID.DATE);
                                 break;
                             case TrainingDataType.Number:
-                                column.SetColumnType(ColumnWrapper.ColumnTypeID.Number);
+                                column.SetColumnType(ColumnWrapper.ColumnTypeID.REAL);
                                 break;
                             case TrainingDataType.Text:
-                                column.SetColumnType(ColumnWrapper.ColumnTypeID.Text);
+                                column.SetColumnType(ColumnWrapper.ColumnTypeID.TEXT);
                                 break;
                             default:
                                 column.SetColumnType(ColumnWrapper.ColumnTypeID.None);

@@ -174,13 +174,13 @@ namespace SodaGui.ViewModels.Overlay.DataInsight
 						switch (trainingData.DataType)
 						{
 						case TrainingDataType.Date:
-							column.SetColumnType(ColumnWrapper.ColumnTypeID.Date);
+							column.SetColumnType(ColumnWrapper.ColumnTypeID.DATE);
 							break;
 						case TrainingDataType.Number:
-							column.SetColumnType(ColumnWrapper.ColumnTypeID.NumContObjective);
+							column.SetColumnType(ColumnWrapper.ColumnTypeID.REAL);
 							break;
 						case TrainingDataType.Text:
-							column.SetColumnType(ColumnWrapper.ColumnTypeID.CatNominal);
+							column.SetColumnType(ColumnWrapper.ColumnTypeID.TEXT);
 							break;
 						default:
 							column.SetColumnType(ColumnWrapper.ColumnTypeID.None);

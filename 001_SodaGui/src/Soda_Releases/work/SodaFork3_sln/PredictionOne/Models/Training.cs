@@ -3597,17 +3597,17 @@ namespace SodaGui.Models
                     {
                         switch (col.GetType())
                         {
-                            case ColumnWrapper.ColumnTypeID.TLDateTime:
+                            case ColumnWrapper.ColumnTypeID.DATETIME:
                                 data.DataType = TrainingDataType.Date;
                                 break;
-                            case ColumnWrapper.ColumnTypeID.Number_Int:
-                            case ColumnWrapper.ColumnTypeID.Number:
+                            case ColumnWrapper.ColumnTypeID.INTEGER:
+                            case ColumnWrapper.ColumnTypeID.REAL:
                                 data.DataType = TrainingDataType.Number;
                                 break;
-                            case ColumnWrapper.ColumnTypeID.String:
+                            case ColumnWrapper.ColumnTypeID.STRING:
                                 data.DataType = TrainingDataType.String;
                                 break;
-                            case ColumnWrapper.ColumnTypeID.Text:
+                            case ColumnWrapper.ColumnTypeID.TEXT:
                                 data.DataType = TrainingDataType.Text;
                                 break;
 

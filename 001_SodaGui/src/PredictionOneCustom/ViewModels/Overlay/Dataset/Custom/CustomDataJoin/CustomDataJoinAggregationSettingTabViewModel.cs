@@ -47,10 +47,10 @@ namespace SodaGui.ViewModels.Overlay.Dataset.Custom.CustomDataJoin
                                 columnType = Properties.Resources.IDS_Enum_TrainingDataType_Date;
                                 break;
                             case ColumnWrapper.ColumnTypeID.INTEGER:
-                            case ColumnWrapper.ColumnTypeID.NUMERIC:
+                            case ColumnWrapper.ColumnTypeID.REAL:
                                 columnType = Properties.Resources.IDS_Enum_TrainingDataType_Number;
                                 break;
-                            case ColumnWrapper.ColumnTypeID.CHARACTER:
+                            case ColumnWrapper.ColumnTypeID.STRING:
                                 columnType = Properties.Resources.IDS_Enum_TrainingDataType_String;
                                 break;
                             case ColumnWrapper.ColumnTypeID.TEXT:

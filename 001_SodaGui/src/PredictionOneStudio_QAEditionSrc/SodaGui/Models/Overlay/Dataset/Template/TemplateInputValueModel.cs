@@ -22,7 +22,7 @@ namespace SodaGui.Models.Overlay.Dataset.Template
         public bool JudgeDecimal(WzpInputValueWrapper wrapper)
         {
             bool flag = false;
-            if (wrapper.GetColumnType() == ColumnWrapper.ColumnTypeID.Decimal)
+            if (wrapper.GetColumnType() == ColumnWrapper.ColumnTypeID.REAL)
             {
                 flag = true;
             }

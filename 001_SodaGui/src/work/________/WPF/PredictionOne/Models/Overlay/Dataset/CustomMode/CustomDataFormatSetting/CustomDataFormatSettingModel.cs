@@ -72,7 +72,7 @@ namespace SodaGui.Models.Overlay.Dataset.Custom
                             item.DataType = TrainingDataType.Date;
                             break;
                         case ColumnWrapper.ColumnTypeID.INTEGER:
-                        case ColumnWrapper.ColumnTypeID.DOUBLE:
+                        case ColumnWrapper.ColumnTypeID.REAL:
                             item.DataType = TrainingDataType.Number;
                             break;
                         case ColumnWrapper.ColumnTypeID.STRING:
@@ -110,7 +110,7 @@ namespace SodaGui.Models.Overlay.Dataset.Custom
                             case TrainingDataType.Number:
 
                                 if (sodaColumn.IsCompatibleColumnType(ColumnWrapper.CandidateTypeFlags.INTEGER) ||
-                                     sodaColumn.IsCompatibleColumnType(ColumnWrapper.CandidateTypeFlags.DOUBLE))
+                                     sodaColumn.IsCompatibleColumnType(ColumnWrapper.CandidateTypeFlags.REAL))
                                 {
                                     targetContext = new ComboBoxItemContext(
                                         Properties.Resources.IDS_Enum_TrainingDataType_Number,

@@ -38,7 +38,7 @@ namespace SodaGui.Models.Overlay.Dataset.Custom.CustomDataJoin
                             datatypeStr = SodaGui.Properties.Resources.IDS_Enum_TrainingDataType_Date;
                             break;
                         case SodaCoreWrapper.ColumnWrapper.ColumnTypeID.INTEGER:
-                        case SodaCoreWrapper.ColumnWrapper.ColumnTypeID.DOUBLE:
+                        case SodaCoreWrapper.ColumnWrapper.ColumnTypeID.REAL:
                             datatypeStr = SodaGui.Properties.Resources.IDS_Enum_TrainingDataType_Number;
                             break;
                         case SodaCoreWrapper.ColumnWrapper.ColumnTypeID.STRING:
