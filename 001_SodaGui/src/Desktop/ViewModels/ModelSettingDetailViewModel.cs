@@ -729,7 +729,7 @@ namespace SodaGui.ViewModels
             this.NotifyPropertyChanged("PredictionValueText");
 
             //データ範囲
-            if (t.EvalDataPolisy == DataProcPolicyIDs.属性でデータを範囲指定)
+            if (t.EvalDataPolisy == DataProcPolicyIDs.RangePickingEvalData)
             {
                 if (t.EvaluationRange == null)
                 {
@@ -854,7 +854,7 @@ namespace SodaGui.ViewModels
 
                 if (tm.IsModelUpdateModel)
                 {
-                    this.usedEvalPath = tm.EvalDataPolisy == DataProcPolicyIDs.フォルダから評価用データセットを作成 ? string.Empty : evalPath;
+                    this.usedEvalPath = tm.EvalDataPolisy == DataProcPolicyIDs.AutoPickingEvalData ? string.Empty : evalPath;
                 }
                 else
                 {

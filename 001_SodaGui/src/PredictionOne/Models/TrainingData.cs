@@ -184,11 +184,11 @@ namespace SodaGui.Models
 
             if (UniqueCount == 1)
             {
-                leanabilityTypes = (int)LeanabilityFlags.INVALID;
+                leanabilityTypes = (int)LeanabilityFlags.kNothing;
             }
             else if (UniqueCount == 2)
             {
-                leanabilityTypes &= ~(int)LeanabilityFlags.MULTINOMIAL;
+                leanabilityTypes &= ~(int)LeanabilityFlags.kMultiClassify;
             }
 
             return (LeanabilityFlags)leanabilityTypes;

@@ -438,13 +438,13 @@ namespace SodaGui.ViewModels
                                     string relationTypeStr = string.Empty;
                                     switch (relationType)
                                     {
-                                        case SodaCoreWrapper.JoinRelationTypeIDs.ManyToMany:
+                                        case SodaCoreWrapper.JoinRelationTypeIDs.N_M:
                                             relationTypeStr = "N-M"; break;
-                                        case SodaCoreWrapper.JoinRelationTypeIDs.ManyToOne:
+                                        case SodaCoreWrapper.JoinRelationTypeIDs.N_One:
                                             relationTypeStr = "N-1"; break;
-                                        case SodaCoreWrapper.JoinRelationTypeIDs.OneToMany:
+                                        case SodaCoreWrapper.JoinRelationTypeIDs.One_N:
                                             relationTypeStr = "1-N"; break;
-                                        case SodaCoreWrapper.JoinRelationTypeIDs.OneToOne:
+                                        case SodaCoreWrapper.JoinRelationTypeIDs.One_One:
                                             relationTypeStr = "1-1"; break;
                                     }
 

@@ -384,7 +384,7 @@ namespace SodaGui.ViewModels
                 else if (training.IsModelUpdateModel)//モデルアップデートの場合は最新の学習データを參照する
                 {
                     string learnTrainingDataPath = string.Empty;
-                    if (training.EvalDataPolisy == DataProcPolicyIDs.ALL_FILES)
+                    if (training.EvalDataPolisy == DataProcPolicyIDs.RangePickingEvalData)
                     {
                         learnTrainingDataPath = Path.Combine(training.TrainingPath, FileUtility.GetExportModelUpdateAllPath(), Properties.Resources.IDS_ModelUpdate_AllOutputFileName);
                     }

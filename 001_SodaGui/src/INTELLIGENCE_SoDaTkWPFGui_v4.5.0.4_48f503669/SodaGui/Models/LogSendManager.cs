@@ -1151,11 +1151,11 @@ namespace SodaGui.Models
                     SetLogElement(LogKeyName.ModelUpdateFlag, modelUpdateFlag);
 
                     // 比較評価期間フラグ
-                    string rangeEvalFlag = (tm.EvalDataPolisy == DataProcPolicyIDs.ONLY_N).ToString();
+                    string rangeEvalFlag = (tm.EvalDataPolisy == DataProcPolicyIDs.RangePickingEvalData).ToString();
                     SetLogElement(LogKeyName.RangeEvalFlag, rangeEvalFlag);
 
                     // 比較評価期間下限値/上限値/境界値
-                    if (tm.EvalDataPolisy == DataProcPolicyIDs.ONLY_N)
+                    if (tm.EvalDataPolisy == DataProcPolicyIDs.RangePickingEvalData)
                     {
                         string rangeEvalParam = string.Format(Properties.Resources.IDS_RangeEvalParam_LogFormat, tm.RangeEvalParamDataType, tm.RangeEvalParamColumnIndex, tm.RangeEvalParamMin, tm.RangeEvalParamMax, tm.RangeEvalParamBoundary, tm.EvaluationRange);
                         SetLogElement(LogKeyName.RangeEvalParam, rangeEvalParam);

@@ -532,7 +532,7 @@ namespace SodaGui.ViewModels
             }
 
             string originalDataPath = string.Empty;
-            if (training.IsModelUpdateModel && (training.EvalDataPolisy == DataProcPolicyIDs.Training))
+            if (training.IsModelUpdateModel && (training.EvalDataPolisy == DataProcPolicyIDs.RangePickingEvalData))
             {
                 originalDataPath = Path.Combine(training.TrainingPath, FileUtility.GetExportModelUpdateAllPath(), Properties.Resources.IDS_ModelUpdate_AllOutputFileName);
             }

@@ -83,7 +83,7 @@ namespace SodaGui.ViewModels
                 {
                     datasetPath = training.DataCombineSourceFilePath;
                 }
-                else if (training.IsModelUpdateModel == true && training.EvalDataPolisy == SodaCoreWrapper.DataProcPolicyIDs.DataPolicy_EvalDataRandam)
+                else if (training.IsModelUpdateModel == true && training.EvalDataPolisy == SodaCoreWrapper.DataProcPolicyIDs.RangePickingEvalData)
                 {
                     datasetPath = Path.Combine(training.TrainingPath, FileUtility.GetExportModelUpdateAllPath(), Properties.Resources.IDS_ModelUpdate_AllOutputFileName);
                 }

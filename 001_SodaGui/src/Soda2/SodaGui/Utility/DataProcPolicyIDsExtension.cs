@@ -6,13 +6,13 @@ namespace SodaGui.Utility {
         public static string GetStringExpression(this DataProcPolicyIDs policy) {
             string result = string.Empty;
             switch (policy) {
-            case DataProcPolicyIDs.AUTO:
+            case DataProcPolicyIDs.AutoPickingEvalData:
                 result = "auto";
                 break;
-            case DataProcPolicyIDs.RANGE:
+            case DataProcPolicyIDs.RangePickingEvalData:
                 result = "range";
                 break;
-            case DataProcPolicyIDs.FILE:
+            case DataProcPolicyIDs.UseCustomEvalData:
                 result = "file";
                 break;
             }

@@ -189,7 +189,7 @@ namespace SodaGui.ViewModels.Overlay
                 this.Training.CvInfo = this.Training.Core.DataAnalyzerProject.CreateLearningConfig(1, this.Training.OrgColumnList);
                 this.Training.EvalutionDataPath = this.EvalutionDataPath;
                 this.Training.UpdateEvalPath = this.EvalutionDataPath;
-                this.Training.EvalDataPolisy = SodaCoreWrapper.DataProcPolicyIDs.Path;
+                this.Training.EvalDataPolisy = SodaCoreWrapper.DataProcPolicyIDs.UseCustomEvalData;
                 this.Training.EvaluationRange = 0;
                 this.Training.EvaluationRangeColumnname = string.Empty;
                 this.Training.EvaluationRangeType = SodaCoreWrapper.TimeUnitType.Others;
@@ -197,12 +197,12 @@ namespace SodaGui.ViewModels.Overlay
             else if (this.IsItemRangeSelectCheck)
             {
                 this.Training.CvInfo = this.Training.Core.DataAnalyzerProject.CreateLearningConfig(1, this.Training.OrgColumnList);
-                this.Training.EvalDataPolisy = SodaCoreWrapper.DataProcPolicyIDs.ItemRange;
+                this.Training.EvalDataPolisy = SodaCoreWrapper.DataProcPolicyIDs.RangePickingEvalData;
             }
             else
             {
                 this.Training.CvInfo = this.Training.Core.DataAnalyzerProject.CreateLearningConfig(1, this.Training.OrgColumnList);
-                this.Training.EvalDataPolisy = SodaCoreWrapper.DataProcPolicyIDs.LearingData;
+                this.Training.EvalDataPolisy = SodaCoreWrapper.DataProcPolicyIDs.AutoPickingEvalData;
                 this.Training.EvaluationRange = 0;
                 this.Training.EvaluationRangeColumnname = string.Empty;
                 this.Training.EvaluationRangeType = SodaCoreWrapper.TimeUnitType.Others;

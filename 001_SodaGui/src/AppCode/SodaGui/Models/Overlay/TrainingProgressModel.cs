@@ -90,7 +90,7 @@ namespace SodaGui.Models.Overlay
                     //学習に使う列情報を作成
                     ColumnListWrapper columnList = CreateUsedColumnList(tm);
 
-                    if (!tm.IsUseDataCombine && !tm.IsModelUpdateModel && tm.EvalDataPolisy != DataProcPolicyIDs.VALUE_RANGE_SELECT)
+                    if (!tm.IsUseDataCombine && !tm.IsModelUpdateModel && tm.EvalDataPolisy != DataProcPolicyIDs.RangePickingEvalData)
                     {
                         //学習に使う列の情報をファイルにする
                         tm.SaveColumnSelectionInfo(columnList);
@@ -316,7 +316,7 @@ namespace SodaGui.Models.Overlay
                 tm.IsCrossValidation = true;
                 tm.EvalutionDataRowCount = rowCount;
             }
-            else if (string.IsNullOrEmpty(tm.EvalutionDataPath) && tm.EvalDataPolisy == DataProcPolicyIDs.RANDOM_SELECT_BY_RATIO)
+            else if (string.IsNullOrEmpty(tm.EvalutionDataPath) && tm.EvalDataPolisy == DataProcPolicyIDs.AutoPickingEvalData)
             {
                 //評価データが指定されていない場合
 
@@ -393,7 +393,7 @@ namespace SodaGui.Models.Overlay
 
         private void PrepareEvalRangeSelectDataSet(Training tm, IOperationToken token)
         {
-            if (tm.EvalDataPolisy == DataProcPolicyIDs.VALUE_RANGE_SELECT)
+            if (tm.EvalDataPolisy == DataProcPolicyIDs.RangePickingEvalData)
             {
                 string splittedTrainDataPath = string.Empty; //分割された学習データのパス
                 string splittedEvalDataPath = string.Empty; //分割された評価データのパス
@@ -663,7 +663,7 @@ namespace SodaGui.Models.Overlay
                 string evalDataPath = string.Empty;
 
                 if (!string.IsNullOrEmpty(tm.EvalutionDataPath) || tm.IsUseDataCombine || tm.IsModelUpdateModel ||
-                    tm.EvalDataPolisy == DataProcPolicyIDs.VALUE_RANGE_SELECT)
+                    tm.EvalDataPolisy == DataProcPolicyIDs.RangePickingEvalData)
                 {
                     evalDataPath = tm.EvalutionDataPath;
                 }
@@ -720,7 +720,7 @@ namespace SodaGui.Models.Overlay
                 {
                     if (!tm.IsUseDataCombine)
                     {
-                        if (tm.IsModelUpdateModel || tm.EvalDataPolisy == DataProcPolicyIDs.VALUE_RANGE_SELECT)
+                        if (tm.IsModelUpdateModel || tm.EvalDataPolisy == DataProcPolicyIDs.RangePickingEvalData)
                         {
                             this.SettingMuxedProperty(tm, usedColumnList, targetStrColumnName);
                         }
@@ -736,17 +736,17 @@ namespace SodaGui.Models.Overlay
                             if (tm.IsUseDataCombine)
                             {
                                 ctx.SetInputInfoWithJoinPreproc(core.DatasetPreprocWrap);
-                                ctx.SetLearningConfig(LearnModelType.CLASSIFICATION, targetStrColumnName, predTgValue, cvInfo);
+                                ctx.SetLearningConfig(LearnModelType.kType_Classify, targetStrColumnName, predTgValue, cvInfo);
                             }
-                            else if (tm.IsModelUpdateModel || tm.EvalDataPolisy == DataProcPolicyIDs.VALUE_RANGE_SELECT)
+                            else if (tm.IsModelUpdateModel || tm.EvalDataPolisy == DataProcPolicyIDs.RangePickingEvalData)
                             {
                                 ctx.SetInputInfoWithDataMuxer(core.DataSetMuxerWrap);
-                                ctx.SetLearningConfig(LearnModelType.CLASSIFICATION, targetStrColumnName, predTgValue, cvInfo);
+                                ctx.SetLearningConfig(LearnModelType.kType_Classify, targetStrColumnName, predTgValue, cvInfo);
                             }
                             else
                             {
                                 ctx.SetInputInfo(pathTrainDataPath, pathTestDataPath, usedColumnList);
-                                ctx.SetLearningConfig(LearnModelType.CLASSIFICATION, targetStrColumnName, predTgValue, cvInfo);
+                                ctx.SetLearningConfig(LearnModelType.kType_Classify, targetStrColumnName, predTgValue, cvInfo);
                             }
 
                             estimationTimerTask = ctx.ExecEstimationAsync();
@@ -789,7 +789,7 @@ namespace SodaGui.Models.Overlay
 
                         //結分析列リストを作成する
                         ColumnListWrapper usedColumnListNew = null;
-                        if (tm.EvalDataPolisy == DataProcPolicyIDs.VALUE_RANGE_SELECT)
+                        if (tm.EvalDataPolisy == DataProcPolicyIDs.RangePickingEvalData)
                         {
                             this.SettingMuxedProperty(tm, null, null, true);
                             this.PrepareEvalRangeSelectDataSet(tm, token);
@@ -855,7 +855,7 @@ namespace SodaGui.Models.Overlay
 
                     }
 
-                    if (!tm.IsModelUpdateModel && !tm.IsUseDataCombine && tm.EvalDataPolisy == DataProcPolicyIDs.VALUE_RANGE_SELECT)
+                    if (!tm.IsModelUpdateModel && !tm.IsUseDataCombine && tm.EvalDataPolisy == DataProcPolicyIDs.RangePickingEvalData)
                     {
 
                         PrepareEvalRangeSelectDataSet(tm, token);
@@ -1210,7 +1210,7 @@ namespace SodaGui.Models.Overlay
 
 
                 if (!string.IsNullOrEmpty(tm.EvalutionDataPath) || tm.IsUseDataCombine || tm.IsModelUpdateModel ||
-                    tm.EvalDataPolisy == DataProcPolicyIDs.VALUE_RANGE_SELECT)
+                    tm.EvalDataPolisy == DataProcPolicyIDs.RangePickingEvalData)
                 {
                     evalDataPath = tm.EvalutionDataPath;
                 }
@@ -1268,7 +1268,7 @@ namespace SodaGui.Models.Overlay
                     if (!tm.IsUseDataCombine)
                     {
                         //モデル更新 or 指定範囲で分類の場合
-                        if (tm.IsModelUpdateModel || tm.EvalDataPolisy == DataProcPolicyIDs.VALUE_RANGE_SELECT)
+                        if (tm.IsModelUpdateModel || tm.EvalDataPolisy == DataProcPolicyIDs.RangePickingEvalData)
                         {
                             SettingMuxedProperty(tm, usedColumnList, targetStrColumnName);
                         }
@@ -1284,17 +1284,17 @@ namespace SodaGui.Models.Overlay
                             if (tm.IsUseDataCombine)
                             {
                                 ctx.SetInputInfoWithJoinPreproc(core.DatasetPreprocWrap);
-                                ctx.SetLearningConfig(LearnModelType.MULTI_CLASSIFICATION, targetStrColumnName, tgSrcStrColumnName, cvInfo);
+                                ctx.SetLearningConfig(LearnModelType.kType_MultiClassify, targetStrColumnName, tgSrcStrColumnName, cvInfo);
                             }
-                            else if (tm.IsModelUpdateModel || tm.EvalDataPolisy == DataProcPolicyIDs.VALUE_RANGE_SELECT)
+                            else if (tm.IsModelUpdateModel || tm.EvalDataPolisy == DataProcPolicyIDs.RangePickingEvalData)
                             {
                                 ctx.SetInputInfoWithDataMuxer(core.DataSetMuxerWrap);
-                                ctx.SetLearningConfig(LearnModelType.MULTI_CLASSIFICATION, targetStrColumnName, tgSrcStrColumnName, cvInfo);
+                                ctx.SetLearningConfig(LearnModelType.kType_MultiClassify, targetStrColumnName, tgSrcStrColumnName, cvInfo);
                             }
                             else
                             {
                                 ctx.SetInputInfo(pathTrainDataPath, pathTestDataPath, usedColumnList);
-                                ctx.SetLearningConfig(LearnModelType.MULTI_CLASSIFICATION, targetStrColumnName, tgSrcStrColumnName, cvInfo);
+                                ctx.SetLearningConfig(LearnModelType.kType_MultiClassify, targetStrColumnName, tgSrcStrColumnName, cvInfo);
                             }
 
                             estimationTimerTask = ctx.ExecEstimationAsync();
@@ -1336,7 +1336,7 @@ namespace SodaGui.Models.Overlay
 
                         //結分析列リストを作成する
                         ColumnListWrapper usedColumnListNew = null;
-                        if (tm.EvalDataPolisy == DataProcPolicyIDs.VALUE_RANGE_SELECT)
+                        if (tm.EvalDataPolisy == DataProcPolicyIDs.RangePickingEvalData)
                         {
                             this.SettingMuxedProperty(tm, null, null, true);
                             this.PrepareEvalRangeSelectDataSet(tm, token);
@@ -1401,7 +1401,7 @@ namespace SodaGui.Models.Overlay
                         }
                     }
 
-                    if (!tm.IsUseDataCombine && !tm.IsModelUpdateModel && tm.EvalDataPolisy == DataProcPolicyIDs.VALUE_RANGE_SELECT)
+                    if (!tm.IsUseDataCombine && !tm.IsModelUpdateModel && tm.EvalDataPolisy == DataProcPolicyIDs.RangePickingEvalData)
                     {
                         PrepareEvalRangeSelectDataSet(tm, token);
 
@@ -1744,7 +1744,7 @@ namespace SodaGui.Models.Overlay
                 string evalDataPath = string.Empty;
 
                 if (!string.IsNullOrEmpty(tm.EvalutionDataPath) || tm.IsUseDataCombine || tm.IsModelUpdateModel ||
-                    tm.EvalDataPolisy == DataProcPolicyIDs.VALUE_RANGE_SELECT)
+                    tm.EvalDataPolisy == DataProcPolicyIDs.RangePickingEvalData)
                 {
                     evalDataPath = tm.EvalutionDataPath;
                 }
@@ -1835,7 +1835,7 @@ namespace SodaGui.Models.Overlay
 
                     if (!tm.IsUseDataCombine)
                     {
-                        if (tm.IsModelUpdateModel || tm.EvalDataPolisy == DataProcPolicyIDs.VALUE_RANGE_SELECT)
+                        if (tm.IsModelUpdateModel || tm.EvalDataPolisy == DataProcPolicyIDs.RangePickingEvalData)
                         {
                             SettingMuxedProperty(tm, usedColumnList, targetStrColumnName);
                         }
@@ -1852,24 +1852,24 @@ namespace SodaGui.Models.Overlay
                             {
                                 ctx.SetInputInfo(pathTrainDataPath, pathTestDataPath, core.TimelineColumnListWrapper);
                                 ctx.SetTimelineConfig(core.TLForecastSeriesColumnInfoWrapper, tm.TimelinePeriodFromValue, tm.TimelinePeriodToValue);
-                                ctx.SetLearningConfig(LearnModelType.TIMELINE_REGRESSION, targetStrColumnName, null, cvInfo);
+                                ctx.SetLearningConfig(LearnModelType.kType_TimeRegression, targetStrColumnName, null, cvInfo);
                             }
                             else
                             {
                                 if (tm.IsUseDataCombine)
                                 {
                                     ctx.SetInputInfoWithJoinPreproc(core.DatasetPreprocWrap);
-                                    ctx.SetLearningConfig(LearnModelType.REGRESSION, targetStrColumnName, null, cvInfo);
+                                    ctx.SetLearningConfig(LearnModelType.kType_Regression, targetStrColumnName, null, cvInfo);
                                 }
-                                else if (tm.IsModelUpdateModel || tm.EvalDataPolisy == DataProcPolicyIDs.VALUE_RANGE_SELECT)
+                                else if (tm.IsModelUpdateModel || tm.EvalDataPolisy == DataProcPolicyIDs.RangePickingEvalData)
                                 {
                                     ctx.SetInputInfoWithDataMuxer(core.DataSetMuxerWrap);
-                                    ctx.SetLearningConfig(LearnModelType.REGRESSION, targetStrColumnName, null, cvInfo);
+                                    ctx.SetLearningConfig(LearnModelType.kType_Regression, targetStrColumnName, null, cvInfo);
                                 }
                                 else
                                 {
                                     ctx.SetInputInfo(pathTrainDataPath, pathTestDataPath, usedColumnList);
-                                    ctx.SetLearningConfig(LearnModelType.REGRESSION, targetStrColumnName, null, cvInfo);
+                                    ctx.SetLearningConfig(LearnModelType.kType_Regression, targetStrColumnName, null, cvInfo);
                                 }
                             }
 
@@ -1912,7 +1912,7 @@ namespace SodaGui.Models.Overlay
 
                         //結分析列リストを作成する
                         ColumnListWrapper usedColumnListNew = null;
-                        if (tm.EvalDataPolisy == DataProcPolicyIDs.VALUE_RANGE_SELECT)
+                        if (tm.EvalDataPolisy == DataProcPolicyIDs.RangePickingEvalData)
                         {
                             this.SettingMuxedProperty(tm, null, null, true);
                             this.PrepareEvalRangeSelectDataSet(tm, token);
@@ -1977,7 +1977,7 @@ namespace SodaGui.Models.Overlay
                         }
                     }
 
-                    if (!tm.IsUseDataCombine && !tm.IsModelUpdateModel && tm.EvalDataPolisy == DataProcPolicyIDs.VALUE_RANGE_SELECT)
+                    if (!tm.IsUseDataCombine && !tm.IsModelUpdateModel && tm.EvalDataPolisy == DataProcPolicyIDs.RangePickingEvalData)
                     {
                         PrepareEvalRangeSelectDataSet(tm, token);
 
@@ -2458,16 +2458,16 @@ namespace SodaGui.Models.Overlay
                 var prop = dataSetMuxerWrapper.CreatePropertySet();
                 switch (tm.EvalDataPolisy)
                 {
-                    case DataProcPolicyIDs.SPECIFIC_EVAL_DATA:
+                    case DataProcPolicyIDs.UseCustomEvalData:
                         if (! string.IsNullOrEmpty(tm.EvalutionDataPath))
                         {
                             PathStringWrapper path = PathStringWrapper.FromString(tm.EvalutionDataPath);
-                            prop.SetI32(CoreStringWrapper.FromString(PropertySetKeys.DataProcessPolicyID), (int)DataProcPolicyIDs.SPECIFIC_EVAL_DATA);
+                            prop.SetI32(CoreStringWrapper.FromString(PropertySetKeys.DataProcessPolicyID), (int)DataProcPolicyIDs.UseCustomEvalData);
                             prop.SetPath(CoreStringWrapper.FromString(PropertySetKeys.NewEvalDataPath), path);
                         }
                         break;
-                    case DataProcPolicyIDs.VALUE_RANGE_SELECT:
-                        prop.SetI32(CoreStringWrapper.FromString(PropertySetKeys.DataProcessPolicyID), (int)DataProcPolicyIDs.VALUE_RANGE_SELECT);
+                    case DataProcPolicyIDs.RangePickingEvalData:
+                        prop.SetI32(CoreStringWrapper.FromString(PropertySetKeys.DataProcessPolicyID), (int)DataProcPolicyIDs.RangePickingEvalData);
                         prop.SetStr(CoreStringWrapper.FromString(PropertySetKeys.ValueJudgingColumnName), CoreStringWrapper.FromString(tm.EvaluationRangeColumnname));
                         if (tm.EvaluationRangeType == TimeUnitType.UNKNOWN)
                         {
@@ -2487,7 +2487,7 @@ namespace SodaGui.Models.Overlay
                         {
                             var oldT = tm.ModelUpdateOldTraining;
 
-                            if (oldT.EvalDataPolisy == DataProcPolicyIDs.VALUE_RANGE_SELECT)
+                            if (oldT.EvalDataPolisy == DataProcPolicyIDs.RangePickingEvalData)
                             {
                                 if (System.IO.File.Exists(oldT.EvalutionDataPath))
                                 {
@@ -2516,8 +2516,8 @@ namespace SodaGui.Models.Overlay
                             }
                         }
                         break;
-                    case DataProcPolicyIDs.RANDOM_SELECT_BY_RATIO:
-                        prop.SetI32(CoreStringWrapper.FromString(PropertySetKeys.DataProcessPolicyID), (int)DataProcPolicyIDs.RANDOM_SELECT_BY_RATIO);
+                    case DataProcPolicyIDs.AutoPickingEvalData:
+                        prop.SetI32(CoreStringWrapper.FromString(PropertySetKeys.DataProcessPolicyID), (int)DataProcPolicyIDs.AutoPickingEvalData);
                         break;
                 }
 
@@ -2567,7 +2567,7 @@ namespace SodaGui.Models.Overlay
                 //新しい評価データのパスを差し換え
                 tm.EvalutionDataPath = evalRelativePath;
 
-                if (tm.EvalDataPolisy == DataProcPolicyIDs.VALUE_RANGE_SELECT)
+                if (tm.EvalDataPolisy == DataProcPolicyIDs.RangePickingEvalData)
                 {
                     var sourceDataSet = dataSetMuxerWrapper.GetUnextractedSourceDataSet();
 

@@ -225,7 +225,7 @@ namespace SodaGui.ViewModels.Overlay
         private bool IsEnableAutoCreate()
         {
             var usedTDList = training.TrainingDatas
-                .Where(td => td.IsUsed && (td.Column.GetUsage() != SodaCoreWrapper.ColumnUsage.Prediction))
+                .Where(td => td.IsUsed && (td.Column.GetUsage() != SodaCoreWrapper.ColumnUsage.TargetColumn))
                 .ToList();
 
             var predictionType = training.PredictionType == PredictionType.TimelinePrediction; // 時系列予測タイプである

@@ -530,7 +530,7 @@ namespace SodaGui.Models
             this.UpdateSourceModelName = String.Empty;
             this.IsUseOldLearningData = false;
             this.EvaluationRangeType = TimeUnitType.Invalid;
-            this.EvalDataPolisy = DataProcPolicyIDs.KeepAll;
+            this.EvalDataPolisy = DataProcPolicyIDs.AutoPickingEvalData;
             this.CompareLogCompareDataTable = String.Empty;
             this.CompareLogNewDataTable = String.Empty;
             this.CompareLogNewEvaValue = String.Empty;
@@ -605,7 +605,7 @@ namespace SodaGui.Models
             this.UpdateSourceModelName = String.Empty;
             this.IsUseOldLearningData = false;
             this.EvaluationRangeType = TimeUnitType.Invalid;
-            this.EvalDataPolisy = DataProcPolicyIDs.KeepAll;
+            this.EvalDataPolisy = DataProcPolicyIDs.AutoPickingEvalData;
             this.CompareLogCompareDataTable = String.Empty;
             this.CompareLogNewDataTable = String.Empty;
             this.CompareLogNewEvaValue = String.Empty;
@@ -3556,16 +3556,16 @@ namespace SodaGui.Models
                 var processContent = dt.ProcessContentWrap;
                 switch (processContent.GetModelType().GetValueOrDefault())
                 {
-                    case LearnModelType.BinaryClassification:
+                    case LearnModelType.kType_Classify:
                         this.PredictionType = PredictionType.BinaryClassification;
                         break;
-                    case LearnModelType.MultiClassification:
+                    case LearnModelType.kType_MultiClassify:
                         this.PredictionType = PredictionType.MultiClassification;
                         break;
-                    case LearnModelType.Regression:
+                    case LearnModelType.kType_Regression:
                         this.PredictionType = PredictionType.NumericalPrediction;
                         break;
-                    case LearnModelType.TimelineForecasting:
+                    case LearnModelType.kType_TimeRegression:
                         this.PredictionType = PredictionType.TimelinePrediction;
                         break;
                     default:
@@ -3666,7 +3666,7 @@ namespace SodaGui.Models
                 {
                     if (this.TrainingDatas[i].Column.IsRequiredInTLForcastingData() == isLagFeature)
                     {
-                        if (this.TrainingDatas[i].Column != null && this.TrainingDatas[i].Column.GetUsage() != ColumnUsage.PredictionTarget)
+                        if (this.TrainingDatas[i].Column != null && this.TrainingDatas[i].Column.GetUsage() != ColumnUsage.TargetColumn)
                         {
                             retData.Add(this.TrainingDatas[i].Column.GetColumnName().GetStr());
                         }

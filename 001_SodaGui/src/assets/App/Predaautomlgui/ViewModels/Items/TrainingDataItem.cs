@@ -69,7 +69,7 @@ namespace SodaGui.ViewModels.Items
         {
             get
             {
-                bool result = TrainingData.GetLearnabilityTypes() != LeanabilityFlags.NONE && TrainingData.CanDatasetPredictionTarget;
+                bool result = TrainingData.GetLearnabilityTypes() != LeanabilityFlags.kNothing && TrainingData.CanDatasetPredictionTarget;
                 return result;
             }
         }

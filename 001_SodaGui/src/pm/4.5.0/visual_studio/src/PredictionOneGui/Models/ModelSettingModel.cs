@@ -497,7 +497,7 @@ namespace SodaGui.Models
                                 // 正しくパッキングができていないので、親データも指定しておく
                                 errorPathList.Add(FileUtility.GetFileName(loadTraining.EvalutionDataPath));
                             }
-                            if (loadTraining.EvalDataPolisy == DataProcPolicyIDs.SUPPLY_OUTPUT)
+                            if (loadTraining.EvalDataPolisy == DataProcPolicyIDs.RangePickingEvalData)
                             {
                                 string exportDirPath = Path.Combine(loadTraining.TrainingPath, FileUtility.GetExportModelUpdateAllPath());
                                 string outputPath = Path.Combine(exportDirPath, Resources.IDS_ModelUpdate_AllOutputFileName);
