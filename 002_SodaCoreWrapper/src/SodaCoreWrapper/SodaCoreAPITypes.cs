@@ -185,6 +185,8 @@ namespace SodaCoreWrapper
         LP_ProcCreate = 0x0008,
         /// <summary>前処理実行権限</summary>
         LP_ProcRun = 0x0010,
+        /// <summary>H2O 権限</summary>
+        H2O = 0x0020,
         /// <summary>モデル生成権限</summary>
         LP_ModelGen = LP_Training | LP_Predict,
         /// <summary>前処理実行権限</summary>
@@ -901,6 +903,9 @@ namespace SodaCoreWrapper
 
         /// <summary>ForecastSeries column</summary>
         ForecastSeriesColumn = 0x00000004,
+
+        /// <summary>Excluded column (left out of the GUI column lists)</summary>
+        Excluded = 0x00000005,
     }
     #endregion
 

@@ -168,19 +168,19 @@ namespace SodaGui.Models
 			retCode = 0;
 
 			FeatureInfoWrapper loginFeatureWrap = null;
-			var lic_type = (paidOnly == true) ? (uint)LicTypeSelectFlag.Paid : (uint)LicTypeSelectFlag.Paid | (uint)LicTypeSelectFlag.Trial;
+			var lic_type = (paidOnly == true) ? (uint)LicTypeSelectFlag.Normal : (uint)LicTypeSelectFlag.Normal | (uint)LicTypeSelectFlag.Trial;
 
 			try
 			{
-				loginFeatureWrap = LoginPrimaryFeature(out retCode, lic_type, LicPermFlag.AnyUploadCategory);
+				loginFeatureWrap = LoginPrimaryFeature(out retCode, lic_type, LicPermFlag.ANY);
 
 				if (loginFeatureWrap == null)
 				{
-					loginFeatureWrap = LoginPrimaryFeature(out retCode, lic_type, LicPermFlag.Predict | LicPermFlag.H2O);
+					loginFeatureWrap = LoginPrimaryFeature(out retCode, lic_type, LicPermFlag.LP_Predict | LicPermFlag.H2O);
 
 					if (loginFeatureWrap == null)
 					{
-						loginFeatureWrap = LoginPrimaryFeature(out retCode, lic_type, LicPermFlag.Predict);
+						loginFeatureWrap = LoginPrimaryFeature(out retCode, lic_type, LicPermFlag.LP_Predict);
 					}
 				}
 
@@ -195,7 +195,7 @@ namespace SodaGui.Models
 							LogSendManager.SetLogElement(LogKeyName.UsedLicenseState, "TrialLiense");
 							LogSendManager.SetLogElement(LogKeyName.LicenseEndDate, feat.LicenseEndDate.ToString("yyyy/MM/dd"));
 
-							var paidLoginFeatureWrap = LoginPrimaryFeature(out retCode, (uint)LicTypeSelectFlag.Paid, LicPermFlag.Predict);
+							var paidLoginFeatureWrap = LoginPrimaryFeature(out retCode, (uint)LicTypeSelectFlag.Normal, LicPermFlag.LP_Predict);
 
 							if (paidLoginFeatureWrap != null)
 							{
@@ -399,7 +399,7 @@ namespace SodaGui.Models
 				var paidLicenseID = string.Empty;
 
 				int retCode;
-				var featureInfo = GetLogFeatureInfo(LicTypeSelectFlag.Paid, out retCode);
+				var featureInfo = GetLogFeatureInfo(LicTypeSelectFlag.Normal, out retCode);
 
 				if (featureInfo != null)
 				{
