@@ -55,11 +55,11 @@ namespace SodaGui.Models
             {
                 if (dataAnalyzerProject != null)
                 {
-                    SummaryFilterFlag filter = SummaryFilterFlag.Positive_Negative;
+                    SummaryFilterFlag filter = SummaryFilterFlag.Total;
                     switch (order)
                     {
                         case EffectivenessOrderType.Total:
-                            filter = SummaryFilterFlag.Positive_Negative;
+                            filter = SummaryFilterFlag.Total;
                             break;
                         case EffectivenessOrderType.Positive:
                             filter = SummaryFilterFlag.Positive;

@@ -739,7 +739,7 @@ namespace SodaGui.ViewModels
                 var fmt = string.Empty;
                 var value = string.Empty;
 
-                if (t.EvaluationRangeType == TimeUnitType.なし)
+                if (t.EvaluationRangeType == TimeUnitType.DATAORDER)
                 {
                     fmt = Resources.IDS_TrainingSetting_ItemRangeText_Format;
                     value = t.EvaluationRange.ToString();

@@ -38,7 +38,7 @@ namespace SodaGui.ViewModels.Overlay
 
 			SetCmbBoxItem(targetName);
 
-			if (Training.EvaluationRange != null && Training.EvaluationRangeType != TimeUnitType.Undefined) {
+			if (Training.EvaluationRange != null && Training.EvaluationRangeType != TimeUnitType.UNSPECIFIED) {
 				SelectedCmbValue = (TrainingData)TargetColumnList.FirstOrDefault(col => ((TrainingData)col.Value).Name.Equals(Training.EvaluationRangeColumnname))?.Value;
 				TimeType = Training.EvaluationRangeType;
 				SetRangeText(TimeType, Training.EvaluationRange);
@@ -267,7 +267,7 @@ namespace SodaGui.ViewModels.Overlay
 			var isSuccess = true;
 
 			try {
-				if (TimeType == TimeUnitType.DataOrder) {
+				if (TimeType == TimeUnitType.DATAORDER) {
 					var success = double.TryParse(DataOrderText, out double value);
 					if (success) {
 						Training.EvaluationRange = value;
@@ -278,29 +278,29 @@ namespace SodaGui.ViewModels.Overlay
 				}
 				else {
 					long value = 0;
-					if (TimeType == TimeUnitType.Years) {
+					if (TimeType == TimeUnitType.YEAR) {
 						MonthText = "1";
 						DayText = "1";
 						HourText = "0";
 						MinuteText = "0";
 						SecondText = "0";
 					}
-					else if (TimeType == TimeUnitType.Months) {
+					else if (TimeType == TimeUnitType.MONTH) {
 						DayText = "1";
 						HourText = "0";
 						MinuteText = "0";
 						SecondText = "0";
 					}
-					else if (TimeType == TimeUnitType.Days) {
+					else if (TimeType == TimeUnitType.DAY) {
 						HourText = "0";
 						MinuteText = "0";
 						SecondText = "0";
 					}
-					else if (TimeType == TimeUnitType.Hours) {
+					else if (TimeType == TimeUnitType.HOUR) {
 						MinuteText = "0";
 						SecondText = "0";
 					}
-					else if (TimeType == TimeUnitType.Minutes) {
+					else if (TimeType == TimeUnitType.MINUTE) {
 						SecondText = "0";
 					}
 
@@ -368,7 +368,7 @@ namespace SodaGui.ViewModels.Overlay
 					var statics = trainingData.Column.GetStatistics();
 
 					if (trainingData.DataType == TrainingDataType.Numerical) {
-						TimeType = TimeUnitType.DataOrder;
+						TimeType = TimeUnitType.DATAORDER;
 					}
 					else {
 						TimeType = statics.GetAppropriateTimeUnit();
@@ -377,13 +377,13 @@ namespace SodaGui.ViewModels.Overlay
 					var defaultValue = string.Empty;
 					var maxValue = string.Empty;
 					var minValue = string.Empty;
-					if (TimeType == TimeUnitType.DataOrder) {
+					if (TimeType == TimeUnitType.DATAORDER) {
 						rangeValue = statics.GetValueOfMinMaxRange(0.9);
 						defaultValue = rangeValue.ToString();
 						maxValue = statics.GetMaxValue().ToString();
 						minValue = statics.GetMinValue().ToString();
 					}
-					else if (TimeType == TimeUnitType.Unixtime || TimeType == TimeUnitType.DataOrder || TimeType == TimeUnitType.Undefined) {
+					else if (TimeType == TimeUnitType.UNSPECIFIED || TimeType == TimeUnitType.DATAORDER || TimeType == TimeUnitType.UNSPECIFIED) {
 						return;
 					}
 					else {
@@ -411,11 +411,11 @@ namespace SodaGui.ViewModels.Overlay
 
 		private void SetRangeText(TimeUnitType type, object rangeValue)
 		{
-			if (TimeType == TimeUnitType.DataOrder) {
+			if (TimeType == TimeUnitType.DATAORDER) {
 				DataOrderText = rangeValue.ToString();
 				IsTimelineColumn = false;
 			}
-			else if(TimeType == TimeUnitType.Unixtime || TimeType == TimeUnitType.DataOrder || TimeType == TimeUnitType.Undefined) {
+			else if(TimeType == TimeUnitType.UNSPECIFIED || TimeType == TimeUnitType.DATAORDER || TimeType == TimeUnitType.UNSPECIFIED) {
 				return;
 			}
 			else {
@@ -433,7 +433,7 @@ namespace SodaGui.ViewModels.Overlay
 		private void SetTimeType()
 		{
 			switch (TimeType) {
-				case TimeUnitType.Years:
+				case TimeUnitType.YEAR:
 					IsDataOrderVisible = false;
 					IsYearVisible = true;
 					IsMonthVisible = false;
@@ -442,7 +442,7 @@ namespace SodaGui.ViewModels.Overlay
 					IsMinuteVisible = false;
 					IsSecondVisible = false;
 					break;
-				case TimeUnitType.Months:
+				case TimeUnitType.MONTH:
 					IsDataOrderVisible = false;
 					IsYearVisible = true;
 					IsMonthVisible = true;
@@ -451,7 +451,7 @@ namespace SodaGui.ViewModels.Overlay
 					IsMinuteVisible = false;
 					IsSecondVisible = false;
 					break;
-				case TimeUnitType.Days:
+				case TimeUnitType.DAY:
 					IsDataOrderVisible = false;
 					IsYearVisible = true;
 					IsMonthVisible = true;
@@ -460,7 +460,7 @@ namespace SodaGui.ViewModels.Overlay
 					IsMinuteVisible = false;
 					IsSecondVisible = false;
 					break;
-				case TimeUnitType.Hours:
+				case TimeUnitType.HOUR:
 					IsDataOrderVisible = false;
 					IsYearVisible = true;
 					IsMonthVisible = true;
@@ -469,7 +469,7 @@ namespace SodaGui.ViewModels.Overlay
 					IsMinuteVisible = false;
 					IsSecondVisible = false;
 					break;
-				case TimeUnitType.Minutes:
+				case TimeUnitType.MINUTE:
 					IsDataOrderVisible = false;
 					IsYearVisible = true;
 					IsMonthVisible = true;
@@ -478,7 +478,7 @@ namespace SodaGui.ViewModels.Overlay
 					IsMinuteVisible = true;
 					IsSecondVisible = false;
 					break;
-				case TimeUnitType.Seconds:
+				case TimeUnitType.SECOND:
 					IsDataOrderVisible = false;
 					IsYearVisible = true;
 					IsMonthVisible = true;
@@ -487,7 +487,7 @@ namespace SodaGui.ViewModels.Overlay
 					IsMinuteVisible = true;
 					IsSecondVisible = true;
 					break;
-				case TimeUnitType.DataOrder:
+				case TimeUnitType.DATAORDER:
 					IsDataOrderVisible = true;
 					IsYearVisible = false;
 					IsMonthVisible = false;

@@ -863,7 +863,7 @@ namespace SodaGui.Utility
 
                 var context = DataAnalyzerProject.CreateTimeLineAnalysisContext();
 
-                context.Initialize(readFromWrapper, tlColStrWrap, targetColumnWrapper, TimeUnitType.Unsupported,
+                context.Initialize(readFromWrapper, tlColStrWrap, targetColumnWrapper, TimeUnitType.UNSPECIFIED,
                     -1L, (long)rowLimit);
 
                 TLAnalysisResult = context;

@@ -192,7 +192,7 @@ namespace SodaGui.ViewModels.Overlay
                 this.Training.EvalDataPolisy = SodaCoreWrapper.DataProcPolicyIDs.UseCustomEvalData;
                 this.Training.EvaluationRange = 0;
                 this.Training.EvaluationRangeColumnname = string.Empty;
-                this.Training.EvaluationRangeType = SodaCoreWrapper.TimeUnitType.Others;
+                this.Training.EvaluationRangeType = SodaCoreWrapper.TimeUnitType.UNSPECIFIED;
             }
             else if (this.IsItemRangeSelectCheck)
             {
@@ -205,7 +205,7 @@ namespace SodaGui.ViewModels.Overlay
                 this.Training.EvalDataPolisy = SodaCoreWrapper.DataProcPolicyIDs.AutoPickingEvalData;
                 this.Training.EvaluationRange = 0;
                 this.Training.EvaluationRangeColumnname = string.Empty;
-                this.Training.EvaluationRangeType = SodaCoreWrapper.TimeUnitType.Others;
+                this.Training.EvaluationRangeType = SodaCoreWrapper.TimeUnitType.UNSPECIFIED;
             }
             if (this.LearningStart != null)
             {
@@ -328,7 +328,7 @@ namespace SodaGui.ViewModels.Overlay
             string setDate = String.Empty;
             string formatString = string.Empty;
 
-            if (this.Training.EvaluationRangeType == SodaCoreWrapper.TimeUnitType.FixedTime)
+            if (this.Training.EvaluationRangeType == SodaCoreWrapper.TimeUnitType.DATAORDER)
             {
                 setDate = value.ToString();
                 formatString = Properties.Resources.IDS_TrainingSetting_ItemRangeText_Format;

@@ -2469,7 +2469,7 @@ namespace SodaGui.Models.Overlay
                     case DataProcPolicyIDs.RangePickingEvalData:
                         prop.SetI32(CoreStringWrapper.FromString(PropertySetKeys.DataProcessPolicyID), (int)DataProcPolicyIDs.RangePickingEvalData);
                         prop.SetStr(CoreStringWrapper.FromString(PropertySetKeys.ValueJudgingColumnName), CoreStringWrapper.FromString(tm.EvaluationRangeColumnname));
-                        if (tm.EvaluationRangeType == TimeUnitType.UNKNOWN)
+                        if (tm.EvaluationRangeType == TimeUnitType.DATAORDER)
                         {
                             if (!(tm.EvaluationRange is int))
                             {
@@ -2505,7 +2505,7 @@ namespace SodaGui.Models.Overlay
 
                                 //学習済みのモデルの評価データの条件を解析
                                 prop.SetStr(CoreStringWrapper.FromString(PropertySetKeys.ValueJudgingColumnNameForAssert), CoreStringWrapper.FromString(oldT.EvaluationRangeColumnname));
-                                if (oldT.EvaluationRangeType == TimeUnitType.UNKNOWN)
+                                if (oldT.EvaluationRangeType == TimeUnitType.DATAORDER)
                                 {
                                     prop.SetDouble(CoreStringWrapper.FromString(PropertySetKeys.ValueJudgingThresholdForAssert), (Double)oldT.EvaluationRange);
                                 }

@@ -670,8 +670,8 @@ namespace SodaGui.Models
                 case TimeUnitType.YEAR:
                     retUnit = PredPeriodUnit.Year;
                     break;
-                case TimeUnitType.HALF_YEAR:
-                case TimeUnitType.QUARTER:
+                case TimeUnitType.MONTH:
+                case TimeUnitType.EOM:
                     retUnit = PredPeriodUnit.Month;
                     break;
                 case TimeUnitType.DAY:
@@ -683,7 +683,7 @@ namespace SodaGui.Models
                 case TimeUnitType.MINUTE:
                     retUnit = PredPeriodUnit.Minute;
                     break;
-                case TimeUnitType.CONSIDER_AS_SEQUENCE:
+                case TimeUnitType.DATAORDER:
                     retUnit = PredPeriodUnit.Row;
                     break;
                 default:

@@ -320,8 +320,8 @@ namespace SodaGui.Models.Overlay
             }
 
             var estmFlag = prediction.IsAddPredictionReasons
-                                ? PredictEstimationTypeFlags.PredictEstimationType_WithReason
-                                : PredictEstimationTypeFlags.PredictEstimationType_Default;
+                                ? PredictEstimationTypeFlags.TargetWithReason
+                                : PredictEstimationTypeFlags.Target;
 
             ProcessInfoMapWrapper processInfoMap = null;
 
@@ -572,15 +572,15 @@ namespace SodaGui.Models.Overlay
                 PredictionConfigFlagIDs flags = PredictionConfigFlagIDs.None;
                 if (isAppendRawDara)
                 {
-                    flags |= PredictionConfigFlagIDs.Append_Raw_Data_To_Output_CSV;
+                    flags |= PredictionConfigFlagIDs.AppendRow;
                 }
                 if (isLabelOut)
                 {
-                    flags |= PredictionConfigFlagIDs.Label_Out_Raw_Data;
+                    flags |= PredictionConfigFlagIDs.LabelOut;
                 }
                 if (isOmitID)
                 {
-                    flags |= PredictionConfigFlagIDs.Omit_ID_From_Raw_Data;
+                    flags |= PredictionConfigFlagIDs.OmitID;
                 }
                 //予測理由付きで実行するか
                 if (withReason)
@@ -728,15 +728,15 @@ namespace SodaGui.Models.Overlay
                 PredictionConfigFlagIDs flags = PredictionConfigFlagIDs.None;
                 if (isAppendRawDara)
                 {
-                    flags |= PredictionConfigFlagIDs.Append_Raw_Data_To_Output_CSV;
+                    flags |= PredictionConfigFlagIDs.AppendRow;
                 }
                 if (isLabelOut)
                 {
-                    flags |= PredictionConfigFlagIDs.Label_Out_Raw_Data;
+                    flags |= PredictionConfigFlagIDs.LabelOut;
                 }
                 if (isOmitID)
                 {
-                    flags |= PredictionConfigFlagIDs.Omit_ID_From_Raw_Data;
+                    flags |= PredictionConfigFlagIDs.OmitID;
                 }
                 
                 //予測理由付きで実行するか

@@ -529,7 +529,7 @@ namespace SodaGui.Models
             this.TargetClassRatioText = string.Empty;
             this.UpdateSourceModelName = String.Empty;
             this.IsUseOldLearningData = false;
-            this.EvaluationRangeType = TimeUnitType.Invalid;
+            this.EvaluationRangeType = TimeUnitType.UNSPECIFIED;
             this.EvalDataPolisy = DataProcPolicyIDs.AutoPickingEvalData;
             this.CompareLogCompareDataTable = String.Empty;
             this.CompareLogNewDataTable = String.Empty;
@@ -604,7 +604,7 @@ namespace SodaGui.Models
             this.RelationPathList = new List<string>();
             this.UpdateSourceModelName = String.Empty;
             this.IsUseOldLearningData = false;
-            this.EvaluationRangeType = TimeUnitType.Invalid;
+            this.EvaluationRangeType = TimeUnitType.UNSPECIFIED;
             this.EvalDataPolisy = DataProcPolicyIDs.AutoPickingEvalData;
             this.CompareLogCompareDataTable = String.Empty;
             this.CompareLogNewDataTable = String.Empty;
@@ -1659,7 +1659,7 @@ namespace SodaGui.Models
                                 else if (String.Compare(ElmName_EvaluationRange, evaEl.Name) == 0)
                                 {
 
-                                    if (training.EvaluationRangeType == TimeUnitType.Count)
+                                    if (training.EvaluationRangeType == TimeUnitType.DATAORDER)
                                     {
                                         Double Value;
                                         if (!Double.TryParse(evaEl.InnerText, out Value))
