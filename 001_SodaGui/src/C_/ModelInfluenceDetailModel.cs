@@ -55,11 +55,11 @@ namespace SodaGui.Models
             {
                 if (dataAnalyzerProject != null)
                 {
-                    SummaryFilterFlag filter = SummaryFilterFlag.Positive_Negative;
+                    SummaryFilterFlag filter = SummaryFilterFlag.Total;
                     switch (order)
                     {
                         case EffectivenessOrderType.Total:
-                            filter = SummaryFilterFlag.Positive_Negative;
+                            filter = SummaryFilterFlag.Total;
                             break;
                         case EffectivenessOrderType.Positive:
                             filter = SummaryFilterFlag.Positive;
@@ -80,7 +80,7 @@ namespace SodaGui.Models
 
                     CoreStringListWrapper dispNameForCombine = CoreStringListWrapper.FromList(coreStringCombineDispNameList);
                     dataAnalyzerProject.ExportAnalysisSummaryWithRankAscendingOrder(tm.Core.AnalysisResult, tm.GetEvaluatonResultWrap(),
-                        OutputFileFormat.Csv, PathStringWrapper.FromString(outputPath), CoreStringWrapper.FromString(SettingManager.CultureName),
+                        OutputFileFormat.CSV, PathStringWrapper.FromString(outputPath), CoreStringWrapper.FromString(SettingManager.CultureName),
                         filter, CoreStringWrapper.FromString(label), CoreStringWrapper.FromString(series), dispNameForCombine);
                 }
             }

@@ -67,7 +67,7 @@ namespace SodaGui.ViewModels.Overlay
         /// </summary>
         public void Load()
         {
-            IsTemplateModeCreate = Dataset.ProcessContentWrap.GetBuildMode() == ProcessContentBuildModeIDs.Template;
+            IsTemplateModeCreate = Dataset.ProcessContentWrap.GetBuildMode() == ProcessContentBuildModeIDs.TemplateWizard;
 
             if (IsTemplateModeCreate)
             {
@@ -154,7 +154,7 @@ namespace SodaGui.ViewModels.Overlay
                         this.Token.SetAsyncTaskProxy(asyncApiTaskWrapper);
 
                         while (asyncApiTaskWrapper.WaitFor(1000u)
-                                    == IAsyncTaskProxy.WaitResult.WAIT_TIMEOUT)
+                                    == IAsyncTaskProxy.WaitResult.WaitTimeOut)
                         {
                             // no-op
                         }

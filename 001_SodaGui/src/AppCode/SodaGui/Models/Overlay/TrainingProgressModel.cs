@@ -90,7 +90,7 @@ namespace SodaGui.Models.Overlay
                     //学習に使う列情報を作成
                     ColumnListWrapper columnList = CreateUsedColumnList(tm);
 
-                    if (!tm.IsUseDataCombine && !tm.IsModelUpdateModel && tm.EvalDataPolisy != DataProcPolicyIDs.VALUE_RANGE_SELECT)
+                    if (!tm.IsUseDataCombine && !tm.IsModelUpdateModel && tm.EvalDataPolisy != DataProcPolicyIDs.RangePickingEvalData)
                     {
                         //学習に使う列の情報をファイルにする
                         tm.SaveColumnSelectionInfo(columnList);
@@ -255,10 +255,10 @@ namespace SodaGui.Models.Overlay
                                 column.SetColumnType(ColumnWrapper.ColumnTypeID.DATE);
                                 break;
                             case TrainingDataType.Number:
-                                column.SetColumnType(ColumnWrapper.ColumnTypeID.Number);
+                                column.SetColumnType(ColumnWrapper.ColumnTypeID.REAL);
                                 break;
                             case TrainingDataType.Text:
-                                column.SetColumnType(ColumnWrapper.ColumnTypeID.Text);
+                                column.SetColumnType(ColumnWrapper.ColumnTypeID.TEXT);
                                 break;
                             default:
                                 column.SetColumnType(ColumnWrapper.ColumnTypeID.None);
@@ -316,7 +316,7 @@ namespace SodaGui.Models.Overlay
                 tm.IsCrossValidation = true;
                 tm.EvalutionDataRowCount = rowCount;
             }
-            else if (string.IsNullOrEmpty(tm.EvalutionDataPath) && tm.EvalDataPolisy == DataProcPolicyIDs.RANDOM_SELECT_BY_RATIO)
+            else if (string.IsNullOrEmpty(tm.EvalutionDataPath) && tm.EvalDataPolisy == DataProcPolicyIDs.AutoPickingEvalData)
             {
                 //評価データが指定されていない場合
 
@@ -345,7 +345,7 @@ namespace SodaGui.Models.Overlay
                 {
                     var asyncRes = async.SplitDataSetAsync(srcFilePath, dataOutputFormat, dataOutputFormat, dataShuffle, null);
                     token.SetAsyncTaskProxy(asyncRes);
-                    do { } while (asyncRes.WaitFor(1000) == IAsyncTaskProxy.WaitResult.TimedOut);
+                    do { } while (asyncRes.WaitFor(1000) == IAsyncTaskProxy.WaitResult.WaitTimeOut);
                     token.SetAsyncTaskProxy(null);
 
                     var psList = asyncRes.GetPathList();
@@ -393,7 +393,7 @@ namespace SodaGui.Models.Overlay
 
         private void PrepareEvalRangeSelectDataSet(Training tm, IOperationToken token)
         {
-            if (tm.EvalDataPolisy == DataProcPolicyIDs.VALUE_RANGE_SELECT)
+            if (tm.EvalDataPolisy == DataProcPolicyIDs.RangePickingEvalData)
             {
                 string splittedTrainDataPath = string.Empty; //分割された学習データのパス
                 string splittedEvalDataPath = string.Empty; //分割された評価データのパス
@@ -411,7 +411,7 @@ namespace SodaGui.Models.Overlay
                 DataSetMuxerWrapper dataSetMuxerWrapper = tm.Core.DataSetMuxerWrap;
                 AsyncApiTaskWrapper asyncRes = dataSetMuxerWrapper.BuildMuxedDataSetAsync(null);
                 token.SetAsyncTaskProxy(asyncRes);
-                do { } while (asyncRes.WaitFor(1000) == IAsyncTaskProxy.WaitResult.TimedOut);
+                do { } while (asyncRes.WaitFor(1000) == IAsyncTaskProxy.WaitResult.WaitTimeOut);
                 token.SetAsyncTaskProxy(null);
 
                 var trainDataset = dataSetMuxerWrapper.GetTrainDataSet();
@@ -510,7 +510,7 @@ namespace SodaGui.Models.Overlay
                 {
                     var asyncRes = async.SplitDataSetAsync(srcFilePath, dataOutputFormat, dataOutputFormat, dataShuffle, null);
                     token.SetAsyncTaskProxy(asyncRes);
-                    do { } while (asyncRes.WaitFor(1000) == IAsyncTaskProxy.WaitResult.TimedOut);
+                    do { } while (asyncRes.WaitFor(1000) == IAsyncTaskProxy.WaitResult.WaitTimeOut);
                     token.SetAsyncTaskProxy(null);
 
                     var psList = asyncRes.GetPathList();
@@ -663,7 +663,7 @@ namespace SodaGui.Models.Overlay
                 string evalDataPath = string.Empty;
 
                 if (!string.IsNullOrEmpty(tm.EvalutionDataPath) || tm.IsUseDataCombine || tm.IsModelUpdateModel ||
-                    tm.EvalDataPolisy == DataProcPolicyIDs.VALUE_RANGE_SELECT)
+                    tm.EvalDataPolisy == DataProcPolicyIDs.RangePickingEvalData)
                 {
                     evalDataPath = tm.EvalutionDataPath;
                 }
@@ -720,7 +720,7 @@ namespace SodaGui.Models.Overlay
                 {
                     if (!tm.IsUseDataCombine)
                     {
-                        if (tm.IsModelUpdateModel || tm.EvalDataPolisy == DataProcPolicyIDs.VALUE_RANGE_SELECT)
+                        if (tm.IsModelUpdateModel || tm.EvalDataPolisy == DataProcPolicyIDs.RangePickingEvalData)
                         {
                             this.SettingMuxedProperty(tm, usedColumnList, targetStrColumnName);
                         }
@@ -736,22 +736,22 @@ namespace SodaGui.Models.Overlay
                             if (tm.IsUseDataCombine)
                             {
                                 ctx.SetInputInfoWithJoinPreproc(core.DatasetPreprocWrap);
-                                ctx.SetLearningConfig(LearnModelType.CLASSIFICATION, targetStrColumnName, predTgValue, cvInfo);
+                                ctx.SetLearningConfig(LearnModelType.kType_Classify, targetStrColumnName, predTgValue, cvInfo);
                             }
-                            else if (tm.IsModelUpdateModel || tm.EvalDataPolisy == DataProcPolicyIDs.VALUE_RANGE_SELECT)
+                            else if (tm.IsModelUpdateModel || tm.EvalDataPolisy == DataProcPolicyIDs.RangePickingEvalData)
                             {
                                 ctx.SetInputInfoWithDataMuxer(core.DataSetMuxerWrap);
-                                ctx.SetLearningConfig(LearnModelType.CLASSIFICATION, targetStrColumnName, predTgValue, cvInfo);
+                                ctx.SetLearningConfig(LearnModelType.kType_Classify, targetStrColumnName, predTgValue, cvInfo);
                             }
                             else
                             {
                                 ctx.SetInputInfo(pathTrainDataPath, pathTestDataPath, usedColumnList);
-                                ctx.SetLearningConfig(LearnModelType.CLASSIFICATION, targetStrColumnName, predTgValue, cvInfo);
+                                ctx.SetLearningConfig(LearnModelType.kType_Classify, targetStrColumnName, predTgValue, cvInfo);
                             }
 
                             estimationTimerTask = ctx.ExecEstimationAsync();
                             token.SetAsyncTaskProxy(estimationTimerTask);
-                            do { } while (estimationTimerTask.WaitFor(1000) == IAsyncTaskProxy.WaitResult.TimedOut);
+                            do { } while (estimationTimerTask.WaitFor(1000) == IAsyncTaskProxy.WaitResult.WaitTimeOut);
                             token.SetAsyncTaskProxy(null);
 
 
@@ -789,7 +789,7 @@ namespace SodaGui.Models.Overlay
 
                         //結分析列リストを作成する
                         ColumnListWrapper usedColumnListNew = null;
-                        if (tm.EvalDataPolisy == DataProcPolicyIDs.VALUE_RANGE_SELECT)
+                        if (tm.EvalDataPolisy == DataProcPolicyIDs.RangePickingEvalData)
                         {
                             this.SettingMuxedProperty(tm, null, null, true);
                             this.PrepareEvalRangeSelectDataSet(tm, token);
@@ -855,7 +855,7 @@ namespace SodaGui.Models.Overlay
 
                     }
 
-                    if (!tm.IsModelUpdateModel && !tm.IsUseDataCombine && tm.EvalDataPolisy == DataProcPolicyIDs.VALUE_RANGE_SELECT)
+                    if (!tm.IsModelUpdateModel && !tm.IsUseDataCombine && tm.EvalDataPolisy == DataProcPolicyIDs.RangePickingEvalData)
                     {
 
                         PrepareEvalRangeSelectDataSet(tm, token);
@@ -909,7 +909,7 @@ namespace SodaGui.Models.Overlay
 
                                     var calcStatTask = ctx.CalculateStatisticsAsync(pi);
                                     token.SetAsyncTaskProxy(calcStatTask);
-                                    do { } while (calcStatTask.WaitFor(1000) == IAsyncTaskProxy.WaitResult.TimedOut);
+                                    do { } while (calcStatTask.WaitFor(1000) == IAsyncTaskProxy.WaitResult.WaitTimeOut);
                                     token.SetAsyncTaskProxy(null);
                                     core.DataSetStatistics = calcStatTask.GetStatistics();
 
@@ -938,7 +938,7 @@ namespace SodaGui.Models.Overlay
                                 //評価データの読み込みが正常に行えるかのチェック
                                 var checkTask = async.CheckCorrectDataAvailabilityAsync(pathTestDataPath, core.DataSetStatistics, 1);
                                 token.SetAsyncTaskProxy(checkTask);
-                                do { } while (checkTask.WaitFor(1000) == IAsyncTaskProxy.WaitResult.TimedOut);
+                                do { } while (checkTask.WaitFor(1000) == IAsyncTaskProxy.WaitResult.WaitTimeOut);
                                 token.SetAsyncTaskProxy(null);
                                 checkTask.Join();
                             }
@@ -960,7 +960,7 @@ namespace SodaGui.Models.Overlay
                                 //学習実行
                                 var learnTask = async.LearningClassifyAsync(pathTrainDataPath, pathStatisticsPath, core.DataSetStatistics, cvInfo, pi);
                                 token.SetAsyncTaskProxy(learnTask);
-                                do { } while (learnTask.WaitFor(1000) == IAsyncTaskProxy.WaitResult.TimedOut);
+                                do { } while (learnTask.WaitFor(1000) == IAsyncTaskProxy.WaitResult.WaitTimeOut);
                                 token.SetAsyncTaskProxy(null);
 
                                 var end = DateTimeExtension.ConvertCurrentCultureDatetime(DateTime.Now);
@@ -1012,17 +1012,17 @@ namespace SodaGui.Models.Overlay
 
                                     taskEvalTask = comp.RunEvalCompareAsync(core.LearningModelClassify, trainPre.UsingLeaningModel,
                                         trainPre.Core.ModelEvaluationResultWithGraphPlots, pathTestDataPath, predTgValue, UnknownTargetValuePolicy,
-                                        reasonCountLimit, OutputFileFormat.UNKNOWN, pi, NotificationSink);
+                                        reasonCountLimit, OutputFileFormat.Default, pi, NotificationSink);
 
                                 }
                                 else
                                 {
                                     taskEvalTask = async.EvaluatorClassifyAsync(core.LearningModelClassify, pathTestDataPath, predTgValue, pathEvalOutcome,
-                                        PredictionConfigConstants.EvalRetDefault, OutputFileFormat.UNKNOWN, pi);
+                                        PredictionConfigConstants.EvalRetDefault, OutputFileFormat.Default, pi);
                                 }
 
                                 token.SetAsyncTaskProxy(taskEvalTask);
-                                do { } while (taskEvalTask.WaitFor(1000) == IAsyncTaskProxy.WaitResult.TimedOut);
+                                do { } while (taskEvalTask.WaitFor(1000) == IAsyncTaskProxy.WaitResult.WaitTimeOut);
                                 token.SetAsyncTaskProxy(null);
 
                                 if (taskEvalTask is AsyncEvaluationTaskWrapper)
@@ -1070,7 +1070,7 @@ namespace SodaGui.Models.Overlay
                                 var task = async.GenerateAdviceAsync(core.LearningModelClassify, tgSrcStrColumnName, pathTrainDataPath, pathTestDataPath,
                                     pathTestDataPath, pi);
                                 token.SetAsyncTaskProxy(task);
-                                do { } while (task.WaitFor(1000) == IAsyncTaskProxy.WaitResult.TimedOut);
+                                do { } while (task.WaitFor(1000) == IAsyncTaskProxy.WaitResult.WaitTimeOut);
                                 token.SetAsyncTaskProxy(null);
 
                                 adviceRet = task.GetAdviceResult();
@@ -1101,7 +1101,7 @@ namespace SodaGui.Models.Overlay
                                 }
 
                                 token.SetAsyncTaskProxy(task);
-                                do { } while (task.WaitFor(1000) == IAsyncTaskProxy.WaitResult.TimedOut);
+                                do { } while (task.WaitFor(1000) == IAsyncTaskProxy.WaitResult.WaitTimeOut);
                                 token.SetAsyncTaskProxy(null);
 
                                 if (task is AsyncAnalysisTaskWrapper)
@@ -1210,7 +1210,7 @@ namespace SodaGui.Models.Overlay
 
 
                 if (!string.IsNullOrEmpty(tm.EvalutionDataPath) || tm.IsUseDataCombine || tm.IsModelUpdateModel ||
-                    tm.EvalDataPolisy == DataProcPolicyIDs.VALUE_RANGE_SELECT)
+                    tm.EvalDataPolisy == DataProcPolicyIDs.RangePickingEvalData)
                 {
                     evalDataPath = tm.EvalutionDataPath;
                 }
@@ -1268,7 +1268,7 @@ namespace SodaGui.Models.Overlay
                     if (!tm.IsUseDataCombine)
                     {
                         //モデル更新 or 指定範囲で分類の場合
-                        if (tm.IsModelUpdateModel || tm.EvalDataPolisy == DataProcPolicyIDs.VALUE_RANGE_SELECT)
+                        if (tm.IsModelUpdateModel || tm.EvalDataPolisy == DataProcPolicyIDs.RangePickingEvalData)
                         {
                             SettingMuxedProperty(tm, usedColumnList, targetStrColumnName);
                         }
@@ -1284,22 +1284,22 @@ namespace SodaGui.Models.Overlay
                             if (tm.IsUseDataCombine)
                             {
                                 ctx.SetInputInfoWithJoinPreproc(core.DatasetPreprocWrap);
-                                ctx.SetLearningConfig(LearnModelType.MULTI_CLASSIFICATION, targetStrColumnName, tgSrcStrColumnName, cvInfo);
+                                ctx.SetLearningConfig(LearnModelType.kType_MultiClassify, targetStrColumnName, tgSrcStrColumnName, cvInfo);
                             }
-                            else if (tm.IsModelUpdateModel || tm.EvalDataPolisy == DataProcPolicyIDs.VALUE_RANGE_SELECT)
+                            else if (tm.IsModelUpdateModel || tm.EvalDataPolisy == DataProcPolicyIDs.RangePickingEvalData)
                             {
                                 ctx.SetInputInfoWithDataMuxer(core.DataSetMuxerWrap);
-                                ctx.SetLearningConfig(LearnModelType.MULTI_CLASSIFICATION, targetStrColumnName, tgSrcStrColumnName, cvInfo);
+                                ctx.SetLearningConfig(LearnModelType.kType_MultiClassify, targetStrColumnName, tgSrcStrColumnName, cvInfo);
                             }
                             else
                             {
                                 ctx.SetInputInfo(pathTrainDataPath, pathTestDataPath, usedColumnList);
-                                ctx.SetLearningConfig(LearnModelType.MULTI_CLASSIFICATION, targetStrColumnName, tgSrcStrColumnName, cvInfo);
+                                ctx.SetLearningConfig(LearnModelType.kType_MultiClassify, targetStrColumnName, tgSrcStrColumnName, cvInfo);
                             }
 
                             estimationTimerTask = ctx.ExecEstimationAsync();
                             token.SetAsyncTaskProxy(estimationTimerTask);
-                            do { } while (estimationTimerTask.WaitFor(1000) == IAsyncTaskProxy.WaitResult.TimedOut);
+                            do { } while (estimationTimerTask.WaitFor(1000) == IAsyncTaskProxy.WaitResult.WaitTimeOut);
                             token.SetAsyncTaskProxy(null);
 
                             ProcessInfMap = estimationTimerTask.GetProcessInfoMap();
@@ -1336,7 +1336,7 @@ namespace SodaGui.Models.Overlay
 
                         //結分析列リストを作成する
                         ColumnListWrapper usedColumnListNew = null;
-                        if (tm.EvalDataPolisy == DataProcPolicyIDs.VALUE_RANGE_SELECT)
+                        if (tm.EvalDataPolisy == DataProcPolicyIDs.RangePickingEvalData)
                         {
                             this.SettingMuxedProperty(tm, null, null, true);
                             this.PrepareEvalRangeSelectDataSet(tm, token);
@@ -1401,7 +1401,7 @@ namespace SodaGui.Models.Overlay
                         }
                     }
 
-                    if (!tm.IsUseDataCombine && !tm.IsModelUpdateModel && tm.EvalDataPolisy == DataProcPolicyIDs.VALUE_RANGE_SELECT)
+                    if (!tm.IsUseDataCombine && !tm.IsModelUpdateModel && tm.EvalDataPolisy == DataProcPolicyIDs.RangePickingEvalData)
                     {
                         PrepareEvalRangeSelectDataSet(tm, token);
 
@@ -1454,7 +1454,7 @@ namespace SodaGui.Models.Overlay
                                     }
                                     var calcStatTask = ctx.CalculateStatisticsAsync(pi);
                                     token.SetAsyncTaskProxy(calcStatTask);
-                                    do { } while (calcStatTask.WaitFor(1000) == IAsyncTaskProxy.WaitResult.TimedOut);
+                                    do { } while (calcStatTask.WaitFor(1000) == IAsyncTaskProxy.WaitResult.WaitTimeOut);
                                     token.SetAsyncTaskProxy(null);
                                     core.DataSetStatistics = calcStatTask.GetStatistics();
                                 }
@@ -1482,7 +1482,7 @@ namespace SodaGui.Models.Overlay
                                 //評価データ
                                 var checkTask = async.CheckCorrectDataAvailabilityAsync(pathTestDataPath, core.DataSetStatistics, 1);
                                 token.SetAsyncTaskProxy(checkTask);
-                                do { } while (checkTask.WaitFor(1000) == IAsyncTaskProxy.WaitResult.TimedOut); ;
+                                do { } while (checkTask.WaitFor(1000) == IAsyncTaskProxy.WaitResult.WaitTimeOut); ;
                                 token.SetAsyncTaskProxy(null);
                                 checkTask.Join();
                             }
@@ -1504,7 +1504,7 @@ namespace SodaGui.Models.Overlay
                                 //学習実行
                                 var learnTask = async.LearningClassifyAsync(pathTrainDataPath, pathStatisticsPath, core.DataSetStatistics, cvInfo, pi);
                                 token.SetAsyncTaskProxy(learnTask);
-                                do { } while (learnTask.WaitFor(1000) == IAsyncTaskProxy.WaitResult.TimedOut);
+                                do { } while (learnTask.WaitFor(1000) == IAsyncTaskProxy.WaitResult.WaitTimeOut);
                                 token.SetAsyncTaskProxy(null);
 
                                 var end = DateTimeExtension.ConvertCurrentCultureDatetime(DateTime.Now);
@@ -1554,17 +1554,17 @@ namespace SodaGui.Models.Overlay
                                     var reasonCountLimit = SettingManager.PredictReasonCountLimit;
 
                                     taskEvalTask = comp.RunEvalCompareAsync(core.LearningModelClassify, trainPre.UsingLeaningModel, trainPre.Core.ModelEvaluationResultMultiClassify,
-                                        pathTestDataPath, tgSrcStrColumnName, UnknownTargetValuePolicy, reasonCountLimit, OutputFileFormat.UNKNOWN, pi,
+                                        pathTestDataPath, tgSrcStrColumnName, UnknownTargetValuePolicy, reasonCountLimit, OutputFileFormat.Default, pi,
                                         NotificationSink);
                                 }
                                 else
                                 {
                                     taskEvalTask = async.EvaluatorMultiClassifyAsync(core.LearningModelClassify, pathTestDataPath, pathEvalOutcome,
-                                        PredictionConfigConstants.EvalRetDefault, OutputFileFormat.UNKNOWN, pi);
+                                        PredictionConfigConstants.EvalRetDefault, OutputFileFormat.Default, pi);
                                 }
 
                                 token.SetAsyncTaskProxy(taskEvalTask);
-                                do { } while (taskEvalTask.WaitFor(1000) == IAsyncTaskProxy.WaitResult.TimedOut);
+                                do { } while (taskEvalTask.WaitFor(1000) == IAsyncTaskProxy.WaitResult.WaitTimeOut);
                                 token.SetAsyncTaskProxy(null);
 
                                 if (taskEvalTask is AsyncEvaluationTaskWrapper)
@@ -1612,7 +1612,7 @@ namespace SodaGui.Models.Overlay
                                 var task = async.GenerateAdviceAsync(core.LearningModelClassify, predTgValue, pathTrainDataPath, pathTestDataPath,
                                     pathTestDataPath, pi);
                                 token.SetAsyncTaskProxy(task);
-                                do { } while (task.WaitFor(1000) == IAsyncTaskProxy.WaitResult.TimedOut);
+                                do { } while (task.WaitFor(1000) == IAsyncTaskProxy.WaitResult.WaitTimeOut);
                                 token.SetAsyncTaskProxy(null);
 
                                 adviceRet = task.GetAdviceResult();
@@ -1641,7 +1641,7 @@ namespace SodaGui.Models.Overlay
                                 }
 
                                 token.SetAsyncTaskProxy(task);
-                                do { } while (task.WaitFor(1000) == IAsyncTaskProxy.WaitResult.TimedOut);
+                                do { } while (task.WaitFor(1000) == IAsyncTaskProxy.WaitResult.WaitTimeOut);
                                 token.SetAsyncTaskProxy(null);
 
                                 if (task is AsyncAnalysisTaskWrapper)
@@ -1744,7 +1744,7 @@ namespace SodaGui.Models.Overlay
                 string evalDataPath = string.Empty;
 
                 if (!string.IsNullOrEmpty(tm.EvalutionDataPath) || tm.IsUseDataCombine || tm.IsModelUpdateModel ||
-                    tm.EvalDataPolisy == DataProcPolicyIDs.VALUE_RANGE_SELECT)
+                    tm.EvalDataPolisy == DataProcPolicyIDs.RangePickingEvalData)
                 {
                     evalDataPath = tm.EvalutionDataPath;
                 }
@@ -1835,7 +1835,7 @@ namespace SodaGui.Models.Overlay
 
                     if (!tm.IsUseDataCombine)
                     {
-                        if (tm.IsModelUpdateModel || tm.EvalDataPolisy == DataProcPolicyIDs.VALUE_RANGE_SELECT)
+                        if (tm.IsModelUpdateModel || tm.EvalDataPolisy == DataProcPolicyIDs.RangePickingEvalData)
                         {
                             SettingMuxedProperty(tm, usedColumnList, targetStrColumnName);
                         }
@@ -1852,30 +1852,30 @@ namespace SodaGui.Models.Overlay
                             {
                                 ctx.SetInputInfo(pathTrainDataPath, pathTestDataPath, core.TimelineColumnListWrapper);
                                 ctx.SetTimelineConfig(core.TLForecastSeriesColumnInfoWrapper, tm.TimelinePeriodFromValue, tm.TimelinePeriodToValue);
-                                ctx.SetLearningConfig(LearnModelType.TIMELINE_REGRESSION, targetStrColumnName, null, cvInfo);
+                                ctx.SetLearningConfig(LearnModelType.kType_TimeRegression, targetStrColumnName, null, cvInfo);
                             }
                             else
                             {
                                 if (tm.IsUseDataCombine)
                                 {
                                     ctx.SetInputInfoWithJoinPreproc(core.DatasetPreprocWrap);
-                                    ctx.SetLearningConfig(LearnModelType.REGRESSION, targetStrColumnName, null, cvInfo);
+                                    ctx.SetLearningConfig(LearnModelType.kType_Regression, targetStrColumnName, null, cvInfo);
                                 }
-                                else if (tm.IsModelUpdateModel || tm.EvalDataPolisy == DataProcPolicyIDs.VALUE_RANGE_SELECT)
+                                else if (tm.IsModelUpdateModel || tm.EvalDataPolisy == DataProcPolicyIDs.RangePickingEvalData)
                                 {
                                     ctx.SetInputInfoWithDataMuxer(core.DataSetMuxerWrap);
-                                    ctx.SetLearningConfig(LearnModelType.REGRESSION, targetStrColumnName, null, cvInfo);
+                                    ctx.SetLearningConfig(LearnModelType.kType_Regression, targetStrColumnName, null, cvInfo);
                                 }
                                 else
                                 {
                                     ctx.SetInputInfo(pathTrainDataPath, pathTestDataPath, usedColumnList);
-                                    ctx.SetLearningConfig(LearnModelType.REGRESSION, targetStrColumnName, null, cvInfo);
+                                    ctx.SetLearningConfig(LearnModelType.kType_Regression, targetStrColumnName, null, cvInfo);
                                 }
                             }
 
                             estimationTimerTask = ctx.ExecEstimationAsync();
                             token.SetAsyncTaskProxy(estimationTimerTask);
-                            do { } while (estimationTimerTask.WaitFor(1000) == IAsyncTaskProxy.WaitResult.TimedOut);
+                            do { } while (estimationTimerTask.WaitFor(1000) == IAsyncTaskProxy.WaitResult.WaitTimeOut);
                             token.SetAsyncTaskProxy(null);
 
                             ProcessInfMap = estimationTimerTask.GetProcessInfoMap();
@@ -1912,7 +1912,7 @@ namespace SodaGui.Models.Overlay
 
                         //結分析列リストを作成する
                         ColumnListWrapper usedColumnListNew = null;
-                        if (tm.EvalDataPolisy == DataProcPolicyIDs.VALUE_RANGE_SELECT)
+                        if (tm.EvalDataPolisy == DataProcPolicyIDs.RangePickingEvalData)
                         {
                             this.SettingMuxedProperty(tm, null, null, true);
                             this.PrepareEvalRangeSelectDataSet(tm, token);
@@ -1977,7 +1977,7 @@ namespace SodaGui.Models.Overlay
                         }
                     }
 
-                    if (!tm.IsUseDataCombine && !tm.IsModelUpdateModel && tm.EvalDataPolisy == DataProcPolicyIDs.VALUE_RANGE_SELECT)
+                    if (!tm.IsUseDataCombine && !tm.IsModelUpdateModel && tm.EvalDataPolisy == DataProcPolicyIDs.RangePickingEvalData)
                     {
                         PrepareEvalRangeSelectDataSet(tm, token);
 
@@ -2050,7 +2050,7 @@ namespace SodaGui.Models.Overlay
 
                                     var calcStatTask = ctx.CalculateStatisticsAsync(pi);
                                     token.SetAsyncTaskProxy(calcStatTask);
-                                    do { } while (calcStatTask.WaitFor(1000) == IAsyncTaskProxy.WaitResult.TimedOut);
+                                    do { } while (calcStatTask.WaitFor(1000) == IAsyncTaskProxy.WaitResult.WaitTimeOut);
                                     token.SetAsyncTaskProxy(null);
                                     core.DataSetStatistics = calcStatTask.GetStatistics();
                                 }
@@ -2078,7 +2078,7 @@ namespace SodaGui.Models.Overlay
                                 AsyncApiTaskWrapper check = null;
                                 check = async.CheckCorrectDataAvailabilityAsync(pathTestDataPath, core.DataSetStatistics, 1);
                                 token.SetAsyncTaskProxy(check);
-                                do { } while (check.WaitFor(1000) == IAsyncTaskProxy.WaitResult.TimedOut);
+                                do { } while (check.WaitFor(1000) == IAsyncTaskProxy.WaitResult.WaitTimeOut);
                                 token.SetAsyncTaskProxy(null);
                                 check.Join();
                             }
@@ -2110,7 +2110,7 @@ namespace SodaGui.Models.Overlay
                                 }
 
                                 token.SetAsyncTaskProxy(learnTask);
-                                do { } while (learnTask.WaitFor(1000) == IAsyncTaskProxy.WaitResult.TimedOut);
+                                do { } while (learnTask.WaitFor(1000) == IAsyncTaskProxy.WaitResult.WaitTimeOut);
                                 token.SetAsyncTaskProxy(null);
 
                                 var end = DateTimeExtension.ConvertCurrentCultureDatetime(DateTime.Now);
@@ -2158,7 +2158,7 @@ namespace SodaGui.Models.Overlay
                                 if (isTimeLine)
                                 {
                                     taskEvalTask = async.EvaluatorTimeRegressionAsync(core.LearningModelTimeRegression, pathTestDataPath, pathEvalOutcome,
-                                        PredictionConfigConstants.EvalRetDefault, OutputFileFormat.UNKNOWN, pi);
+                                        PredictionConfigConstants.EvalRetDefault, OutputFileFormat.Default, pi);
                                 }
                                 else if (tm.IsModelUpdateModel)
                                 {
@@ -2174,16 +2174,16 @@ namespace SodaGui.Models.Overlay
 
                                     taskEvalTask = comp.RunEvalCompareAsync(core.LearningModelRegression, trainPre.UsingLeaningModel,
                                         trainPre.Core.ModelEvaluationResultRegression, pathTestDataPath, tmpColName, UnknownTargetValuePolicy,
-                                        reasonCountLimit, OutputFileFormat.UNKNOWN, pi, NotificationSink);
+                                        reasonCountLimit, OutputFileFormat.Default, pi, NotificationSink);
                                 }
                                 else
                                 {
                                     taskEvalTask = async.EvaluatorRegressionAsync(core.LearningModelRegression, pathTestDataPath, pathEvalOutcome,
-                                        PredictionConfigConstants.EvalRetDefault, OutputFileFormat.UNKNOWN, pi);
+                                        PredictionConfigConstants.EvalRetDefault, OutputFileFormat.Default, pi);
                                 }
 
                                 token.SetAsyncTaskProxy(taskEvalTask);
-                                do { } while (taskEvalTask.WaitFor(1000) == IAsyncTaskProxy.WaitResult.TimedOut);
+                                do { } while (taskEvalTask.WaitFor(1000) == IAsyncTaskProxy.WaitResult.WaitTimeOut);
                                 token.SetAsyncTaskProxy(null);
 
                                 if (isTimeLine)
@@ -2252,7 +2252,7 @@ namespace SodaGui.Models.Overlay
                                 }
 
                                 token.SetAsyncTaskProxy(task);
-                                do { } while (task.WaitFor(1000) == IAsyncTaskProxy.WaitResult.TimedOut);
+                                do { } while (task.WaitFor(1000) == IAsyncTaskProxy.WaitResult.WaitTimeOut);
                                 token.SetAsyncTaskProxy(null);
 
                                 adviceRet = task.GetAdviceResult();
@@ -2289,7 +2289,7 @@ namespace SodaGui.Models.Overlay
                                 }
 
                                 token.SetAsyncTaskProxy(task);
-                                do { } while (task.WaitFor(1000) == IAsyncTaskProxy.WaitResult.TimedOut);
+                                do { } while (task.WaitFor(1000) == IAsyncTaskProxy.WaitResult.WaitTimeOut);
                                 token.SetAsyncTaskProxy(null);
 
                                 if (task is AsyncAnalysisTaskWrapper)
@@ -2364,7 +2364,7 @@ namespace SodaGui.Models.Overlay
 
                 var task = pp.BuildJoinedDataSetAsync(tm.CvInfo, pi, NotificationSink); ;
                 token.SetAsyncTaskProxy(task);
-                do { } while (task.WaitFor(1000) == IAsyncTaskProxy.WaitResult.TimedOut);
+                do { } while (task.WaitFor(1000) == IAsyncTaskProxy.WaitResult.WaitTimeOut);
                 token.SetAsyncTaskProxy(null);
 
                 //キャンセル確認。
@@ -2458,18 +2458,18 @@ namespace SodaGui.Models.Overlay
                 var prop = dataSetMuxerWrapper.CreatePropertySet();
                 switch (tm.EvalDataPolisy)
                 {
-                    case DataProcPolicyIDs.SPECIFIC_EVAL_DATA:
+                    case DataProcPolicyIDs.UseCustomEvalData:
                         if (! string.IsNullOrEmpty(tm.EvalutionDataPath))
                         {
                             PathStringWrapper path = PathStringWrapper.FromString(tm.EvalutionDataPath);
-                            prop.SetI32(CoreStringWrapper.FromString(PropertySetKeys.DataProcessPolicyID), (int)DataProcPolicyIDs.SPECIFIC_EVAL_DATA);
+                            prop.SetI32(CoreStringWrapper.FromString(PropertySetKeys.DataProcessPolicyID), (int)DataProcPolicyIDs.UseCustomEvalData);
                             prop.SetPath(CoreStringWrapper.FromString(PropertySetKeys.NewEvalDataPath), path);
                         }
                         break;
-                    case DataProcPolicyIDs.VALUE_RANGE_SELECT:
-                        prop.SetI32(CoreStringWrapper.FromString(PropertySetKeys.DataProcessPolicyID), (int)DataProcPolicyIDs.VALUE_RANGE_SELECT);
+                    case DataProcPolicyIDs.RangePickingEvalData:
+                        prop.SetI32(CoreStringWrapper.FromString(PropertySetKeys.DataProcessPolicyID), (int)DataProcPolicyIDs.RangePickingEvalData);
                         prop.SetStr(CoreStringWrapper.FromString(PropertySetKeys.ValueJudgingColumnName), CoreStringWrapper.FromString(tm.EvaluationRangeColumnname));
-                        if (tm.EvaluationRangeType == TimeUnitType.UNKNOWN)
+                        if (tm.EvaluationRangeType == TimeUnitType.DATAORDER)
                         {
                             if (!(tm.EvaluationRange is int))
                             {
@@ -2487,7 +2487,7 @@ namespace SodaGui.Models.Overlay
                         {
                             var oldT = tm.ModelUpdateOldTraining;
 
-                            if (oldT.EvalDataPolisy == DataProcPolicyIDs.VALUE_RANGE_SELECT)
+                            if (oldT.EvalDataPolisy == DataProcPolicyIDs.RangePickingEvalData)
                             {
                                 if (System.IO.File.Exists(oldT.EvalutionDataPath))
                                 {
@@ -2505,7 +2505,7 @@ namespace SodaGui.Models.Overlay
 
                                 //学習済みのモデルの評価データの条件を解析
                                 prop.SetStr(CoreStringWrapper.FromString(PropertySetKeys.ValueJudgingColumnNameForAssert), CoreStringWrapper.FromString(oldT.EvaluationRangeColumnname));
-                                if (oldT.EvaluationRangeType == TimeUnitType.UNKNOWN)
+                                if (oldT.EvaluationRangeType == TimeUnitType.DATAORDER)
                                 {
                                     prop.SetDouble(CoreStringWrapper.FromString(PropertySetKeys.ValueJudgingThresholdForAssert), (Double)oldT.EvaluationRange);
                                 }
@@ -2516,8 +2516,8 @@ namespace SodaGui.Models.Overlay
                             }
                         }
                         break;
-                    case DataProcPolicyIDs.RANDOM_SELECT_BY_RATIO:
-                        prop.SetI32(CoreStringWrapper.FromString(PropertySetKeys.DataProcessPolicyID), (int)DataProcPolicyIDs.RANDOM_SELECT_BY_RATIO);
+                    case DataProcPolicyIDs.AutoPickingEvalData:
+                        prop.SetI32(CoreStringWrapper.FromString(PropertySetKeys.DataProcessPolicyID), (int)DataProcPolicyIDs.AutoPickingEvalData);
                         break;
                 }
 
@@ -2567,7 +2567,7 @@ namespace SodaGui.Models.Overlay
                 //新しい評価データのパスを差し換え
                 tm.EvalutionDataPath = evalRelativePath;
 
-                if (tm.EvalDataPolisy == DataProcPolicyIDs.VALUE_RANGE_SELECT)
+                if (tm.EvalDataPolisy == DataProcPolicyIDs.RangePickingEvalData)
                 {
                     var sourceDataSet = dataSetMuxerWrapper.GetUnextractedSourceDataSet();
 

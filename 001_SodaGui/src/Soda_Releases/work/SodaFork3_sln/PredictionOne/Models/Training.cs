@@ -529,8 +529,8 @@ namespace SodaGui.Models
             this.TargetClassRatioText = string.Empty;
             this.UpdateSourceModelName = String.Empty;
             this.IsUseOldLearningData = false;
-            this.EvaluationRangeType = TimeUnitType.Invalid;
-            this.EvalDataPolisy = DataProcPolicyIDs.KeepAll;
+            this.EvaluationRangeType = TimeUnitType.UNSPECIFIED;
+            this.EvalDataPolisy = DataProcPolicyIDs.AutoPickingEvalData;
             this.CompareLogCompareDataTable = String.Empty;
             this.CompareLogNewDataTable = String.Empty;
             this.CompareLogNewEvaValue = String.Empty;
@@ -604,8 +604,8 @@ namespace SodaGui.Models
             this.RelationPathList = new List<string>();
             this.UpdateSourceModelName = String.Empty;
             this.IsUseOldLearningData = false;
-            this.EvaluationRangeType = TimeUnitType.Invalid;
-            this.EvalDataPolisy = DataProcPolicyIDs.KeepAll;
+            this.EvaluationRangeType = TimeUnitType.UNSPECIFIED;
+            this.EvalDataPolisy = DataProcPolicyIDs.AutoPickingEvalData;
             this.CompareLogCompareDataTable = String.Empty;
             this.CompareLogNewDataTable = String.Empty;
             this.CompareLogNewEvaValue = String.Empty;
@@ -1659,7 +1659,7 @@ namespace SodaGui.Models
                                 else if (String.Compare(ElmName_EvaluationRange, evaEl.Name) == 0)
                                 {
 
-                                    if (training.EvaluationRangeType == TimeUnitType.Count)
+                                    if (training.EvaluationRangeType == TimeUnitType.DATAORDER)
                                     {
                                         Double Value;
                                         if (!Double.TryParse(evaEl.InnerText, out Value))
@@ -3556,16 +3556,16 @@ namespace SodaGui.Models
                 var processContent = dt.ProcessContentWrap;
                 switch (processContent.GetModelType().GetValueOrDefault())
                 {
-                    case LearnModelType.BinaryClassification:
+                    case LearnModelType.kType_Classify:
                         this.PredictionType = PredictionType.BinaryClassification;
                         break;
-                    case LearnModelType.MultiClassification:
+                    case LearnModelType.kType_MultiClassify:
                         this.PredictionType = PredictionType.MultiClassification;
                         break;
-                    case LearnModelType.Regression:
+                    case LearnModelType.kType_Regression:
                         this.PredictionType = PredictionType.NumericalPrediction;
                         break;
-                    case LearnModelType.TimelineForecasting:
+                    case LearnModelType.kType_TimeRegression:
                         this.PredictionType = PredictionType.TimelinePrediction;
                         break;
                     default:
@@ -3597,17 +3597,17 @@ namespace SodaGui.Models
                     {
                         switch (col.GetType())
                         {
-                            case ColumnWrapper.ColumnTypeID.TLDateTime:
+                            case ColumnWrapper.ColumnTypeID.DATETIME:
                                 data.DataType = TrainingDataType.Date;
                                 break;
-                            case ColumnWrapper.ColumnTypeID.Number_Int:
-                            case ColumnWrapper.ColumnTypeID.Number:
+                            case ColumnWrapper.ColumnTypeID.INTEGER:
+                            case ColumnWrapper.ColumnTypeID.REAL:
                                 data.DataType = TrainingDataType.Number;
                                 break;
-                            case ColumnWrapper.ColumnTypeID.String:
+                            case ColumnWrapper.ColumnTypeID.STRING:
                                 data.DataType = TrainingDataType.String;
                                 break;
-                            case ColumnWrapper.ColumnTypeID.Text:
+                            case ColumnWrapper.ColumnTypeID.TEXT:
                                 data.DataType = TrainingDataType.Text;
                                 break;
 
@@ -3666,7 +3666,7 @@ namespace SodaGui.Models
                 {
                     if (this.TrainingDatas[i].Column.IsRequiredInTLForcastingData() == isLagFeature)
                     {
-                        if (this.TrainingDatas[i].Column != null && this.TrainingDatas[i].Column.GetUsage() != ColumnUsage.PredictionTarget)
+                        if (this.TrainingDatas[i].Column != null && this.TrainingDatas[i].Column.GetUsage() != ColumnUsage.TargetColumn)
                         {
                             retData.Add(this.TrainingDatas[i].Column.GetColumnName().GetStr());
                         }
