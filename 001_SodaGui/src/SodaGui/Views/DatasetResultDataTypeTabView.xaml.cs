@@ -1,0 +1,37 @@
+using System.Windows.Controls;
+
+using SodaGui.Views.Controls;
+
+namespace SodaGui.Views
+{
+    /// <summary>
+    /// DatasetResultDataTypeTabView.xaml の相互作用ロジック
+    /// </summary>
+    public partial class DatasetResultDataTypeTabView : UserControl, IScrollable
+    {
+        public DatasetResultDataTypeTabView()
+        {
+            InitializeComponent();
+        }
+
+        /// <summary>
+        /// 指定した縦位置までスクロールします。
+        /// </summary>
+        /// <param name="param">縦方向のオフセット</param>
+        public void ScrollToContent(object param)
+        {
+            if (param is double offset)
+            {
+                scrollViewer.ScrollToVerticalOffset(offset);
+            }
+        }
+
+        /// <summary>
+        /// スクロール位置を先頭に戻します。
+        /// </summary>
+        public void ResetScroll()
+        {
+            scrollViewer.ScrollToHome();
+        }
+    }
+}
