@@ -62,6 +62,7 @@ namespace SodaGui.ViewModels.Overlay
 
         /// <summary>実行中に取り消しが発生した場合の処理用トークン</summary>
         private OperationTokenSource opTokenSrc;
+        private readonly ILog Logger = LogManager.GetLogger(typeof(PredictionTimelinePreviewViewModel));
 
         /// <summary>
         /// コンストラクタ。

@@ -505,7 +505,7 @@ namespace SodaGui.ViewModels.Overlay
             {
                 if (FileUtility.ExistsDirectory(droppedValue[i]))
                 {
-                    string[] fileList = FileUtility.GetFileList(droppedValue[i], SearchOption.TopDirectoryOnly);
+                    var fileList = FileUtility.GetFileList(droppedValue[i], SearchOption.TopDirectoryOnly);
                     foreach (var item in fileList)
                     {
                         string extension = Path.GetExtension(item);
