@@ -1,3 +1,5 @@
+using System;
+
 namespace SodaGui.Utility
 {
     public static class ObjectExtension
@@ -8,6 +10,21 @@ namespace SodaGui.Utility
         public static T As<T>(this object obj) where T : class
         {
             return obj as T;
+        }
+
+        /// <summary>
+        /// 破棄します。破棄で発生した例外はログに残して無視します(finally 節での後始末用)。
+        /// </summary>
+        public static void TryDispose(this IDisposable obj)
+        {
+            try
+            {
+                obj.Dispose();
+            }
+            catch (Exception ex)
+            {
+                Logger.Warn(string.Format("[Warn] TryDispose {0} ErrorMessage = {1}", obj.GetType().Name, ex.Message));
+            }
         }
     }
 }
