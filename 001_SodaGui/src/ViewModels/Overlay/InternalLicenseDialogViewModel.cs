@@ -1,4 +1,3 @@
-using Log;
 
 using SodaGui.Models;
 using SodaGui.ViewModels.Commands;

@@ -4,7 +4,6 @@ using System.Collections.ObjectModel;
 using System.Windows.Input;
 using SodaCoreWrapper;
 using SodaGui.Interface;
-using SodaGui.Log;
 using SodaGui.Models;
 using SodaGui.Models.Overlay.Dataset;
 using SodaGui.Models.Overlay.Dataset.Template;

@@ -9,7 +9,6 @@ using SodaGui.Models;
 using SodaGui.Models.Overlay.Dataset;
 using SodaGui.Models.Overlay.Dataset.Template;
 using SodaGui.ViewModels.Commands;
-using SodaGui.Log;
 using SodaGui.Utility;
 using SodaGui.ViewModels.Items;
 using SodaGui.Models;

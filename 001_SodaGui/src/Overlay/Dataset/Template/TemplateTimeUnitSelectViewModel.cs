@@ -7,7 +7,6 @@ using SodaCoreWrapper;
 using SodaGui.Interface;
 using SodaGui.Models.Overlay.Dataset.Template;
 using SodaGui.ViewModels.Commands;
-using SodaGui.Log;
 using SodaGui.Models.Overlay.Dataset;
 using SodaGui.Properties;
 using SodaGui.Utility;

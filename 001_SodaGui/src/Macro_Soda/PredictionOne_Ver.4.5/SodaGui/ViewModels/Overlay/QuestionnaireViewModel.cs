@@ -10,7 +10,6 @@ using System.Linq;
 using System.Net;
 using System.Text.RegularExpressions;
 using System.Threading.Tasks;
-using SodaGui.Models.Log;
 
 namespace SodaGui.ViewModels.Overlay
 {
