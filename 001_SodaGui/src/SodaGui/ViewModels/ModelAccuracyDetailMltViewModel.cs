@@ -11,7 +11,6 @@ using System.Linq;
 using Microsoft.Win32;
 using SodaGui.Utility;
 using SodaGui.Converter;
-using static SodaGui.Utility.WindowsUtility;
 
 namespace SodaGui.ViewModels
 {

@@ -2,7 +2,6 @@ using Microsoft.Win32;
 using SodaCoreWrapper;
 using SodaGui.Models;
 using SodaGui.Utility;
-using SodaGui.Utility.UsbInfo;
 using SodaGui.ViewModels.Bases;
 using SodaGui.ViewModels.Items;
 using SodaGui.ViewModels.Overlay;

@@ -14,9 +14,6 @@ using System.Windows.Controls;
 using SodaGui.ViewModels.Bases;
 using SodaGui.Utility;
 using System.Windows.Input;
-using SodaGui.Utility.TourGuide;
-using SodaGui.Utility.DialogResourceMessageGuideTool;
-using SodaGui.Utility.TutorialSpeechBubbleGuideTool;
 
 namespace SodaGui.ViewModels.Overlay.Dataset.Custom
 {
