@@ -9,9 +9,19 @@ using Xunit;
 namespace SodaGui.Tests
 {
     /// <summary>
-    /// 設定の保存・読込、作業フォルダのパス規則、キャンセルトークンの規則のテスト。
-    /// SettingManager は静的なので、このクラスのテストは順に実行される(設定フォルダは一時フォルダに切り替える)。
+    /// SettingManager(静的)の設定フォルダを切り替えるテストの集まり。他のテストと並行して実行しない。
     /// </summary>
+    [CollectionDefinition(Name, DisableParallelization = true)]
+    public class SettingManagerCollection
+    {
+        public const string Name = "SettingManager";
+    }
+
+    /// <summary>
+    /// 設定の保存・読込、作業フォルダのパス規則、キャンセルトークンの規則のテスト。
+    /// 設定フォルダは一時フォルダに切り替える。
+    /// </summary>
+    [Collection(SettingManagerCollection.Name)]
     public class FoundationTests : IDisposable
     {
         private readonly string originalFolder;
@@ -236,10 +246,7 @@ namespace SodaGui.Tests
             public void Interrupt() { interrupt = true; }
             public bool IsCancelRequested() { return cancel; }
             public bool IsInterruptRequested() { return interrupt; }
-            public IAsyncTaskProxy.WaitResult WaitFor(uint millisec)
-            {
-                return cancel ? IAsyncTaskProxy.WaitResult.WaitComplete : IAsyncTaskProxy.WaitResult.WaitTimeOut;
-            }
+            public IAsyncTaskProxy.WaitResult WaitFor(uint millisec) { throw new NotSupportedException(); }
         }
     }
 }
