@@ -29,13 +29,16 @@ namespace SodaGui.Views.Controls
         }
 
         /// <summary>
-        /// アプリケーションのリソースのGIF画像を、指定のフレームレートで最初から再生します。
+        /// アプリケーションのリソースのGIF画像を、指定のフレームレートで最初から再生します(アニメーションでない画像は1フレームとして扱います)。
         /// </summary>
         /// <param name="resourceUri">リソースの相対URI(例: /Resources/Images/xxx.gif)</param>
         /// <param name="framesPerSecond">1秒あたりのフレーム数</param>
         public void SetImage(Uri resourceUri, double framesPerSecond)
         {
             Stop();
+            Image = null;
+            animationImage?.Dispose();
+            animationImage = null;
             try
             {
                 var resource = System.Windows.Application.GetResourceStream(resourceUri);
@@ -57,9 +60,8 @@ namespace SodaGui.Views.Controls
                 return;
             }
 
-            frameCount = animationImage.FrameDimensionsList.Length > 0 ? animationImage.GetFrameCount(FrameDimension.Time) : 1;
+            frameCount = ImageAnimator.CanAnimate(animationImage) ? animationImage.GetFrameCount(FrameDimension.Time) : 1;
             frameIndex = 0;
-            animationImage.SelectActiveFrame(FrameDimension.Time, frameIndex);
             Image = animationImage;
             frameTimer.Interval = Math.Max(1, (int)(1000.0 / framesPerSecond));
             frameTimer.Start();
