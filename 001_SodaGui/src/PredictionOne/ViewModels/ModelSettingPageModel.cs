@@ -3,6 +3,7 @@ using log4net;
 using SodaGui.Collections;
 using SodaGui.Models;
 using SodaGui.Properties;
+using SodaRes = SodaGui.Properties.Resources;
 using SodaGui.Utility;
 using SodaGui.ViewModels.AccountInfo;
 using SodaGui.ViewModels.Bases;
@@ -34,71 +35,10 @@ using System.Windows.Controls;
 
 namespace SodaGui.ViewModels
 {
-    public class ModelSettingPageModel : ProjectModelPageModel
+    public partial class ModelSettingPageModel : ProjectModelPageModel
     {
         #region プロパティ
 
-        /// <summary>
-        /// DataInsight一覧
-        /// </summary>
-        public ObservableCollection<ModelListItem> DataInsightItemList { get; set; }
-
-        /// <summary>
-        /// トレーニングモデルの結果View
-        /// </summary>
-        public ModelResultView ModelResultView { get; set; }
-
-        /// <summary>
-        /// トレーニングモデルの結果ビューモデル
-        /// </summary>
-        internal ModelResultViewModel ModelResultViewModel
-        {
-            get { return ModelResultView.DataContext as ModelResultViewModel; }
-        }
-
-        /// <summary>
-        /// データセットの結果View
-        /// </summary>
-        public DatasetResultView DatasetResultView { get; set; }
-
-        /// <summary>
-        /// データインサイトの結果View
-        /// </summary>
-        public DataInsightResultView DataInsightResultView { get; set; }
-
-        /// <summary>
-        /// トレーニング一覧
-        /// </summary>
-        public ObservableCollection<ModelListItem> TrainingModelItemList { get; set; }
-
-        /// <summary>
-        /// データセット一覧
-        /// </summary>
-        public ObservableCollection<ModelListItem> DataSetItemList { get; set; }
-
-
-        public bool IsFavoriteCheckEnable
-        {
-            get
-            {
-                if ((null != TrainingModelItemList) &&
-                    TrainingModelItemList.Where(item => item.ProjectLearnItems.FirstOrDefault(pLearn => pLearn.IsActive) != null).Count() > 0)
-                {
-                    return true;
-                }
-                if ((null != DataSetItemList) &&
-                    DataSetItemList.Where(item => item.ProjectLearnItems.FirstOrDefault(pLearn => pLearn.IsActive) != null).Count() > 0)
-                {
-                    return true;
-                }
-                if ((null != DataInsightItemList) &&
-                    DataInsightItemList.Where(item => item.ProjectLearnItems.FirstOrDefault(pLearn => pLearn.IsActive) != null).Count() > 0)
-                {
-                    return true;
-                }
-                return false;
-            }
-        }
         #endregion
 
         #region データセット
@@ -227,8 +167,8 @@ namespace SodaGui.ViewModels
                             datasetWizardVM,
                             verticalAlignment: VerticalAlignment.Stretch,
                             horizontalAlignment: HorizontalAlignment.Stretch,
-                            cancelDelegate: null,
-                            showLaunching: false
+                            handle_: null,
+                            cancelable: false
                         );
                 }
                 catch (Exception ex)
@@ -283,7 +223,7 @@ namespace SodaGui.ViewModels
                 viewModel.CompleteEvent += CreateDatasetSuccess;
                 viewModel.Load();
 
-                OverlayViewModel.Instance.ShowOverlay(view, viewModel, verticalAlignment: VerticalAlignment.Stretch, horizontalAlignment: HorizontalAlignment.Stretch, cancelDelegate: null, showLaunching: true);
+                OverlayViewModel.Instance.ShowOverlay(view, viewModel, verticalAlignment: VerticalAlignment.Stretch, horizontalAlignment: HorizontalAlignment.Stretch, handle_: null, cancelable: true);
             }
             catch (Exception ex)
             {
@@ -466,7 +406,7 @@ namespace SodaGui.ViewModels
 
                         result = Resources.IDS_InsightExport_Complete;
                         MsgBoxPresenter.ShowMessageBox(
-                            nameof(SodaRes.IDS_DataInsightExport_CompleteMsg),
+                            nameof(SodaRes.IDS_InsightExport_Complete),
                             null,
                             result,
                             (MsgResultState compstate, object compparam) =>
@@ -486,7 +426,7 @@ namespace SodaGui.ViewModels
                     {
                         result = Resources.IDS_InsightExport_Failed;
                         MsgBoxPresenter.ShowMessageBox(
-                            nameof(SodaRes.IDS_DataInsightExport_FailedMsg),
+                            nameof(SodaRes.IDS_InsightExport_Failed),
                             null,
                             result);
                     }
@@ -503,7 +443,7 @@ namespace SodaGui.ViewModels
                                 $"{nameof(ErrorMessage)} = '{exceptionMessage}'");
                 string result = Resources.IDS_InsightExport_Failed;
                 MsgBoxPresenter.ShowMessageBox(
-                        nameof(SodaRes.IDS_DataInsightExport_FailedMsg),
+                        nameof(SodaRes.IDS_InsightExport_Failed),
                         null,
                         result);
             }
@@ -552,7 +492,7 @@ namespace SodaGui.ViewModels
                 if (di == null)
                 {
                     resultMsg = Resources.IDS_InsightImport_Failed;
-                    resultMsgID = nameof(SodaRes.IDS_DataInsightImport_Failed);
+                    resultMsgID = nameof(SodaRes.IDS_InsightImport_Failed);
                     return;
                 }
 
@@ -563,12 +503,12 @@ namespace SodaGui.ViewModels
                 if (AddDataInsightItem(di))
                 {
                     resultMsg = Resources.IDS_InsightImport_Complete;
-                    resultMsgID = nameof(SodaRes.IDS_DataInsightImport_Complete);
+                    resultMsgID = nameof(SodaRes.IDS_InsightImport_Complete);
                 }
                 else
                 {
                     resultMsg = Resources.IDS_InsightImport_Failed;
-                    resultMsgID = nameof(SodaRes.IDS_DataInsightImport_Failed);
+                    resultMsgID = nameof(SodaRes.IDS_InsightImport_Failed);
                 }
             }
             catch (Exception ex)
@@ -577,7 +517,7 @@ namespace SodaGui.ViewModels
                 Logger.Error($"[{nameof(Error)}] {nameof(OnImportDataInsight)} " +
                                 $"{nameof(ErrorMessage)} = '{exceptionMessage}'");
                 resultMsg = Resources.IDS_InsightImport_Failed;
-                resultMsgID = nameof(SodaRes.IDS_DataInsightImport_Failed);
+                resultMsgID = nameof(SodaRes.IDS_InsightImport_Failed);
             }
             finally
             {

@@ -1,11 +1,11 @@
 using SodaGui.Logics;
 using SodaGui.Models;
-using SodaGui.Resources;
+using SodaGui.Properties;
 using SodaGui.Utility;
 using SodaGui.ViewModels.Commands;
 using SodaGui.ViewModels.Items;
 using SodaGui.Views;
-using SodaGui.Views.Popups;
+using SodaGui.Views.Popup;
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
