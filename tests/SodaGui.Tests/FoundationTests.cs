@@ -111,8 +111,8 @@ namespace SodaGui.Tests
         [Fact]
         public void WorkSpace_IsUnderSettingFolder_WithDatasetAndInsightFoldersAsProjectsSeeThem()
         {
-            // VariousSettingTabModel (設定画面) が表示するワークスペース
-            string workSpace = new VariousSettingTabModel().WorkSpacePath;
+            // 設定画面(VariousSettingTabModel)が表示し、Project がプロジェクトを置くワークスペース
+            string workSpace = FileUtility.GetWorkSpacePath();
 
             Assert.Equal(Path.Combine(tempFolder, "WorkSpace"), workSpace);
             Assert.True(Directory.Exists(workSpace));
