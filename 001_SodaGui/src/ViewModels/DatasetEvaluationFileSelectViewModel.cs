@@ -82,7 +82,7 @@ namespace SodaGui.ViewModels
 
 		public void Load()
 		{
-			IsTemplateModeCreate = Dataset.ProcessContentWrap.GetBuildMode() == ProcessContentBuildModeIDs.Template;
+			IsTemplateModeCreate = Dataset.ProcessContentWrap.GetBuildMode() == ProcessContentBuildModeIDs.TemplateWizard;
 			if (IsTemplateModeCreate)
 			{
 				TemplateAnotherFileSelectView view = new TemplateAnotherFileSelectView();
@@ -137,7 +137,7 @@ namespace SodaGui.ViewModels
 							do
 							{
 							}
-							while (pwrap.WaitFor(1000u) == IAsyncTaskProxy.WaitResult.StillActive);
+							while (pwrap.WaitFor(1000u) == IAsyncTaskProxy.WaitResult.WaitTimeOut);
 							Token.SetAsyncTaskProxy(null);
 							pwrap.Join();
 							return result;

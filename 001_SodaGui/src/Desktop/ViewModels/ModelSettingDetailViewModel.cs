@@ -729,7 +729,7 @@ namespace SodaGui.ViewModels
             this.NotifyPropertyChanged("PredictionValueText");
 
             //データ範囲
-            if (t.EvalDataPolisy == DataProcPolicyIDs.属性でデータを範囲指定)
+            if (t.EvalDataPolisy == DataProcPolicyIDs.RangePickingEvalData)
             {
                 if (t.EvaluationRange == null)
                 {
@@ -739,7 +739,7 @@ namespace SodaGui.ViewModels
                 var fmt = string.Empty;
                 var value = string.Empty;
 
-                if (t.EvaluationRangeType == TimeUnitType.なし)
+                if (t.EvaluationRangeType == TimeUnitType.DATAORDER)
                 {
                     fmt = Resources.IDS_TrainingSetting_ItemRangeText_Format;
                     value = t.EvaluationRange.ToString();
@@ -854,7 +854,7 @@ namespace SodaGui.ViewModels
 
                 if (tm.IsModelUpdateModel)
                 {
-                    this.usedEvalPath = tm.EvalDataPolisy == DataProcPolicyIDs.フォルダから評価用データセットを作成 ? string.Empty : evalPath;
+                    this.usedEvalPath = tm.EvalDataPolisy == DataProcPolicyIDs.AutoPickingEvalData ? string.Empty : evalPath;
                 }
                 else
                 {

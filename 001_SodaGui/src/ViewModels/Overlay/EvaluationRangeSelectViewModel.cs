@@ -37,7 +37,7 @@ namespace SodaGui.ViewModels.Overlay
 
 			SetCmbBoxItem(targetName);
 
-			if (Training.EvaluationRange != null && Training.EvaluationRangeType != TimeUnitType.Undefined) {
+			if (Training.EvaluationRange != null && Training.EvaluationRangeType != TimeUnitType.UNSPECIFIED) {
 				SelectedCmbValue = (TrainingData)TargetColumnList.FirstOrDefault(col => ((TrainingData)col.Value).Name.Equals(Training.EvaluationRangeColumnname))?.Value;
 				TimeType = Training.EvaluationRangeType;
 				SetRangeText(TimeType, Training.EvaluationRange);
@@ -266,7 +266,7 @@ namespace SodaGui.ViewModels.Overlay
 			var isSuccess = true;
 
 			try {
-				if (TimeType == TimeUnitType.DataOrder) {
+				if (TimeType == TimeUnitType.DATAORDER) {
 					var success = double.TryParse(DataOrderText, out double value);
 					if (success) {
 						Training.EvaluationRange = value;
@@ -277,29 +277,29 @@ namespace SodaGui.ViewModels.Overlay
 				}
 				else {
 					long value = 0;
-					if (TimeType == TimeUnitType.Years) {
+					if (TimeType == TimeUnitType.YEAR) {
 						MonthText = "1";
 						DayText = "1";
 						HourText = "0";
 						MinuteText = "0";
 						SecondText = "0";
 					}
-					else if (TimeType == TimeUnitType.Months) {
+					else if (TimeType == TimeUnitType.MONTH) {
 						DayText = "1";
 						HourText = "0";
 						MinuteText = "0";
 						SecondText = "0";
 					}
-					else if (TimeType == TimeUnitType.Days) {
+					else if (TimeType == TimeUnitType.DAY) {
 						HourText = "0";
 						MinuteText = "0";
 						SecondText = "0";
 					}
-					else if (TimeType == TimeUnitType.Hours) {
+					else if (TimeType == TimeUnitType.HOUR) {
 						MinuteText = "0";
 						SecondText = "0";
 					}
-					else if (TimeType == TimeUnitType.Minutes) {
+					else if (TimeType == TimeUnitType.MINUTE) {
 						SecondText = "0";
 					}
 
@@ -367,7 +367,7 @@ namespace SodaGui.ViewModels.Overlay
 					var statics = trainingData.Column.GetStatistics();
 
 					if (trainingData.DataType == TrainingDataType.Number) {
-						TimeType = TimeUnitType.DataOrder;
+						TimeType = TimeUnitType.DATAORDER;
 					}
 					else {
 						TimeType = statics.GetAppropriateTimeUnit();
@@ -376,13 +376,13 @@ namespace SodaGui.ViewModels.Overlay
 					var defaultValue = string.Empty;
 					var maxValue = string.Empty;
 					var minValue = string.Empty;
-					if (TimeType == TimeUnitType.DataOrder) {
+					if (TimeType == TimeUnitType.DATAORDER) {
 						rangeValue = statics.GetValueOfMinMaxRange(0.9);
 						defaultValue = rangeValue.ToString();
 						maxValue = statics.GetMaxValue().ToString();
 						minValue = statics.GetMinValue().ToString();
 					}
-					else if (TimeType == TimeUnitType.Unixtime || TimeType == TimeUnitType.DataOrder || TimeType == TimeUnitType.Undefined) {
+					else if (TimeType == TimeUnitType.UNSPECIFIED || TimeType == TimeUnitType.DATAORDER || TimeType == TimeUnitType.UNSPECIFIED) {
 						return;
 					}
 					else {
@@ -410,11 +410,11 @@ namespace SodaGui.ViewModels.Overlay
 
 		private void SetRangeText(TimeUnitType type, object rangeValue)
 		{
-			if (TimeType == TimeUnitType.DataOrder) {
+			if (TimeType == TimeUnitType.DATAORDER) {
 				DataOrderText = rangeValue.ToString();
 				IsTimelineColumn = false;
 			}
-			else if(TimeType == TimeUnitType.Unixtime || TimeType == TimeUnitType.DataOrder || TimeType == TimeUnitType.Undefined) {
+			else if(TimeType == TimeUnitType.UNSPECIFIED || TimeType == TimeUnitType.DATAORDER || TimeType == TimeUnitType.UNSPECIFIED) {
 				return;
 			}
 			else {
@@ -432,7 +432,7 @@ namespace SodaGui.ViewModels.Overlay
 		private void SetTimeType()
 		{
 			switch (TimeType) {
-				case TimeUnitType.Years:
+				case TimeUnitType.YEAR:
 					IsDataOrderVisible = false;
 					IsYearVisible = true;
 					IsMonthVisible = false;
@@ -441,7 +441,7 @@ namespace SodaGui.ViewModels.Overlay
 					IsMinuteVisible = false;
 					IsSecondVisible = false;
 					break;
-				case TimeUnitType.Months:
+				case TimeUnitType.MONTH:
 					IsDataOrderVisible = false;
 					IsYearVisible = true;
 					IsMonthVisible = true;
@@ -450,7 +450,7 @@ namespace SodaGui.ViewModels.Overlay
 					IsMinuteVisible = false;
 					IsSecondVisible = false;
 					break;
-				case TimeUnitType.Days:
+				case TimeUnitType.DAY:
 					IsDataOrderVisible = false;
 					IsYearVisible = true;
 					IsMonthVisible = true;
@@ -459,7 +459,7 @@ namespace SodaGui.ViewModels.Overlay
 					IsMinuteVisible = false;
 					IsSecondVisible = false;
 					break;
-				case TimeUnitType.Hours:
+				case TimeUnitType.HOUR:
 					IsDataOrderVisible = false;
 					IsYearVisible = true;
 					IsMonthVisible = true;
@@ -468,7 +468,7 @@ namespace SodaGui.ViewModels.Overlay
 					IsMinuteVisible = false;
 					IsSecondVisible = false;
 					break;
-				case TimeUnitType.Minutes:
+				case TimeUnitType.MINUTE:
 					IsDataOrderVisible = false;
 					IsYearVisible = true;
 					IsMonthVisible = true;
@@ -477,7 +477,7 @@ namespace SodaGui.ViewModels.Overlay
 					IsMinuteVisible = true;
 					IsSecondVisible = false;
 					break;
-				case TimeUnitType.Seconds:
+				case TimeUnitType.SECOND:
 					IsDataOrderVisible = false;
 					IsYearVisible = true;
 					IsMonthVisible = true;
@@ -486,7 +486,7 @@ namespace SodaGui.ViewModels.Overlay
 					IsMinuteVisible = true;
 					IsSecondVisible = true;
 					break;
-				case TimeUnitType.DataOrder:
+				case TimeUnitType.DATAORDER:
 					IsDataOrderVisible = true;
 					IsYearVisible = false;
 					IsMonthVisible = false;

@@ -42,7 +42,7 @@ namespace SodaGui.Models
             for (int relevantCol = 0; relevantCol < relevantCnt; relevantCol++)
             {
                 var tmpRelevant = summaryData.GetAt(relevantCol);
-                var tmpItem = new Effectiveness(summaryData.GetAt(relevantCol), SodaCoreWrapper.ColumnWrapper.ColumnTypeID.NA, type);
+                var tmpItem = new Effectiveness(summaryData.GetAt(relevantCol), SodaCoreWrapper.ColumnWrapper.ColumnTypeID.None, type);
                 timelineObjs.Add(tmpItem);
             }
 
@@ -486,7 +486,7 @@ namespace SodaGui.Models
         {
             try
             {
-                mcrw.ExportCorrectMatrix(OutputFileFormat.csv, PathStringWrapper.FromString(outputPath));
+                mcrw.ExportCorrectMatrix(OutputFileFormat.CSV, PathStringWrapper.FromString(outputPath));
             }
             catch (Exception ex)
             {
@@ -501,7 +501,7 @@ namespace SodaGui.Models
             {
                 if (analyzer != null && evalWrap != null)
                 {
-                    analyzer.ExportConfusionMatrix(evalWrap, OutputFileFormat.csv, PathStringWrapper.FromString(outputPath));
+                    analyzer.ExportConfusionMatrix(evalWrap, OutputFileFormat.CSV, PathStringWrapper.FromString(outputPath));
                 }
             }
             catch (Exception ex)
@@ -514,7 +514,7 @@ namespace SodaGui.Models
         {
             try
             {
-                mcrw.ExportComparationMetrics(OutputFileFormat.csv, PathStringWrapper.FromString(outputPath));
+                mcrw.ExportComparationMetrics(OutputFileFormat.CSV, PathStringWrapper.FromString(outputPath));
             }
             catch (Exception ex)
             {
