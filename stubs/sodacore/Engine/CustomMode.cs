@@ -607,7 +607,10 @@ namespace sodacore.Engine
                 }
             }
             var last = Steps.Last().Active;
-            c.OutputColumns = last.Count == 1 ? last[0].Table.ColumnNames.ToList() : new List<string>();
+            if (last.Count == 1)
+            {
+                c.SetOutput(last[0].Table);
+            }
             return c;
         }
 

@@ -170,6 +170,21 @@ namespace sodacore.Engine
 
         public List<string> OutputColumns { get; set; } = new List<string>();
 
+        /// <summary>出力の列の型 (ColumnType の値)。</summary>
+        public List<int> OutputTypes { get; set; } = new List<int>();
+
+        /// <summary>出力の列のうち目的変数にできるもの。</summary>
+        public List<string> PredictableColumns { get; set; } = new List<string>();
+
+        /// <summary>出力の列を覚える。</summary>
+        public void SetOutput(Table output)
+        {
+            var cols = ColumnAnalyzer.Analyze(output);
+            OutputColumns = cols.Select(c => c.Name).ToList();
+            OutputTypes = cols.Select(c => (int)c.Type).ToList();
+            PredictableColumns = cols.Where(c => c.LearnabilityTypes != Learnability.Nothing).Select(c => c.Name).ToList();
+        }
+
         public string TargetColumn { get; set; } = string.Empty;
 
         public string TimelineDateColumn { get; set; } = string.Empty;

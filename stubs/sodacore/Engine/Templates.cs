@@ -525,7 +525,7 @@ namespace sodacore.Engine
             {
                 c.Relations.Add(new InputRelation { LeftKeys = j.Keys.ToList(), RightKeys = j.OtherKeys.ToList() });
             }
-            c.OutputColumns = output.ColumnNames.ToList();
+            c.SetOutput(output);
             return c;
         }
 
