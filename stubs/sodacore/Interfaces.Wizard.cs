@@ -508,3 +508,17 @@ namespace sodacore
         }
     }
 }
+
+namespace sodacore
+{
+    public unsafe partial struct PluginControl_i
+    {
+        public string GetText() => O.Text;
+
+        public void SetText(string text)
+        {
+            O.Text = text ?? string.Empty;
+            O.NotifyChanged();
+        }
+    }
+}

@@ -3,7 +3,7 @@ using System.Windows;
 
 namespace SodaCoreWrapper
 {
-    public class PHJSAggregationColumn
+    public partial class PHJSAggregationColumn
     {
         private unsafe sodacore.ProcessHorizontalJoinSetting_i* ptr_;
         private int relIndex_;

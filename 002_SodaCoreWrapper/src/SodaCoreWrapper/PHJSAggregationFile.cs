@@ -2,7 +2,7 @@ using System.Windows;
 
 namespace SodaCoreWrapper
 {
-    public class PHJSAggregationFile
+    public partial class PHJSAggregationFile
     {
         private unsafe sodacore.ProcessHorizontalJoinSetting_i* ptr_;
         private int relIndex_;

@@ -2,7 +2,7 @@ using System.Windows;
 
 namespace SodaCoreWrapper
 {
-    public class PHJSRelation
+    public partial class PHJSRelation
     {
         private unsafe sodacore.ProcessHorizontalJoinSetting_i* ptr_;
         private int relIndex_;

@@ -1,7 +1,7 @@
 namespace SodaCoreWrapper
 {
     /// <summary>テンプレートウィザードのページの基底です。</summary>
-    public class WizardStepPageWrapper : SodaIFWrapper
+    public partial class WizardStepPageWrapper : SodaIFWrapper
     {
         internal unsafe WizardStepPageWrapper(sodacore.WizardStepPage_i* pIF)
             : base(pIF)

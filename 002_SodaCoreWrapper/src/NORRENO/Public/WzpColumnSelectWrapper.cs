@@ -4,7 +4,7 @@ using sodacore;
 
 namespace SodaCoreWrapper
 {
-  public class WzpColumnSelectWrapper : WzpProcessorStepWrapper
+  public partial class WzpColumnSelectWrapper : WzpProcessorStepWrapper
   {
     internal unsafe WzpColumnSelectWrapper(WzpColumnSelect_i* pIF) : base((WzpProcessorStep_i*)pIF)
     {

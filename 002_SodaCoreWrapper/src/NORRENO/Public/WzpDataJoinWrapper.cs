@@ -4,7 +4,7 @@ using sodacore;
 
 namespace SodaCoreWrapper
 {
-  public class WzpDataJoinWrapper : WizardStepPageWrapper
+  public partial class WzpDataJoinWrapper : WizardStepPageWrapper
   {
     internal unsafe WzpDataJoinWrapper(WzpDataJoin_i* pIF) : base(pIF)
     {

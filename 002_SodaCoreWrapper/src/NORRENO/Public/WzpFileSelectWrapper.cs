@@ -5,7 +5,7 @@ using sodacore;
 
 namespace SodaCoreWrapper
 {
-  public class WzpFileSelectWrapper : WizardStepPageWrapper
+  public partial class WzpFileSelectWrapper : WizardStepPageWrapper
   {
     internal unsafe WzpFileSelectWrapper(WzpFileSelect_i* pIF) : base(pIF)
     {

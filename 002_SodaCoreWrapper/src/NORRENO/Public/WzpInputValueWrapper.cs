@@ -4,7 +4,7 @@ using sodacore;
 
 namespace SodaCoreWrapper
 {
-  public class WzpInputValueWrapper : WzpProcessorStepWrapper
+  public partial class WzpInputValueWrapper : WzpProcessorStepWrapper
   {
     internal unsafe WzpInputValueWrapper(WzpInputValue_i* pIF) : base((WzpProcessorStep_i*)pIF)
     {

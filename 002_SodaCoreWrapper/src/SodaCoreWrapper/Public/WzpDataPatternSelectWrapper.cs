@@ -6,7 +6,7 @@ using sodacore;
 namespace SodaCoreWrapper
 {
 
-  public class WzpDataPatternSelectWrapper : WizardStepPageWrapper
+  public partial class WzpDataPatternSelectWrapper : WizardStepPageWrapper
   {
     internal unsafe WzpDataPatternSelectWrapper(WzpDataPatternSelect_i* pIF) : base(pIF)
     {

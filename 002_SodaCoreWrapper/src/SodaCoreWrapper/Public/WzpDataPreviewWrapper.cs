@@ -3,7 +3,7 @@ using sodacore;
 
 namespace SodaCoreWrapper
 {
-  public class WzpDataPreviewWrapper : WzpProcessorStepWrapper
+  public partial class WzpDataPreviewWrapper : WzpProcessorStepWrapper
   {
     internal unsafe WzpDataPreviewWrapper(WzpDataPreview_i* pIF) : base((WzpProcessorStep_i*)pIF)
     {

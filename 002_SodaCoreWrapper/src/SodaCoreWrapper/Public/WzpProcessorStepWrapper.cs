@@ -4,7 +4,7 @@ using sodacore;
 
 namespace SodaCoreWrapper
 {
-  public class WzpProcessorStepWrapper : WizardStepPageWrapper
+  public partial class WzpProcessorStepWrapper : WizardStepPageWrapper
   {
     internal unsafe WzpProcessorStepWrapper(WzpProcessorStep_i* pIF) : base(pIF)
     {

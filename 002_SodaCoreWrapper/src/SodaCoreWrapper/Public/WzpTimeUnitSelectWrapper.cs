@@ -3,7 +3,7 @@ using sodacore;
 
 namespace SodaCoreWrapper
 {
-  public class WzpTimeUnitSelectWrapper : WzpProcessorStepWrapper
+  public partial class WzpTimeUnitSelectWrapper : WzpProcessorStepWrapper
   {
     internal unsafe WzpTimeUnitSelectWrapper(WzpTimeUnitSelect_i* pIF) : base((WzpProcessorStep_i*)pIF)
     {
