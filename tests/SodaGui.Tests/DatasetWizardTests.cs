@@ -1,0 +1,235 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using SodaCoreWrapper;
+using Xunit;
+
+namespace SodaGui.Tests
+{
+    public class DatasetWizardTests : IDisposable
+    {
+        private readonly string dir = Path.Combine(Path.GetTempPath(), "SodaGuiWizardTests_" + Guid.NewGuid().ToString("N"));
+        private readonly SodaClassFactoryWrapper factory = new SodaClassFactoryWrapper();
+        private readonly DataAnalyzerProjectWrapper project;
+
+        public DatasetWizardTests()
+        {
+            Directory.CreateDirectory(dir);
+            project = (DataAnalyzerProjectWrapper)factory.CreateObject(typeof(DataAnalyzerProjectWrapper));
+        }
+
+        public void Dispose()
+        {
+            project.Dispose();
+            factory.Dispose();
+            Directory.Delete(dir, true);
+        }
+
+        private string Write(string name, params string[] lines)
+        {
+            var path = Path.Combine(dir, name);
+            File.WriteAllLines(path, lines);
+            return path;
+        }
+
+        private static List<string[]> ReadCsv(string path) => File.ReadAllLines(path).Select(l => l.Split(',')).ToList();
+
+        private static void CommitAndNext(TemplateWizardCtrlWrapper ctrl, WizardStepPageWrapper page)
+        {
+            Assert.True(page.IsPageInputSatisfied());
+            page.Commit();
+            if (ctrl.CanNext())
+            {
+                Assert.True(ctrl.MoveToNextPage());
+            }
+        }
+
+        private TemplateWizardCtrlWrapper StartTableTemplate(TemplateManagerWrapper manager)
+        {
+            var spec = manager.GetTemplateList(PathStringWrapper.FromString("en-US")).First(t => t.GetName().GetStr() == "TableTarget");
+            var ctrl = manager.CreateWizardController(spec);
+            var patternPage = (WzpDataPatternSelectWrapper)ctrl.GetCurrentPage();
+            patternPage.SetSelectedDataPattern(spec.GetDataPatterns().First(p => p.GetName().GetStr() == "OneTable"));
+            CommitAndNext(ctrl, patternPage);
+            return ctrl;
+        }
+
+        [Fact]
+        public void TemplateWizardFromFileSelectToCompleteBuildsDataSetWithChosenColumns()
+        {
+            var data = Write("customers.csv", "ID,Age,City,Score,Bought", "1,34,Tokyo,0.5,yes", "2,45,Osaka,0.7,no", "3,29,Tokyo,0.1,yes", "4,52,Nagoya,0.9,no");
+            using (var manager = project.CreateTemplateWizardManager())
+            using (var ctrl = StartTableTemplate(manager))
+            {
+                var filePage = (WzpFileSelectWrapper)ctrl.GetCurrentPage();
+                Assert.Equal(DataPatternIDs.Single, filePage.GetDataPatternId());
+                filePage.RegisterFiles(PathStringListWrapper.FromStringList(new List<string> { data }));
+                CommitAndNext(ctrl, filePage);
+
+                var targetPage = (WzpColumnSelectWrapper)ctrl.GetCurrentPage();
+                Assert.Equal(WzdColumnSelectPageTypeIDs.Target, targetPage.GetSelectTypeID());
+                targetPage.SetSelectedColumns(CoreStringListWrapper.FromStringList(new List<string> { "Bought" }));
+                CommitAndNext(ctrl, targetPage);
+
+                var columnPage = (WzpColumnSelectWrapper)ctrl.GetCurrentPage();
+                Assert.DoesNotContain("Bought", columnPage.GetCandidateColumnList().ToList().Select(c => c.GetColumnName().GetStr()));
+                columnPage.SetSelectedColumns(CoreStringListWrapper.FromStringList(new List<string> { "Age", "City" }));
+                CommitAndNext(ctrl, columnPage);
+
+                var preview = (WzpDataPreviewWrapper)ctrl.GetCurrentPage();
+                Assert.Equal(StepPageIDs.DataPreview, preview.GetStepPageId());
+                Assert.Equal(new[] { "Bought", "Age", "City" }, preview.GetStepCurrentColumnList().ToList().Select(c => c.GetColumnName().GetStr()));
+                CommitAndNext(ctrl, preview);
+                Assert.False(ctrl.CanNext());
+                Assert.True(ctrl.CanComplete());
+
+                var contentPath = Path.Combine(dir, "out", "content.xml");
+                var datasetPath = Path.Combine(dir, "out", "dataset.csv");
+                using (var task = ctrl.WizardCompleteAsync(PathStringWrapper.FromString(contentPath), PathStringWrapper.FromString(datasetPath)))
+                {
+                    task.Join();
+                }
+
+                var rows = ReadCsv(datasetPath);
+                Assert.Equal(new[] { "Bought", "Age", "City" }, rows[0]);
+                Assert.Equal(new[] { "no", "45", "Osaka" }, rows[2]);
+                Assert.Equal(5, rows.Count);
+
+                using (var content = project.LoadProcessContent(PathStringWrapper.FromString(contentPath)))
+                {
+                    Assert.Equal("Bought", content.GetTargetColumn().GetStr());
+                    Assert.Equal(0, content.FindMatchedFileIndex(PathStringWrapper.FromString(data)));
+                }
+            }
+        }
+
+        [Fact]
+        public void PageWhoseInputIsNotSatisfiedCannotMoveOn()
+        {
+            var data = Write("a.csv", "ID,Value,Label", "1,10,x", "2,20,y", "3,30,x");
+            using (var manager = project.CreateTemplateWizardManager())
+            using (var ctrl = StartTableTemplate(manager))
+            {
+                var filePage = (WzpFileSelectWrapper)ctrl.GetCurrentPage();
+                Assert.False(filePage.IsPageInputSatisfied());
+                Assert.Throws<SodaCoreException>(() => filePage.Commit());
+                Assert.False(ctrl.CanNext());
+                Assert.False(ctrl.MoveToNextPage());
+                Assert.Equal(StepPageIDs.FileSelect, ctrl.GetCurrentPage().GetStepPageId());
+
+                // 二つ登録しても一つのファイルのパターンでは進めない
+                filePage.RegisterFiles(PathStringListWrapper.FromStringList(new List<string> { data, data }));
+                Assert.False(filePage.IsPageInputSatisfied());
+
+                filePage.RegisterFiles(PathStringListWrapper.FromStringList(new List<string> { data }));
+                CommitAndNext(ctrl, filePage);
+                var targetPage = (WzpColumnSelectWrapper)ctrl.GetCurrentPage();
+                targetPage.SetSelectedColumns(CoreStringListWrapper.FromStringList(new List<string> { "NoSuchColumn" }));
+                Assert.False(targetPage.IsPageInputSatisfied());
+                Assert.Throws<SodaCoreException>(() => targetPage.Commit());
+                Assert.False(ctrl.CanNext());
+            }
+        }
+
+        private ProcessContentBuilderWrapper StartCustomMode(CustomModeManagerWrapper manager, params string[] paths)
+        {
+            var files = new List<ProcessInputFileWrapper>();
+            foreach (var p in paths)
+            {
+                var f = manager.CreateInputFile();
+                f.Initialize(PathStringWrapper.FromString(p));
+                files.Add(f);
+            }
+            Assert.False(manager.WillVerticalJoin(files));
+            var builder = manager.CreateContentBuilder();
+            builder.PushCustomModeInputStep(manager.CreateInputFileList(files));
+            return builder;
+        }
+
+        [Fact]
+        public void CustomModeJoinOfTwoFilesOnKeyGivesJoinedRows()
+        {
+            var customers = Write("customers.csv", "CustId,Name", "c1,Alice", "c2,Bob", "c3,Carol");
+            var orders = Write("orders.csv", "CustId,Amount", "c1,10", "c2,5", "c1,20");
+            using (var manager = project.CreateCustomModeManager())
+            using (var builder = StartCustomMode(manager, customers, orders))
+            {
+                Assert.Equal(2, builder.GetStepActivePreviewDatasets(0).Count);
+                var join = manager.CreatePluginInfoMgr().GetPluginInfoList().ToList().First(p => builder.IsHorizontalJoinPlugin(p.GetPluginName()));
+                Assert.NotNull(join);
+
+                var setting = builder.CreateLatestStepHorizontalJoinSetting();
+                Assert.Equal(new[] { "customers", "orders" }, setting.DatasetList.Select(d => d.Name));
+                setting.SetMainDataAndInitPage2(0);
+                var relation = setting.RelationList.Single();
+                Assert.Equal("orders", relation.Name);
+                Assert.Equal("CustId", relation.LeftJoinKeys[relation.SelectedLeftJoinKeyIndex]);
+                Assert.Equal("CustId", relation.RightJoinKeys.ElementAt(relation.SelectedRightJoinKeyIndex));
+
+                // orders は CustId が重複するので集計する (合計)
+                setting.InitPage3();
+                var amount = setting.AggregationFileList.Single().ColumnList.Single();
+                Assert.Equal("Amount", amount.Name);
+                amount.SelectedMethodIndex = amount.MethodList.IndexOf("Sum");
+
+                builder.PushHorizontalJoinStepWithSetting(setting);
+                Assert.True(builder.IsHorizontalJoinStep(1));
+                Assert.Single(builder.GetStepActivePreviewDatasets(1));
+
+                var outPath = Path.Combine(dir, "joined", "dataset.csv");
+                using (var task = builder.BuildAsync(PathStringWrapper.FromString(Path.Combine(dir, "joined", "content.xml")), PathStringWrapper.FromString(outPath), 1u))
+                {
+                    task.Join();
+                }
+                var rows = ReadCsv(outPath);
+                Assert.Equal(new[] { "CustId", "Name", "Amount" }, rows[0]);
+                Assert.Equal(new[] { "c1", "Alice", "30" }, rows[1]);
+                Assert.Equal(new[] { "c2", "Bob", "5" }, rows[2]);
+                Assert.Equal(new[] { "c3", "Carol", "" }, rows[3]);
+            }
+        }
+
+        [Fact]
+        public void CustomModeJoinOnKeysOfDifferentTypesIsRefused()
+        {
+            var left = Write("left.csv", "Id,Score", "1,10", "2,20");
+            var right = Write("right.csv", "Code,When", "x1,2020/01/01", "x2,2020/01/02");
+            using (var manager = project.CreateCustomModeManager())
+            using (var builder = StartCustomMode(manager, left, right))
+            {
+                var setting = builder.CreateLatestStepHorizontalJoinSetting();
+                setting.SetMainDataAndInitPage2(0);
+                Assert.Empty(setting.RelationList.Single().RightJoinKeys);
+                var ex = Assert.Throws<SodaCoreException>(() => setting.InitPage3());
+                Assert.Equal((int)SodaResult.SODA_E_PROCESS_NO_JOIN_KEY, ex.ErrorCode);
+            }
+        }
+
+        [Fact]
+        public void FilterPluginWithoutValueIsRefusedAndWithValueFiltersRows()
+        {
+            var data = Write("sales.csv", "Shop,Amount", "A,10", "B,25", "C,40");
+            var other = Write("stock.csv", "Item,Count", "p,1", "q,2");
+            using (var manager = project.CreateCustomModeManager())
+            using (var builder = StartCustomMode(manager, data, other))
+            {
+                var ds = builder.GetStepActivePreviewDatasets(0).First(d => d.GetName().GetStr() == "sales");
+                var setting = builder.CreateLatestStepProcessParamSetting(CoreStringWrapper.FromString("RowFilter"), ds.GetDatasetID(),
+                    CoreStringListWrapper.FromStringList(new List<string> { "Amount" }));
+                var root = (ProcessControlListWrapper)setting.GetControl(false);
+                var ex = Assert.Throws<SodaCoreException>(() => builder.PushPluginStepWithSetting(setting));
+                Assert.Equal((int)SodaResult.SODA_E_PLUGIN_DISPLAY_MESSAGE, ex.ErrorCode);
+
+                var condition = (ProcessComboBoxWrapper)root.Items[2];
+                condition.SelectedItem = ">=";
+                ((ProcessTextBoxWrapper)root.Items[3]).Text = "25";
+                builder.PushPluginStepWithSetting(setting);
+
+                var filtered = builder.GetStepActivePreviewDatasets(1).First(d => d.GetDatasetID() == ds.GetDatasetID());
+                var rows = ReadCsv(filtered.GetPath().GetStr());
+                Assert.Equal(new[] { "B", "C" }, rows.Skip(1).Select(r => r[0]));
+            }
+        }
+    }
+}
