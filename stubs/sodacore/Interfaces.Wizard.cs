@@ -108,9 +108,6 @@ namespace sodacore
 
     public unsafe partial struct PropertySet_i
     {
-        private IntPtr self;
-        private PropertySet O => (PropertySet)Native.Target(self);
-
         public MsgParam_i* GetForKey(string key)
         {
             object v;

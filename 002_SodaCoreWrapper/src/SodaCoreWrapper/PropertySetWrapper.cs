@@ -1,7 +1,7 @@
 namespace SodaCoreWrapper
 {
     /// <summary>名前つきの値の集まり (処理の設定) です。</summary>
-    public class PropertySetWrapper : SodaIFWrapper
+    public partial class PropertySetWrapper : SodaIFWrapper
     {
         internal unsafe PropertySetWrapper(sodacore.PropertySet_i* pIF)
             : base(pIF)

@@ -137,14 +137,8 @@ namespace SodaCoreWrapper
         }
     }
 
-    /// <summary>名前つきの値の集まりです。</summary>
-    public class PropertySetWrapper : SodaIFWrapper
+    public partial class PropertySetWrapper
     {
-        internal unsafe PropertySetWrapper(sodacore.PropertySet_i* pIF)
-            : base(pIF)
-        {
-        }
-
         /// <summary>キーの値。なければ null。</summary>
         public unsafe PropertyValueWrapper GetForKey(CoreStringWrapper key)
         {
