@@ -73,6 +73,7 @@ namespace SodaGui.Tests
                 CommitAndNext(ctrl, targetPage);
 
                 var columnPage = (WzpColumnSelectWrapper)ctrl.GetCurrentPage();
+                Assert.Equal(WzdColumnSelectPageTypeIDs.MultiSteps, columnPage.GetSelectTypeID());
                 Assert.DoesNotContain("Bought", columnPage.GetCandidateColumnList().ToList().Select(c => c.GetColumnName().GetStr()));
                 columnPage.SetSelectedColumns(CoreStringListWrapper.FromStringList(new List<string> { "Age", "City" }));
                 CommitAndNext(ctrl, columnPage);

@@ -21,12 +21,13 @@ namespace sodacore.Engine
         public const int DataJoin = 301;
     }
 
-    /// <summary>列選択ページの種類 (エンジン側の ID: 1 目的変数, 2 時刻, 10 普通, 11 複数)。</summary>
+    /// <summary>列選択ページの種類 (エンジン側の ID: 1 目的変数, 2 時刻, 10 普通 (1 列), 11 複数の列)。</summary>
     public static class ColumnSelectKinds
     {
         public const int Target = 1;
         public const int Timeline = 2;
         public const int Normal = 10;
+        public const int MultiSteps = 11;
     }
 
     /// <summary>データパターンの見本の表 (セルの値とスタイル)。</summary>
@@ -172,7 +173,7 @@ namespace sodacore.Engine
             basic.Patterns.Add(OneTable("Target"));
             basic.Patterns.Add(TwoTables("Target"));
             basic.Pages.Add(new PageDef { Kind = PageKinds.ColumnSelect, SubKind = ColumnSelectKinds.Target, Title = "Target", Description = "Select the column to predict." });
-            basic.Pages.Add(new PageDef { Kind = PageKinds.ColumnSelect, SubKind = ColumnSelectKinds.Normal, Title = "Columns", Description = "Select the columns to learn from." });
+            basic.Pages.Add(new PageDef { Kind = PageKinds.ColumnSelect, SubKind = ColumnSelectKinds.MultiSteps, Title = "Columns", Description = "Select the columns to learn from." });
             basic.Pages.Add(new PageDef { Kind = PageKinds.DataPreview, Title = "Preview", Description = "Check the data set." });
             list.Add(basic);
 
@@ -279,7 +280,7 @@ namespace sodacore.Engine
                 return Selected.Count == 1 && Candidates.Any(c => c.Name == Selected[0]);
             case PageKinds.ColumnSelect:
                 var cand = Candidates.Select(c => c.Name).ToList();
-                return Selected.Count >= 1 && Selected.All(cand.Contains) && (Def.SubKind == ColumnSelectKinds.Normal || Selected.Count == 1);
+                return Selected.Count >= 1 && Selected.All(cand.Contains) && (Def.SubKind == ColumnSelectKinds.MultiSteps || Selected.Count == 1);
             case PageKinds.TimeUnitSelect:
                 return Wizard.AvailableUnits(Input).Contains(TimeUnit);
             case PageKinds.InputValue:
@@ -326,7 +327,7 @@ namespace sodacore.Engine
             get
             {
                 var s = new HashSet<string>();
-                foreach (var p in Pages.Take(Index).Where(p => p.Kind == PageKinds.ColumnSelect && p.Def.SubKind != ColumnSelectKinds.Normal))
+                foreach (var p in Pages.Take(Index).Where(p => p.Kind == PageKinds.ColumnSelect && p.Def.SubKind != ColumnSelectKinds.MultiSteps))
                 {
                     s.UnionWith(p.Selected);
                 }
@@ -448,7 +449,7 @@ namespace sodacore.Engine
                 }
                 break;
             case PageKinds.ColumnSelect:
-                if (p.Def.SubKind == ColumnSelectKinds.Normal)
+                if (p.Def.SubKind == ColumnSelectKinds.MultiSteps)
                 {
                     var keep = UsedColumnsBefore(p).Concat(p.Selected).Distinct().ToList();
                     steps.Add(new ProcessStep { Kind = "SelectColumns", Columns = keep, Title = p.Def.Title, Description = "Keep the selected columns." });
@@ -469,7 +470,7 @@ namespace sodacore.Engine
         }
 
         private List<string> UsedColumnsBefore(WizardPage page) => Pages.TakeWhile(p => p != page)
-            .Where(p => p.Kind == PageKinds.ColumnSelect && p.Def.SubKind != ColumnSelectKinds.Normal && p.Committed)
+            .Where(p => p.Kind == PageKinds.ColumnSelect && p.Def.SubKind != ColumnSelectKinds.MultiSteps && p.Committed)
             .SelectMany(p => p.Selected).ToList();
 
         public string TargetColumn => Pages.Where(p => p.Kind == PageKinds.ColumnSelect && p.Def.SubKind == ColumnSelectKinds.Target && p.Committed).Select(p => p.Selected[0]).FirstOrDefault() ?? string.Empty;

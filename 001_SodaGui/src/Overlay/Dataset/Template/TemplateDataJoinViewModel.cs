@@ -91,7 +91,7 @@ namespace SodaGui.ViewModels.Overlay.Dataset.Template
                 {
                     this.Title = this.DataJoinWrap.GetStepTitle().ToString();
                     this.Description = this.DataJoinWrap.GetStepDesc().ToString();
-                    this.IsFirstJoinColumnSelect = this.DataJoinWrap.GetJoinPageType() == WzdJoinPageTypeIDs.FirstJoinPage;
+                    this.IsFirstJoinColumnSelect = this.DataJoinWrap.GetJoinPageType() == WzdJoinPageTypeIDs.Main;
                     if (this.IsFirstJoinColumnSelect)
                     {
                         this.Dataset.DatajoinColumnNameList.Clear();

@@ -36,7 +36,7 @@ namespace SodaGui.ViewModels.Overlay.Dataset.Template
             this.SelectableTimeunitItemCollection = new ObservableCollection<SelectableTimeUnitItem>();
             this.DispColumnList = new ObservableCollection<DispColumnItem>();
             this.TimeUnitSelectCmd = new SimpleCommand(this.OnTimeUnitSelected);
-            this.CurrentTimeUnitType = TimeUnitType.NONE;
+            this.CurrentTimeUnitType = TimeUnitType.NIL;
         }
 
         public bool SetWrapperPage(WizardStepPageWrapper stepPageWrap)

@@ -35,7 +35,7 @@ namespace SodaGui.ViewModels.Overlay.Dataset
             TargetItemList = new ObservableCollection<DispColumnItem>();
             Model = new TemplateSelectTargetModel();
             this.ColumnSelectableMode = TemplateColumnSelectableMode.Single;
-            this.ColumnSelectType = WzdColumnSelectPageTypeIDs.WzdColumnSelectPageType_eTimeSeriesColumnSelect;
+            this.ColumnSelectType = WzdColumnSelectPageTypeIDs.Normal;
             this.CanNext = false;
             this.InputFileName = string.Empty;
         }
@@ -182,25 +182,25 @@ namespace SodaGui.ViewModels.Overlay.Dataset
 
                 switch (this.ColumnSelectType)
                 {
-                    case WzdColumnSelectPageTypeIDs.WzdColumnSelectPageType_eTarget:
+                    case WzdColumnSelectPageTypeIDs.Target:
                         this.Model.SetSelectedColumn(this.ColumnSelectWrap, selectColumn);
                         this.Dataset.TargetColumnName = selectColumn;
                         LogSendManager.SetLogElement(LogKeyName.TemplateTargetColumnName, selectColumn);
                         break;
-                    case WzdColumnSelectPageTypeIDs.WzdColumnSelectPageType_eTimeSeries:
+                    case WzdColumnSelectPageTypeIDs.TimeSeries:
                         this.Model.SetSelectedColumn(this.ColumnSelectWrap, selectColumn);
                         this.Dataset.TargetTimelineSeriesName = selectColumn;
                         break;
-                    case WzdColumnSelectPageTypeIDs.WzdColumnSelectPageType_eTimeSeriesColumn:
+                    case WzdColumnSelectPageTypeIDs.Timeline:
                         this.Model.SetSelectedColumn(this.ColumnSelectWrap, selectColumn);
                         this.Dataset.TimelineColumnName = selectColumn;
                         LogSendManager.SetLogElement(LogKeyName.BaseTimeColumnName, selectColumn);       
                         break;
-                    case WzdColumnSelectPageTypeIDs.WzdColumnSelectPageType_eDependentColumnSelect:
+                    case WzdColumnSelectPageTypeIDs.MultiSteps:
                         this.Model.SetSelectedColumn(this.ColumnSelectWrap, this.Dataset.SelectedColumnNames, selectColumn);
                         this.Dataset.SelectedColumnNames.Add(selectColumn);
                         break;
-                    case WzdColumnSelectPageTypeIDs.WzdColumnSelectPageType_eTimeSeriesColumnSelect:
+                    case WzdColumnSelectPageTypeIDs.Normal:
                         this.Model.SetSelectedColumn(this.ColumnSelectWrap, selectColumn);
                         break;
                     default:

@@ -165,7 +165,7 @@ namespace SodaGui.Models.Overlay.Dataset
         /// </summary>
         public WzdColumnSelectPageTypeIDs GetColumnType(WzpColumnSelectWrapper colWrap)
         {
-			WzdColumnSelectPageTypeIDs typeId = WzdColumnSelectPageTypeIDs.Single;
+			WzdColumnSelectPageTypeIDs typeId = WzdColumnSelectPageTypeIDs.Normal;
 			
 			try
             {

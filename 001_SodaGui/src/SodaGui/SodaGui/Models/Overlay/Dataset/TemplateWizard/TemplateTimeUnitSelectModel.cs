@@ -52,22 +52,22 @@ namespace SodaGui.Models.Overlay.Dataset.Template
             string retStr;
             switch (type)
             {
-                case SodaCoreWrapper.TimeUnitType.TIMEUNIT_TYPE_YEAR:
+                case SodaCoreWrapper.TimeUnitType.YEAR:
                     retStr = "年ごと";
                     break;
-                case SodaCoreWrapper.TimeUnitType.TIMEUNIT_TYPE_MONTH:
+                case SodaCoreWrapper.TimeUnitType.MONTH:
                     retStr = "月ごと";
                     break;
-                case SodaCoreWrapper.TimeUnitType.TIMEUNIT_TYPE_DAY:
+                case SodaCoreWrapper.TimeUnitType.DAY:
                     retStr = "日ごと";
                     break;
-                case SodaCoreWrapper.TimeUnitType.TIMEUNIT_TYPE_HOUR:
+                case SodaCoreWrapper.TimeUnitType.HOUR:
                     retStr = "時間ごと";
                     break;
-                case SodaCoreWrapper.TimeUnitType.TIMEUNIT_TYPE_SECOND:
+                case SodaCoreWrapper.TimeUnitType.SECOND:
                     retStr = "秒ごと";
                     break;
-                case SodaCoreWrapper.TimeUnitType.TIMEUNIT_TYPE_WEEK:
+                case SodaCoreWrapper.TimeUnitType.WEEK:
                     retStr = "週ごと";
                     break;
                 default:

@@ -54,7 +54,7 @@ namespace SodaGui.ViewModels.Overlay.Dataset
             this.CurrentProject = proj;
             this.Model = new TemplateWizardModel();
             this.StepCollection = new ObservableCollection<TemplateStep>();
-            this.CurrentPageId = StepPageIDs.ID_001_PG_REG_PATTERN;
+            this.CurrentPageId = StepPageIDs.DataPatternSelect;
             this.Template = template;
             this.Load();
             this.IsCloseButtonVisible = true;
@@ -228,7 +228,7 @@ namespace SodaGui.ViewModels.Overlay.Dataset
                 var afterPage = (StepPageIDs)Enum.Parse(typeof(StepPageIDs), stepId.ToString());
 
                 // ステップ作成
-                this.CreateTemplateStepCollection(templateNameList, afterPage != StepPageIDs.ID_001_PG_REG_PATTERN);
+                this.CreateTemplateStepCollection(templateNameList, afterPage != StepPageIDs.DataPatternSelect);
 
                 if (this.StepCollection != null && this.StepCollection.Any())
                 {
@@ -346,7 +346,7 @@ namespace SodaGui.ViewModels.Overlay.Dataset
                 switch (this.CurrentPageId)
                 {
                     // パターン選択画面の場合、名称一覧再作成
-                    case StepPageIDs.ID_001_PG_REG_PATTERN:
+                    case StepPageIDs.DataPatternSelect:
                         var st = this.Model.GetTemplateNameList(this.WizardControllerWrap);
                         this.CreateTemplateStepCollection(st, false);
                         break;
@@ -418,7 +418,7 @@ namespace SodaGui.ViewModels.Overlay.Dataset
             try
             {
                 // パターン選択後の処理
-                if (this.CurrentPageId == StepPageIDs.ID_001_PG_REG_PATTERN)
+                if (this.CurrentPageId == StepPageIDs.DataPatternSelect)
                 {
                     var temp = this.CurrentWizardStepPageWrapper as WzpDataPatternSelectWrapper;
                     if (temp != null && this.Model.RegisterSelectedPattern(temp, this.Template.SelectedTemplatePattern.DataPattern))
@@ -434,8 +434,8 @@ namespace SodaGui.ViewModels.Overlay.Dataset
                 }
 
                 // 学習/評価データ選択の結果を保存
-                if (this.CurrentPageId == StepPageIDs.ID_002_PG_IMPORT_INPUT_FILE
-                    || this.CurrentPageId == StepPageIDs.ID_301_PG_CHOICE_HORIZONTAL_JOIN_KEY)
+                if (this.CurrentPageId == StepPageIDs.FileSelect
+                    || this.CurrentPageId == StepPageIDs.DataJoin)
                 {
                     var columnLists = new List<ColumnListWrapper>();
                     this.WizardControllerWrap.GetCommittedInputList().ForEach(file => columnLists.Add(file.GetColumnList()));
@@ -525,38 +525,38 @@ namespace SodaGui.ViewModels.Overlay.Dataset
 
             switch (id)
             {
-                case StepPageIDs.ID_001_PG_REG_PATTERN:
+                case StepPageIDs.DataPatternSelect:
                     view = new TemplatePatternSelectView();
                     pageViewModel = new TemplatePatternSelectViewModel(dt);
                     break;
 
-                case StepPageIDs.ID_002_PG_IMPORT_INPUT_FILE:
+                case StepPageIDs.FileSelect:
                     view = new TemplateFileSelectView();
                     pageViewModel = new TemplateFileSelectViewModel(dt);
                     (pageViewModel as TemplateFileSelectViewModel).setDatasetNameEvent += SetDatasetName;
                     break;
 
-                case StepPageIDs.ID_011_PG_CHOICE_INPUT_CHECKMARK:
+                case StepPageIDs.ColumnSelect:
                     view = new TemplateSelectTargetView();
                     pageViewModel = new TemplateSelectTargetViewModel(dt);
                     break;
 
-                case StepPageIDs.ID_301_PG_CHOICE_HORIZONTAL_JOIN_KEY:
+                case StepPageIDs.DataJoin:
                     view = new TemplateDataJoinView();
                     pageViewModel = new TemplateDataJoinViewModel(dt);
                     break;
 
-                case StepPageIDs.ID_021_PG_CHOICE_PERIOD_OR_TIMERANGE:
+                case StepPageIDs.TimeUnitSelect:
                     view = new TemplateTimeUnitSelectView();
                     pageViewModel = new TemplateTimeUnitSelectViewModel(dt);
                     break;
 
-                case StepPageIDs.ID_031_PG_FIX_VALUE_INPUT:
+                case StepPageIDs.InputValue:
                     view = new TemplateInputValueView();
                     pageViewModel = new TemplateInputValueViewModel(dt);
                     break;
 
-                case StepPageIDs.ID_101_PG_DATA_PREVIEW:
+                case StepPageIDs.DataPreview:
                     view = new TemplateDataPreviewView();
                     pageViewModel = new TemplateDataPreviewViewModel(dt);
                     break;
