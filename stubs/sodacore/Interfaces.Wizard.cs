@@ -27,7 +27,7 @@ namespace sodacore
         }
     }
 
-    /// <summary>RowScanner_i を表から作る (作業ファイルに書き出して開く)。</summary>
+    /// <summary>RowScanner_i を表から作る (作業ファイルに書き出して開き、読んだら消す)。</summary>
     internal static unsafe class Preview
     {
         public static RowScanner_i* Scanner(Table t)
@@ -35,7 +35,14 @@ namespace sodacore
             var path = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "sodacore_preview_" + Guid.NewGuid().ToString("N") + ".csv");
             t.Write(path, FileFormat.Csv);
             var s = new RowScanner();
-            s.Open(path);
+            try
+            {
+                s.Open(path);
+            }
+            finally
+            {
+                System.IO.File.Delete(path);
+            }
             return Native.New<RowScanner_i>(s);
         }
 
@@ -511,6 +518,9 @@ namespace sodacore
     public unsafe partial struct PluginControl_i
     {
         public string GetText() => O.Text;
+
+        /// <summary>グリッドの列数 (グリッドでなければ 1)。</summary>
+        public int GetGridColumnCount() => (O as PluginGrid)?.ColumnCount ?? 1;
 
         public void SetText(string text)
         {

@@ -192,6 +192,57 @@ namespace SodaGui.Tests
         }
 
         [Fact]
+        public void SavedCustomContentIsAppliedToOtherFilesAndNeedsTheirKeyColumns()
+        {
+            var contentPath = Path.Combine(dir, "built", "content.xml");
+            using (var manager = project.CreateCustomModeManager())
+            {
+                using (var builder = StartCustomMode(manager, Write("m.csv", "Id,Name", "1,a", "2,b"), Write("s.csv", "Id,Qty", "1,3", "1,4", "2,5")))
+                {
+                    var setting = builder.CreateLatestStepHorizontalJoinSetting();
+                    setting.SetMainDataAndInitPage2(0);
+                    setting.InitPage3();
+                    builder.PushHorizontalJoinStepWithSetting(setting);
+                    using (var task = builder.BuildAsync(PathStringWrapper.FromString(contentPath), PathStringWrapper.FromString(Path.Combine(dir, "built", "data.csv")), 1u))
+                    {
+                        task.Join();
+                    }
+                }
+
+                using (var content = project.LoadProcessContent(PathStringWrapper.FromString(contentPath)))
+                {
+                    Assert.Equal(ProcessContentBuildModeIDs.CustomMode, content.GetBuildMode());
+                    Assert.Equal(new[] { "Id" }, content.GetInputRelation(0).GetLeftKeys().ToStringList());
+
+                    var other = new List<string> { Write("m2.csv", "Id,Name", "7,x", "8,y"), Write("s2.csv", "Id,Qty", "8,10", "8,20") };
+                    var outPath = Path.Combine(dir, "other", "data.csv");
+                    using (var task = manager.ApplyAnotherFileAsync(PathStringListWrapper.FromStringList(other), content,
+                        PathStringWrapper.FromString(Path.Combine(dir, "other", "content.xml")), PathStringWrapper.FromString(outPath), 1))
+                    {
+                        task.Join();
+                    }
+                    var rows = ReadCsv(outPath);
+                    Assert.Equal(new[] { "7", "x", "" }, rows[1]);
+                    Assert.Equal(new[] { "8", "y", "15" }, rows[2]);
+
+                    using (var copy = manager.CreateContentBuilderForCopy(PathStringListWrapper.FromStringList(other), content))
+                    {
+                        Assert.True(copy.IsHorizontalJoinStep(1));
+                        Assert.Equal("Qty", copy.GetStepHorizontalJoinSetting(1).AggregationFileList.Single().ColumnList.Single().Name);
+                    }
+
+                    var noKey = new List<string> { Write("m3.csv", "Code,Name", "7,x"), Write("s3.csv", "Id,Qty", "7,1") };
+                    using (var task = manager.ApplyAnotherFileAsync(PathStringListWrapper.FromStringList(noKey), content,
+                        PathStringWrapper.FromString(Path.Combine(dir, "bad", "content.xml")), PathStringWrapper.FromString(Path.Combine(dir, "bad", "data.csv")), 1))
+                    {
+                        var ex = Assert.Throws<SodaCoreException>(() => task.Join());
+                        Assert.Equal((int)SodaResult.SODA_E_COLUMN_NOT_FOUND, ex.ErrorCode);
+                    }
+                }
+            }
+        }
+
+        [Fact]
         public void CustomModeJoinOnKeysOfDifferentTypesIsRefused()
         {
             var left = Write("left.csv", "Id,Score", "1,10", "2,20");

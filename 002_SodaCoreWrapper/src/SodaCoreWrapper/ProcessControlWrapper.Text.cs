@@ -1,3 +1,5 @@
+using System.Collections.Generic;
+
 namespace SodaCoreWrapper
 {
     public partial class ProcessTextBoxWrapper
@@ -7,6 +9,34 @@ namespace SodaCoreWrapper
         {
             get { return IF<sodacore.PluginControl_i>()->GetText(); }
             set { IF<sodacore.PluginControl_i>()->SetText(value); }
+        }
+    }
+
+    public partial class ProcessTextBlockWrapper
+    {
+        /// <summary>表示する文字列。</summary>
+        public unsafe string Text
+        {
+            get { return IF<sodacore.PluginControl_i>()->GetText(); }
+        }
+    }
+
+    public partial class ProcessGridWrapper
+    {
+        /// <summary>セル (行, 列, 中のコントロール)。子コントロールを行ごとに列数ずつ並べたものです。</summary>
+        public unsafe List<ProcessGridCell> Cells
+        {
+            get
+            {
+                var rc = new List<ProcessGridCell>();
+                int columns = IF<sodacore.PluginControl_i>()->GetGridColumnCount();
+                int cnt = GetItemCount();
+                for (int i = 0; i < cnt; i++)
+                {
+                    rc.Add(new ProcessGridCell { Row = i / columns, Column = i % columns, Content = GetItem(i) });
+                }
+                return rc;
+            }
         }
     }
 }

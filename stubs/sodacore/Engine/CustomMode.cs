@@ -149,6 +149,9 @@ namespace sodacore.Engine
 
         public abstract ProcessStep MakeStep(ParamSetting setting);
 
+        /// <summary>保存した段の値を設定のコントロールに戻す (コンテンツの写し)。</summary>
+        public abstract void Restore(ParamSetting setting, ProcessStep step);
+
         /// <summary>利用者に見せるメッセージつきのプラグインのエラー (SODA_E_PLUGIN_DISPLAY_MESSAGE)。</summary>
         public static EngineException Error(string message) => new EngineException(-2147483407, message,
             new ErrorInfo(-2147483407, message).With("PluginDisplayMessage", message));
@@ -209,6 +212,15 @@ namespace sodacore.Engine
                 Title = Title, Description = Description,
             };
         }
+
+        public override void Restore(ParamSetting s, ProcessStep step)
+        {
+            var c = s.Root.Children;
+            c[1].SelectedIndex = c[1].Items.IndexOf(step.Columns[0]);
+            c[2].SelectedIndex = Array.IndexOf(Operators, step.Operator);
+            c[3].Text = step.Value;
+            c[4].SelectedIndex = step.Option;
+        }
     }
 
     /// <summary>キーの列ごとに行をまとめ、ほかの列を集計する。</summary>
@@ -230,7 +242,7 @@ namespace sodacore.Engine
             var root = new PluginControl(PluginControlKind.List);
             int sel = selectedColumns.Count > 0 ? input.IndexOf(selectedColumns[0]) : 0;
             root.Children.Add(Combo("Key column", input.ColumnNames, sel));
-            var grid = new PluginControl(PluginControlKind.Grid) { Title = "Aggregation", Unit = "2" };
+            var grid = new PluginGrid(2) { Title = "Aggregation" };
             foreach (var n in input.ColumnNames)
             {
                 grid.Children.Add(new PluginControl(PluginControlKind.TextBlock) { Title = n, Text = n });
@@ -262,6 +274,27 @@ namespace sodacore.Engine
             }
             return step;
         }
+
+        public override void Restore(ParamSetting s, ProcessStep step)
+        {
+            var key = s.Root.Children[0];
+            key.SelectedIndex = key.Items.IndexOf(step.Keys[0]);
+            var methods = step.Methods.ToDictionary(m => m.Substring(0, m.LastIndexOf('=')), m => m.Substring(m.LastIndexOf('=') + 1));
+            var grid = s.Root.Children[1].Children;
+            for (int i = 0; i + 1 < grid.Count; i += 2)
+            {
+                string m;
+                grid[i + 1].SelectedIndex = grid[i + 1].Items.IndexOf(methods.TryGetValue(grid[i].Text, out m) ? m : Drop);
+            }
+        }
+    }
+
+    /// <summary>表の形に並べるコントロール (子は行ごとに ColumnCount 個ずつ)。</summary>
+    public class PluginGrid : PluginControl
+    {
+        public PluginGrid(int columnCount) : base(PluginControlKind.Grid) { ColumnCount = columnCount; }
+
+        public int ColumnCount { get; }
     }
 
     /// <summary>データセットを横に結合する (設定は ProcessHorizontalJoinSetting)。</summary>
@@ -281,6 +314,11 @@ namespace sodacore.Engine
         public override PluginControl CreateControls(Table input, List<string> selectedColumns) => new PluginControl(PluginControlKind.List);
 
         public override ProcessStep MakeStep(ParamSetting setting)
+        {
+            throw new EngineException(ResultCodes.E_INVALIDSTATE, "The join step takes a join setting.");
+        }
+
+        public override void Restore(ParamSetting setting, ProcessStep step)
         {
             throw new EngineException(ResultCodes.E_INVALIDSTATE, "The join step takes a join setting.");
         }
@@ -509,8 +547,48 @@ namespace sodacore.Engine
             PushInputStep(files);
             foreach (var s in content.Steps.Where(x => x.Kind != "VerticalJoin"))
             {
-                Push(new BuilderStep { Step = s });
+                var plugin = Manager.Plugins.FirstOrDefault(p => p.Name == s.Plugin);
+                if (plugin == null)
+                {
+                    Push(new BuilderStep { Step = s });
+                }
+                else if (plugin.IsHorizontalJoin)
+                {
+                    PushJoin(RestoreJoin(s));
+                }
+                else
+                {
+                    var setting = CreateSetting(plugin.Name, s.Input, s.Columns.Concat(s.Keys).ToList());
+                    plugin.Restore(setting, s);
+                    PushPlugin(setting);
+                }
             }
+        }
+
+        /// <summary>保存した結合の段から、今のデータセットでの結合の設定を作り直す。キーの列がなければ失敗する。</summary>
+        private HorizontalJoinSetting RestoreJoin(ProcessStep s)
+        {
+            var setting = new HorizontalJoinSetting(Steps.Last().Active.ToList());
+            setting.SetMain(setting.Datasets.FindIndex(d => d.Id == s.Input));
+            for (int i = 0; i < s.Others.Count; i++)
+            {
+                int rel = setting.Relations.FindIndex(r => r.Other.Id == s.Others[i]);
+                setting.SetLeftIndex(rel, setting.Relations[rel].LeftKeys.IndexOf(s.Keys[i]));
+                setting.SetRightIndex(rel, setting.Relations[rel].RightKeys.IndexOf(s.OtherKeys[i]));
+            }
+            setting.InitPage3();
+            foreach (var m in s.Methods)
+            {
+                int slash = m.IndexOf('/');
+                int eq = m.LastIndexOf('=');
+                var r = setting.Relations.First(x => x.Other.Id == s.Others[int.Parse(m.Substring(0, slash), CultureInfo.InvariantCulture)]);
+                int col = r.AggColumns.IndexOf(m.Substring(slash + 1, eq - slash - 1));
+                if (col >= 0)
+                {
+                    r.AggMethods[col] = Array.IndexOf(AggregationMethods.Names, m.Substring(eq + 1));
+                }
+            }
+            return setting;
         }
 
         public void PushInputStep(List<InputFile> files)

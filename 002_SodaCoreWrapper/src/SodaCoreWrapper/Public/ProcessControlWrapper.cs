@@ -194,7 +194,7 @@ namespace SodaCoreWrapper
     }
   }
 
-  public class ProcessTextBlockWrapper : ProcessControlWrapper
+  public partial class ProcessTextBlockWrapper : ProcessControlWrapper
   {
     internal unsafe ProcessTextBlockWrapper(PluginTextBlock_i* pIF) : base(pIF)
     {
