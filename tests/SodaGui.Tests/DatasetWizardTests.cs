@@ -133,6 +133,91 @@ namespace SodaGui.Tests
             }
         }
 
+        private TemplateWizardCtrlWrapper StartTemplate(TemplateManagerWrapper manager, string name, string data)
+        {
+            var spec = manager.GetTemplateList(PathStringWrapper.FromString("en-US")).First(t => t.GetName().GetStr() == name);
+            var ctrl = manager.CreateWizardController(spec);
+            var patternPage = (WzpDataPatternSelectWrapper)ctrl.GetCurrentPage();
+            patternPage.SetSelectedDataPattern(spec.GetDataPatterns().First());
+            CommitAndNext(ctrl, patternPage);
+            var filePage = (WzpFileSelectWrapper)ctrl.GetCurrentPage();
+            filePage.RegisterFiles(PathStringListWrapper.FromStringList(new List<string> { data }));
+            CommitAndNext(ctrl, filePage);
+            return ctrl;
+        }
+
+        private static void SelectColumn(TemplateWizardCtrlWrapper ctrl, string column)
+        {
+            var page = (WzpColumnSelectWrapper)ctrl.GetCurrentPage();
+            page.SetSelectedColumns(CoreStringListWrapper.FromStringList(new List<string> { column }));
+            CommitAndNext(ctrl, page);
+        }
+
+        [Fact]
+        public void ThresholdOutsideTheValueRangeIsNotAccepted()
+        {
+            var data = Write("amounts.csv", "Shop,Amount", "A,10", "B,25", "C,40");
+            using (var manager = project.CreateTemplateWizardManager())
+            using (var ctrl = StartTemplate(manager, "OverThreshold", data))
+            {
+                SelectColumn(ctrl, "Amount");
+                var page = (WzpInputValueWrapper)ctrl.GetCurrentPage();
+                Assert.Equal(Tuple.Create(10.0, 40.0), page.GetValueRange());
+                page.SetCurrentValue(41);
+                Assert.False(page.IsPageInputSatisfied());
+                Assert.Throws<SodaCoreException>(() => page.Commit());
+                page.SetCurrentValue(25);
+                CommitAndNext(ctrl, page);
+
+                var preview = (WzpDataPreviewWrapper)ctrl.GetCurrentPage();
+                var values = DatasetPreview(preview)["Amount"];
+                Assert.Equal(new[] { "0", "1", "1" }, values);
+            }
+        }
+
+        [Fact]
+        public void TimeLineTemplateTotalsPerSelectedTimeUnit()
+        {
+            var data = Write("sales.csv", "Date,Sales", "2024/01/05,1", "2024/01/20,2", "2024/02/03,4", "2024/02/28,8");
+            using (var manager = project.CreateTemplateWizardManager())
+            using (var ctrl = StartTemplate(manager, "DemandTotal", data))
+            {
+                SelectColumn(ctrl, "Date");
+                SelectColumn(ctrl, "Sales");
+                var page = (WzpTimeUnitSelectWrapper)ctrl.GetCurrentPage();
+                Assert.Contains(TimeUnitType.MONTH, page.GetAvailableUnits());
+                Assert.DoesNotContain(TimeUnitType.HOUR, page.GetAvailableUnits());
+                page.SetSelectedUnitId(TimeUnitType.MONTH);
+                CommitAndNext(ctrl, page);
+
+                var preview = DatasetPreview((WzpDataPreviewWrapper)ctrl.GetCurrentPage());
+                Assert.Equal(new[] { "2024/01/01", "2024/02/01" }, preview["Date"]);
+                Assert.Equal(new[] { "3", "12" }, preview["Sales"]);
+            }
+        }
+
+        /// <summary>DatasetWrapperUtility.GetDatasetPreviewColumnList と同じ読み方。</summary>
+        private static Dictionary<string, string[]> DatasetPreview(WzpProcessorStepWrapper page)
+        {
+            var result = new Dictionary<string, string[]>();
+            using (var scanner = page.GetStepCurrentPreviewScanner())
+            {
+                scanner.SetColumnFilterWithColumnList(page.GetStepCurrentColumnList());
+                var headers = scanner.GetHeaderInfo().ToStringList();
+                var rows = new List<RowWrapper>();
+                RowWrapper row;
+                while ((row = scanner.GetNextRow()) != null)
+                {
+                    rows.Add(row);
+                }
+                for (int i = 0; i < headers.Count; i++)
+                {
+                    result[headers[i]] = rows.Select(r => r.GetColumnValue(i).GetStr()).ToArray();
+                }
+            }
+            return result;
+        }
+
         private ProcessContentBuilderWrapper StartCustomMode(CustomModeManagerWrapper manager, params string[] paths)
         {
             var files = new List<ProcessInputFileWrapper>();
