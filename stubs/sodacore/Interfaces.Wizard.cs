@@ -234,12 +234,12 @@ namespace sodacore
         public bool WillVerticalJoin(ProcessInputFile_i*[] files) => O.WillVerticalJoin(Files(files));
         public ProcessPluginInfoMgr_i* CreatePluginInfoMgr() => Native.New<ProcessPluginInfoMgr_i>(O);
 
-        public int ApplyAnotherFileAsync(List<string> paths, ProcessContent_i* content, string contentPath, string outputPath, AsyncApiTask_i** task)
+        public int ApplyAnotherFileAsync(List<string> paths, ProcessContent_i* content, string contentPath, string outputPath, uint flags, AsyncApiTask_i** task)
         {
             var o = O;
             var c = (Engine.ProcessContent)Native.Target(content);
             ApiTask t = null;
-            int rc = Preview.Run(() => t = o.ApplyAnotherFileAsync(paths, c, contentPath, outputPath));
+            int rc = Preview.Run(() => t = o.ApplyAnotherFileAsync(paths, c, contentPath, outputPath, flags));
             *task = Native.New<AsyncApiTask_i>(t);
             return rc;
         }
@@ -485,11 +485,11 @@ namespace sodacore
             return part == 0 ? s.Title : part == 1 ? s.Description : part == 2 ? s.Targets : s.Params;
         }
 
-        public int FindMatchedFileIndex(string path, string ignoreColumn)
+        public int FindMatchedFileIndex(string path, bool prediction)
         {
             try
             {
-                return O.FindMatchedFileIndex(path, ignoreColumn);
+                return O.FindMatchedFileIndex(path, prediction);
             }
             catch (Exception e)
             {
@@ -498,12 +498,12 @@ namespace sodacore
             }
         }
 
-        public int ProcessAsync(List<string> paths, string outputPath, AsyncApiTask_i** task)
+        public int ProcessAsync(List<string> paths, string outputPath, uint flags, AsyncApiTask_i** task)
         {
             var c = O;
             ApiTask t = new ApiTask(x =>
             {
-                var output = c.Run(paths, x.Token);
+                var output = c.Run(paths, x.Token, flags);
                 output.Write(outputPath, Table.FormatOf(outputPath) == FileFormat.Tsv ? FileFormat.Tsv : FileFormat.Csv);
                 return null;
             });

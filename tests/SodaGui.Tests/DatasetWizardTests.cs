@@ -101,6 +101,17 @@ namespace SodaGui.Tests
                 {
                     Assert.Equal("Bought", content.GetTargetColumn().GetStr());
                     Assert.Equal(0, content.FindMatchedFileIndex(PathStringWrapper.FromString(data)));
+
+                    // 予測のファイルには目的変数がない
+                    var newData = Write("new.csv", "ID,Age,City,Score", "9,38,Kobe,0.3");
+                    Assert.Equal(-1, content.FindMatchedFileIndex(PathStringWrapper.FromString(newData)));
+                    Assert.Equal(0, content.FindMatchedFileIndexForPrediction(null, PathStringWrapper.FromString(newData)));
+                    var predPath = Path.Combine(dir, "pred", "input.csv");
+                    using (var task = content.ProcessAsync(PathStringListWrapper.FromStringList(new List<string> { newData }), PathStringWrapper.FromString(predPath), 4u))
+                    {
+                        task.Join();
+                    }
+                    Assert.Equal(new[] { "", "38", "Kobe" }, ReadCsv(predPath)[1]);
                 }
             }
         }

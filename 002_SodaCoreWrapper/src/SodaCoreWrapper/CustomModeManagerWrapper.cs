@@ -64,13 +64,13 @@ namespace SodaCoreWrapper
             return new ProcessPluginInfoMgrWrapper(Manager->CreatePluginInfoMgr());
         }
 
-        /// <summary>処理コンテンツを別のファイルに施し、データセット (outputPath) と処理コンテンツ (contentPath) を書き出します。</summary>
+        /// <summary>処理コンテンツを別のファイルに施し、データセット (outputPath) と処理コンテンツ (contentPath) を書き出します。flags は PluginRunFlagIDs。</summary>
         public unsafe AsyncApiTaskWrapper ApplyAnotherFileAsync(PathStringListWrapper paths, ProcessContentWrapper content,
             PathStringWrapper contentPath, PathStringWrapper outputPath, int flags)
         {
             sodacore.AsyncApiTask_i* p;
             SodaError.Check(Manager->ApplyAnotherFileAsync(paths.ToStringList(), (sodacore.ProcessContent_i*)content.m_pIF,
-                contentPath.GetStr(), outputPath.GetStr(), &p));
+                contentPath.GetStr(), outputPath.GetStr(), (uint)flags, &p));
             return new AsyncApiTaskWrapper(p);
         }
     }
@@ -300,7 +300,7 @@ namespace SodaCoreWrapper
         public unsafe AsyncApiTaskWrapper BuildAsync(PathStringWrapper contentPath, PathStringWrapper outputPath, uint flags)
         {
             sodacore.AsyncApiTask_i* p;
-            SodaError.Check(Builder->BuildAsync(contentPath.GetStr(), outputPath.GetStr(), &p));
+            SodaError.Check(Builder->BuildAsync(contentPath.GetStr(), outputPath.GetStr(), (uint)flags, &p));
             return new AsyncApiTaskWrapper(p);
         }
     }

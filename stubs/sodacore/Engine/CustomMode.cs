@@ -743,11 +743,11 @@ namespace sodacore.Engine
             files.Count > 1 && files.All(f => f.Converted.ColumnNames.SequenceEqual(files[0].Converted.ColumnNames));
 
         /// <summary>処理コンテンツを別のファイルに施し、データセットを書き出す。</summary>
-        public ApiTask ApplyAnotherFileAsync(List<string> paths, ProcessContent content, string contentPath, string outputPath)
+        public ApiTask ApplyAnotherFileAsync(List<string> paths, ProcessContent content, string contentPath, string outputPath, uint flags)
         {
             return new ApiTask(task =>
             {
-                var output = content.Run(paths, task.Token);
+                var output = content.Run(paths, task.Token, flags);
                 output.Write(outputPath, Table.FormatOf(outputPath) == FileFormat.Tsv ? FileFormat.Tsv : FileFormat.Csv);
                 content.Save(contentPath);
                 return null;

@@ -224,15 +224,19 @@ namespace sodacore.Engine
             }
         }
 
-        /// <summary>そのファイルの列が入力ファイルのどれに合うか。合わなければ -1。ignore の列はなくてもよい。</summary>
-        public int FindMatchedFileIndex(string path, string ignore)
+        /// <summary>予測のときになくてよい列 (目的変数)。目的変数が決まっていなければ、欠けた 1 列をそれとみなす。</summary>
+        private List<string> Optional(List<string> missing) =>
+            TargetColumn.Length > 0 ? missing.Where(c => c == TargetColumn).ToList() : (missing.Count == 1 ? missing : new List<string>());
+
+        /// <summary>そのファイルの列が入力ファイルのどれに合うか。合わなければ -1。prediction なら目的変数はなくてよい。</summary>
+        public int FindMatchedFileIndex(string path, bool prediction)
         {
-            var table = Table.Read(path, 0);
+            var table = Table.Read(path);
             for (int i = 0; i < Inputs.Count; i++)
             {
-                var need = ProcessRunner.ColumnsAfterConvert(Inputs[i]).Where(c => c != ignore).ToList();
-                var have = Inputs[i].Format == InputFormats.Normal ? table.ColumnNames : ProcessRunner.Convert(Table.Read(path), Inputs[i].Format).ColumnNames;
-                if (need.All(have.Contains))
+                var have = ProcessRunner.Convert(table, Inputs[i].Format).ColumnNames;
+                var missing = Inputs[i].Columns.Where(c => !have.Contains(c)).ToList();
+                if (missing.Count == 0 || (prediction && Optional(missing).Count == missing.Count))
                 {
                     return i;
                 }
@@ -240,8 +244,11 @@ namespace sodacore.Engine
             return -1;
         }
 
-        /// <summary>入力ファイル (Inputs と同じ並び) から出力データセットを作る。</summary>
-        public Table Run(IList<string> paths, System.Threading.CancellationToken token)
+        /// <summary>
+        /// 入力ファイル (Inputs と同じ並び) から出力データセットを作る。flags は PluginRunFlagIDs (1 学習, 2 評価, 4 予測):
+        /// 予測では目的変数の列がなくてよく、空の列として扱う。
+        /// </summary>
+        public Table Run(IList<string> paths, System.Threading.CancellationToken token, uint flags = 1)
         {
             if (paths.Count != Inputs.Count)
             {
@@ -253,7 +260,15 @@ namespace sodacore.Engine
             {
                 var t = ProcessRunner.Convert(Table.Read(paths[i]), Inputs[i].Format);
                 t.Name = Inputs[i].Name;
-                var missing = ProcessRunner.ColumnsAfterConvert(Inputs[i]).Where(c => t.IndexOf(c) < 0).ToList();
+                var missing = Inputs[i].Columns.Where(c => t.IndexOf(c) < 0).ToList();
+                if ((flags & 4) != 0)
+                {
+                    foreach (var c in Optional(missing))
+                    {
+                        t = AddEmptyColumn(t, c);
+                        missing.Remove(c);
+                    }
+                }
                 if (missing.Count > 0)
                 {
                     throw new EngineException(ResultCodes.E_COLUMN_NOT_FOUND,
@@ -273,14 +288,18 @@ namespace sodacore.Engine
             }
             return sets.Values.First();
         }
+
+        private static Table AddEmptyColumn(Table t, string name)
+        {
+            var r = new Table(t.ColumnNames.Concat(new[] { name })) { Name = t.Name, Path = t.Path };
+            r.Rows.AddRange(t.Rows.Select(row => row.Concat(new[] { string.Empty }).ToArray()));
+            return r;
+        }
     }
 
     /// <summary>処理の段を表に施す。</summary>
     public static class ProcessRunner
     {
-        /// <summary>変換後の列名。</summary>
-        public static List<string> ColumnsAfterConvert(InputFileSpec spec) => spec.Columns;
-
         /// <summary>時系列の行列データを縦持ち (日時, 系列名, 値) にする。Normal ならそのまま。</summary>
         public static Table Convert(Table t, int format)
         {
