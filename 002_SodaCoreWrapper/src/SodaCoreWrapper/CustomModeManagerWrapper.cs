@@ -300,7 +300,7 @@ namespace SodaCoreWrapper
         public unsafe AsyncApiTaskWrapper BuildAsync(PathStringWrapper contentPath, PathStringWrapper outputPath, uint flags)
         {
             sodacore.AsyncApiTask_i* p;
-            SodaError.Check(Builder->BuildAsync(contentPath.GetStr(), outputPath.GetStr(), (uint)flags, &p));
+            SodaError.Check(Builder->BuildAsync(contentPath.GetStr(), outputPath.GetStr(), &p));
             return new AsyncApiTaskWrapper(p);
         }
     }
