@@ -82,7 +82,7 @@ namespace SodaGui.ViewModels
 
 		public void Load()
 		{
-			IsTemplateModeCreate = Dataset.ProcessContentWrap.GetBuildMode() == ProcessContentBuildModeIDs.Template;
+			IsTemplateModeCreate = Dataset.ProcessContentWrap.GetBuildMode() == ProcessContentBuildModeIDs.TemplateWizard;
 			if (IsTemplateModeCreate)
 			{
 				TemplateAnotherFileSelectView view = new TemplateAnotherFileSelectView();

@@ -67,7 +67,7 @@ namespace SodaGui.ViewModels.Overlay
         /// </summary>
         public void Load()
         {
-            IsTemplateModeCreate = Dataset.ProcessContentWrap.GetBuildMode() == ProcessContentBuildModeIDs.Template;
+            IsTemplateModeCreate = Dataset.ProcessContentWrap.GetBuildMode() == ProcessContentBuildModeIDs.TemplateWizard;
 
             if (IsTemplateModeCreate)
             {
