@@ -137,7 +137,7 @@ namespace SodaGui.ViewModels
 							do
 							{
 							}
-							while (pwrap.WaitFor(1000u) == IAsyncTaskProxy.WaitResult.StillActive);
+							while (pwrap.WaitFor(1000u) == IAsyncTaskProxy.WaitResult.WaitTimeOut);
 							Token.SetAsyncTaskProxy(null);
 							pwrap.Join();
 							return result;

@@ -154,7 +154,7 @@ namespace SodaGui.ViewModels.Overlay
                         this.Token.SetAsyncTaskProxy(asyncApiTaskWrapper);
 
                         while (asyncApiTaskWrapper.WaitFor(1000u)
-                                    == IAsyncTaskProxy.WaitResult.WAIT_TIMEOUT)
+                                    == IAsyncTaskProxy.WaitResult.WaitTimeOut)
                         {
                             // no-op
                         }

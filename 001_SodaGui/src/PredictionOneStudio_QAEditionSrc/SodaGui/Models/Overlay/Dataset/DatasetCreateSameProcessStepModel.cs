@@ -41,7 +41,7 @@ namespace SodaGui.Models.Overlay.Dataset
             SodaCoreWrapper.AsyncApiTaskWrapper task = srcDataset.DatasetUtility.DataAnalezerProject.CreateCustomModeManager().ApplyAnotherFileAsync(pathList, srcDataset.ProcessContentWrap, srcDatasetPath, dstDatasetPath, 1);
 
             token.SetAsyncTaskProxy(task);
-            while (task.WaitFor(1000) == SodaCoreWrapper.IAsyncTaskProxy.WaitResult.Timeout) { };
+            while (task.WaitFor(1000) == SodaCoreWrapper.IAsyncTaskProxy.WaitResult.WaitTimeOut) { };
             token.SetAsyncTaskProxy(null);
             task.Join();
             return isSuccess;

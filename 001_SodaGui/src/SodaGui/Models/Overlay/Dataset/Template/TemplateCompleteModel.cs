@@ -26,7 +26,7 @@ namespace SodaGui.Models.Overlay.Dataset.Template
                 SodaCoreWrapper.AsyncApiTaskWrapper task = wizCtrl.WizardCompleteAsync(contentPath, datasetPath);
 
                 token.SetAsyncTaskProxy(task);
-                while (task.WaitFor(1000) == SodaCoreWrapper.IAsyncTaskProxy.WaitResult.Timeout) { };
+                while (task.WaitFor(1000) == SodaCoreWrapper.IAsyncTaskProxy.WaitResult.WaitTimeOut) { };
                 token.SetAsyncTaskProxy(null);
                 task.Join();
 

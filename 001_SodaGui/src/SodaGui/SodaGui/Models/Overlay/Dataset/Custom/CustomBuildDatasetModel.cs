@@ -37,7 +37,7 @@ namespace SodaGui.Models.Overlay.Dataset.Custom
             do
             {
 
-            } while (taskWrap.WaitFor(1000) == IAsyncTaskProxy.WaitResult.Timeout);
+            } while (taskWrap.WaitFor(1000) == IAsyncTaskProxy.WaitResult.WaitTimeOut);
 
 
             token.SetAsyncTaskProxy(null);
