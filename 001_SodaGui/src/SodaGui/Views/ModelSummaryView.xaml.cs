@@ -1,0 +1,38 @@
+using System.Windows;
+using System.Windows.Controls;
+
+using SodaGui.Views.Controls;
+
+namespace SodaGui.Views
+{
+    /// <summary>
+    /// ModelSummaryView.xaml の相互作用ロジック
+    /// </summary>
+    public partial class ModelSummaryView : UserControl, IScrollable
+    {
+        /// <summary>
+        /// コンストラクタ
+        /// </summary>
+        public ModelSummaryView()
+        {
+            InitializeComponent();
+        }
+
+        /// <summary>
+        /// 指定要素までスクロールする
+        /// </summary>
+        /// <param name="param">スクロール先の要素名</param>
+        public void ScrollToContent(object param)
+        {
+            (FindName(param as string ?? string.Empty) as FrameworkElement)?.BringIntoView();
+        }
+
+        /// <summary>
+        /// スクロール位置を先頭に戻す
+        /// </summary>
+        public void ResetScroll()
+        {
+            scrollViewer.ScrollToHome();
+        }
+    }
+}
