@@ -24,7 +24,11 @@ namespace SodaGui.Views
         /// <param name="param">スクロール先の要素名</param>
         public void ScrollToContent(object param)
         {
-            (FindName(param as string ?? string.Empty) as FrameworkElement)?.BringIntoView();
+            var name = param as string;
+            if (!string.IsNullOrEmpty(name))
+            {
+                (FindName(name) as FrameworkElement)?.BringIntoView();
+            }
         }
 
         /// <summary>
