@@ -6,7 +6,6 @@ using System.Linq;
 using System.Windows;
 using Microsoft.Win32;
 using SodaGui.Models;
-using SodaGui.Native.Win32.Structures;
 using SodaGui.Utility;
 using SodaGui.ViewModels.Bases;
 using SodaGui.ViewModels.Items;

@@ -9,7 +9,6 @@ using System.Xml;
 
 using SodaCoreWrapper;
 
-using SodaGui.Exceptions;
 using SodaGui.Utility;
 using SodaGui.ViewModels;
 

@@ -5,7 +5,6 @@ using System.IO;
 
 using SodaGui.Utility;
 using SodaCoreWrapper;
-using SodaGui.Service;
 
 namespace SodaGui.Models
 {

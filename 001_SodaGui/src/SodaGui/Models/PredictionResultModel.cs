@@ -1,5 +1,4 @@
 using SodaCoreWrapper;
-using SodaGui.Service;
 using System;
 using System.IO;
 

@@ -1,5 +1,4 @@
 using SodaCoreWrapper;
-using SodaGui.Service;
 
 namespace SodaGui.Models
 {

@@ -1,4 +1,3 @@
-using SodaGui.Helpers;
 using SodaGui.Interface;
 using SodaGui.Models;
 using SodaGui.Utility;

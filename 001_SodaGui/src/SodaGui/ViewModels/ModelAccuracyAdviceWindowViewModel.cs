@@ -1,4 +1,3 @@
-using SodaGui.Helpers;
 using SodaGui.Models;
 using SodaGui.Properties;
 using SodaGui.Utility;

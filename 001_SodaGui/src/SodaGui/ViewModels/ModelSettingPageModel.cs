@@ -1,4 +1,3 @@
-using SodaGui.Logics;
 using SodaGui.Models;
 using SodaGui.Properties;
 using SodaGui.Utility;
@@ -15,7 +14,6 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
 using System.Windows.Media.Animation;
-using Soda.DataSet;
 using SodaCoreWrapper;
 using SodaGui.ViewModels.Bases;
 using System.Diagnostics.Contracts;

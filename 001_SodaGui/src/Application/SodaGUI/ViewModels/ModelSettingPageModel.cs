@@ -20,9 +20,6 @@ using System.Threading;
 using System.Management;
 using SodaGui.ViewModels;
 using LiveCharts.Wpf;
-using SodaGui.ViewModels.Tabs;
-using SodaGui.ViewModels.ModelResult;
-using SodaGui.ViewModels.DataInsightResult;
 
 namespace SodaGui.ViewModels
 {

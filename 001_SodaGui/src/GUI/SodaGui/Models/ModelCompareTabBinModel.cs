@@ -3,8 +3,6 @@ using LiveCharts.Defaults;
 using LiveCharts.Wpf;
 using SodaGui.Utility;
 using SodaGui.ViewModels.Items;
-using SodaGui.Views.Windows;
-using SodaGui.Views.Window;
 using System;
 using System.Collections.Generic;
 using System.Data;

@@ -15,14 +15,10 @@ using SodaGui.ViewModels.Commands;
 using SodaGui.ViewModels.Items;
 using SodaGui.ViewModels.Overlay;
 using SodaGui.ViewModels.Overlay.License;
-using SodaGui.ViewModels.Overlay.ModelComment;
-using SodaGui.ViewModels.Overlay.ModelFeature;
 using SodaGui.Views;
 using SodaGui.Views.Controls;
 using SodaGui.Views.Overlay;
 using SodaGui.Views.Overlay.License;
-using SodaGui.Views.Overlay.ModelComment;
-using SodaGui.Views.Overlay.ModelFeature;
 
 using SodaCoreWrapper;
 

@@ -1,7 +1,6 @@
 namespace SodaGui.Utility
 {
     using Newtonsoft.Json;
-    using SodaGui.Controls;
     using SodaGui.Models;
     using SodaGui.Properties;
     using System;

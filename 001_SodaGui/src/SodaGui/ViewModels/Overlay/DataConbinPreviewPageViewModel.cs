@@ -1,13 +1,10 @@
 using SodaCoreWrapper;
 using SodaGui.Models;
-using SodaGui.Models.Settings.LabelClassification;
 using SodaGui.Properties;
 using SodaGui.Utility;
 using SodaGui.ViewModels.Bases;
 using SodaGui.ViewModels.Commands;
 using SodaGui.ViewModels.Items;
-using SodaGui.ViewModels.Items.EditAnalysis;
-using SodaGui.Views.Content;
 using SodaGui.Views.Overlay;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;

@@ -1,15 +1,11 @@
 using System;
 using SodaCoreWrapper;
 using SodaGui.Models;
-using SodaGui.Models.Config;
 using SodaGui.Properties;
 using SodaGui.Utility;
 using SodaGui.ViewModels.Bases;
 using SodaGui.ViewModels.Commands;
-using SodaGui.ViewModels.Content;
-using SodaGui.ViewModels.Heatmap;
 using SodaGui.ViewModels.Items;
-using SodaGui.ViewModels.Overlay.ProcessParams.Dataset;
 using SodaGui.Views.Controls;
 using SodaGui.Views.Overlay;
 using log4net.Layout;

@@ -6,13 +6,11 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Threading;
 
-using Soda;
 using SodaGui.Models;
 using SodaGui.Utility;
 using SodaGui.ViewModels.Items;
 using SodaGui.ViewModels.Bases;
 using SodaGui.ViewModels.Overlay;
-using SodaGui.Models.IntelliSense;
 
 namespace SodaGui.ViewModels
 {

@@ -12,14 +12,11 @@ using SodaGui.Interface;
 using SodaGui.Models.Overlay.Dataset;
 using SodaGui.Models;
 using SodaGui.Utility;
-using SodaGui.Views.Overlay.Contents;
 using SodaGui.Properties;
 using SodaGui.ViewModels.Commands;
 using SodaGui.Views.Overlay;
 
 using SodaCoreWrapper;
-using SodaGui.Views.Dataset;
-using SodaGui.ViewModels.Dataset;
 
 namespace SodaGui.ViewModels.Overlay.Dataset
 {

@@ -1,6 +1,5 @@
 using SodaGui.Models.Overlay.Dataset.Template;
 using SodaGui.Utility;
-using SodaGui.Views.Overlay.Contents;
 using System;
 using System.Collections.ObjectModel;
 using System.Windows;

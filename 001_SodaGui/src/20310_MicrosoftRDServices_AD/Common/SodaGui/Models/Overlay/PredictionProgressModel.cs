@@ -1,7 +1,6 @@
-using Solrotec.AzureApplicationInsights;
+using Microsoft.ApplicationInsights;
 using SodaCoreWrapper;
 using SodaGui.Constants;
-using SodaGui.Models.Notice;
 using SodaGui.Properties;
 using SodaGui.Utility;
 using System;

@@ -3,7 +3,6 @@ using SodaGui.Properties;
 using SodaGui.ViewModels.Bases;
 using SodaGui.ViewModels.Commands;
 using SodaGui.ViewModels.Items;
-using SodaGui.Views.Layout;
 using SodaGui.Views.Overlay;
 using SodaGui.Utility;
 using System;

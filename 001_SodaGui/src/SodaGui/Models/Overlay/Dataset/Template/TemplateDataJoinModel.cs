@@ -4,7 +4,6 @@ using System.Windows;
 using System.Linq;
 
 using SodaGui.Utility;
-using SodaGui.Common;
 using SodaGui.ViewModels.Items;
 using SodaCoreWrapper;
 

@@ -4,7 +4,6 @@ using SodaGui.Models;
 using SodaGui.Models.Overlay.Dataset.Custom;
 using SodaGui.ViewModels.Commands;
 using SodaGui.ViewModels.Items;
-using SodaGui.Views.MessageWindow;
 using System;
 using System.Collections.Generic;
 using System.Linq;

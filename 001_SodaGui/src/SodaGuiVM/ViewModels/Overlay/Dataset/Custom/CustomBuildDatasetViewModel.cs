@@ -4,7 +4,6 @@ using SodaGui.Models.Overlay.Dataset.Custom;
 using SodaGui.Utility;
 using SodaGui.ViewModels.Commands;
 using SodaGui.ViewModels.Overlay.Custom;
-using SodaGui.Views.MessageWindow;
 using System;
 using System.Threading.Tasks;
 using System.Windows;

@@ -5,7 +5,6 @@ using SodaGui.Utility;
 using SodaGui.ViewModels.Bases;
 using SodaGui.ViewModels.Commands;
 using SodaGui.ViewModels.Items;
-using SodaGui.Views.MessageWindow;
 using System;
 using System.Collections.ObjectModel;
 using System.Linq;

@@ -9,8 +9,6 @@ using SodaGui.Views.Overlay;
 using SodaGui.Views.Overlay.Custom;
 using SodaGui.Views.Overlay.Dataset;
 using SodaGui.Views.Overlay.Dataset.Custom;
-using SodaGui.Views.Parts.Datasets;
-using SodaGui.Windows.Parts.TextProcessNodes;
 using System;
 using System.Diagnostics;
 using System.IO;

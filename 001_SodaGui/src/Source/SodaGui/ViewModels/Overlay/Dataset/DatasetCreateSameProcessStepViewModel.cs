@@ -4,7 +4,6 @@ using SodaGui.Properties;
 using SodaGui.Utility;
 using SodaGui.ViewModels.Bases;
 using SodaGui.ViewModels.Commands;
-using SodaGui.ViewModels.Interfaces;
 using SodaGui.ViewModels.Overlay.Dataset.Custom;
 using SodaGui.Views.Overlay;
 using SodaGui.Views.Overlay.Dataset.Custom;

@@ -2,7 +2,6 @@ using SodaCoreWrapper;
 using SodaGui.Models;
 using SodaGui.Utility;
 using SodaGui.ViewModels.Bases;
-using SodaGui.ViewModels.Controls;
 using System;
 using System.Collections.ObjectModel;
 using System.ComponentModel;

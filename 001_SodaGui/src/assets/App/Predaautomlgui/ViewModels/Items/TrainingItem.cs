@@ -1,4 +1,3 @@
-using SodaGui.Common;
 using SodaGui.Models;
 using SodaGui.Properties;
 using SodaGui.Utility;

@@ -3,7 +3,6 @@ using System.Windows;
 
 using SodaGui.Utility;
 using SodaCoreWrapper;
-using SodaGui.Common;
 
 namespace SodaGui.Models.Overlay.Dataset.Template
 {

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Windows.Controls;
 using SodaCoreWrapper;
-using SodaGui.Controls;
 using SodaGui.Properties;
 using SodaGui.Utility;
 using SodaGui.ViewModels.Bases;

@@ -5,7 +5,6 @@ using SodaCoreWrapper;
 using SodaGui.ViewModels.Bases;
 using SodaGui.ViewModels.Commands;
 using SodaGui.ViewModels.Items;
-using SodaGui.Views.MessageWindow;
 using System.Windows;
 using System.Windows.Input;
 using SodaGui.Models;

@@ -2,7 +2,6 @@ using SodaGui.Models;
 using SodaGui.Views.Overlay.Dataset;
 using SodaGui.ViewModels.Bases;
 using SodaGui.ViewModels.Commands;
-using SodaGui.ViewModels.Interfaces;
 using System;
 using System.Diagnostics.CodeAnalysis;
 using System.Windows;

@@ -1,8 +1,6 @@
 using SodaCoreWrapper;
-using SodaGui.Models.Overlay.Dataset.SharedContent;
 using SodaGui.Utility;
 using SodaGui.ViewModels.Items;
-using SodaGui.ViewModels.Overlay.Dataset.Default;
 using SodaGui.ViewModels.Overlay.Dataset.Custom;
 using System;
 using System.Collections.Generic;

@@ -1,6 +1,5 @@
 using SodaCoreWrapper;
 using SodaGui.Properties;
-using SodaGui.ViewModels.Overlay.Dataset.Default;
 using SodaGui.ViewModels.Overlay.Dataset.Custom;
 using System;
 using System.Collections.Generic;
