@@ -14,8 +14,18 @@ namespace sodacore
             int outputConfig, double threshold, double oldThreshold, long limitCount, long reasonCountLimit, bool withReason,
             AsyncPredictionTask_i** task)
         {
-            *task = null;
-            return ErrorInfo.Fail(new EngineException(ResultCodes.E_NOTIMPL, "Prediction is not available in this engine stand-in yet."));
+            try
+            {
+                *task = Native.New<AsyncPredictionTask_i>(ProgressTracker.Track(procInfo, O.PredictAsync((LearningModel)Native.Target(model), (LearningModel)Native.Target(oldModel),
+                    dataFilePath, primaryColumnName, (FileFormat)outFormat, validDataPath, invalidDataPath, skipDataPath, outputConfig, threshold, oldThreshold,
+                    limitCount, reasonCountLimit, withReason)));
+                return ResultCodes.S_OK;
+            }
+            catch (System.Exception e)
+            {
+                *task = null;
+                return ErrorInfo.Fail(e);
+            }
         }
     }
 }

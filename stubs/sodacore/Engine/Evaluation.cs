@@ -159,8 +159,15 @@ namespace sodacore.Engine
         [DataMember] public Dictionary<string, double> RecallMap { get; set; } = new Dictionary<string, double>();
     }
 
+    /// <summary>回帰の評価結果。</summary>
     [DataContract]
-    public class RegressionEvalResult : EvalResult
+    public class RegressionEvalResult : RegressionMetrics
+    {
+    }
+
+    /// <summary>回帰・時系列回帰に共通の誤差の指標。</summary>
+    [DataContract]
+    public class RegressionMetrics : EvalResult
     {
         [DataMember] public double Rmse { get; set; }
 
@@ -226,7 +233,7 @@ namespace sodacore.Engine
     }
 
     [DataContract]
-    public class TimeRegressionEvalResult : RegressionEvalResult
+    public class TimeRegressionEvalResult : RegressionMetrics
     {
         [DataMember] public List<string> SeriesNames { get; set; } = new List<string>();
 

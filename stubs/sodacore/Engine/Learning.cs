@@ -21,16 +21,6 @@ namespace sodacore.Engine
         TimeRegression = 4
     }
 
-    /// <summary>学習に渡すデータ統計が持つもの: 目的変数の列名, 陽性とする値, 使う列。</summary>
-    public interface ITrainingStatistics
-    {
-        string TargetColumnName { get; }
-
-        string TargetValue { get; }
-
-        ColumnList Columns { get; }
-    }
-
     /// <summary>説明変数 1 つの数値への変換の仕方。</summary>
     [DataContract]
     public class FeatureSpec
@@ -364,20 +354,20 @@ namespace sodacore.Engine
         }
 
         /// <summary>分類 (2 値または多値)。</summary>
-        public static LearningModel TrainClassify(Project project, string trainPath, ITrainingStatistics stats, LearningConfig config, CancellationToken token)
+        public static LearningModel TrainClassify(Project project, string trainPath, DataSetStats stats, LearningConfig config, CancellationToken token)
         {
             int ti;
-            var table = ReadTraining(trainPath, stats?.TargetColumnName, out ti);
+            var table = ReadTraining(trainPath, stats?.Target?.Name, out ti);
             var rows = table.Rows.Where(r => !ColumnAnalyzer.IsMissing(r[ti])).ToList();
             var counts = rows.GroupBy(r => r[ti].Trim()).OrderByDescending(g => g.Count()).ThenBy(g => g.Key, StringComparer.Ordinal).ToList();
             if (counts.Count < 2)
             {
-                var msg = "The target column has only one value: " + stats.TargetColumnName;
-                throw new EngineException(ResultCodes.E_INSUFFICIENTDATA, msg, new ErrorInfo(ResultCodes.E_INSUFFICIENTDATA, msg).With("ColumnName", stats.TargetColumnName));
+                var msg = "The target column has only one value: " + stats.Target.Name;
+                throw new EngineException(ResultCodes.E_INSUFFICIENTDATA, msg, new ErrorInfo(ResultCodes.E_INSUFFICIENTDATA, msg).With("ColumnName", stats.Target.Name));
             }
             var model = new LearningModel
             {
-                TargetName = stats.TargetColumnName,
+                TargetName = stats.Target.Name,
                 TrainRowCount = rows.Count,
                 TrainDataPath = trainPath,
                 Statistics = stats,
@@ -398,7 +388,7 @@ namespace sodacore.Engine
                 model.Classes = classes;
             }
             model.ClassCounts = model.Classes.Select(c => (long)rows.Count(r => r[ti].Trim() == c)).ToList();
-            model.Features = FitFeatures(table, stats.Columns, model.TargetName, rows, null);
+            model.Features = FitFeatures(table, new ColumnList(stats.Columns), model.TargetName, rows, null);
             var idx = model.MapColumns(table);
             var xs = rows.Select(r => model.Encode(r, idx)).ToList();
             int outputs = model.Kind == ModelKind.Classify ? 1 : model.Classes.Count;
@@ -413,21 +403,21 @@ namespace sodacore.Engine
         }
 
         /// <summary>回帰 (最小二乗)。</summary>
-        public static LearningModel TrainRegression(Project project, string trainPath, ITrainingStatistics stats, LearningConfig config, CancellationToken token)
+        public static LearningModel TrainRegression(Project project, string trainPath, DataSetStats stats, LearningConfig config, CancellationToken token)
         {
             int ti;
-            var table = ReadTraining(trainPath, stats?.TargetColumnName, out ti);
+            var table = ReadTraining(trainPath, stats?.Target?.Name, out ti);
             var spec = new FeatureSpec { Type = (int)ColumnType.Real };
             var rows = table.Rows.Where(r => !double.IsNaN(spec.Raw(r[ti]))).ToList();
             if (rows.Count < 2)
             {
-                var msg = "The target column has too few numbers: " + stats.TargetColumnName;
-                throw new EngineException(ResultCodes.E_INSUFFICIENTDATA, msg, new ErrorInfo(ResultCodes.E_INSUFFICIENTDATA, msg).With("ColumnName", stats.TargetColumnName));
+                var msg = "The target column has too few numbers: " + stats.Target.Name;
+                throw new EngineException(ResultCodes.E_INSUFFICIENTDATA, msg, new ErrorInfo(ResultCodes.E_INSUFFICIENTDATA, msg).With("ColumnName", stats.Target.Name));
             }
             var model = new LearningModel
             {
                 Kind = ModelKind.Regression,
-                TargetName = stats.TargetColumnName,
+                TargetName = stats.Target.Name,
                 TrainRowCount = rows.Count,
                 TrainDataPath = trainPath,
                 Statistics = stats,
@@ -438,7 +428,7 @@ namespace sodacore.Engine
             model.TargetMean = y.Average();
             double sd = Math.Sqrt(y.Sum(v => (v - model.TargetMean) * (v - model.TargetMean)) / Math.Max(1, y.Length - 1));
             model.TargetScale = sd > 0 ? sd : 1;
-            model.Features = FitFeatures(table, stats.Columns, model.TargetName, rows, null);
+            model.Features = FitFeatures(table, new ColumnList(stats.Columns), model.TargetName, rows, null);
             var idx = model.MapColumns(table);
             var xs = rows.Select(r => model.Encode(r, idx)).ToList();
             token.ThrowIfCancellationRequested();
@@ -448,16 +438,16 @@ namespace sodacore.Engine
         }
 
         /// <summary>時系列回帰: 時刻順に並べた目的変数の過去の値 (ラグ) から、from〜to 時点先を予測時点ごとの最小二乗で学習する。</summary>
-        public static LearningModel TrainTimeRegression(Project project, string trainPath, ITrainingStatistics stats, int from, int to, LearningConfig config, CancellationToken token)
+        public static LearningModel TrainTimeRegression(Project project, string trainPath, DataSetStats stats, int from, int to, LearningConfig config, CancellationToken token)
         {
             int ti;
-            var table = ReadTraining(trainPath, stats?.TargetColumnName, out ti);
+            var table = ReadTraining(trainPath, stats?.Target?.Name, out ti);
             from = Math.Max(1, from);
             to = Math.Max(from, to);
             var model = new LearningModel
             {
                 Kind = ModelKind.TimeRegression,
-                TargetName = stats.TargetColumnName,
+                TargetName = stats.Target.Name,
                 TrainDataPath = trainPath,
                 Statistics = stats,
                 Config = config,
@@ -465,7 +455,7 @@ namespace sodacore.Engine
                 HorizonTo = to,
             };
             ApplyConfig(model, config);
-            model.TimeColumn = TimeSeries.FindTimeColumn(table, stats.Columns, model.TargetName);
+            model.TimeColumn = TimeSeries.FindTimeColumn(table, new ColumnList(stats.Columns), model.TargetName);
             var series = TimeSeries.Read(table, model.TimeColumn, model.TargetName);
             int n = series.Values.Count;
             model.Lags = Math.Max(1, Math.Min(7, (n - to) / 4));

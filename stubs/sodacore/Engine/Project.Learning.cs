@@ -55,16 +55,16 @@ namespace sodacore.Engine
         }
 
         /// <summary>評価データが読めて、統計の目的変数と列がそろっているかを確かめる。</summary>
-        public ApiTask CheckCorrectDataAvailabilityAsync(string evalPath, ITrainingStatistics stats, int flags)
+        public ApiTask CheckCorrectDataAvailabilityAsync(string evalPath, DataSetStats stats, int flags)
         {
             return new ApiTask(t =>
             {
                 var names = new List<string>();
-                if (stats?.Columns != null)
+                if (stats != null)
                 {
-                    names.AddRange(stats.Columns.Columns.Where(c => c.Type != ColumnType.None).Select(c => c.Name));
+                    names.AddRange(stats.Columns.Where(c => c.Type != ColumnType.None).Select(c => c.Name));
                 }
-                var target = stats?.TargetColumnName;
+                var target = stats?.Target?.Name;
                 CheckDataFileAvailability(evalPath, null, target, false);
                 var table = Table.Read(evalPath);
                 var missing = names.Where(n => table.IndexOf(n) < 0).ToList();
@@ -87,9 +87,9 @@ namespace sodacore.Engine
             });
         }
 
-        public ApiTask LearningAsync(ModelKind kind, string trainPath, ITrainingStatistics stats, LearningConfig config, int from, int to)
+        public ApiTask LearningAsync(ModelKind kind, string trainPath, DataSetStats stats, LearningConfig config, int from, int to)
         {
-            if (stats == null || string.IsNullOrEmpty(stats.TargetColumnName))
+            if (stats == null || stats.Target == null)
             {
                 throw new EngineException(ResultCodes.E_INVALIDPARAM, "No target column is given.");
             }
