@@ -169,13 +169,15 @@ namespace sodacore
             }
         }
 
-        public int Predict(LearningModel_i* model, string dataFilePath, string primaryColumnName, int outFormat,
+        public int Predict(LearningModel_i* model, ModelEvaluationResult_i* eval, string dataFilePath, string primaryColumnName, int outFormat,
             string validDataPath, string invalidDataPath, string skipDataPath, int outputConfig, long limitCount, long reasonCountLimit, bool withReason)
         {
             try
             {
+                var er = Native.Target(eval) as ClassifyEvalResult;
                 Predictor.Predict(O, (LearningModel)Native.Target(model), null, dataFilePath, primaryColumnName, (FileFormat)outFormat,
-                    validDataPath, invalidDataPath, skipDataPath, outputConfig, -1, -1, limitCount, reasonCountLimit, withReason, CancellationToken.None);
+                    validDataPath, invalidDataPath, skipDataPath, outputConfig, er != null ? er.Default.Thres : -1, -1, limitCount, reasonCountLimit, withReason,
+                    CancellationToken.None);
                 return ResultCodes.S_OK;
             }
             catch (Exception e)
@@ -278,13 +280,11 @@ namespace sodacore
             }
         }
 
-        public int ExportAnalysisSummaryWithRankAscendingOrder(AnalysisResult_i* result, int format, string path, string seriesName, int filter,
-            string positiveLabel, string negativeLabel, CoreStringList_i* header)
+        public int ExportAnalysisSummaryWithRankAscendingOrder(AnalysisResult_i* result, int format, string path, int filter, string className, string seriesName)
         {
             try
             {
-                O.ExportAnalysisSummary(Require<AnalysisResult>(result), (FileFormat)format, path, seriesName, filter, positiveLabel, negativeLabel,
-                    (List<string>)Native.Target(header));
+                O.ExportAnalysisSummary(Require<AnalysisResult>(result), (FileFormat)format, path, filter, className, seriesName);
                 return ResultCodes.S_OK;
             }
             catch (Exception e)

@@ -336,5 +336,6 @@ namespace sodacore
         public double GetLowerBound() => O.Lower;
         public double GetUpperBound() => O.Upper;
         public bool IsValueRange() => O.IsRange;
+        public bool IsValueRangeTypeItem() => O.IsRange;
     }
 }

@@ -1,7 +1,7 @@
 namespace SodaCoreWrapper
 {
     /// <summary>影響度分析の結果です。</summary>
-    public class AnalysisResultWrapper : SodaIFWrapper
+    public partial class AnalysisResultWrapper : SodaIFWrapper
     {
         internal unsafe AnalysisResultWrapper(sodacore.AnalysisResult_i* pIF)
             : base(pIF)

@@ -2,7 +2,7 @@ using System.Runtime.InteropServices;
 
 namespace SodaCoreWrapper
 {
-    public class AsyncAdvisingTaskWrapper : AsyncApiTaskWrapper
+    public partial class AsyncAdvisingTaskWrapper : AsyncApiTaskWrapper
     {
         #region Constructors
         unsafe internal AsyncAdvisingTaskWrapper(sodacore.AsyncAdvisingTask_i* pIF

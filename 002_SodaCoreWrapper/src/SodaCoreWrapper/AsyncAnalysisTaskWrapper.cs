@@ -2,7 +2,7 @@ using System.Runtime.InteropServices;
 
 namespace SodaCoreWrapper
 {
-    public class AsyncAnalysisTaskWrapper : AsyncApiTaskWrapper
+    public partial class AsyncAnalysisTaskWrapper : AsyncApiTaskWrapper
     {
         #region Constructors
         unsafe internal AsyncAnalysisTaskWrapper(sodacore.AsyncAnalysisTask_i* pIF

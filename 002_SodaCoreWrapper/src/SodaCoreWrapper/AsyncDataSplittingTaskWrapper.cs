@@ -2,7 +2,7 @@ using System.Runtime.InteropServices;
 
 namespace SodaCoreWrapper
 {
-    public class AsyncDataSplittingTaskWrapper : AsyncApiTaskWrapper
+    public partial class AsyncDataSplittingTaskWrapper : AsyncApiTaskWrapper
     {
         #region Constructors
         unsafe internal AsyncDataSplittingTaskWrapper(sodacore.AsyncDataSplittingTask_i* pIF

@@ -2,7 +2,7 @@ using System.Runtime.InteropServices;
 
 namespace SodaCoreWrapper
 {
-    public class AsyncEvaluationTaskWrapper : AsyncApiTaskWrapper
+    public partial class AsyncEvaluationTaskWrapper : AsyncApiTaskWrapper
     {
         #region Constructors
         unsafe internal AsyncEvaluationTaskWrapper(sodacore.AsyncEvaluationTask_i* pIF

@@ -2,7 +2,7 @@ using System.Runtime.InteropServices;
 
 namespace SodaCoreWrapper
 {
-    public class AsyncLearningTaskWrapper : AsyncApiTaskWrapper
+    public partial class AsyncLearningTaskWrapper : AsyncApiTaskWrapper
     {
         #region Constructors
         unsafe internal AsyncLearningTaskWrapper(sodacore.AsyncLearningTask_i* pIF

@@ -1,7 +1,7 @@
 namespace SodaCoreWrapper
 {
     /// <summary>学習済みモデルの基底です。</summary>
-    public class LearningModelWrapper : SodaIFWrapper
+    public partial class LearningModelWrapper : SodaIFWrapper
     {
         internal unsafe LearningModelWrapper(sodacore.LearningModel_i* pIF)
             : base(pIF)

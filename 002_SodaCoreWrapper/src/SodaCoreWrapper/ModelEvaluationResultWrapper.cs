@@ -1,7 +1,7 @@
 namespace SodaCoreWrapper
 {
     /// <summary>学習モデルの評価結果の基底です。</summary>
-    public class ModelEvaluationResultWrapper : SodaIFWrapper
+    public partial class ModelEvaluationResultWrapper : SodaIFWrapper
     {
         internal unsafe ModelEvaluationResultWrapper(sodacore.ModelEvaluationResult_i* pIF)
             : base(pIF)

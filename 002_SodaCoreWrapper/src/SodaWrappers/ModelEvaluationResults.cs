@@ -4,7 +4,7 @@ using System.Runtime.ExceptionServices;
 namespace SodaCoreWrapper {
 #region ModelComparationResultWrapper
 
-	public class ModelComparationResultWrapper : ModelEvaluationResultWrapper {
+	public partial class ModelComparationResultWrapper : ModelEvaluationResultWrapper {
 
 		internal unsafe ModelComparationResultWrapper(sodacore.ModelComparationResult_i* pIF) :
 			base(pIF)
@@ -190,7 +190,7 @@ namespace SodaCoreWrapper {
 
 #region ModelEvaluationResultRegressionWrapper
 
-	public class ModelEvaluationResultRegressionWrapper : ModelEvaluationResultWrapper {
+	public partial class ModelEvaluationResultRegressionWrapper : ModelEvaluationResultWrapper {
 
 		internal unsafe ModelEvaluationResultRegressionWrapper(sodacore.ModelEvaluationResultRegression_i* pIF) :
 			base(pIF)
@@ -226,7 +226,7 @@ namespace SodaCoreWrapper {
 
 #region ModelEvaluationResultTimeRegressionWrapper
 
-	public class ModelEvaluationResultTimeRegressionWrapper : ModelEvaluationResultWrapper {
+	public partial class ModelEvaluationResultTimeRegressionWrapper : ModelEvaluationResultWrapper {
 
 		internal unsafe ModelEvaluationResultTimeRegressionWrapper(sodacore.ModelEvaluationResultTimeRegression_i* pIF) :
 			base(pIF)
@@ -262,7 +262,7 @@ namespace SodaCoreWrapper {
 
 #region ModelEvaluationResultWithGraphPlotsWrapper
 
-	public class ModelEvaluationResultWithGraphPlotsWrapper : ModelEvaluationResultWrapper {
+	public partial class ModelEvaluationResultWithGraphPlotsWrapper : ModelEvaluationResultWrapper {
 
 		internal unsafe ModelEvaluationResultWithGraphPlotsWrapper(sodacore.ModelEvaluationResultWithGraphPlots_i* pIF) :
 			base(pIF)
@@ -298,7 +298,7 @@ namespace SodaCoreWrapper {
 
 #region ModelEvaluationResultMultiClassifyWrapper
 
-	public class ModelEvaluationResultMultiClassifyWrapper : ModelEvaluationResultWrapper {
+	public partial class ModelEvaluationResultMultiClassifyWrapper : ModelEvaluationResultWrapper {
 
 		internal unsafe ModelEvaluationResultMultiClassifyWrapper(sodacore.ModelEvaluationResultMultiClassify_i* pIF) :
 			base(pIF)

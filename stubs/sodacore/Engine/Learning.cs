@@ -375,7 +375,7 @@ namespace sodacore.Engine
             };
             ApplyConfig(model, config);
             var classes = counts.Select(g => g.Key).ToList();
-            if (classes.Count == 2)
+            if (classes.Count == 2 && stats.ModelType != (int)ModelKind.MultiClassify)
             {
                 model.Kind = ModelKind.Classify;
                 var pos = !string.IsNullOrEmpty(stats.TargetValue) && classes.Contains(stats.TargetValue.Trim()) ? stats.TargetValue.Trim() : classes[0];

@@ -177,26 +177,39 @@ namespace sodacore.Engine
             t.Write(path, Evaluator.OutputFormat(path, format));
         }
 
-        /// <summary>影響度のまとめを順位の昇順で CSV/TSV に書く。filter: 1 陽性, 2 陰性, 3 両方。</summary>
-        public void ExportAnalysisSummary(AnalysisResult result, FileFormat format, string path, string seriesName, int filter, string positiveLabel, string negativeLabel, List<string> header)
+        /// <summary>
+        /// 影響度のまとめを順位の昇順で CSV/TSV に書く。filter: 1 陽性, 2 陰性, 3 両方。className があればそのクラス (多値分類) の特徴、
+        /// seriesName があればその系列の最初の予測時点のまとめ。
+        /// </summary>
+        public void ExportAnalysisSummary(AnalysisResult result, FileFormat format, string path, int filter, string className, string seriesName)
         {
             var entries = result.Entries;
-            var t = new Table(header != null && header.Count >= 5 ? header.Take(5) : new[] { "Rank", "Column", "Value", "Score", "Influence" });
+            int s = string.IsNullOrEmpty(seriesName) ? -1 : result.SeriesNames.IndexOf(seriesName);
+            if (s >= 0 && s < result.SeriesEntries.Count && result.SeriesEntries[s].Count > 0)
+            {
+                entries = result.SeriesEntries[s][0];
+            }
+            var t = new Table(new[] { "Rank", "ColumnName", "Feature", "Score", "Occupancy" });
             foreach (var e in entries.OrderBy(x => x.Rank))
             {
-                if ((filter & 1) != 0)
+                int ci = string.IsNullOrEmpty(className) ? -1 : e.Classes.IndexOf(className);
+                var items = new List<FeatureScore>();
+                if (ci >= 0 && e.Classes.Count > 1)
                 {
-                    foreach (var f in e.Positive)
-                    {
-                        t.Rows.Add(new[] { e.Rank.ToString(), e.ColumnName, f.Name, f.Score.ToString("R", System.Globalization.CultureInfo.InvariantCulture), positiveLabel ?? "+" });
-                    }
+                    items.AddRange(e.ClassFeatures[ci].Where(f => ((filter & 1) != 0 && f.Score > 0) || ((filter & 2) != 0 && f.Score < 0)));
                 }
-                if ((filter & 2) != 0)
+                else
                 {
-                    foreach (var f in e.Negative)
+                    if ((filter & 1) != 0) items.AddRange(e.Positive);
+                    if ((filter & 2) != 0) items.AddRange(e.Negative);
+                }
+                foreach (var f in items)
+                {
+                    t.Rows.Add(new[]
                     {
-                        t.Rows.Add(new[] { e.Rank.ToString(), e.ColumnName, f.Name, f.Score.ToString("R", System.Globalization.CultureInfo.InvariantCulture), negativeLabel ?? "-" });
-                    }
+                        e.Rank.ToString(System.Globalization.CultureInfo.InvariantCulture), e.ColumnName, f.Name,
+                        f.Score.ToString("R", System.Globalization.CultureInfo.InvariantCulture), f.Occupancy.ToString("R", System.Globalization.CultureInfo.InvariantCulture)
+                    });
                 }
             }
             t.Write(path, Evaluator.OutputFormat(path, format));

@@ -10,7 +10,7 @@ using System.Runtime.ExceptionServices;
 
 namespace SodaCoreWrapper
 {
-    public class AnalysisComparationResultWrapper : AnalysisResultWrapper
+    public partial class AnalysisComparationResultWrapper : AnalysisResultWrapper
     {
         unsafe internal AnalysisComparationResultWrapper( sodacore.AnalysisComparationResult_i* pIF ) : base(pIF)
         {

@@ -10,7 +10,7 @@ using System.Runtime.ExceptionServices;
 
 namespace SodaCoreWrapper
 {
-    public class AsyncTimeEstimationTaskWrapper : AsyncApiTaskWrapper
+    public partial class AsyncTimeEstimationTaskWrapper : AsyncApiTaskWrapper
     {
         unsafe internal AsyncTimeEstimationTaskWrapper( sodacore.AsyncTimeEstimationTask_i* pIF ) : base(pIF)
         {
