@@ -17,7 +17,7 @@ namespace sodacore
             try
             {
                 var er = Native.Target(eval) as ClassifyEvalResult;
-                threshold = threshold < 0 && er != null ? er.Default.Thres : threshold;
+                threshold = threshold <= 0 && er != null ? er.Default.Thres : threshold;
                 *task = Native.New<AsyncPredictionTask_i>(ProgressTracker.Track(procInfo, O.PredictAsync((LearningModel)Native.Target(model), (LearningModel)Native.Target(oldModel),
                     dataFilePath, primaryColumnName, (FileFormat)outFormat, validDataPath, invalidDataPath, skipDataPath, outputConfig, threshold, oldThreshold,
                     limitCount, reasonCountLimit, withReason)));

@@ -492,7 +492,7 @@ namespace sodacore.Engine
                 TargetName = model.TargetName,
                 SeriesNames = new List<string> { model.TargetName },
                 TimeUnitInterval = 1,
-                TimeAtXisZero = ColumnAnalyzer.FromUnixTime(ev.Times[0]).ToString("yyyyMMdd", CultureInfo.InvariantCulture),
+                TimeAtXisZero = string.IsNullOrEmpty(model.TimeColumn) ? "0" : ColumnAnalyzer.FromUnixTime(ev.Times[0]).ToString("yyyyMMdd", CultureInfo.InvariantCulture),
             };
             var target = new Plots();
             for (int i = 0; i < ev.Values.Count; i++)
@@ -507,7 +507,7 @@ namespace sodacore.Engine
             var errs = new List<Plots>();
             var upper = new List<Plots>();
             var lower = new List<Plots>();
-            var output = new Table(new[] { model.TimeColumn, "Timing", model.TargetName, "Predicted" });
+            var output = new Table(new[] { string.IsNullOrEmpty(model.TimeColumn) ? "RowNo" : model.TimeColumn, "Timing", model.TargetName, "Predicted" });
             for (int h = model.HorizonFrom; h <= model.HorizonTo; h++)
             {
                 token.ThrowIfCancellationRequested();
@@ -530,7 +530,7 @@ namespace sodacore.Engine
                     el.Add(g - start, f - values[g]);
                     output.Rows.Add(new[]
                     {
-                        ColumnAnalyzer.FromUnixTime(times[g]).ToString("yyyy/MM/dd HH:mm:ss", CultureInfo.InvariantCulture),
+                        TimeSeries.TimeText(model.TimeColumn, times[g]),
                         h.ToString(CultureInfo.InvariantCulture), values[g].ToString("R", CultureInfo.InvariantCulture), f.ToString("R", CultureInfo.InvariantCulture)
                     });
                 }

@@ -604,7 +604,7 @@ namespace sodacore.Engine
 
         public int TimeUnitId { get; set; } = -1;
 
-        /// <summary>時刻の列: 用途が時刻 (3) の列, なければ日付・日時型の最初の列。</summary>
+        /// <summary>時刻の列: 用途が時刻 (3) の列, なければ日付・日時型の最初の列, それもなければ空 (行の順)。</summary>
         public static string FindTimeColumn(Table table, ColumnList columns, string target)
         {
             var c = columns?.Columns.FirstOrDefault(x => x.Usage == 3 && table.IndexOf(x.Name) >= 0);
@@ -619,15 +619,21 @@ namespace sodacore.Engine
                     return col.Name;
                 }
             }
-            var msg = "The data file has no date or time column.";
-            throw new EngineException(ResultCodes.E_COLUMN_NOT_FOUND, msg, new ErrorInfo(ResultCodes.E_COLUMN_NOT_FOUND, msg).With("ColumnName", string.Empty));
+            return string.Empty;
         }
+
+        /// <summary>時刻を文字列にする (行の順なら行番号)。</summary>
+        public static string TimeText(string timeColumn, double t) =>
+            string.IsNullOrEmpty(timeColumn)
+                ? ((long)Math.Round(t)).ToString(System.Globalization.CultureInfo.InvariantCulture)
+                : ColumnAnalyzer.FromUnixTime(t).ToString("yyyy/MM/dd HH:mm:ss", System.Globalization.CultureInfo.InvariantCulture);
 
         public static TimeSeries Read(Table table, string timeColumn, string target)
         {
-            int ci = table.IndexOf(timeColumn);
+            bool byOrder = string.IsNullOrEmpty(timeColumn);
+            int ci = byOrder ? -1 : table.IndexOf(timeColumn);
             int ti = table.IndexOf(target);
-            if (ci < 0 || ti < 0)
+            if ((!byOrder && ci < 0) || ti < 0)
             {
                 var name = ci < 0 ? timeColumn : target;
                 var msg = "The column is not in the data file: " + name;
@@ -635,7 +641,7 @@ namespace sodacore.Engine
             }
             var tf = new FeatureSpec { Type = (int)ColumnType.DateTime };
             var vf = new FeatureSpec { Type = (int)ColumnType.Real };
-            var pts = table.Rows.Select(r => new { t = tf.Raw(r[ci]), v = vf.Raw(r[ti]) })
+            var pts = table.Rows.Select((r, i) => new { t = byOrder ? i : tf.Raw(r[ci]), v = vf.Raw(r[ti]) })
                 .Where(p => !double.IsNaN(p.t) && !double.IsNaN(p.v)).OrderBy(p => p.t).ToList();
             var s = new TimeSeries();
             foreach (var p in pts)
@@ -644,10 +650,13 @@ namespace sodacore.Engine
                 s.Values.Add(p.v);
             }
             var diffs = s.Times.Zip(s.Times.Skip(1), (a, b) => b - a).Where(d => d > 0).OrderBy(d => d).ToList();
-            s.Interval = diffs.Count > 0 ? diffs[diffs.Count / 2] : 86400;
-            int unit;
+            s.Interval = diffs.Count > 0 ? diffs[diffs.Count / 2] : 1;
+            int unit = 0;
             long interval;
-            ColumnAnalyzer.TimeUnitOf(s.Times, out unit, out interval);
+            if (!byOrder)
+            {
+                ColumnAnalyzer.TimeUnitOf(s.Times, out unit, out interval);
+            }
             s.TimeUnitId = unit;
             return s;
         }

@@ -188,8 +188,8 @@ namespace sodacore.Engine
                 }
             }
             var oldXs = oldModel == null ? null : valid.Select(r => oldModel.Encode(r, oldIdx)).ToList();
-            double thres = threshold >= 0 && threshold <= 1 ? threshold : 0.5;
-            double oldThres = oldThreshold >= 0 && oldThreshold <= 1 ? oldThreshold : 0.5;
+            double thres = threshold > 0 && threshold <= 1 ? threshold : 0.5;
+            double oldThres = oldThreshold > 0 && oldThreshold <= 1 ? oldThreshold : 0.5;
             bool appendRaw = (outputConfig & AppendRawData) != 0 || withReason;
             var outTable = OutputTable(model, table.ColumnNames, valid, xs, withReason ? Math.Max(0, reasonCount) : 0, thres, appendRaw,
                 primaryColumn, oldModel, oldXs, oldThres);
@@ -226,13 +226,12 @@ namespace sodacore.Engine
                 var msg = "Too few rows to forecast: " + values.Count;
                 throw new EngineException(ResultCodes.E_INSUFFICIENTDATA, msg, new ErrorInfo(ResultCodes.E_INSUFFICIENTDATA, msg).With("ColumnName", model.TargetName));
             }
-            var t = new Table(new[] { model.TimeColumn, "Timing", "Predicted_" + model.TargetName });
+            var t = new Table(new[] { string.IsNullOrEmpty(model.TimeColumn) ? "RowNo" : model.TimeColumn, "Timing", "Predicted_" + model.TargetName });
             int last = values.Count - 1;
             for (int h = model.HorizonFrom; h <= model.HorizonTo; h++)
             {
                 token.ThrowIfCancellationRequested();
-                var when = ColumnAnalyzer.FromUnixTime(times[last] + h * model.TimeUnitInterval);
-                t.Rows.Add(new[] { when.ToString("yyyy/MM/dd HH:mm:ss", CultureInfo.InvariantCulture), h.ToString(CultureInfo.InvariantCulture), F(model.Forecast(values, last, h)) });
+                t.Rows.Add(new[] { TimeSeries.TimeText(model.TimeColumn, times[last] + h * model.TimeUnitInterval), h.ToString(CultureInfo.InvariantCulture), F(model.Forecast(values, last, h)) });
             }
             if (!string.IsNullOrEmpty(outPath))
             {
