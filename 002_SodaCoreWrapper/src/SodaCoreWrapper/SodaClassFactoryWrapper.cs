@@ -56,6 +56,10 @@ namespace SodaCoreWrapper
                 SodaError.Check(f->CreateObject("LibraryInfo", &p));
                 return new LibraryInfoWrapper(p);
             }
+            if (type == typeof(ModelPackageWrapper))
+            {
+                return ModelPackageWrapper.CreateInstance();
+            }
             throw new SodaCoreException((int)SodaResult.SODA_E_CLASSNOTFOUND, "Class not found: " + type?.Name);
         }
     }
