@@ -242,3 +242,104 @@ namespace sodacore
         public ExportableDataSet_i* GetOutputEvalDataSet() => Native.New<ExportableDataSet_i>(O.Eval);
     }
 }
+
+namespace sodacore
+{
+    public unsafe partial struct DataAnalyzerProject_i
+    {
+        public DataSetPredictPreproc_i* CreateDataSetJoinerForPrediction() => Native.New<DataSetPredictPreproc_i>(new DataSetPredictJoiner());
+    }
+
+    public unsafe partial struct DataSetPredictPreproc_i
+    {
+        private IntPtr self;
+        private DataSetPredictJoiner O => (DataSetPredictJoiner)Native.Target(self);
+
+        public void Initialize(DataSetConcatInfo_i* info) => O.Initialize((ConcatInfo)Native.Target(info) ?? new ConcatInfo());
+
+        public int CreateDataSet(string path, DataSet_i** ds)
+        {
+            try
+            {
+                *ds = Native.New<DataSet_i>(DataSet.Load(path));
+                return ResultCodes.S_OK;
+            }
+            catch (Exception e)
+            {
+                *ds = null;
+                return ErrorInfo.Fail(e);
+            }
+        }
+
+        public int AddDataSetToTable(int index, DataSet_i* ds)
+        {
+            try
+            {
+                O.Add(index, (DataSet)Native.Target(ds));
+                return ResultCodes.S_OK;
+            }
+            catch (Exception e)
+            {
+                return ErrorInfo.Fail(e);
+            }
+        }
+
+        public int RemoveDataSetFromTable(int index, DataSet_i* ds)
+        {
+            try
+            {
+                O.Remove(index, (DataSet)Native.Target(ds));
+                return ResultCodes.S_OK;
+            }
+            catch (Exception e)
+            {
+                return ErrorInfo.Fail(e);
+            }
+        }
+
+        public bool IsCompatibleTable(int index, DataSet_i* ds) => index >= 0 && index < O.Info.SourceTables.Count && O.IsCompatible(index, (DataSet)Native.Target(ds));
+
+        public SInt64ImmutableList_i* FindCompatibleTableIndexes(DataSet_i* ds) => Native.New<SInt64ImmutableList_i>(O.CompatibleTables((DataSet)Native.Target(ds)));
+
+        public int GetDataSetTableForPredict(int index, DataSetTablePredict_i** table)
+        {
+            try
+            {
+                *table = Native.New<DataSetTablePredict_i>(O.Table(index));
+                return ResultCodes.S_OK;
+            }
+            catch (Exception e)
+            {
+                *table = null;
+                return ErrorInfo.Fail(e);
+            }
+        }
+
+        public AsyncApiTask_i* BuildJoinedDataSetAsync(int limit, ProcessInfo_i* procInfo)
+        {
+            var j = O;
+            return Native.New<AsyncApiTask_i>(ProgressTracker.Track(procInfo, new ApiTask(t =>
+            {
+                j.Build(limit, t.Token);
+                return null;
+            })));
+        }
+
+        /// <summary>結合の処理時間を見積もる (子の処理 0)。</summary>
+        public AsyncTimeEstimationTask_i* EstimateBuildJoinedDataSetAsync()
+        {
+            var j = O;
+            return Native.New<AsyncTimeEstimationTask_i>(new ApiTask(t =>
+            {
+                long cells = j.Info.SourceTables.SelectMany(st => st.DataSets).Sum(ds => (long)ds.Table.RowCount * ds.Table.ColumnCount);
+                var pi = new ProcessInfo();
+                pi.Child(0).EstimatedProcessTime = Math.Max(1, (long)Math.Ceiling(cells * ProcTimeEstimation.MillisecPerCell * 2));
+                pi.EstimatedProcessTime = pi.Child(0).EstimatedProcessTime;
+                pi.Status = 2;
+                return pi;
+            }));
+        }
+
+        public ExportableDataSet_i* GetOutputPredictDataSet() => Native.New<ExportableDataSet_i>(O.Output);
+    }
+}

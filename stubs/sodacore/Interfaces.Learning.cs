@@ -124,9 +124,6 @@ namespace sodacore
 
         public ModelUpdateAnalysisRetComparer_i* CreateModelUpdateAnalysisRetComparer() => Native.New<ModelUpdateAnalysisRetComparer_i>(new AnalysisComparer());
 
-        /// <summary>古いモデルのタイムゾーンを一時的に使う。</summary>
-        public TempTzMaintainer_i* CreateTemporaryTimezoneMaintainer(LearningModel_i* model) =>
-            Native.New<TempTzMaintainer_i>(new StringValue(((LearningModel)Native.Target(model))?.TimeZoneId ?? string.Empty));
     }
 
     /// <summary>新旧モデルの評価の比較 (プロジェクトを覚えておく)。</summary>
@@ -141,6 +138,10 @@ namespace sodacore
 
     public unsafe partial struct DataAnalyzerProject_i
     {
+        /// <summary>古いモデルのタイムゾーンを一時的に使う。</summary>
+        public TempTzMaintainer_i* CreateTemporaryTimezoneMaintainer(LearningModel_i* model) =>
+            Native.New<TempTzMaintainer_i>(new StringValue(((LearningModel)Native.Target(model))?.TimeZoneId ?? string.Empty));
+
         public int Evaluate(int kind, LearningModel_i* model, string evalPath, string outPath, int format, ModelEvaluationResult_i** result)
         {
             try

@@ -121,11 +121,5 @@ namespace SodaCoreWrapper
         {
             return new ModelUpdateAnalysisRetComparerWrapper(AsyncProject->CreateModelUpdateAnalysisRetComparer());
         }
-
-        /// <summary>古いモデルのタイムゾーンを一時的に使うためのものを作ります。</summary>
-        public unsafe TempTzMaintainerWrapper CreateTemporaryTimezoneMaintainer(LearningModelWrapper model)
-        {
-            return new TempTzMaintainerWrapper(AsyncProject->CreateTemporaryTimezoneMaintainer(model == null ? null : (sodacore.LearningModel_i*)model.m_pIF));
-        }
     }
 }

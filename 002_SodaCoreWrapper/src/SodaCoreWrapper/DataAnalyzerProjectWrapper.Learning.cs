@@ -131,6 +131,12 @@ namespace SodaCoreWrapper
                 (int)filter, className?.GetStr(), seriesName?.GetStr()));
         }
 
+        /// <summary>古いモデルのタイムゾーンを一時的に使うためのものを作ります。</summary>
+        public unsafe TempTzMaintainerWrapper CreateTemporaryTimezoneMaintainer(LearningModelWrapper model)
+        {
+            return new TempTzMaintainerWrapper(IF<sodacore.DataAnalyzerProject_i>()->CreateTemporaryTimezoneMaintainer(Ptr(model)));
+        }
+
         /// <summary>学習済みモデルが参照するデータファイルを dstDir にコピーします。</summary>
         public unsafe void CopyModelReferencedDataFiles(LearningModelWrapper model, PathStringWrapper dstDir)
         {

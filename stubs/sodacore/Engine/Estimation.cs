@@ -264,6 +264,9 @@ namespace sodacore.Engine
 
         public DataSet Joined { get; private set; }
 
+        /// <summary>結合したものを学習用と評価用に分けるか (予測用の結合では分けない)。</summary>
+        public bool Split { get; set; } = true;
+
         public DataSet Train { get; private set; }
 
         public DataSet Eval { get; private set; }
@@ -322,6 +325,10 @@ namespace sodacore.Engine
                 left = joined;
             }
             Joined = new DataSet(left);
+            if (!Split)
+            {
+                return;
+            }
             int n = left.RowCount;
             int nTrain = n < 2 ? n : Math.Min(n - 1, Math.Max(1, (int)Math.Round(n * Project.TrainRatio)));
             var train = new Table(left.ColumnNames) { Name = left.Name };
@@ -330,6 +337,102 @@ namespace sodacore.Engine
             eval.Rows.AddRange(left.Rows.Skip(nTrain));
             Train = new DataSet(train);
             Eval = new DataSet(eval, ColumnAnalyzer.Analyze(eval.RowCount > 0 ? eval : train));
+        }
+    }
+}
+
+namespace sodacore.Engine
+{
+    /// <summary>
+    /// データの結合 (予測): 学習のときの組み立て方と同じ表と関係に、予測するデータセットを入れて結合する。
+    /// 表 0 は予測するデータ (目的変数の列は要らない)。
+    /// </summary>
+    public class DataSetPredictJoiner
+    {
+        public ConcatInfo Info { get; private set; } = new ConcatInfo();
+
+        public DataSet Output { get; private set; }
+
+        public string TargetName { get; set; }
+
+        public void Initialize(ConcatInfo learned)
+        {
+            var ci = new ConcatInfo();
+            for (int i = 0; i < learned.Tables.Count; i++)
+            {
+                ci.Tables.Add(learned.Tables[i]);
+                ci.SourceTables.Add(new SourceTable(learned.Tables[i].Name));
+            }
+            ci.Relations.AddRange(learned.Relations);
+            ci.SourceColumns.AddRange(learned.SourceColumns);
+            Info = ci;
+        }
+
+        private void RequireTable(int i)
+        {
+            if (i < 0 || i >= Info.SourceTables.Count)
+            {
+                throw new EngineException(ResultCodes.E_OUTOFRANGE, "No such table: " + i);
+            }
+        }
+
+        public SourceTable Table(int i)
+        {
+            RequireTable(i);
+            return Info.SourceTables[i];
+        }
+
+        /// <summary>データセットが表 i の列 (表 0 では目的変数を除く) をすべて持つか。</summary>
+        public bool IsCompatible(int i, DataSet ds)
+        {
+            RequireTable(i);
+            return Info.Tables[i].Columns.Where(c => !(i == 0 && c.Usage == 1)).All(c => ds.Table.IndexOf(c.Name) >= 0);
+        }
+
+        public List<long> CompatibleTables(DataSet ds) =>
+            Enumerable.Range(0, Info.SourceTables.Count).Where(i => IsCompatible(i, ds)).Select(i => (long)i).ToList();
+
+        public void Add(int i, DataSet ds)
+        {
+            RequireTable(i);
+            if (!IsCompatible(i, ds))
+            {
+                var msg = "The data set does not have the columns of the table: " + Info.Tables[i].Name;
+                throw new EngineException(ResultCodes.E_DIFFERENT_COLUMN_COUNT, msg, new ErrorInfo(ResultCodes.E_DIFFERENT_COLUMN_COUNT, msg).With("ErrorPath", ds.Path ?? string.Empty));
+            }
+            Info.SourceTables[i].DataSets.Add(ds);
+        }
+
+        public void Remove(int i, DataSet ds)
+        {
+            RequireTable(i);
+            Info.SourceTables[i].DataSets.Remove(ds);
+        }
+
+        /// <summary>結合する。limit が正なら表 0 の先頭のその行数だけ。</summary>
+        public void Build(int limit, System.Threading.CancellationToken token)
+        {
+            var ci = Info;
+            if (limit > 0 && ci.SourceTables.Count > 0 && ci.SourceTables[0].DataSets.Count > 0)
+            {
+                ci = new ConcatInfo();
+                ci.Tables.AddRange(Info.Tables);
+                ci.Relations.AddRange(Info.Relations);
+                for (int i = 0; i < Info.SourceTables.Count; i++)
+                {
+                    var st = new SourceTable(Info.SourceTables[i].Name);
+                    foreach (var ds in Info.SourceTables[i].DataSets)
+                    {
+                        var t = new Table(ds.Table.ColumnNames) { Name = ds.Table.Name, Path = ds.Table.Path };
+                        t.Rows.AddRange(i == 0 ? ds.Table.Rows.Take(limit) : ds.Table.Rows);
+                        st.DataSets.Add(new DataSet(t, ds.Columns));
+                    }
+                    ci.SourceTables.Add(st);
+                }
+            }
+            var j = new DataSetJoiner { Info = ci, Split = false };
+            j.Build(token);
+            Output = j.Joined;
         }
     }
 }
