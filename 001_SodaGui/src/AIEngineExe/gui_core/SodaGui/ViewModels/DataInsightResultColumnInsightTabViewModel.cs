@@ -174,6 +174,7 @@ namespace SodaGui.ViewModels
                 return new ComboBoxItemContext(token.ToString(), model, true);
             });
             }).ToList();
+            PrepareDisplay();
         }
 
         /// <summary>

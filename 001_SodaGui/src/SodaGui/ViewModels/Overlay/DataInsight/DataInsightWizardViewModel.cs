@@ -15,6 +15,7 @@ using SodaGui.Views.Overlay.DataInsight;
 namespace SodaGui.ViewModels.Overlay.DataInsight
 {
 	using DataInsight = SodaGui.Models.DataInsight;
+	using Training = SodaGui.Models.Training;
 	/// <summary>
 	/// データインサイトウィンドウのViewModelクラス。
 	/// </summary>
