@@ -179,7 +179,9 @@ namespace SodaGui.ViewModels.Overlay.CreateSlide
             var result = ProcessResult.NONE;
             try
             {
-                ctx.Initialize(training, outDir, GetBizInfo());
+                ctx.Initialize(outDir);
+                ctx.SetModelInfo(training);
+                ctx.BizInfo = GetBizInfo();
                 ctx.ProgressChanged += status =>
                 {
                     if (status.EstimatedTime > 0)
@@ -191,7 +193,7 @@ namespace SodaGui.ViewModels.Overlay.CreateSlide
                 result = ctx.ProcessResult;
                 if (result == ProcessResult.SUCCESS)
                 {
-                    OutputPath = ctx.OutputSlidePath;
+                    OutputPath = ctx.SlideFilePath;
                 }
             }
             catch (Exception ex)
