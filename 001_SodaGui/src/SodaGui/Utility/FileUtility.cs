@@ -34,7 +34,7 @@ namespace SodaGui.Utility
         /// <summary>アプリケーションと同じフォルダに置かれる予測コマンドラインツール</summary>
         private const string PredictionOneCmdFileName = "PredictionOneCmd.exe";
         /// <summary>設定を書き込むレジストリキー(HKEY_CURRENT_USER 下)</summary>
-        private const string RegistryKeyPath = @"Software\SodaGui";
+        internal const string RegistryKeyPath = @"Software\SodaGui";
 
         #region アプリケーションのフォルダ
 
