@@ -192,7 +192,7 @@ namespace SodaGui.ViewModels
 				    DataInsightOrderItems = GetEvaluationTypeItems(DataInsightItemList, ModelListItemType.DataInsight);
 
 				    //並び順決定
-				    SortDatasetItems(SelectedDataInsightOrder);
+				    SortDataInsightItems(SelectedDataInsightOrder);
 			    }
 			    else
 			    {
