@@ -300,6 +300,61 @@ namespace sodacore.Engine
             public List<string> Actual = new List<string>();
             public List<double[]> Probs = new List<double[]>();
             public List<double> Values = new List<double>();
+
+            /// <summary>行ごとに予測したモデル (交差検証ではその行を除いて学習したモデル)。</summary>
+            public List<LearningModel> Models = new List<LearningModel>();
+        }
+
+        /// <summary>評価データが学習データそのもので、モデルが交差検証の設定なら、分割ごとに学習し直して外した行を予測する。</summary>
+        private static bool CrossValidates(LearningModel model, string evalPath, int rows)
+        {
+            if (!model.DoCV || model.KFold < 2 || model.Kind == ModelKind.TimeRegression || rows < model.KFold
+                || string.IsNullOrEmpty(model.TrainDataPath) || string.IsNullOrEmpty(evalPath))
+            {
+                return false;
+            }
+            return string.Equals(System.IO.Path.GetFullPath(model.TrainDataPath), System.IO.Path.GetFullPath(evalPath), StringComparison.OrdinalIgnoreCase);
+        }
+
+        private static void CrossValidate(LearningModel model, Scored s, CancellationToken token)
+        {
+            int k = model.KFold;
+            var spec = new FeatureSpec { Type = (int)ColumnType.Real };
+            for (int f = 0; f < k; f++)
+            {
+                var train = Enumerable.Range(0, s.Rows.Count).Where(i => i % k != f).ToList();
+                var test = Enumerable.Range(0, s.Rows.Count).Where(i => i % k == f).ToList();
+                var xs = train.Select(i => s.X[i]).ToList();
+                var weights = new List<double[]>();
+                if (model.IsClassification)
+                {
+                    int outputs = model.Kind == ModelKind.Classify ? 1 : model.Classes.Count;
+                    for (int o = 0; o < outputs; o++)
+                    {
+                        var label = model.Classes[o];
+                        weights.Add(Learner.Logistic(xs, train.Select(i => s.Actual[i] == label ? 1.0 : 0.0).ToArray(), token, null));
+                    }
+                }
+                else
+                {
+                    var keep = train.Where(i => !double.IsNaN(spec.Raw(s.Actual[i]))).ToList();
+                    weights.Add(Learner.LeastSquares(keep.Select(i => s.X[i]).ToList(),
+                        keep.Select(i => (spec.Raw(s.Actual[i]) - model.TargetMean) / model.TargetScale).ToArray()));
+                }
+                var fm = model.WithWeights(weights);
+                foreach (var i in test)
+                {
+                    s.Models[i] = fm;
+                    if (model.IsClassification)
+                    {
+                        s.Probs[i] = fm.Probabilities(s.X[i]);
+                    }
+                    else
+                    {
+                        s.Values[i] = fm.PredictValue(s.X[i]);
+                    }
+                }
+            }
         }
 
         public static Scored Score(LearningModel model, string evalPath, CancellationToken token, bool requireTarget = true)
@@ -324,6 +379,7 @@ namespace sodacore.Engine
                 s.Rows.Add(r);
                 s.X.Add(x);
                 s.Actual.Add(ti >= 0 ? r[ti].Trim() : string.Empty);
+                s.Models.Add(model);
                 if (model.IsClassification)
                 {
                     s.Probs.Add(model.Probabilities(x));
@@ -337,6 +393,10 @@ namespace sodacore.Engine
             {
                 var msg = "The evaluation data has no rows with a target value.";
                 throw new EngineException(ResultCodes.E_INSUFFICIENTDATA, msg, new ErrorInfo(ResultCodes.E_INSUFFICIENTDATA, msg).With("ColumnName", model.TargetName));
+            }
+            if (requireTarget && CrossValidates(model, evalPath, s.Rows.Count))
+            {
+                CrossValidate(model, s, token);
             }
             return s;
         }
@@ -615,7 +675,7 @@ namespace sodacore.Engine
                 return;
             }
             var header = s.Table.ColumnNames.ToList();
-            var t = Predictor.OutputTable(model, header, s.Rows, s.X, 0, thres, true);
+            var t = Predictor.OutputTable(model, header, s.Rows, s.X, 0, thres, true, rowModels: s.Models);
             t.Write(outPath, OutputFormat(outPath, format));
         }
     }

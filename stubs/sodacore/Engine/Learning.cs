@@ -664,6 +664,14 @@ namespace sodacore.Engine
 
     public partial class LearningModel
     {
+        /// <summary>重みだけを替えた写し (交差検証の各分割のモデル)。</summary>
+        public LearningModel WithWeights(List<double[]> weights)
+        {
+            var c = (LearningModel)MemberwiseClone();
+            c.Weights = weights;
+            return c;
+        }
+
         /// <summary>時系列: 位置 i までのラグの特徴ベクトル (切片, 新しい順の標準化した値)。</summary>
         public double[] LagVector(IList<double> values, int i)
         {

@@ -19,7 +19,7 @@ namespace sodacore.Engine
         /// <summary>予測結果の表を作る。reasonCount が正なら寄与の大きい順にその数だけ理由の列を足す。</summary>
         public static Table OutputTable(LearningModel model, List<string> header, List<string[]> rows, List<double[]> xs,
             long reasonCount, double thres, bool appendRaw, string primaryColumn = null,
-            LearningModel oldModel = null, List<double[]> oldXs = null, double oldThres = 0.5)
+            LearningModel oldModel = null, List<double[]> oldXs = null, double oldThres = 0.5, List<LearningModel> rowModels = null)
         {
             int pi = string.IsNullOrEmpty(primaryColumn) ? -1 : header.IndexOf(primaryColumn);
             var cols = new List<string>();
@@ -49,14 +49,15 @@ namespace sodacore.Engine
                 {
                     v.Add(r[pi]);
                 }
-                v.AddRange(ResultValues(model, xs[i], thres));
+                var m = rowModels != null ? rowModels[i] : model;
+                v.AddRange(ResultValues(m, xs[i], thres));
                 if (oldModel != null)
                 {
                     v.AddRange(ResultValues(oldModel, oldXs[i], oldThres));
                 }
                 if (reasonCount > 0)
                 {
-                    v.AddRange(Reasons(model, xs[i], r, header, reasonCount));
+                    v.AddRange(Reasons(m, xs[i], r, header, reasonCount));
                 }
                 if (appendRaw)
                 {
