@@ -377,7 +377,7 @@ namespace sodacore
         private LearningModel O => (LearningModel)Native.Target(self);
         public int GetKind() => (int)O.Kind;
         public DataSetStatistics_i* GetDataSetStatistics() => Native.New<DataSetStatistics_i>(O.Statistics as DataSetStats);
-        public LearningConfigInfo_i* GetLearningConfigInfo() => Native.New<LearningConfigInfo_i>(O.Config ?? new LearningConfig(O.KFold, null));
+        public LearningConfigInfo_i* GetLearningConfigInfo() => Native.New<LearningConfigInfo_i>(O.Config ?? new LearningConfig(O.DoCV ? O.KFold : 1, null));
     }
 
     [EngineClass(typeof(LearningModel))]

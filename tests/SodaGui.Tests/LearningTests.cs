@@ -144,6 +144,7 @@ namespace SodaGui.Tests
             project.PredictWithReasonAsync(loaded, null, input, null, OutputFileFormat.CSV, second, null, 0, SodaConstants.NO_LIMIT, 2).Join();
 
             Assert.IsType<LearningModelClassifyWrapper>(loaded);
+            Assert.Equal("yes", loaded.GetDataSetStatistics().GetTargetValue().GetStr());
             Assert.Equal(File.ReadAllText(first.GetStr()), File.ReadAllText(second.GetStr()));
         }
 

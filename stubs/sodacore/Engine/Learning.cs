@@ -148,7 +148,10 @@ namespace sodacore.Engine
 
         [DataMember] public List<double> TailTimes { get; set; } = new List<double>();
 
-        /// <summary>学習に使ったデータ統計 (保存はしない)。</summary>
+        /// <summary>学習に使ったデータ統計の保存形 (保存のときに作る)。</summary>
+        [DataMember] public StatisticsRecord StatisticsRecord { get; set; }
+
+        /// <summary>学習に使ったデータ統計 (読み込んだモデルでは保存形から組み立て直したもの)。</summary>
         public object Statistics { get; set; }
 
         /// <summary>学習設定 (保存はしない)。</summary>
@@ -236,6 +239,10 @@ namespace sodacore.Engine
 
         public void Save(string path)
         {
+            if (Statistics is DataSetStats stats)
+            {
+                StatisticsRecord = StatisticsRecord.Of(stats);
+            }
             try
             {
                 Directory.CreateDirectory(Path.GetDirectoryName(Path.GetFullPath(path)));
@@ -250,7 +257,14 @@ namespace sodacore.Engine
             }
         }
 
-        public static LearningModel Load(string path) => Json.Load<LearningModel>(path);
+        /// <summary>読み込む。学習設定とデータ統計も組み立て直す。</summary>
+        public static LearningModel Load(string path)
+        {
+            var m = Json.Load<LearningModel>(path);
+            m.Config = new LearningConfig(m.DoCV ? m.KFold : 1, null) { ModelTimeZoneId = m.TimeZoneId ?? string.Empty };
+            m.Statistics = m.StatisticsRecord?.ToStatistics(m.Config);
+            return m;
+        }
     }
 
     /// <summary>JSON ファイルの読み書き。</summary>
