@@ -261,9 +261,10 @@ namespace sodacore
         public CoreStringImmutableList_i* GetSeriesNameList() => Native.New<CoreStringImmutableList_i>(O.SeriesNames.ToList());
         public SIntImmutableList_i* GetTimingList() => Native.New<SIntImmutableList_i>(O.Timings.ToList());
 
-        /// <summary>系列と予測時点 (番号) のまとめ。無ければ空。</summary>
-        public SummarizedResultEntryList_i* GetSummarizedResultOfSeries(string series, int timingIndex)
+        /// <summary>系列と予測時点 (何時点先か) のまとめ。無ければ空。</summary>
+        public SummarizedResultEntryList_i* GetSummarizedResultOfSeries(string series, int timing)
         {
+            int timingIndex = O.Timings.IndexOf(timing);
             int s = O.SeriesNames.IndexOf(series ?? string.Empty);
             if (s < 0 && O.SeriesNames.Count == 1 && string.IsNullOrEmpty(series))
             {

@@ -8,10 +8,10 @@ namespace SodaCoreWrapper
             return new SummarizedResultEntryListWrapper(IF<sodacore.AnalysisResult_i>()->GetSummarizedResult());
         }
 
-        /// <summary>時系列: 系列と予測時点 (番号) ごとのまとめ。</summary>
-        public unsafe SummarizedResultEntryListWrapper GetSummarizedResultOfSeries(CoreStringWrapper seriesName, int timingIndex)
+        /// <summary>時系列: 系列と予測時点 (GetTimingList の値) ごとのまとめ。</summary>
+        public unsafe SummarizedResultEntryListWrapper GetSummarizedResultOfSeries(CoreStringWrapper seriesName, int timing)
         {
-            return new SummarizedResultEntryListWrapper(IF<sodacore.AnalysisResult_i>()->GetSummarizedResultOfSeries(seriesName?.GetStr(), timingIndex));
+            return new SummarizedResultEntryListWrapper(IF<sodacore.AnalysisResult_i>()->GetSummarizedResultOfSeries(seriesName?.GetStr(), timing));
         }
 
         public unsafe CoreStringImmutableListWrapper GetSeriesNameList()
