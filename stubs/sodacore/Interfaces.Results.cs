@@ -340,3 +340,27 @@ namespace sodacore
         public bool IsValueRangeTypeItem() => O.IsRange;
     }
 }
+
+namespace sodacore
+{
+    public unsafe partial struct CorrelationCalcCtx_i
+    {
+        private IntPtr self;
+        private CorrelationContext O => (CorrelationContext)Native.Target(self);
+
+        public int CalucCorrelationScore(Column_i* target, ColumnList_i* list)
+        {
+            try
+            {
+                O.Calculate((Column)Native.Target(target), (ColumnList)Native.Target(list));
+                return ResultCodes.S_OK;
+            }
+            catch (Exception e)
+            {
+                return ErrorInfo.Fail(e);
+            }
+        }
+
+        public void CommitUpdatedScore(ColumnList_i* list) => O.Commit((ColumnList)Native.Target(list));
+    }
+}

@@ -308,3 +308,50 @@ namespace sodacore.Engine
         }
     }
 }
+
+namespace sodacore.Engine
+{
+    /// <summary>各列と目的変数との相関を計算し、確定したときに列の統計に入れる。</summary>
+    public class CorrelationContext
+    {
+        private readonly Dictionary<string, double> coefs = new Dictionary<string, double>();
+
+        public void Calculate(Column target, ColumnList list)
+        {
+            if (target == null || list == null || string.IsNullOrEmpty(list.SourcePath))
+            {
+                throw new EngineException(ResultCodes.E_INVALIDPARAM, "No target column or data file is given.");
+            }
+            var table = Table.Read(list.SourcePath);
+            int ti = table.IndexOf(target.Name);
+            if (ti < 0)
+            {
+                var msg = "The target column is not in the data file: " + target.Name;
+                throw new EngineException(ResultCodes.E_COLUMN_NOT_FOUND, msg, new ErrorInfo(ResultCodes.E_COLUMN_NOT_FOUND, msg).With("ColumnName", target.Name));
+            }
+            var y = ColumnAnalyzer.EncodeTarget(table.ColumnValues(ti), target);
+            coefs.Clear();
+            foreach (var c in list.Columns)
+            {
+                int ci = table.IndexOf(c.Name);
+                if (ci >= 0)
+                {
+                    coefs[c.Name] = ci == ti ? 1.0 : ColumnAnalyzer.Pearson(ColumnAnalyzer.Encode(table.ColumnValues(ci), c.Type, y), y);
+                }
+            }
+        }
+
+        public void Commit(ColumnList list)
+        {
+            foreach (var c in list.Columns)
+            {
+                double r;
+                if (c.Stats != null && coefs.TryGetValue(c.Name, out r))
+                {
+                    c.Stats.CorrelationCoef = r;
+                    c.Stats.CorrelationScore = Math.Abs(r);
+                }
+            }
+        }
+    }
+}
