@@ -15,15 +15,15 @@ namespace SodaGui.Tests
     /// 取込みと書出し、古いインサイトの移行。作業フォルダは一時フォルダに切り替える。
     /// </summary>
     [Collection(SettingManagerCollection.Name)]
-    public class InsightTests : IDisposable
+    public class InsightMigrationTests : IDisposable
     {
         private readonly string originalFolder;
         private readonly string tempFolder;
 
-        public InsightTests()
+        public InsightMigrationTests()
         {
             originalFolder = SettingManager.SettingFolder;
-            tempFolder = Path.Combine(Path.GetTempPath(), "SodaGuiInsightTests_" + Guid.NewGuid().ToString("N"));
+            tempFolder = Path.Combine(Path.GetTempPath(), "SodaGuiInsightMigrationTests_" + Guid.NewGuid().ToString("N"));
             SettingManager.SettingFolder = tempFolder;
             Directory.CreateDirectory(tempFolder);
         }
