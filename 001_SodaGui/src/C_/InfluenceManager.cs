@@ -279,7 +279,7 @@ namespace SodaGui.Models
                 if (tm == null || tm.Core == null || name == null)
                     throw new ArgumentNullException();
 
-                CoreWrapper core = tm.Core;
+                SodaCoreWrapperUtility core = tm.Core;
                 DataSetStatisticsWrapper statistics = GetDataSetStatistics(tm);
                 if (statistics == null)
                     return type;

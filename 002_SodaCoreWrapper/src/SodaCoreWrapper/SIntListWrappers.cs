@@ -20,9 +20,9 @@ namespace SodaCoreWrapper
             return IF<sodacore.SIntImmutableList_i>()->GetAt(index);
         }
 
-        public unsafe List<int> ToList()
+        public unsafe List<long> ToList()
         {
-            return IF<sodacore.SIntImmutableList_i>()->ToList();
+            return IF<sodacore.SIntImmutableList_i>()->ToList().ConvertAll(v => (long)v);
         }
     }
 

@@ -307,7 +307,7 @@ namespace SodaGui.ViewModels {
                     effectivenessesWork.FirstOrDefault().IsChecked = true;
                     this.MultiEffectivenessCollection = effectivenessesWork.FirstOrDefault().Effectiveness.ClassFeatureAndScore;
                     var OrderType = new ObservableCollection<ComboBoxItemContext>();
-                    OrderType.Add(new ComboBoxItemContext("全て表示"));
+                    OrderType.Add(new ComboBoxItemContext("全て表示", null));
                     foreach (var item in this.MultiEffectivenessCollection) {
                         OrderType.Add(new ComboBoxItemContext(item.Name, item));
                     }
@@ -343,7 +343,7 @@ namespace SodaGui.ViewModels {
             }
             this.IsCombineDataDisp = tm.IsUseDataCombine;
             if (tm.IsUseDataCombine) {
-                var orderType = new ComboBoxItemContext(Properties.Resources.IDS_InfluenceDataCombine_AllFile);
+                var orderType = new ComboBoxItemContext(Properties.Resources.IDS_InfluenceDataCombine_AllFile, null);
                 this.CombineFileOrder.Add(orderType);
                 foreach (var item in tm.CombinedTableList) {
                     string name = item.TableName;

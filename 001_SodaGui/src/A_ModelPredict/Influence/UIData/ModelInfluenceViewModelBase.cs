@@ -203,7 +203,7 @@ namespace SodaGui.ViewModels.Bases {
         /// </summary>
         /// <param name="tm">モデル</param>
         /// <param name="isCallSummary">サマリー 詳細 かども受け取る</param>
-        public void SetInfluenceData(Training tm, bool isCallSummary) {
+        public void SetInfluenceData(Training tm, bool isCallSummary = false) {
             this.Training = tm;
 
             if (this.Training == null) {

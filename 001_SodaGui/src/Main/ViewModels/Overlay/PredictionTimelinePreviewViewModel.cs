@@ -1,5 +1,5 @@
 using log4net;
-using OM.View.Controls;
+using SodaGui.ViewModels;
 using SodaCoreWrapper;
 using SodaGui.Models;
 using SodaGui.Models.Overlay;
