@@ -151,7 +151,7 @@ namespace SodaGui.Models.Overlay
                     tm.TrainingEndTime = trainingEnd;
                 }
 
-                tm.AdviceScore = tm.Core.AnalysisResult == null ? 0 : tm.Core.AdviceResult.GetScore();
+                tm.AdviceScore = tm.Core.AnalysisResult == null ? 0 : (int)tm.Core.AdviceResult.GetScore();
                 tm.TrainingEvaluationEndTime = DateTimeExtension.ConvertCurrentCultureDatetime(DateTime.Now);
 
                 if (tm.IsModelUpdateModel)
