@@ -1,0 +1,41 @@
+using System.Windows;
+using System.Windows.Controls;
+using System.Windows.Input;
+
+namespace SodaGui.Views.Overlay
+{
+    /// <summary>
+    /// TrainingProgressView.xaml の相互作用ロジック
+    /// </summary>
+    public partial class TrainingProgressView : UserControl
+    {
+        /// <summary>
+        /// コンストラクタ
+        /// </summary>
+        public TrainingProgressView()
+        {
+            InitializeComponent();
+        }
+
+        /// <summary>
+        /// ドロップされたファイルのパスを、ドロップ先の Tag に束縛したコマンドへ渡す
+        /// </summary>
+        private void OnFileDrop(object sender, DragEventArgs e)
+        {
+            var command = (sender as FrameworkElement)?.Tag as ICommand;
+            var paths = e.Data.GetData(DataFormats.FileDrop) as string[];
+            if (command != null && paths != null && command.CanExecute(paths))
+            {
+                command.Execute(paths);
+            }
+        }
+
+        /// <summary>
+        /// 表示時に学習を始める
+        /// </summary>
+        private void OnLoaded(object sender, RoutedEventArgs e)
+        {
+            (DataContext as SodaGui.ViewModels.Overlay.TrainingProgressViewModel)?.OnLoaded(sender, e);
+        }
+    }
+}
