@@ -1,0 +1,274 @@
+using System;
+using System.Collections.ObjectModel;
+using System.Globalization;
+using System.IO;
+using System.Linq;
+using System.Text;
+using SodaCoreWrapper;
+using SodaGui.Models;
+using SodaGui.ViewModels.Items;
+using Xunit;
+
+namespace SodaGui.Tests
+{
+    /// <summary>
+    /// モデル結果のタブ (精度・影響度・設定詳細・比較) のモデルを、エンジンの代役で学習したモデルで確かめる。
+    /// </summary>
+    public class ModelResultTests : IDisposable
+    {
+        private readonly string dir = Path.Combine(Path.GetTempPath(), "sodagui-result-" + Guid.NewGuid().ToString("N"));
+
+        public ModelResultTests()
+        {
+            Directory.CreateDirectory(dir);
+        }
+
+        public void Dispose()
+        {
+            Directory.Delete(dir, true);
+        }
+
+        private string Write(string name, StringBuilder text)
+        {
+            var path = Path.Combine(dir, name);
+            File.WriteAllText(path, text.ToString(), new UTF8Encoding(false));
+            return path;
+        }
+
+        /// <summary>x が 5 より大きければ Yes (7 行に 1 行は逆)。color は関係のない列。</summary>
+        private static StringBuilder Binary(int from, int count)
+        {
+            var sb = new StringBuilder("x,color,y\n");
+            var colors = new[] { "red", "blue", "green" };
+            for (int i = from; i < from + count; i++)
+            {
+                double x = (i * 37 % 100) / 10.0;
+                bool yes = (x > 5) != (i % 7 == 0);
+                sb.AppendFormat(CultureInfo.InvariantCulture, "{0},{1},{2}\n", x, colors[i % 3], yes ? "Yes" : "No");
+            }
+            return sb;
+        }
+
+        /// <summary>x の範囲で low / mid / high。</summary>
+        private static StringBuilder Multi(int from, int count)
+        {
+            var sb = new StringBuilder("x,z,y\n");
+            for (int i = from; i < from + count; i++)
+            {
+                double x = (i * 37 % 90) / 10.0;
+                sb.AppendFormat(CultureInfo.InvariantCulture, "{0},{1},{2}\n", x, i % 5, x < 3 ? "low" : x < 6 ? "mid" : "high");
+            }
+            return sb;
+        }
+
+        /// <summary>学習画面と同じ手順 (SodaCoreWrapperUtility) で学習・評価・分析したモデルを持つ Training。</summary>
+        private Training TrainClassify(string name, string trainPath, string evalPath, string positive, PredictionType type)
+        {
+            var tm = new Training
+            {
+                Name = name,
+                PredictionType = type,
+                PredictionTargetName = "y",
+                PredictionTargetValue = positive ?? string.Empty,
+            };
+            var core = tm.Core;
+            core.PrepareOutputDirs(dir, name, out var learningPath, out var predictionPath);
+            var columns = core.GetColumnListFromDataFile(trainPath);
+            var config = core.DataAnalyzerProject.CreateLearningConfig((int)CVFoldConstants.NoCV, columns);
+            core.DataSetStatistics = core.CalculateDataSetStatClassify(trainPath, columns, "y", config, null, positive);
+            var async = (DataAnalyzerProjectAsyncWrapper)core.DataAnalyzerProject;
+            core.LearningModelClassify = (LearningModelClassifyWrapper)async.LearningClassifyAsync(PathStringWrapper.FromString(trainPath), null, core.DataSetStatistics, config, null).GetModel();
+            var evalOut = Path.Combine(learningPath, "eval_out.csv");
+            if (type == PredictionType.BinaryClassification)
+            {
+                core.EvaluatorClassify(core.LearningModelClassify, evalPath, positive, evalOut, null, out var bin);
+                core.ModelEvaluationResultWithGraphPlots = bin;
+            }
+            else
+            {
+                core.EvaluatorMultiClassify(core.LearningModelClassify, evalPath, evalOut, null, out var mlt);
+                core.ModelEvaluationResultMultiClassify = mlt;
+            }
+            core.AnalyzeClassify(core.LearningModelClassify, evalPath, positive, out var analysis, null);
+            core.AnalysisResult = analysis;
+            return tm;
+        }
+
+        private Training TrainBinary(string name, int trainRows)
+        {
+            return TrainClassify(name, Write(name + "_train.csv", Binary(0, trainRows)), Write(name + "_eval.csv", Binary(1000, 70)), "Yes", PredictionType.BinaryClassification);
+        }
+
+        private static double Cell(System.Data.DataTable dt, int row, int col) => double.Parse(((DataGridCellItem)dt.Rows[row][col]).Text, CultureInfo.InvariantCulture);
+
+        // ---- job 11: model accuracy ----
+
+        [Fact]
+        public void AccuracyDetail_ConfusionMatrix_PutsPositiveFirstAndCountsEveryEvaluationRow()
+        {
+            var tm = TrainBinary("acc", 200);
+            var model = new ModelAccuracyDetailBinModel();
+            var thresholds = model.GetThresList(tm, out int defaultIndex);
+
+            var dt = model.GetConfusionMatrix(tm, thresholds[defaultIndex], out var positive, out var negative, out var left, out var right, out var total);
+
+            Assert.Equal("Yes", positive);
+            Assert.Equal("No", negative);
+            Assert.Equal("Yes", ((DataGridCellItem)dt.Rows[1][0]).Text);
+            Assert.Equal("70", total);
+            Assert.Equal(double.Parse(left) + double.Parse(right), 70);
+        }
+
+        [Fact]
+        public void ConfusionMatrix_CountsAgreeWithTheEvaluationOutput()
+        {
+            var tm = TrainBinary("cm", 200);
+            var model = new ModelAccuracyDetailBinModel();
+            var thresholds = model.GetThresList(tm, out int defaultIndex);
+            var emi = thresholds[defaultIndex];
+            var dt = model.GetConfusionMatrix(tm, emi, out _, out _, out _, out _, out _);
+
+            // 行は実際の値、列は予測 (陽性が先)
+            double tp = Cell(dt, 1, 1), fn = Cell(dt, 1, 2), fp = Cell(dt, 2, 1), tn = Cell(dt, 2, 2);
+            Assert.Equal(70, tp + fn + fp + tn);
+            Assert.Equal((tp + tn) / 70, model.GetMetricsValue(emi, EvaluationType.Accuracy), 10);
+            Assert.Equal(tp / (tp + fp), model.GetMetricsValue(emi, EvaluationType.Precision), 10);
+            Assert.Equal(tp / (tp + fn), model.GetMetricsValue(emi, EvaluationType.Recall), 10);
+            // 実際の Yes の数は評価データの数と同じ
+            int actualYes = File.ReadAllLines(Path.Combine(dir, "cm_eval.csv")).Skip(1).Count(l => l.EndsWith(",Yes"));
+            Assert.Equal(actualYes, tp + fn);
+        }
+
+        [Fact]
+        public void RaisingTheThreshold_MovesRowsFromPredictedPositiveToNegative()
+        {
+            var tm = TrainBinary("thr", 200);
+            var model = new ModelAccuracyDetailBinModel();
+            var thresholds = model.GetThresList(tm, out _).OrderBy(e => e.GetThres()).ToList();
+            Assert.True(thresholds.Count > 2);
+
+            var predictedPositive = thresholds.Select(emi =>
+            {
+                model.GetConfusionMatrix(tm, emi, out _, out _, out var left, out var right, out var total);
+                Assert.Equal("70", total);
+                return double.Parse(left);
+            }).ToList();
+
+            for (int i = 1; i < predictedPositive.Count; i++)
+            {
+                Assert.True(predictedPositive[i] <= predictedPositive[i - 1]);
+            }
+            Assert.True(predictedPositive.First() > predictedPositive.Last());
+        }
+
+        [Fact]
+        public void AccuracyCsvExport_WritesTheMultiClassConfusionMatrix()
+        {
+            var tm = TrainClassify("mlt", Write("mlt_train.csv", Multi(0, 180)), Write("mlt_eval.csv", Multi(500, 60)), null, PredictionType.MultiClassification);
+            var path = Path.Combine(dir, "confusion.csv");
+
+            Assert.True(new ModelAccuracyDetailMltModel().ExportConfusionMatrix(tm, path));
+
+            var matrix = tm.Core.ModelEvaluationResultMultiClassify.GetConfusionMatrix().Get2DList();
+            var numbers = File.ReadAllLines(path).Skip(1).Select(l => l.Split(',').Skip(1).Select(v => double.Parse(v.Trim('"'), CultureInfo.InvariantCulture)).ToList()).ToList();
+            Assert.Equal(matrix.Count, numbers.Count);
+            Assert.Equal(matrix.SelectMany(r => r), numbers.SelectMany(r => r));
+            Assert.Equal(60, numbers.SelectMany(r => r).Sum());
+        }
+
+        // ---- job 12: influence ----
+
+        [Fact]
+        public void Influence_RanksTheDecidingColumnAboveTheUnrelatedOne()
+        {
+            var tm = TrainBinary("inf", 200);
+
+            var effectiveness = new InfluenceManager().GetEffectiveness(tm, string.Empty, 0);
+
+            var x = effectiveness.Single(e => e.Name == "x");
+            var color = effectiveness.Single(e => e.Name == "color");
+            Assert.True(x.Score > color.Score);
+            Assert.True(x.Rank < color.Rank);
+        }
+
+        // ---- job 14: setting detail ----
+
+        [Fact]
+        public void SettingDetail_TargetValuesShowTheirShareAndPickYes()
+        {
+            var tm = TrainBinary("set", 140);
+            var target = tm.Core.DataSetStatistics.GetColumnList();
+            ColumnWrapper column = null;
+            for (int i = 0; i < target.GetSize(); i++)
+            {
+                if (target.GetAt(i).GetColumnName().GetStr() == "y")
+                {
+                    column = target.GetAt(i);
+                }
+            }
+
+            var items = new ModelSettingDetailModel().GetPredictionValueBinary(new TrainingData(column), out var log);
+
+            var rows = File.ReadAllLines(Path.Combine(dir, "set_train.csv")).Skip(1).ToList();
+            double yesShare = 100.0 * rows.Count(l => l.EndsWith(",Yes")) / rows.Count;
+            Assert.Equal(new[] { "No", "Yes" }, items.Select(i => i.Value).ToArray());
+            Assert.True(items.Single(i => (string)i.Value == "Yes").IsChecked);
+            Assert.Contains(SodaGui.Utility.ValueUtility.PredaValueToString(yesShare), items[1].Text);
+        }
+
+        // ---- job 15: model compare ----
+
+        private Training UpdateModel(out Training old)
+        {
+            old = TrainBinary("old", 24);
+            var tm = TrainBinary("new", 300);
+            tm.IsModelUpdateModel = true;
+            tm.ModelUpdateOldTraining = old;
+            var async = (DataAnalyzerProjectAsyncWrapper)tm.Core.DataAnalyzerProject;
+            using (var comp = async.CreateModelUpdateEvalRetComparer())
+            {
+                comp.RunEvalCompareAsync(tm.Core.LearningModelClassify, old.UsingLeaningModel, old.Core.ModelEvaluationResultWithGraphPlots,
+                    PathStringWrapper.FromString(Path.Combine(dir, "new_eval.csv")), CoreStringWrapper.FromString("Yes"),
+                    PredictionConfigConstants.EvalRetDefault, 0, OutputFileFormat.Default, null, null).Join();
+                tm.Core.ModelComparationResultWrapper = comp.GetComparationResult();
+            }
+            return tm;
+        }
+
+        [Fact]
+        public void Compare_ListsTheMetricsOfTheModelBeforeAndAfterTheUpdate()
+        {
+            var tm = UpdateModel(out var old);
+            var list = new ObservableCollection<EvaluationItem>();
+
+            new ModelCompareTabModel().SetEvaluationValue(tm, list);
+
+            Assert.Equal(5, list.Count);
+            var accuracy = list[1];
+            var oldEval = (ModelEvaluationResultWithGraphPlotsWrapper)tm.Core.ModelComparationResultWrapper.GetOldModelEvaluationResult();
+            var newEval = (ModelEvaluationResultWithGraphPlotsWrapper)tm.Core.ModelComparationResultWrapper.GetNewModelEvaluationResult();
+            Assert.Equal(SodaGui.Utility.ValueUtility.ToString(oldEval.GetAccuracy(), "{0:P2}"), accuracy.UpdateBeforeValue);
+            Assert.Equal(SodaGui.Utility.ValueUtility.ToString(newEval.GetAccuracy(), "{0:P2}"), accuracy.UpdateAfterValue);
+        }
+
+        [Fact]
+        public void Compare_MarksEachMetricUpOrDownByTheDifferenceOfTheTwoModels()
+        {
+            var tm = UpdateModel(out var old);
+            var model = new ModelCompareTabModel();
+            var list = new ObservableCollection<EvaluationItem>();
+            model.SetEvaluationValue(tm, list);
+
+            var before = model.GetEvaluationValueDic(PredictionType.BinaryClassification, tm.Core.ModelComparationResultWrapper.GetOldModelEvaluationResult());
+            var after = model.GetEvaluationValueDic(PredictionType.BinaryClassification, tm.Core.ModelComparationResultWrapper.GetNewModelEvaluationResult());
+            var types = new[] { EvaluationType.AUC, EvaluationType.Accuracy, EvaluationType.Precision, EvaluationType.Recall, EvaluationType.F_measure };
+            for (int i = 0; i < types.Length; i++)
+            {
+                Assert.Equal(after[types[i]] >= before[types[i]], list[i].IsIncrease);
+            }
+            // 新しいモデルは学習データが多く、正解率が下がらない
+            Assert.True(after[EvaluationType.Accuracy] >= before[EvaluationType.Accuracy]);
+            Assert.True(list[1].IsIncrease);
+        }
+    }
+}
