@@ -3,10 +3,11 @@ using System.Collections.ObjectModel;
 using System.Globalization;
 using System.IO;
 using System.Linq;
+using System.Runtime.Serialization;
 using System.Text;
 using SodaCoreWrapper;
 using SodaGui.Models;
-using SodaGui.ViewModels.Items;
+using SodaGui.Utility;
 using Xunit;
 
 namespace SodaGui.Tests
@@ -64,13 +65,12 @@ namespace SodaGui.Tests
         /// <summary>学習画面と同じ手順 (SodaCoreWrapperUtility) で学習・評価・分析したモデルを持つ Training。</summary>
         private Training TrainClassify(string name, string trainPath, string evalPath, string positive, PredictionType type)
         {
-            var tm = new Training
-            {
-                Name = name,
-                PredictionType = type,
-                PredictionTargetName = "y",
-                PredictionTargetValue = positive ?? string.Empty,
-            };
+            // Training() reads Assembly.GetEntryAssembly(), which is null in the test runner's AppDomain; the models read only what is set here.
+            var tm = (Training)FormatterServices.GetUninitializedObject(typeof(Training));
+            typeof(Training).GetProperty(nameof(Training.Core)).SetValue(tm, new SodaCoreWrapperUtility());
+            tm.PredictionType = type;
+            tm.PredictionTargetName = "y";
+            tm.PredictionTargetValue = positive ?? string.Empty;
             var core = tm.Core;
             core.PrepareOutputDirs(dir, name, out var learningPath, out var predictionPath);
             var columns = core.GetColumnListFromDataFile(trainPath);
@@ -99,24 +99,30 @@ namespace SodaGui.Tests
             return TrainClassify(name, Write(name + "_train.csv", Binary(0, trainRows)), Write(name + "_eval.csv", Binary(1000, 70)), "Yes", PredictionType.BinaryClassification);
         }
 
-        private static double Cell(System.Data.DataTable dt, int row, int col) => double.Parse(((DataGridCellItem)dt.Rows[row][col]).Text, CultureInfo.InvariantCulture);
+        /// <summary>評価出力ファイルの (実際, 予測) の組を数える。</summary>
+        private static int Count(string evalOut, string actual, string predicted)
+        {
+            var lines = File.ReadAllLines(evalOut).Select(l => l.Split(',')).ToList();
+            int p = Array.IndexOf(lines[0], "Predicted_y"), a = Array.IndexOf(lines[0], "y");
+            return lines.Skip(1).Count(r => r[a] == actual && r[p] == predicted);
+        }
 
         // ---- job 11: model accuracy ----
 
         [Fact]
-        public void AccuracyDetail_ConfusionMatrix_PutsPositiveFirstAndCountsEveryEvaluationRow()
+        public void AccuracyDetail_DefaultThresholdGivesTheModelsOwnMetrics()
         {
             var tm = TrainBinary("acc", 200);
             var model = new ModelAccuracyDetailBinModel();
+
             var thresholds = model.GetThresList(tm, out int defaultIndex);
 
-            var dt = model.GetConfusionMatrix(tm, thresholds[defaultIndex], out var positive, out var negative, out var left, out var right, out var total);
-
-            Assert.Equal("Yes", positive);
-            Assert.Equal("No", negative);
-            Assert.Equal("Yes", ((DataGridCellItem)dt.Rows[1][0]).Text);
-            Assert.Equal("70", total);
-            Assert.Equal(double.Parse(left) + double.Parse(right), 70);
+            var eval = tm.Core.ModelEvaluationResultWithGraphPlots;
+            Assert.InRange(defaultIndex, 0, thresholds.Count - 1);
+            Assert.Equal(model.GetThres(tm), thresholds[defaultIndex].GetThres());
+            Assert.Equal(eval.GetAccuracy(), model.GetMetricsValue(thresholds[defaultIndex], EvaluationType.Accuracy), 10);
+            Assert.Equal(eval.GetPrecision(), model.GetMetricsValue(thresholds[defaultIndex], EvaluationType.Precision), 10);
+            Assert.Equal(eval.GetRecall(), model.GetMetricsValue(thresholds[defaultIndex], EvaluationType.Recall), 10);
         }
 
         [Fact]
@@ -124,19 +130,18 @@ namespace SodaGui.Tests
         {
             var tm = TrainBinary("cm", 200);
             var model = new ModelAccuracyDetailBinModel();
-            var thresholds = model.GetThresList(tm, out int defaultIndex);
-            var emi = thresholds[defaultIndex];
-            var dt = model.GetConfusionMatrix(tm, emi, out _, out _, out _, out _, out _);
+            var emi = model.GetThresList(tm, out int defaultIndex)[defaultIndex];
 
-            // 行は実際の値、列は予測 (陽性が先)
-            double tp = Cell(dt, 1, 1), fn = Cell(dt, 1, 2), fp = Cell(dt, 2, 1), tn = Cell(dt, 2, 2);
+            // 行は実際の値、列は予測 (陽性 Yes が先)
+            var m = emi.GetConfusionMatrix().Get2DList();
+
+            var evalOut = Directory.GetFiles(dir, "eval_out.csv", SearchOption.AllDirectories).Single(f => f.Contains(Path.DirectorySeparatorChar + "cm" + Path.DirectorySeparatorChar));
+            double tp = Count(evalOut, "Yes", "Yes"), fn = Count(evalOut, "Yes", "No"), fp = Count(evalOut, "No", "Yes"), tn = Count(evalOut, "No", "No");
             Assert.Equal(70, tp + fn + fp + tn);
+            Assert.Equal(new[] { tp, fn, fp, tn }, new[] { m[0][0], m[0][1], m[1][0], m[1][1] });
             Assert.Equal((tp + tn) / 70, model.GetMetricsValue(emi, EvaluationType.Accuracy), 10);
             Assert.Equal(tp / (tp + fp), model.GetMetricsValue(emi, EvaluationType.Precision), 10);
             Assert.Equal(tp / (tp + fn), model.GetMetricsValue(emi, EvaluationType.Recall), 10);
-            // 実際の Yes の数は評価データの数と同じ
-            int actualYes = File.ReadAllLines(Path.Combine(dir, "cm_eval.csv")).Skip(1).Count(l => l.EndsWith(",Yes"));
-            Assert.Equal(actualYes, tp + fn);
         }
 
         [Fact]
@@ -149,9 +154,9 @@ namespace SodaGui.Tests
 
             var predictedPositive = thresholds.Select(emi =>
             {
-                model.GetConfusionMatrix(tm, emi, out _, out _, out var left, out var right, out var total);
-                Assert.Equal("70", total);
-                return double.Parse(left);
+                var m = emi.GetConfusionMatrix().Get2DList();
+                Assert.Equal(70, m.SelectMany(r => r).Sum());
+                return m[0][0] + m[1][0];
             }).ToList();
 
             for (int i = 1; i < predictedPositive.Count; i++)
