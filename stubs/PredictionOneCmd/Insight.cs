@@ -223,7 +223,19 @@ namespace PredictionOneCmd
             return c.Raw.Select(x => string.IsNullOrWhiteSpace(x) ? string.Empty : top.Contains(x) ? x : "\u0001other").ToList();
         }
 
-        private static double MiScore(ColumnData a, ColumnData b) => Stat.MutualInformation(Discretize(a), Discretize(b));
+        private readonly Dictionary<ColumnData, List<string>> discretized = new Dictionary<ColumnData, List<string>>();
+
+        private double MiScore(ColumnData a, ColumnData b)
+        {
+            foreach (var c in new[] { a, b })
+            {
+                if (!discretized.ContainsKey(c))
+                {
+                    discretized[c] = Discretize(c);
+                }
+            }
+            return Stat.MutualInformation(discretized[a], discretized[b]);
+        }
 
         private static JObject Heatmap(string type, List<ColumnData> cols, Func<ColumnData, ColumnData, double> score)
         {
@@ -671,9 +683,10 @@ namespace PredictionOneCmd
             }
 
             var quality = new JArray();
+            var points = columns.Select(DataQuality).ToList();
             foreach (var key in new[] { "missing", "unique", "cls_biased", "num_biased", "outlier" })
             {
-                var hits = columns.Select(c => DataQuality(c)[key] as JObject).Where(o => o != null).ToList();
+                var hits = points.Select(q => q[key] as JObject).Where(o => o != null).ToList();
                 if (hits.Count == 0)
                 {
                     continue;
