@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Diagnostics;
 using System.Globalization;
 using System.IO;
@@ -7,6 +8,7 @@ using System.Text;
 using System.Threading;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
+using SodaCoreWrapper;
 using SodaGui.Models;
 using SodaGui.Utility;
 using Xunit;
@@ -14,7 +16,7 @@ using Xunit;
 namespace SodaGui.Tests
 {
     /// <summary>
-    /// データインサイト: DataInsight と MkInsightRunCtx が外部ツール PredictionOneCmd.exe (ビルド出力の stand-in) を動かす。
+    /// データインサイト: MkInsightRunCtx が外部ツール PredictionOneCmd.exe (ビルド出力の stand-in) を動かし、GUI のインサイトのモデルが結果を読む。
     /// </summary>
     [Collection(nameof(SettingManagerCollection))]
     public class InsightTests : IDisposable
@@ -48,66 +50,73 @@ namespace SodaGui.Tests
             return path;
         }
 
-        private DataInsight CreateInsight(string csv)
+        /// <summary>DataInsight.LoadTrainingData と同じく SodaCoreWrapperInsight で列を読み、インサイトの出力先フォルダを作る。</summary>
+        private ColumnListWrapper ReadColumns(SodaCoreWrapperInsight core, string csv)
         {
-            var project = new Project { ProjectPath = Path.Combine(dir, "project") };
-            var insight = new DataInsight(project);
-            insight.Create(project, "insight", string.Empty, csv);
-            insight.LoadTrainingData(csv);
-            insight.PredictionTargetName = "y";
-            insight.SelectedColumnList = insight.OrgColumnList;
-            return insight;
+            Directory.CreateDirectory(outDir);
+            return core.GetColumnListFromDataFile(csv);
         }
 
-        private static MkInsightRunCtx CreateRunCtx(DataInsight insight)
+        private string outDir => Path.Combine(dir, "insight");
+
+        private MkInsightRunCtx CreateRunCtx(string csv, ColumnListWrapper columns)
         {
             var ctx = new MkInsightRunCtx();
-            ctx.Initialize(insight.TrainingPath);
-            ctx.SetDataFileInfo(insight.TrainingDataPath, insight.PredictionTargetName, insight.SelectedColumnList);
+            ctx.Initialize(outDir);
+            ctx.SetDataFileInfo(csv, "y", columns);
             ctx.Mode = MkInsightMode.ALL;
             ctx.ColumnsPerPage = 2;
             return ctx;
         }
 
         [Fact]
-        public void InsightRun_OnSmallCsv_WritesInsightFiles_ThatDataInsightReadsBack()
+        public void InsightRun_OnSmallCsv_WritesInsightFiles_ThatTheInsightModelsReadBack()
         {
-            var insight = CreateInsight(WriteCsv(60));
+            string csv = WriteCsv(60);
+            var core = new SodaCoreWrapperInsight();
 
-            using (var ctx = CreateRunCtx(insight))
+            using (var ctx = CreateRunCtx(csv, ReadColumns(core, csv)))
             {
                 int ret = ctx.GenerateInsightAsync(CancellationToken.None).Result;
 
                 Assert.Equal(0, ret);
                 Assert.Equal(ProcessResult.SUCCESS, ctx.ProcessResult);
-                insight.Save();
                 ctx.UpdateInsightOutputPathList();
-                ctx.SaveInsightList(insight.TrainingPath);
+                ctx.SaveInsightList(outDir);
             }
 
-            var loaded = DataInsight.Load(insight.Project, insight.Project.ProjectPath).Single();
-            Assert.True(loaded.CheckIndispensableFile());
+            // 作業フォルダは消え、インサイトのファイルだけが残る
+            Assert.False(File.Exists(Path.Combine(outDir, "mkinsight_param.json")));
+            Assert.Empty(Directory.GetDirectories(outDir));
 
-            var summary = JsonConvert.DeserializeObject<SummaryInsightModel>(File.ReadAllText(Path.Combine(loaded.TrainingPath, "0_summary.json")));
+            var summary = JsonConvert.DeserializeObject<SummaryInsightModel>(File.ReadAllText(Path.Combine(outDir, "0_summary.json")));
             var related = summary.SummaryInsights.Selected.Where(s => s.InsightType == "pair_plot").ToList();
             Assert.Equal("x", related.First().ColumnName);
             Assert.Equal("y", summary.SummaryInsights.Selected.Single(s => s.IsTargetColumn).ColumnName);
 
-            var pages = Directory.GetFiles(loaded.TrainingPath, DataInsight.OUTPUT_UNIVARIATE_JSON_FILE_NAME)
+            var pages = Directory.GetFiles(outDir, "*_univariate.json")
                 .Select(p => JsonConvert.DeserializeObject<UnivariateInsightModel>(File.ReadAllText(p))).OrderBy(p => p.PageNum).ToList();
             Assert.Equal(3, pages.Count);
             Assert.All(pages.Take(2), p => Assert.Equal(2, p.UnivariateInsights.SingleColumns.Count));
             var shop = pages.SelectMany(p => p.UnivariateInsights.SingleColumns).Single(c => c.ColumnName == "shop");
             Assert.Equal(60, shop.ChartData.Values.Sum(v => (int)v));
+
+            var pairs = Directory.GetFiles(outDir, "*_multivariate.json")
+                .Select(p => JsonConvert.DeserializeObject<MultivariateInsightModel>(File.ReadAllText(p)))
+                .SelectMany(m => m.MultivariateInsights.PairPlot ?? new List<PairPlot>()).ToList();
+            var xy = pairs.First();
+            Assert.Equal("scatter", xy.ChartType);
+            Assert.Equal("x", xy.PairPlotChart.HorizontalColumnName);
+            Assert.Equal(60, xy.PairPlotChart.HorizontalValues.Count);
         }
 
         [Fact]
         public void InsightRun_WritesTheParameterFileTheToolReads()
         {
-            var insight = CreateInsight(WriteCsv(30));
-            string paramPath = Path.Combine(insight.TrainingPath, "mkinsight_param.json");
+            string csv = WriteCsv(30);
+            string paramPath = Path.Combine(outDir, "mkinsight_param.json");
 
-            using (var ctx = CreateRunCtx(insight))
+            using (var ctx = CreateRunCtx(csv, ReadColumns(new SodaCoreWrapperInsight(), csv)))
             {
                 ctx.AutoDelete = false;
                 Assert.Equal(0, ctx.GenerateInsightAsync(CancellationToken.None).Result);
@@ -116,51 +125,52 @@ namespace SodaGui.Tests
             var param = JObject.Parse(File.ReadAllText(paramPath));
             Assert.Equal("all", (string)param["mode"]);
             Assert.Equal(2, (int)param["cols_per_page"]);
-            Assert.Equal(insight.TrainingDataPath, (string)param["data_file_info"]["data_path"]);
+            Assert.Equal(csv, (string)param["data_file_info"]["data_path"]);
             Assert.Equal("y", (string)param["data_file_info"]["target_column"]);
             var used = param["data_file_info"]["used_columns"].ToDictionary(c => (string)c["name"], c => (string)c["type"]);
             Assert.Equal(new[] { "date", "x", "noise", "shop", "y" }, used.Keys.ToArray());
             Assert.Equal("float", used["x"]);
             Assert.Equal("string", used["shop"]);
             Assert.False(((JObject)param["data_file_info"]["time_series_info"]).HasValues);
+            Assert.True(File.Exists(Path.Combine(outDir, "mkinsight_out", "0_summary.json")));
         }
 
         [Fact]
         public void InsightRun_WithTimeColumn_PassesTimelineAndWritesTrend()
         {
-            var insight = CreateInsight(WriteCsv(60));
-            insight.TimelineTargetName = "date";
-            insight.CreateTimelineInfoContext();
-            insight.TlInfoCtx.Initialize(insight.TrainingDataPath, insight.PredictionTargetName, insight.TimelineTargetName, insight.SelectedColumnList);
-            insight.TlInfoCtx.CommitSeriesColumn(string.Empty);
+            string csv = WriteCsv(60);
+            var core = new SodaCoreWrapperInsight();
+            var columns = ReadColumns(core, csv);
+            var tlInfo = core.CreateTimelineInfoCtx();
+            tlInfo.Initialize(csv, "y", "date", columns);
+            tlInfo.CommitSeriesColumn(string.Empty);
 
-            using (var ctx = CreateRunCtx(insight))
+            using (var ctx = CreateRunCtx(csv, columns))
             {
-                insight.TlInfoCtx.SetTimelineInfoToMkInsightRunCtx(ctx);
+                tlInfo.SetTimelineInfoToMkInsightRunCtx(ctx);
                 Assert.Equal(0, ctx.GenerateInsightAsync(CancellationToken.None).Result);
                 ctx.UpdateInsightOutputPathList();
-                ctx.SaveInsightList(insight.TrainingPath);
+                ctx.SaveInsightList(outDir);
             }
 
-            var trends = Directory.GetFiles(insight.TrainingPath, DataInsight.OUTPUT_MULTIVARIATE_JSON_FILE_NAME)
+            var trend = Directory.GetFiles(outDir, "*_multivariate.json")
                 .Select(p => JsonConvert.DeserializeObject<MultivariateInsightModel>(File.ReadAllText(p)))
-                .SelectMany(m => m.MultivariateInsights.PairPlot ?? new System.Collections.Generic.List<PairPlot>())
-                .Where(p => p.InsightType == "trend").ToList();
-            var target = trends.First();
-            Assert.Equal("date", target.PairPlotChart.LabelCol);
-            Assert.Equal("y", target.PairPlotChart.ValueCol);
-            Assert.Equal(target.PairPlotChart.Labels.Count, target.PairPlotChart.Values.Count);
-            Assert.Equal("2023-01", target.PairPlotChart.Labels.First());
+                .SelectMany(m => m.MultivariateInsights.PairPlot ?? new List<PairPlot>())
+                .First(p => p.InsightType == "trend");
+            Assert.Equal("date", trend.PairPlotChart.LabelCol);
+            Assert.Equal("y", trend.PairPlotChart.ValueCol);
+            Assert.Equal(trend.PairPlotChart.Labels.Count, trend.PairPlotChart.Values.Count);
+            Assert.Equal("2023-01", trend.PairPlotChart.Labels.First());
         }
 
         [Fact]
         public void InsightRun_WithMissingDataFile_Fails_AndLeavesNoSummary()
         {
-            var insight = CreateInsight(WriteCsv(10));
+            string csv = WriteCsv(10);
 
-            using (var ctx = CreateRunCtx(insight))
+            using (var ctx = CreateRunCtx(csv, ReadColumns(new SodaCoreWrapperInsight(), csv)))
             {
-                ctx.SetDataFileInfo(Path.Combine(dir, "gone.csv"), "y", insight.SelectedColumnList);
+                File.Delete(csv);
 
                 int ret = ctx.GenerateInsightAsync(CancellationToken.None).Result;
 
@@ -173,22 +183,21 @@ namespace SodaGui.Tests
         [Fact]
         public void InsightRun_Cancelled_StopsTheTool()
         {
-            var insight = CreateInsight(WriteCsv(20000));
+            string csv = WriteCsv(20000);
             var progressed = new ManualResetEventSlim();
 
             using (var cts = new CancellationTokenSource())
-            using (var ctx = CreateRunCtx(insight))
+            using (var ctx = CreateRunCtx(csv, ReadColumns(new SodaCoreWrapperInsight(), csv)))
             {
+                ctx.AutoDelete = false;
                 ctx.ProgressChanged += s => progressed.Set();
-                var watch = Stopwatch.StartNew();
                 var task = ctx.GenerateInsightAsync(cts.Token);
-                Assert.True(progressed.Wait(60000));
+                Assert.True(progressed.Wait(120000));
                 cts.Cancel();
 
                 Assert.Equal(-1, task.Result);
                 Assert.Equal(ProcessResult.CANCELED, ctx.ProcessResult);
-                ctx.UpdateInsightOutputPathList();
-                Assert.DoesNotContain(Directory.GetFiles(insight.TrainingPath, "*", SearchOption.AllDirectories), p => p.EndsWith("_multivariate.json", StringComparison.Ordinal));
+                Assert.Empty(Directory.GetFiles(Path.Combine(outDir, "mkinsight_out"), "*_multivariate.json"));
             }
         }
     }

@@ -22,6 +22,9 @@ namespace SodaGui.Utility
         /// <summary>パラメータファイル名</summary>
         private const string ParamFileName = "mkinsight_param.json";
 
+        /// <summary>サマリーの出力ファイル名の書式</summary>
+        private const string SummaryFileFormat = "{0}_summary.json";
+
         /// <summary>外部ツールの出力フォルダ名</summary>
         private const string WorkDirName = "mkinsight_out";
 
@@ -141,7 +144,7 @@ namespace SodaGui.Utility
             // 系列の列は、予測する系列のうち予測対象でないもの
             if (seriesInfo != null)
             {
-                var names = SodaCoreWrapperUtility.ConvertWrapperList(seriesInfo.GetSeriesNameList());
+                var names = seriesInfo.GetSeriesNameList().ToStringList();
                 info.TimeSeriesColumnName = names.FirstOrDefault(n => n != param.DataFileInfo.TargetColumnName) ?? string.Empty;
                 if (names.Count > 0)
                 {
@@ -195,7 +198,7 @@ namespace SodaGui.Utility
             var summary = outputPathList.FirstOrDefault(p => p.EndsWith("_summary.json", StringComparison.Ordinal));
             if (summary == null)
             {
-                throw new FileNotFoundException("The insight tool wrote no summary.", Path.Combine(param.OutRootDirPath, string.Format(Models.DataInsight.OUTPUT_SUMMARY_JSON_FILE_FORMAT, 0)));
+                throw new FileNotFoundException("The insight tool wrote no summary.", Path.Combine(param.OutRootDirPath, string.Format(SummaryFileFormat, 0)));
             }
             File.Copy(summary, savePath, true);
         }

@@ -1,6 +1,5 @@
 using System;
 using SodaCoreWrapper;
-using SodaGui.Properties;
 
 namespace SodaGui.Utility
 {
@@ -27,7 +26,8 @@ namespace SodaGui.Utility
         /// </summary>
         public void Initialize(string dataPath, string targetColumnName, string timelineColumnName, ColumnListWrapper selectedColumns)
         {
-            var tlColumn = (timelineColumnName ?? string.Empty).Equals(Resources.IDS_PredictionTop_RowNum) ? string.Empty : timelineColumnName;
+            // 列でない名前(「行番号」など)は行の順を時刻にする
+            var tlColumn = IsColumn(selectedColumns, timelineColumnName) ? timelineColumnName : string.Empty;
 
             context = project.CreateTimeLineAnalysisContext();
             context.Initialize(PathStringWrapper.FromString(dataPath), CoreStringWrapper.FromString(tlColumn ?? string.Empty),
@@ -49,9 +49,11 @@ namespace SodaGui.Utility
         /// </summary>
         public void CommitSeriesColumn(string seriesColumnName, ColumnListWrapper columnList = null)
         {
-            var name = (seriesColumnName ?? string.Empty).Equals(Resources.IDS_TimelineEdit_PredSeries_NoTarget) ? string.Empty : seriesColumnName;
+            // 列でない名前(「系列なし」など)は予測対象のみ
+            var columns = columnList ?? timelineColumnList;
+            var name = IsColumn(columns, seriesColumnName) ? seriesColumnName : string.Empty;
             seriesColumnInfo?.Dispose();
-            seriesColumnInfo = context.CreateForecastSeriesColumnInfo(columnList ?? timelineColumnList, CoreStringWrapper.FromString(name ?? string.Empty));
+            seriesColumnInfo = context.CreateForecastSeriesColumnInfo(columns, CoreStringWrapper.FromString(name));
         }
 
         /// <summary>
@@ -60,6 +62,22 @@ namespace SodaGui.Utility
         public TLForecastSeriesColumnInfoWrapper GetTLForecastSeriesColumnInfo()
         {
             return seriesColumnInfo;
+        }
+
+        private static bool IsColumn(ColumnListWrapper columns, string name)
+        {
+            if (columns == null || string.IsNullOrEmpty(name))
+            {
+                return false;
+            }
+            for (int i = 0; i < columns.GetSize(); i++)
+            {
+                if (columns.GetAt(i).GetColumnName().GetStr() == name)
+                {
+                    return true;
+                }
+            }
+            return false;
         }
 
         /// <summary>
