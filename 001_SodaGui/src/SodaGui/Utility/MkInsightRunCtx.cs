@@ -30,7 +30,6 @@ namespace SodaGui.Utility
 
         private readonly MkInsightParam param = new MkInsightParam();
 
-        private string outRootDirPath;
         private string paramFilePath;
         private ColumnListWrapper usedColumnList;
         private List<string> outputPathList = new List<string>();
@@ -40,16 +39,12 @@ namespace SodaGui.Utility
 
         public MkInsightRunCtx()
         {
-            CommandPath = FileUtility.GetPredictionOneCmdPath();
             ProcessResult = ProcessResult.NONE;
             AutoDelete = true;
         }
 
         /// <summary>進捗が変わった時</summary>
         public event Action<ProgressStatus> ProgressChanged;
-
-        /// <summary>起動する外部ツールのパス(既定は SodaGui.exe と同じフォルダの PredictionOneCmd.exe)</summary>
-        public string CommandPath { get; set; }
 
         /// <summary>生成ミッション</summary>
         public MkInsightMode Mode
@@ -83,7 +78,6 @@ namespace SodaGui.Utility
         /// </summary>
         public void Initialize(string outRootDir)
         {
-            outRootDirPath = outRootDir;
             param.OutRootDirPath = Path.Combine(outRootDir, WorkDirName);
             paramFilePath = Path.Combine(outRootDir, ParamFileName);
             ProcessResult = ProcessResult.NONE;
@@ -269,7 +263,7 @@ namespace SodaGui.Utility
             }
 
             bool canceled;
-            int exitCode = PredictionOneCmdProcess.Run(CommandPath, string.Format(CmdArgsFormat, paramFilePath), cancelToken, () => Abandoned,
+            int exitCode = PredictionOneCmdProcess.Run(FileUtility.GetPredictionOneCmdPath(), string.Format(CmdArgsFormat, paramFilePath), cancelToken, () => Abandoned,
                 status => ProgressChanged?.Invoke(status), out canceled);
             ProcessResult = canceled ? ProcessResult.CANCELED : exitCode == 0 ? ProcessResult.SUCCESS : ProcessResult.FAILURE;
             return exitCode;

@@ -36,16 +36,12 @@ namespace SodaGui.Utility
 
         public MkSlideRunCtx()
         {
-            CommandPath = FileUtility.GetPredictionOneCmdPath();
             ProcessResult = ProcessResult.NONE;
             AutoDelete = true;
         }
 
         /// <summary>進捗が変わった時</summary>
         public event Action<ProgressStatus> ProgressChanged;
-
-        /// <summary>起動する外部ツールのパス(既定は SodaGui.exe と同じフォルダの PredictionOneCmd.exe)</summary>
-        public string CommandPath { get; set; }
 
         /// <summary>Dispose 時にパラメータとモデル情報の一時ファイルを削除するか</summary>
         public bool AutoDelete { get; set; }
@@ -130,7 +126,7 @@ namespace SodaGui.Utility
                 }
 
                 bool canceled;
-                int exitCode = PredictionOneCmdProcess.Run(CommandPath, string.Format(CmdArgsFormat, paramPath), cancelToken, null,
+                int exitCode = PredictionOneCmdProcess.Run(FileUtility.GetPredictionOneCmdPath(), string.Format(CmdArgsFormat, paramPath), cancelToken, null,
                     status => ProgressChanged?.Invoke(status), out canceled);
                 ProcessResult = canceled ? ProcessResult.CANCELED : exitCode == 0 ? ProcessResult.SUCCESS : ProcessResult.FAILURE;
                 return exitCode;
