@@ -486,7 +486,7 @@ namespace SodaGui.ViewModels
                                     instance.ShowOverlay(overlay, ovm);
                                 }
 
-                                LogSendManager.TrackEvent(actionName: "ShowQuestionnaire");
+                                LogSendManager.TrackEvent(eventName: "ShowQuestionnaire");
                             }
                             else
                             {

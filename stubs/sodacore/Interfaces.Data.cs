@@ -293,6 +293,14 @@ namespace sodacore
         public string GetName() => O.Name;
         public string GetDataPath() => O.Path;
         public ColumnList_i* GetAllColumnList() => Native.New<ColumnList_i>(new ColumnList(O.Columns, O.Path));
+
+        public DataSetStatistics_i* GetDataSetStat()
+        {
+            var stats = new DataSetStats { DataSet = O };
+            stats.Columns.AddRange(O.Columns);
+            stats.AllColumns.AddRange(O.Columns);
+            return Native.New<DataSetStatistics_i>(stats);
+        }
     }
 
     public unsafe partial struct LearningConfigInfo_i

@@ -7,7 +7,6 @@ using System.Windows;
 using Microsoft.Win32;
 using SodaCoreWrapper;
 using SodaGui.Models;
-using SodaGui.Properties;
 using SodaGui.Utility;
 using SodaGui.ViewModels.Overlay;
 
@@ -35,12 +34,12 @@ namespace SodaGui
 
             SettingManager.Load();
 
-            var configFile = Path.Combine(FileUtility.GetApplicationDirectory(), Resources.IDS_PredaConfig_FileName);
-            IsPublicBuild = !(bool.TryParse(FileUtility.GetConfigValue(Resources.IDS_PredaConfig_Key_InternalDistribution, configFile), out var internalDistribution) && internalDistribution);
-            var language = FileUtility.GetConfigValue(Resources.IDS_PredaConfig_Key_Language, configFile);
+            var configFile = Path.Combine(FileUtility.GetApplicationDirectory(), Properties.Resources.IDS_PredaConfig_FileName);
+            IsPublicBuild = !(bool.TryParse(FileUtility.GetConfigValue(Properties.Resources.IDS_PredaConfig_Key_InternalDistribution, configFile), out var internalDistribution) && internalDistribution);
+            var language = FileUtility.GetConfigValue(Properties.Resources.IDS_PredaConfig_Key_Language, configFile);
             if (!string.IsNullOrEmpty(language))
             {
-                Resources.Culture = new CultureInfo(language);
+                Properties.Resources.Culture = new CultureInfo(language);
                 SettingManager.CultureName = language;
             }
 
@@ -95,7 +94,7 @@ namespace SodaGui
                 Logger.Error(string.Format("[Error] InitializeEngine ErrorMessage = '{0}'", ex.Message));
                 this.Dispatcher.Invoke(() =>
                 {
-                    MessageBox.Show(Resources.IDS_App_CriticalErrorTemplateMsg, Resources.IDS_CommonError, MessageBoxButton.OK, MessageBoxImage.Error);
+                    MessageBox.Show(Properties.Resources.IDS_App_CriticalErrorTemplateMsg, Properties.Resources.IDS_CommonError, MessageBoxButton.OK, MessageBoxImage.Error);
                     this.Shutdown();
                 });
                 return false;
@@ -111,14 +110,14 @@ namespace SodaGui
 
             using (var key = Registry.CurrentUser.OpenSubKey(FileUtility.RegistryKeyPath))
             {
-                var telemetry = key?.GetValue(Resources.IDS_Registry_Key_EnableTelemetry) as int?;
+                var telemetry = key?.GetValue(Properties.Resources.IDS_Registry_Key_EnableTelemetry) as int?;
                 if (telemetry.HasValue && (telemetry.Value != 0) != SettingManager.IsUsingInfoShare)
                 {
                     SettingManager.IsUsingInfoShare = telemetry.Value != 0;
                     SettingManager.IsChangeLogregistry = true;
                 }
 
-                var updateNotify = key?.GetValue(Resources.IDS_Registry_Key_EnableUpdateNotify) as int?;
+                var updateNotify = key?.GetValue(Properties.Resources.IDS_Registry_Key_EnableUpdateNotify) as int?;
                 if (updateNotify.HasValue && (updateNotify.Value != 0) != SettingManager.IsAutoUpdate)
                 {
                     SettingManager.IsAutoUpdate = updateNotify.Value != 0;

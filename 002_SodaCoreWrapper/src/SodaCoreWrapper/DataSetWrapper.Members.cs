@@ -17,5 +17,11 @@ namespace SodaCoreWrapper
         {
             return new ColumnListWrapper(IF<sodacore.DataSet_i>()->GetAllColumnList());
         }
+
+        /// <summary>データセットの統計 (すべての列)。</summary>
+        public unsafe DataSetStatisticsWrapper GetDataSetStat()
+        {
+            return new DataSetStatisticsWrapper(IF<sodacore.DataSet_i>()->GetDataSetStat());
+        }
     }
 }

@@ -97,8 +97,8 @@ namespace SodaGui.ViewModels
             catch (Exception ex)
             {
                 var exceptionMessage = ex.Message ?? string.Empty;
-                Logger.Error($"[{nameof(Error)}] {nameof(OnImportDataset)} " +
-                                $"{nameof(ErrorMessage)} = '{exceptionMessage}'");
+                Logger.Error($"[Error] {nameof(OnImportDataset)} " +
+                                $"ErrorMessage = '{exceptionMessage}'");
                 resultMsg = Resources.IDS_DatasetImport_Failed;
                 resultMsgID = nameof(SodaRes.IDS_DatasetImport_Failed);
             }
@@ -280,7 +280,7 @@ namespace SodaGui.ViewModels
             }
             catch (Exception ex)
             {
-                Logger.Error($"[{nameof(Error)}] {nameof(CanModelUpdate)} {nameof(ErrorMessage)} = {ex.Message}");
+                Logger.Error($"[Error] {nameof(CanModelUpdate)} ErrorMessage = {ex.Message}");
                 return false;
             }
             return result;
@@ -428,8 +428,8 @@ namespace SodaGui.ViewModels
             catch (Exception ex)
             {
                 var exceptionMessage = ex.Message ?? string.Empty;
-                Logger.Error($"[{nameof(Error)}] {nameof(OnExportDataInsight)} " +
-                                $"{nameof(ErrorMessage)} = '{exceptionMessage}'");
+                Logger.Error($"[Error] {nameof(OnExportDataInsight)} " +
+                                $"ErrorMessage = '{exceptionMessage}'");
                 string result = Resources.IDS_InsightExport_Failed;
                 MsgBoxPresenter.ShowMessageBox(
                         nameof(SodaRes.IDS_InsightExport_Failed),
@@ -503,8 +503,8 @@ namespace SodaGui.ViewModels
             catch (Exception ex)
             {
                 var exceptionMessage = ex.Message ?? string.Empty;
-                Logger.Error($"[{nameof(Error)}] {nameof(OnImportDataInsight)} " +
-                                $"{nameof(ErrorMessage)} = '{exceptionMessage}'");
+                Logger.Error($"[Error] {nameof(OnImportDataInsight)} " +
+                                $"ErrorMessage = '{exceptionMessage}'");
                 resultMsg = Resources.IDS_InsightImport_Failed;
                 resultMsgID = nameof(SodaRes.IDS_InsightImport_Failed);
             }
@@ -557,7 +557,7 @@ namespace SodaGui.ViewModels
             }
             catch (Exception ex)
             {
-                Logger.Error($"[{nameof(Error)}] FavoriteChangeEvent {nameof(ErrorMessage)} = {ex.Message}");
+                Logger.Error($"[Error] FavoriteChangeEvent ErrorMessage = {ex.Message}");
             }
         }
 

@@ -31,7 +31,7 @@ namespace SodaGui.Models
                 {
                     //行数はDataStatisticsとcolumn.GetStatisticsそれぞれを使って取得している
                     //データ数が異なることがあるとのことなので、こちらで実装してるcolumn.GetStatisticsを使った行数取得処理に修正
-                    DataColumn c = tm.TrainingDatas[0].Column;
+                    ColumnWrapper c = tm.TrainingDatas[0].Column;
                     ColumnStatisticsWrapper st = null;
 
                     if (c != null)
