@@ -9,6 +9,7 @@ using SodaCoreWrapper;
 using SodaGui.Models;
 using SodaGui.Utility;
 using SodaGui.ViewModels.Overlay;
+using SodaRes = SodaGui.Properties.Resources;
 
 namespace SodaGui
 {
@@ -34,12 +35,12 @@ namespace SodaGui
 
             SettingManager.Load();
 
-            var configFile = Path.Combine(FileUtility.GetApplicationDirectory(), Properties.Resources.IDS_PredaConfig_FileName);
-            IsPublicBuild = !(bool.TryParse(FileUtility.GetConfigValue(Properties.Resources.IDS_PredaConfig_Key_InternalDistribution, configFile), out var internalDistribution) && internalDistribution);
-            var language = FileUtility.GetConfigValue(Properties.Resources.IDS_PredaConfig_Key_Language, configFile);
+            var configFile = Path.Combine(FileUtility.GetApplicationDirectory(), SodaRes.IDS_PredaConfig_FileName);
+            IsPublicBuild = !(bool.TryParse(FileUtility.GetConfigValue(SodaRes.IDS_PredaConfig_Key_InternalDistribution, configFile), out var internalDistribution) && internalDistribution);
+            var language = FileUtility.GetConfigValue(SodaRes.IDS_PredaConfig_Key_Language, configFile);
             if (!string.IsNullOrEmpty(language))
             {
-                Properties.Resources.Culture = new CultureInfo(language);
+                SodaRes.Culture = new CultureInfo(language);
                 SettingManager.CultureName = language;
             }
 
@@ -94,7 +95,7 @@ namespace SodaGui
                 Logger.Error(string.Format("[Error] InitializeEngine ErrorMessage = '{0}'", ex.Message));
                 this.Dispatcher.Invoke(() =>
                 {
-                    MessageBox.Show(Properties.Resources.IDS_App_CriticalErrorTemplateMsg, Properties.Resources.IDS_CommonError, MessageBoxButton.OK, MessageBoxImage.Error);
+                    MessageBox.Show(SodaRes.IDS_App_CriticalErrorTemplateMsg, SodaRes.IDS_CommonError, MessageBoxButton.OK, MessageBoxImage.Error);
                     this.Shutdown();
                 });
                 return false;
@@ -110,14 +111,14 @@ namespace SodaGui
 
             using (var key = Registry.CurrentUser.OpenSubKey(FileUtility.RegistryKeyPath))
             {
-                var telemetry = key?.GetValue(Properties.Resources.IDS_Registry_Key_EnableTelemetry) as int?;
+                var telemetry = key?.GetValue(SodaRes.IDS_Registry_Key_EnableTelemetry) as int?;
                 if (telemetry.HasValue && (telemetry.Value != 0) != SettingManager.IsUsingInfoShare)
                 {
                     SettingManager.IsUsingInfoShare = telemetry.Value != 0;
                     SettingManager.IsChangeLogregistry = true;
                 }
 
-                var updateNotify = key?.GetValue(Properties.Resources.IDS_Registry_Key_EnableUpdateNotify) as int?;
+                var updateNotify = key?.GetValue(SodaRes.IDS_Registry_Key_EnableUpdateNotify) as int?;
                 if (updateNotify.HasValue && (updateNotify.Value != 0) != SettingManager.IsAutoUpdate)
                 {
                     SettingManager.IsAutoUpdate = updateNotify.Value != 0;
