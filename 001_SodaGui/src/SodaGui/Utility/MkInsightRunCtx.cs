@@ -22,12 +22,14 @@ namespace SodaGui.Utility
         /// <summary>パラメータファイル名</summary>
         private const string ParamFileName = "mkinsight_param.json";
 
+        /// <summary>サマリーの出力ファイル名の書式</summary>
+        private const string SummaryFileFormat = "{0}_summary.json";
+
         /// <summary>外部ツールの出力フォルダ名</summary>
         private const string WorkDirName = "mkinsight_out";
 
         private readonly MkInsightParam param = new MkInsightParam();
 
-        private string outRootDirPath;
         private string paramFilePath;
         private ColumnListWrapper usedColumnList;
         private List<string> outputPathList = new List<string>();
@@ -37,16 +39,12 @@ namespace SodaGui.Utility
 
         public MkInsightRunCtx()
         {
-            CommandPath = FileUtility.GetPredictionOneCmdPath();
             ProcessResult = ProcessResult.NONE;
             AutoDelete = true;
         }
 
         /// <summary>進捗が変わった時</summary>
         public event Action<ProgressStatus> ProgressChanged;
-
-        /// <summary>起動する外部ツールのパス(既定は SodaGui.exe と同じフォルダの PredictionOneCmd.exe)</summary>
-        public string CommandPath { get; set; }
 
         /// <summary>生成ミッション</summary>
         public MkInsightMode Mode
@@ -80,7 +78,6 @@ namespace SodaGui.Utility
         /// </summary>
         public void Initialize(string outRootDir)
         {
-            outRootDirPath = outRootDir;
             param.OutRootDirPath = Path.Combine(outRootDir, WorkDirName);
             paramFilePath = Path.Combine(outRootDir, ParamFileName);
             ProcessResult = ProcessResult.NONE;
@@ -141,7 +138,7 @@ namespace SodaGui.Utility
             // 系列の列は、予測する系列のうち予測対象でないもの
             if (seriesInfo != null)
             {
-                var names = SodaCoreWrapperUtility.ConvertWrapperList(seriesInfo.GetSeriesNameList());
+                var names = seriesInfo.GetSeriesNameList().ToStringList();
                 info.TimeSeriesColumnName = names.FirstOrDefault(n => n != param.DataFileInfo.TargetColumnName) ?? string.Empty;
                 if (names.Count > 0)
                 {
@@ -195,7 +192,7 @@ namespace SodaGui.Utility
             var summary = outputPathList.FirstOrDefault(p => p.EndsWith("_summary.json", StringComparison.Ordinal));
             if (summary == null)
             {
-                throw new FileNotFoundException("The insight tool wrote no summary.", Path.Combine(param.OutRootDirPath, string.Format(Models.DataInsight.OUTPUT_SUMMARY_JSON_FILE_FORMAT, 0)));
+                throw new FileNotFoundException("The insight tool wrote no summary.", Path.Combine(param.OutRootDirPath, string.Format(SummaryFileFormat, 0)));
             }
             File.Copy(summary, savePath, true);
         }
@@ -266,7 +263,7 @@ namespace SodaGui.Utility
             }
 
             bool canceled;
-            int exitCode = PredictionOneCmdProcess.Run(CommandPath, string.Format(CmdArgsFormat, paramFilePath), cancelToken, () => Abandoned,
+            int exitCode = PredictionOneCmdProcess.Run(FileUtility.GetPredictionOneCmdPath(), string.Format(CmdArgsFormat, paramFilePath), cancelToken, () => Abandoned,
                 status => ProgressChanged?.Invoke(status), out canceled);
             ProcessResult = canceled ? ProcessResult.CANCELED : exitCode == 0 ? ProcessResult.SUCCESS : ProcessResult.FAILURE;
             return exitCode;
