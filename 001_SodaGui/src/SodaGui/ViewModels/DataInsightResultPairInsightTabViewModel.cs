@@ -16,7 +16,7 @@ namespace SodaGui.ViewModels
     /// <summary>
     /// インサイト結果-ペアインサイト（ヒートマップ、ペアプロット）タブのViewModelクラス。
     /// </summary>
-    public class DataInsightResultPairInsightTabViewModel : ViewModelBase
+    public class DataInsightResultPairInsightTabViewModel : PageNavigateBase
     {
         public Action<object> ScrollToColumn;
 

@@ -12,7 +12,7 @@ namespace SodaGui.ViewModels
     /// <summary>
     /// インサイト結果-サマリータブのViewModelクラス。
     /// </summary>
-    public class DataInsightResultSummaryTabViewModel : ViewModelBase
+    public class DataInsightResultSummaryTabViewModel : PageNavigateBase
     {
         private SummaryInsights summaryInsights;
 
