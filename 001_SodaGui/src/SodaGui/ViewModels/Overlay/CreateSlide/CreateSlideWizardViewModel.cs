@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Threading.Tasks;
-using System.Windows;
 using System.Windows.Input;
 using SodaGui.Models;
 using SodaGui.Properties;
@@ -44,7 +43,6 @@ namespace SodaGui.ViewModels.Overlay.CreateSlide
             AnalysisPhaseItems = new List<string> { "0", "1", "2", "3" };
 
             LogSendManager.TrackPageView("CreateSlideWizardView");
-            InAppHelpPresenter.ShowInAppHelp(this);
         }
 
         /// <summary>
@@ -218,8 +216,7 @@ namespace SodaGui.ViewModels.Overlay.CreateSlide
             }
             else if (result != ProcessResult.CANCELED)
             {
-                MsgBoxPresenter.ShowOverlayMessageBox("IDS_CommonError", null, Resources.IDS_CommonError, null,
-                    MsgButtonStyle.OK, HorizontalAlignment.Center);
+                StatusMessage = Resources.IDS_CommonError;
             }
         }
 
