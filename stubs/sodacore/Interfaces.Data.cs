@@ -136,7 +136,7 @@ namespace sodacore
 
         public void RegisterNotificationListener(NotificationListener_i* listener)
         {
-            var l = (NotificationListener)Native.Target(listener);
+            var l = listener == null ? null : (NotificationListener)Native.Target(listener);
             if (l != null && !O.Listeners.Contains(l))
             {
                 O.Listeners.Add(l);

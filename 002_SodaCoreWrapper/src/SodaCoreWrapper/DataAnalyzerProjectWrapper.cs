@@ -85,7 +85,7 @@ namespace SodaCoreWrapper
         /// <summary>エンジンからの通知を受けるリスナーを登録します。</summary>
         public unsafe void RegisterNotificationListener(NotificationListenerWrapper listener)
         {
-            Project->RegisterNotificationListener((sodacore.NotificationListener_i*)listener.m_pIF);
+            Project->RegisterNotificationListener(listener == null ? null : (sodacore.NotificationListener_i*)listener.m_pIF);
         }
     }
 }

@@ -121,7 +121,7 @@ namespace sodacore.Engine
 
         public void Post(Notification n)
         {
-            Received?.Invoke(n);
+            if (SubscribeFlags == 0 || (SubscribeFlags & (1 << (int)n.Kind)) != 0) Received?.Invoke(n);
         }
     }
 

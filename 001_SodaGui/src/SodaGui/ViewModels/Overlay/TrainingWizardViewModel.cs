@@ -268,6 +268,8 @@ namespace SodaGui.ViewModels.Overlay
         private void ShowComplete()
         {
             isCompleted = true;
+            // 保存した評価値を読み込む (モデル一覧と同じ値を表示する)
+            training.LoadCoreObject();
             var vm = new TrainingCompleteViewModel(training);
             vm.CloseEvent += () =>
             {
