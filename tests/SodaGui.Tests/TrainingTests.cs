@@ -1,0 +1,186 @@
+using System;
+using System.Collections.Generic;
+using System.Collections.ObjectModel;
+using System.Globalization;
+using System.IO;
+using System.Linq;
+using System.Text;
+using SodaCoreWrapper;
+using SodaGui.Constants;
+using SodaGui.Models;
+using SodaGui.Models.Overlay;
+using SodaGui.Utility;
+using Xunit;
+
+namespace SodaGui.Tests
+{
+    /// <summary>
+    /// 学習 (新規・モデル更新・データ結合)。
+    /// TrainingProgressModel.RunTraining が Training と SodaCoreWrapperUtility を通して学習・評価し、モデルを保存する。
+    /// </summary>
+    [Collection(SettingManagerCollection.Name)]
+    public class TrainingTests : IDisposable
+    {
+        private readonly string tempFolder = Path.Combine(Path.GetTempPath(), "sodagui-training-" + Guid.NewGuid().ToString("N"));
+        private readonly string originalFolder;
+        private readonly Project project;
+
+        public TrainingTests()
+        {
+            Directory.CreateDirectory(tempFolder);
+            originalFolder = SettingManager.SettingFolder;
+            SettingManager.SettingFolder = tempFolder;
+            project = new Project() { ProjectPath = Path.Combine(FileUtility.GetWorkSpacePath(), "project"), Name = "project" };
+            Directory.CreateDirectory(project.ProjectPath);
+        }
+
+        public void Dispose()
+        {
+            SettingManager.SettingFolder = originalFolder;
+            try { Directory.Delete(tempFolder, true); } catch (IOException) { }
+        }
+
+        /// <summary>id, x, color, y: x が 5 より大きければ yes (color は関係がない)。</summary>
+        private string WriteSeparable(string name, int from, int count)
+        {
+            var sb = new StringBuilder("id,x,color,y\n");
+            var colors = new[] { "red", "blue", "green" };
+            for (int i = from; i < from + count; i++)
+            {
+                double x = (i * 37 % 100) / 10.0;
+                sb.AppendFormat(CultureInfo.InvariantCulture, "{0},{1},{2},{3}\n", i, x, colors[i % 3], x > 5 ? "yes" : "no");
+            }
+            return Write(name, sb.ToString());
+        }
+
+        private string Write(string name, string text)
+        {
+            var path = Path.Combine(tempFolder, name);
+            File.WriteAllText(path, text, new UTF8Encoding(false));
+            return path;
+        }
+
+        /// <summary>ウィザードと同じ手順で学習を用意する: 作成、学習データ読み込み、目的変数、評価データは自動分割。</summary>
+        private Training NewTraining(string name, string dataPath, string target)
+        {
+            var tm = new Training(project);
+            Assert.True(tm.Create(project, name, string.Empty, dataPath));
+            Assert.True(tm.LoadTrainingData(dataPath));
+            tm.PredictionTargetName = target;
+            tm.PredictionType = PredictionType.BinaryClassification;
+            tm.TrainingDatas.ForEach(td => td.IsUsed = td.Name != "id");
+            SetAutoEvaluation(tm);
+            return tm;
+        }
+
+        /// <summary>評価データの選択ページ (EvaluationFileSelectViewModel) の「学習データから自動で選ぶ」と同じ設定。</summary>
+        private static void SetAutoEvaluation(Training tm)
+        {
+            tm.CvInfo = tm.Core.DataAnalyzerProject.CreateLearningConfig(1, tm.OrgColumnList);
+            tm.EvalDataPolisy = DataProcPolicyIDs.AutoPickingEvalData;
+        }
+
+        private static SodaGuiResult Run(Training tm)
+        {
+            using (var token = new OperationTokenSource())
+            {
+                return new TrainingProgressModel().RunTraining(tm, token);
+            }
+        }
+
+        [Fact]
+        public void RunTraining_SavesTheModelWithItsEvaluation_AndItLoadsBack()
+        {
+            var tm = NewTraining("first", WriteSeparable("train.csv", 0, 300), "y");
+
+            Assert.Equal(SodaGuiResult.Success, Run(tm));
+
+            var loaded = Training.LoadTraining(project, tm.TrainingPath);
+            Assert.True(loaded.LoadCoreObject());
+            Assert.True(loaded.HasLearningModel());
+            Assert.True(loaded.HasModelEvaluationResult());
+            Assert.Equal("y", loaded.PredictionTargetName);
+            Assert.True(loaded.GetEvaluationValue(EvaluationType.Accuracy) > 0.8);
+            Assert.True(loaded.GetEvaluationValue(EvaluationType.AUC) > 0.8);
+        }
+
+        [Fact]
+        public void RunTraining_WithoutTarget_IsRefusedAndSavesNoModel()
+        {
+            var tm = NewTraining("no-target", WriteSeparable("train.csv", 0, 100), string.Empty);
+
+            var ex = Assert.Throws<SodaCoreException>(() => Run(tm));
+            Assert.Equal((int)SodaResult.SODA_E_INVALIDPARAM, ex.ErrorCode);
+            Assert.False(File.Exists(Path.Combine(tm.TrainingPath, Training.LearningModel_DataName)));
+            Assert.False(File.Exists(Path.Combine(tm.TrainingPath, Training.EvaluationResult_DataName)));
+        }
+
+        [Fact]
+        public void ModelUpdate_ComparisonHasTheMetricsOfBothModels()
+        {
+            var first = NewTraining("first", WriteSeparable("train.csv", 0, 200), "y");
+            Assert.Equal(SodaGuiResult.Success, Run(first));
+            var old = Training.LoadTraining(project, first.TrainingPath);
+            Assert.True(old.LoadCoreObject());
+
+            var update = new Training(project)
+            {
+                IsModelUpdateModel = true,
+                ModelUpdateOldTraining = old,
+                IsUseOldLearningData = false,
+            };
+            string newData = WriteSeparable("new.csv", 200, 200);
+            Assert.True(update.Create(project, "updated", string.Empty, newData));
+            Assert.True(update.LoadTrainingDataForModelUpdate(newData));
+            SetAutoEvaluation(update);
+
+            Assert.Equal(SodaGuiResult.Success, Run(update));
+
+            var items = new ObservableCollection<EvaluationItem>();
+            new ModelCompareTabModel().SetEvaluationValue(update, items);
+            Assert.NotEmpty(items);
+            Assert.All(items, item =>
+            {
+                Assert.False(string.IsNullOrEmpty(item.UpdateBeforeValue));
+                Assert.False(string.IsNullOrEmpty(item.UpdateAfterValue));
+            });
+            var oldAccuracy = update.Core.ModelComparationResultWrapper.GetOldModelEvaluationResult();
+            var newAccuracy = update.Core.ModelComparationResultWrapper.GetNewModelEvaluationResult();
+            Assert.NotNull(oldAccuracy);
+            Assert.NotNull(newAccuracy);
+        }
+
+        [Fact]
+        public void DataCombine_TrainsOnTheJoinedColumns()
+        {
+            // 学習データ (id, x, y) に、id で size 列を横結合する
+            var train = new StringBuilder("id,x,y\n");
+            var sizes = new StringBuilder("id,size\n");
+            for (int i = 0; i < 200; i++)
+            {
+                double size = (i * 53 % 100) / 10.0;
+                train.AppendFormat(CultureInfo.InvariantCulture, "{0},{1},{2}\n", i, i % 7, size > 5 ? "yes" : "no");
+                sizes.AppendFormat(CultureInfo.InvariantCulture, "{0},{1}\n", i, size);
+            }
+            string trainPath = Write("base.csv", train.ToString());
+            string sizePath = Write("sizes.csv", sizes.ToString());
+
+            var tm = NewTraining("combined", trainPath, "y");
+            tm.Core.InitDataCombineObj();
+            tm.Core.DatasetPreprocWrap.AddSourceDataSet(0, CoreStringWrapper.FromString("base"), PathStringWrapper.FromString(trainPath));
+            tm.Core.DatasetPreprocWrap.AddSourceDataSet(1, CoreStringWrapper.FromString("sizes"), PathStringWrapper.FromString(sizePath));
+            tm.Core.DatasetPreprocWrap.AddTableRelation(1, CoreStringWrapper.FromString("id"), CoreStringWrapper.FromString("id"));
+            tm.IsUseDataCombine = true;
+            tm.DataCombineSourceFilePath = trainPath;
+            tm.CvInfo = tm.Core.DatasetPreprocWrap.CreateLearningConfigInfoFromCurrentConfig(0);
+
+            Assert.Equal(SodaGuiResult.Success, Run(tm));
+
+            Assert.Contains(tm.TrainingDatas, td => td.Name == "size");
+            var loaded = Training.LoadTraining(project, tm.TrainingPath);
+            Assert.True(loaded.LoadCoreObject());
+            Assert.True(loaded.IsUseDataCombine);
+            Assert.True(loaded.GetEvaluationValue(EvaluationType.Accuracy) > 0.8);
+        }
+    }
+}
