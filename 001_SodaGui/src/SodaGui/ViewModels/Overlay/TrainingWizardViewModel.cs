@@ -257,6 +257,11 @@ namespace SodaGui.ViewModels.Overlay
                 {
                     ShowComplete();
                 }
+                else if (state == MsgResultState.Cancel)
+                {
+                    Phase = TrainingWizardPhase.Setting;
+                    OnClose(null);
+                }
                 else
                 {
                     ShowError(param);
@@ -283,6 +288,11 @@ namespace SodaGui.ViewModels.Overlay
 
         private void ShowError(object param)
         {
+            // 学習は終わったので、閉じられるようにする
+            if (Phase == TrainingWizardPhase.Training)
+            {
+                Phase = TrainingWizardPhase.Setting;
+            }
             var info = (param as object[])?.FirstOrDefault();
             string msgID, manualLink, manualText;
             string message = info is SodaCoreWrapper.SodaCoreException ex
