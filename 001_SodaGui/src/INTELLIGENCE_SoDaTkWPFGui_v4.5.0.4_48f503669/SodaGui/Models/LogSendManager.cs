@@ -39,6 +39,9 @@ namespace SodaGui.Models
             string osVersion = string.Empty;
             string pcModel = string.Empty;
 
+            // WMI が使えない環境 (Windows 以外) では OS・機種名を空のままにする
+            try
+            {
             using (var csObject = new ManagementClass("Win32_OperatingSystem").GetInstances())
             {
                 foreach (ManagementObject manObject in csObject)
@@ -58,6 +61,11 @@ namespace SodaGui.Models
                         item.Dispose();
                     }
                 }
+            }
+            }
+            catch (Exception ex) when (ex is NotImplementedException || ex is PlatformNotSupportedException || ex is ManagementException)
+            {
+                Logger.Warn(string.Format("[Warn] LogSendManager WMI ErrorMessage = {0}", ex.Message));
             }
 
             IsStopSendCustomEvent = false;
@@ -1402,7 +1410,7 @@ namespace SodaGui.Models
             }
 
             SIntImmutableListWrapper timelineTimingsMatrix = timelineResult.GetForecastTimingsList();
-            timelineForecastTimings = timelineTimingsMatrix.ToList().Select(timing => timing * interval).ToList();
+            timelineForecastTimings = timelineTimingsMatrix.ToList().Select(timing => (long)timing * interval).ToList();
 
             CoreStringImmutableListWrapper timelineMetricsNameMatrix = timelineResult.GetMetricsNameList();
             timelineMetricsName = SodaCoreWrapperUtility.ConvertWrapperList(timelineMetricsNameMatrix);

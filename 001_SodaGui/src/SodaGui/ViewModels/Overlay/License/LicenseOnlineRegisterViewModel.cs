@@ -1,0 +1,186 @@
+namespace SodaGui.ViewModels.Overlay.License
+{
+    using System;
+    using System.Threading.Tasks;
+    using System.Windows;
+    using System.Windows.Input;
+    using SodaCoreWrapper;
+    using SodaGui.Models;
+    using SodaGui.Properties;
+    using SodaGui.Utility;
+    using SodaGui.ViewModels.Bases;
+    using SodaGui.ViewModels.Commands;
+
+    /// <summary>
+    /// オンラインライセンス登録画面のViewModel
+    /// </summary>
+    public class LicenseOnlineRegisterViewModel : SharedPropertyBase
+    {
+        /// <summary>
+        /// メッセージ
+        /// </summary>
+        private string message;
+
+        /// <summary>
+        /// 登録処理中か
+        /// </summary>
+        private bool isProcessing;
+
+        /// <summary>
+        /// Initializes a new instance of the <see cref="LicenseOnlineRegisterViewModel"/> class.
+        /// </summary>
+        /// <param name="licenseId">ライセンスID</param>
+        public LicenseOnlineRegisterViewModel(string licenseId)
+        {
+            this.LicenseId = licenseId;
+            this.IsAlreadyRegister = false;
+            this.CloseCmd = new SimpleCommand(this.OnClose, p => !this.IsProcessing);
+            this.Message = Resources.IDS_License_OnlineRegister_Progress;
+        }
+
+        /// <summary>
+        /// 閉じるコマンド
+        /// </summary>
+        public ICommand CloseCmd { get; private set; }
+
+        /// <summary>
+        /// ライセンスIDプロパティ
+        /// </summary>
+        public string LicenseId { get; private set; }
+
+        /// <summary>
+        /// 登録済み（試用版ライセンスをインストール済み）で、オンライン登録を行わないか
+        /// </summary>
+        public bool IsAlreadyRegister { get; set; }
+
+        /// <summary>
+        /// 登録に成功したか
+        /// </summary>
+        public bool IsRegistered { get; private set; }
+
+        /// <summary>
+        /// 結果メッセージのプロパティ
+        /// </summary>
+        public string Message
+        {
+            get
+            {
+                return this.message;
+            }
+
+            private set
+            {
+                this.SetProperty(ref this.message, value);
+            }
+        }
+
+        /// <summary>
+        /// 登録処理中かのプロパティ
+        /// </summary>
+        public bool IsProcessing
+        {
+            get
+            {
+                return this.isProcessing;
+            }
+
+            private set
+            {
+                this.SetProperty(ref this.isProcessing, value);
+                (this.CloseCmd as SimpleCommand)?.RaiseCanExecuteChanged();
+            }
+        }
+
+        /// <summary>
+        /// 画面表示時にオンライン登録を実施する
+        /// </summary>
+        /// <param name="sender">送信元</param>
+        /// <param name="e">引数</param>
+        public async void OnLoaded(object sender, RoutedEventArgs e)
+        {
+            if (this.IsAlreadyRegister)
+            {
+                this.IsRegistered = true;
+                this.Message = Resources.IDS_LicenseRegisterSuccess_Msg;
+                return;
+            }
+
+            this.IsProcessing = true;
+            var errorCode = await Task.Run(() => this.RegisterOnline());
+            this.IsProcessing = false;
+
+            string resourceKey;
+            string errorMessage;
+            if (errorCode != 0)
+            {
+                LicenseManager.GetLicenseSodaRetErrorMsg(errorCode, out resourceKey, out errorMessage);
+                this.Message = errorMessage;
+                LogSendManager.TrackEvent("LicenseOnlineRegisterFailed");
+                return;
+            }
+
+            // 登録したライセンスでログインし直す
+            int primaryFeatureInfoErrCode;
+            var primary = LicenseManager.GetLoginPrimaryFeatureInfo(false, out primaryFeatureInfoErrCode);
+            if (primary == null)
+            {
+                LicenseManager.GetLicenseSodaRetErrorMsg(primaryFeatureInfoErrCode, out resourceKey, out errorMessage);
+                this.Message = errorMessage;
+                LogSendManager.TrackEvent("LicenseOnlineRegisterFailed");
+                return;
+            }
+
+            SettingManager.UsedFeatureInfo = primary;
+            LicenseManager.SetLogLicID();
+            this.IsRegistered = true;
+            this.Message = Resources.IDS_LicenseRegisterSuccess_Msg;
+            LogSendManager.TrackEvent("LicenseOnlineRegisterComplete");
+        }
+
+        /// <summary>
+        /// オンライン登録を実行し、エンジンのエラーコードを返す（成功時は0）
+        /// </summary>
+        /// <returns>エラーコード</returns>
+        private int RegisterOnline()
+        {
+            try
+            {
+                using (var task = LicenseManager.OnlineLicenseRegister(this.LicenseId))
+                {
+                    if (task == null)
+                    {
+                        return (int)SodaResult.SODA_E_LICENSE_NOT_FOUND;
+                    }
+
+                    while (task.WaitFor(1000) == IAsyncTaskProxy.WaitResult.WaitTimeOut)
+                    {
+                    }
+
+                    task.Join();
+                }
+
+                return 0;
+            }
+            catch (SodaCoreException ex)
+            {
+                Logger.Error(string.Format("[Error] LicenseOnlineRegister ErrorCode = '{0}'", ex.ErrorCode));
+                return ex.ErrorCode;
+            }
+            catch (Exception ex)
+            {
+                Logger.Error(string.Format("[Error] LicenseOnlineRegister ErrorMessage = '{0}'", ex.Message ?? string.Empty));
+                return (int)SodaResult.SODA_E_LICENSE_NOT_FOUND;
+            }
+        }
+
+        /// <summary>
+        /// オーバーレイを閉じる
+        /// </summary>
+        /// <param name="parameter">引数</param>
+        private void OnClose(object parameter)
+        {
+            LogSendManager.TrackEvent("CloseLicenseOnlineRegisterPage");
+            OverlayViewModel.Instance.CloseOverlay();
+        }
+    }
+}
