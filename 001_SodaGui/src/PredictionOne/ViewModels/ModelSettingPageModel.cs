@@ -8,12 +8,10 @@ using SodaGui.ViewModels.Items;
 using SodaGui.ViewModels.Overlay;
 using SodaGui.ViewModels.Overlay.Dataset;
 using SodaGui.ViewModels.Overlay.License;
-using SodaGui.ViewModels.Overlay.Training;
 using SodaGui.Views;
 using SodaGui.Views.Overlay;
 using SodaGui.Views.Overlay.Dataset;
 using SodaGui.Views.Overlay.License;
-using SodaGui.Views.Overlay.Training;
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
@@ -99,8 +97,8 @@ namespace SodaGui.ViewModels
             catch (Exception ex)
             {
                 var exceptionMessage = ex.Message ?? string.Empty;
-                Logger.Error($"[{nameof(Error)}] {nameof(OnImportDataset)} " +
-                                $"{nameof(ErrorMessage)} = '{exceptionMessage}'");
+                Logger.Error($"[Error] {nameof(OnImportDataset)} " +
+                                $"ErrorMessage = '{exceptionMessage}'");
                 resultMsg = Resources.IDS_DatasetImport_Failed;
                 resultMsgID = nameof(SodaRes.IDS_DatasetImport_Failed);
             }
@@ -282,7 +280,7 @@ namespace SodaGui.ViewModels
             }
             catch (Exception ex)
             {
-                Logger.Error($"[{nameof(Error)}] {nameof(CanModelUpdate)} {nameof(ErrorMessage)} = {ex.Message}");
+                Logger.Error($"[Error] {nameof(CanModelUpdate)} ErrorMessage = {ex.Message}");
                 return false;
             }
             return result;
@@ -430,8 +428,8 @@ namespace SodaGui.ViewModels
             catch (Exception ex)
             {
                 var exceptionMessage = ex.Message ?? string.Empty;
-                Logger.Error($"[{nameof(Error)}] {nameof(OnExportDataInsight)} " +
-                                $"{nameof(ErrorMessage)} = '{exceptionMessage}'");
+                Logger.Error($"[Error] {nameof(OnExportDataInsight)} " +
+                                $"ErrorMessage = '{exceptionMessage}'");
                 string result = Resources.IDS_InsightExport_Failed;
                 MsgBoxPresenter.ShowMessageBox(
                         nameof(SodaRes.IDS_InsightExport_Failed),
@@ -505,8 +503,8 @@ namespace SodaGui.ViewModels
             catch (Exception ex)
             {
                 var exceptionMessage = ex.Message ?? string.Empty;
-                Logger.Error($"[{nameof(Error)}] {nameof(OnImportDataInsight)} " +
-                                $"{nameof(ErrorMessage)} = '{exceptionMessage}'");
+                Logger.Error($"[Error] {nameof(OnImportDataInsight)} " +
+                                $"ErrorMessage = '{exceptionMessage}'");
                 resultMsg = Resources.IDS_InsightImport_Failed;
                 resultMsgID = nameof(SodaRes.IDS_InsightImport_Failed);
             }
@@ -559,7 +557,7 @@ namespace SodaGui.ViewModels
             }
             catch (Exception ex)
             {
-                Logger.Error($"[{nameof(Error)}] FavoriteChangeEvent {nameof(ErrorMessage)} = {ex.Message}");
+                Logger.Error($"[Error] FavoriteChangeEvent ErrorMessage = {ex.Message}");
             }
         }
 
