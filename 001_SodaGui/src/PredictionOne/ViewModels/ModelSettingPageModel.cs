@@ -125,7 +125,7 @@ namespace SodaGui.ViewModels
             try
             {
                 // ライセンスアクティベート
-                if ((SettingManager.UsedFeatureInfo == null) || (!SettingManager.UsedFeatureInfo.HasLicensedPermission((uint)Group.Dataset)))
+                if ((SettingManager.UsedFeatureInfo == null) || (!SettingManager.UsedFeatureInfo.HasLicensedPermission((uint)PermissionFlagIDs.MLRS_TRAINING_WITH_DATASET)))
                 {
                     OverlayViewModel inst = OverlayViewModel.Instance;
                     var licenseTrialErrorMsgView = new LicenseErrorMsgView();
@@ -188,7 +188,7 @@ namespace SodaGui.ViewModels
             try
             {
                 // ライセンスアクティベート
-                if ((SettingManager.UsedFeatureInfo == null) || (!SettingManager.UsedFeatureInfo.HasLicensedPermission((uint)Group.Dataset)))
+                if ((SettingManager.UsedFeatureInfo == null) || (!SettingManager.UsedFeatureInfo.HasLicensedPermission((uint)PermissionFlagIDs.MLRS_TRAINING_WITH_DATASET)))
                 {
                     OverlayViewModel inst = OverlayViewModel.Instance;
                     var licenseTrialErrorMsgView = new LicenseErrorMsgView();
