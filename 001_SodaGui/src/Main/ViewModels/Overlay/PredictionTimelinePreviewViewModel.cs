@@ -550,7 +550,7 @@ namespace SodaGui.ViewModels.Overlay
             };
 
             var result = await model.PredictionEx(training, prediction, "",
-            operationTokenSource, progressCallback, isTemporary: false);
+            operationTokenSource, progressCallback, isExecuteDataCombine: false);
             errorInfo = result.Item1;
 
             return Tuple.Create(prediction, errorInfo);
