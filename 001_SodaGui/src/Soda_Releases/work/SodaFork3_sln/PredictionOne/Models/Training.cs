@@ -502,7 +502,7 @@ namespace SodaGui.Models
             this.EvalutionDataColumnCount = 0;
             this.EvalutionDataRowCount = 0;
             this.ModelIndex = -1;
-            this.AppVersion = System.Reflection.Assembly.GetEntryAssembly().GetName().Version;
+            this.AppVersion = (System.Reflection.Assembly.GetEntryAssembly() ?? typeof(Training).Assembly).GetName().Version;
             this.TimelinePeriodFromValue = 0;
             this.TimelinePeriodToValue = 0;
             this.TimelinePeriodUnit = PredPeriodUnit.Default;
@@ -579,7 +579,7 @@ namespace SodaGui.Models
             this.EvalutionDataColumnCount = 0;
             this.EvalutionDataRowCount = 0;
             this.ModelIndex = -1;
-            this.AppVersion = System.Reflection.Assembly.GetEntryAssembly().GetName().Version;
+            this.AppVersion = (System.Reflection.Assembly.GetEntryAssembly() ?? typeof(Training).Assembly).GetName().Version;
             this.TimelinePeriodFromValue = 0;
             this.TimelinePeriodToValue = 0;
             this.TimelinePeriodUnit = PredPeriodUnit.Default;
