@@ -9,6 +9,7 @@ using System.IO;
 using Microsoft.Win32;
 using SodaGui.Models;
 using SodaGui.Utility;
+using SodaCoreWrapper;
 
 namespace SodaGui.ViewModels.Overlay
 {
