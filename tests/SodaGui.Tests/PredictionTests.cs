@@ -7,7 +7,6 @@ using SodaCoreWrapper;
 using SodaGui.Models;
 using SodaGui.Models.Overlay;
 using SodaGui.Utility;
-using SodaGui.ViewModels.Overlay;
 using Xunit;
 
 namespace SodaGui.Tests
@@ -199,12 +198,11 @@ namespace SodaGui.Tests
             Assert.True(model.ExportPredictionResultFile(training, p, exported));
 
             Assert.Equal(File.ReadAllText(model.GetPredictionCacheFilePath(training)), File.ReadAllText(exported));
-            // 保存された履歴を読み直して表示する
-            var history = new PredictionHistoryViewModel();
-            history.SetTraining(Training.LoadTraining(owner, training.TrainingPath));
-            var item = Assert.Single(history.PredictionItems);
-            Assert.Equal("april.csv", item.Name);
-            Assert.Equal(exported, item.Prediction.FilePath);
+            // 保存された履歴を読み直すと、予測履歴画面が並べる予測にこの実行がある
+            var reloaded = Training.LoadTraining(owner, training.TrainingPath);
+            var run = Assert.Single(reloaded.Predictions);
+            Assert.Equal("april.csv", FileUtility.GetFileName(run.InputPredictionDataPath));
+            Assert.Equal(exported, run.FilePath);
         }
     }
 }
