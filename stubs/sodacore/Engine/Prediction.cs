@@ -192,7 +192,7 @@ namespace sodacore.Engine
             double thres = threshold > 0 && threshold <= 1 ? threshold : 0.5;
             double oldThres = oldThreshold > 0 && oldThreshold <= 1 ? oldThreshold : 0.5;
             bool appendRaw = (outputConfig & AppendRawData) != 0 || withReason;
-            var outTable = OutputTable(model, table.ColumnNames, valid, xs, withReason ? Math.Max(0, reasonCount) : 0, thres, appendRaw,
+            var outTable = OutputTable(model, table.ColumnNames, valid, xs, withReason ? (reasonCount < 0 ? model.Features.Count : reasonCount) : 0, thres, appendRaw,
                 primaryColumn, oldModel, oldXs, oldThres);
             var fmt = Evaluator.OutputFormat(validPath ?? string.Empty, format);
             if (!string.IsNullOrEmpty(validPath))
