@@ -257,6 +257,11 @@ namespace SodaGui.ViewModels.Overlay
                 {
                     ShowComplete();
                 }
+                else if (state == MsgResultState.Cancel)
+                {
+                    Phase = TrainingWizardPhase.Setting;
+                    OnClose(null);
+                }
                 else
                 {
                     ShowError(param);
@@ -268,6 +273,8 @@ namespace SodaGui.ViewModels.Overlay
         private void ShowComplete()
         {
             isCompleted = true;
+            // 保存した評価値を読み込む (モデル一覧と同じ値を表示する)
+            training.LoadCoreObject();
             var vm = new TrainingCompleteViewModel(training);
             vm.CloseEvent += () =>
             {
@@ -281,6 +288,11 @@ namespace SodaGui.ViewModels.Overlay
 
         private void ShowError(object param)
         {
+            // 学習は終わったので、閉じられるようにする
+            if (Phase == TrainingWizardPhase.Training)
+            {
+                Phase = TrainingWizardPhase.Setting;
+            }
             var info = (param as object[])?.FirstOrDefault();
             string msgID, manualLink, manualText;
             string message = info is SodaCoreWrapper.SodaCoreException ex
