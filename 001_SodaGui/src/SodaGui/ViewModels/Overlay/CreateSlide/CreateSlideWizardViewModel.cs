@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Threading.Tasks;
+using System.Windows;
 using System.Windows.Input;
 using SodaGui.Models;
 using SodaGui.Properties;
@@ -43,6 +44,7 @@ namespace SodaGui.ViewModels.Overlay.CreateSlide
             AnalysisPhaseItems = new List<string> { "0", "1", "2", "3" };
 
             LogSendManager.TrackPageView("CreateSlideWizardView");
+            InAppHelpPresenter.ShowInAppHelp(this);
         }
 
         /// <summary>
@@ -217,6 +219,8 @@ namespace SodaGui.ViewModels.Overlay.CreateSlide
             else if (result != ProcessResult.CANCELED)
             {
                 StatusMessage = Resources.IDS_CommonError;
+                MsgBoxPresenter.ShowOverlayMessageBox("IDS_CommonError", null, Resources.IDS_CommonError, null,
+                    MsgButtonStyle.OK, HorizontalAlignment.Center);
             }
         }
 
