@@ -1,4 +1,3 @@
-using System.Windows;
 using System.Windows.Controls;
 
 using SodaGui.Views.Controls;
@@ -21,23 +20,7 @@ namespace SodaGui.Views.DataInsight
         /// <param name="param">ページ内のコンテンツ番号</param>
         public void ScrollToContent(object param)
         {
-            if (!(param is int index) || index < 0 || index >= contents.Items.Count)
-            {
-                return;
-            }
-
-            if (index == 0)
-            {
-                scrollViewer.ScrollToHome();
-                return;
-            }
-
-            var container = contents.ItemContainerGenerator.ContainerFromIndex(index) as FrameworkElement;
-            if (container != null)
-            {
-                var top = container.TransformToAncestor(scrollViewer).Transform(new Point(0, 0)).Y;
-                scrollViewer.ScrollToVerticalOffset(scrollViewer.VerticalOffset + top);
-            }
+            InsightContentScroller.ScrollToContent(scrollViewer, contents, param);
         }
 
         /// <summary>
