@@ -114,34 +114,7 @@ namespace SodaGui.ViewModels.Overlay.License
         /// <returns>エラーコード</returns>
         private int RevokeOnline()
         {
-            try
-            {
-                using (var task = LicenseManager.OnlineDeActivation(this.LicenseId))
-                {
-                    if (task == null)
-                    {
-                        return (int)SodaResult.SODA_E_LICENSE_NOT_FOUND;
-                    }
-
-                    while (task.WaitFor(1000) == IAsyncTaskProxy.WaitResult.WaitTimeOut)
-                    {
-                    }
-
-                    task.Join();
-                }
-
-                return 0;
-            }
-            catch (SodaCoreException ex)
-            {
-                Logger.Error(string.Format("[Error] LicenseOnlineDiactivation ErrorCode = '{0}'", ex.ErrorCode));
-                return ex.ErrorCode;
-            }
-            catch (Exception ex)
-            {
-                Logger.Error(string.Format("[Error] LicenseOnlineDiactivation ErrorMessage = '{0}'", ex.Message ?? string.Empty));
-                return (int)SodaResult.SODA_E_LICENSE_NOT_FOUND;
-            }
+            return LicenseOnlineTask.Run(() => LicenseManager.OnlineDeActivation(this.LicenseId), "LicenseOnlineDiactivation");
         }
 
         /// <summary>

@@ -143,34 +143,7 @@ namespace SodaGui.ViewModels.Overlay.License
         /// <returns>エラーコード</returns>
         private int RegisterOnline()
         {
-            try
-            {
-                using (var task = LicenseManager.OnlineLicenseRegister(this.LicenseId))
-                {
-                    if (task == null)
-                    {
-                        return (int)SodaResult.SODA_E_LICENSE_NOT_FOUND;
-                    }
-
-                    while (task.WaitFor(1000) == IAsyncTaskProxy.WaitResult.WaitTimeOut)
-                    {
-                    }
-
-                    task.Join();
-                }
-
-                return 0;
-            }
-            catch (SodaCoreException ex)
-            {
-                Logger.Error(string.Format("[Error] LicenseOnlineRegister ErrorCode = '{0}'", ex.ErrorCode));
-                return ex.ErrorCode;
-            }
-            catch (Exception ex)
-            {
-                Logger.Error(string.Format("[Error] LicenseOnlineRegister ErrorMessage = '{0}'", ex.Message ?? string.Empty));
-                return (int)SodaResult.SODA_E_LICENSE_NOT_FOUND;
-            }
+            return LicenseOnlineTask.Run(() => LicenseManager.OnlineLicenseRegister(this.LicenseId), "LicenseOnlineRegister");
         }
 
         /// <summary>
