@@ -8,6 +8,9 @@ using SodaGui.Models;
 using SodaGui.Models.Popup;
 using SodaGui.Properties;
 using SodaGui.Utility;
+using SodaGui.ViewModels.Components;
+using SodaGui.ViewModels.Items;
+using SodaGui.ViewModels.Overlay;
 using Xunit;
 
 namespace SodaGui.Tests
@@ -136,6 +139,155 @@ namespace SodaGui.Tests
         private static string Entry(string min, string max, string dst, string url)
         {
             return "{\"SrcAppVersionMin\":\"" + min + "\",\"SrcAppVersionMax\":\"" + max + "\",\"DstAppVersion\":\"" + dst + "\",\"DstAppUrl\":\"" + url + "\"}";
+        }
+
+        // ---- 22. ライセンス登録 (エンジンの代替はライセンスを持たず、認証を拒む) ----
+
+        [Fact]
+        public void LicenseManagerFindsNoLicenceAndReportsIt()
+        {
+            Assert.True(LicenseManager.InitLicManager(NewLibraryInfo()));
+
+            int retCode;
+            var feature = LicenseManager.GetLoginPrimaryFeatureInfo(false, out retCode);
+
+            Assert.Null(feature);
+            Assert.Equal((int)SodaResult.SODA_E_LICENSE_NOT_FOUND, retCode);
+            Assert.Equal(retCode, SettingManager.LastLoginResultCode);
+            Assert.Empty(LicenseManager.GetLicenseList(string.Empty));
+
+            string msgId;
+            string message;
+            LicenseManager.GetLicenseSodaRetErrorMsg(retCode, out msgId, out message);
+            Assert.Equal("IDS_LicenseError_LicenseNotFound", msgId);
+            Assert.Equal(Resources.IDS_LicenseError_LicenseNotFound, message);
+        }
+
+        [Fact]
+        public void RefusedActivationLeavesNoFeatureEnabled()
+        {
+            Assert.True(LicenseManager.InitLicManager(NewLibraryInfo()));
+            var keyFile = Path.Combine(tempFolder, "license.lic");
+            Directory.CreateDirectory(tempFolder);
+            File.WriteAllText(keyFile, "ABCD-EFGH-1234");
+
+            var keyError = Assert.Throws<SodaCoreException>(() => LicenseManager.InstallLicenseKey("ABCD-EFGH-1234"));
+            var fileError = Assert.Throws<SodaCoreException>(() => LicenseManager.OfflineLicenseRegister(keyFile));
+            using (var task = LicenseManager.OnlineLicenseRegister("01234567-89ab-cdef-0123-456789abcdef"))
+            {
+                Assert.Equal(IAsyncTaskProxy.WaitResult.WaitComplete, task.WaitFor(10000));
+                var onlineError = Assert.Throws<SodaCoreException>(() => task.Join());
+                Assert.Equal((int)SodaResult.SODA_E_INVALID_LICENSE_KEY, onlineError.ErrorCode);
+            }
+            Assert.Equal((int)SodaResult.SODA_E_INVALID_LICENSE_KEY, keyError.ErrorCode);
+            Assert.Equal((int)SodaResult.SODA_E_INVALID_LICENSE_KEY, fileError.ErrorCode);
+
+            int retCode;
+            SettingManager.UsedFeatureInfo = LicenseManager.GetLoginPrimaryFeatureInfo(false, out retCode);
+            Assert.Null(SettingManager.UsedFeatureInfo);
+            Assert.True(LicenseManager.IsExpired(LicPermFlag.LP_Predict));
+            Assert.False(LicenseManager.GetExpirationDate(out _, LicPermFlag.LP_Predict));
+        }
+
+        // ---- 23. 社内ライセンスキー ----
+
+        [Fact]
+        public void WrongInternalKeyIsRefused()
+        {
+            var model = new InternalLicenseAuthInfoModel("salt");
+            Assert.Equal(AuthStateIDs.NEED_MAIL_KEY_INPUT, model.AuthState);
+
+            // キーはメールアドレスのハッシュ (16進数 8 文字) なので、16進数でないキーは決して一致しない
+            Assert.False(model.AuthenticateLicKey("user@example.com", "zzzzzzzz"));
+            Assert.Equal(AuthStateIDs.AUTH_ERROR, model.AuthState);
+            Assert.Equal(string.Empty, model.LicKeyFull);
+
+            // 保存された誤ったキーは起動時の読み込みでも拒まれる
+            SettingManager.InternalLicRegisteredMailAddress = "user@example.com";
+            SettingManager.InternalLicRegisteredUserKey = "zzzzzzzz";
+            Assert.Equal(AuthStateIDs.AUTH_ERROR, new InternalLicenseAuthInfoModel("salt").AuthState);
+        }
+
+        // ---- 25. チュートリアル ----
+
+        [Fact]
+        public void TutorialTabFiltersTheTutorialsAndTheShippedListHasTheTemplateTutorial()
+        {
+            var template = FileUtility.GetTutorialItemsFromTutorialID(Resources.IDS_TemplateTab_CreateTemplate_HelpDirID);
+            Assert.NotNull(template);
+            Assert.False(string.IsNullOrEmpty(template.Subdir));
+
+            var items = new List<TutorialItem>
+            {
+                new TutorialItem { ID = "a", Genre = "Sales", PredType = "二値分類", IsShowRecommend = true },
+                new TutorialItem { ID = "b", Genre = "Retail", PredType = "時系列予測" },
+                new TutorialItem { ID = "c", Genre = "Sales", PredType = "数値予測" },
+            };
+            var tab = new TutorialTabViewModel("Business type", items, t => t.Genre, f => -f.Count);
+
+            Assert.Equal(new[] { "すべて", "おすすめ", "Sales", "Retail" }, tab.TutorialFilters.Select(f => f.Name));
+            Assert.Equal(new[] { 3, 1, 2, 1 }, tab.TutorialFilters.Select(f => f.Count));
+
+            tab.FilterChangeCommand.Execute("Sales");
+            Assert.Equal(new[] { "a", "c" }, tab.FilteredTutorialItems.Select(t => t.ID));
+            tab.FilterChangeCommand.Execute("おすすめ");
+            Assert.Equal(new[] { "a" }, tab.FilteredTutorialItems.Select(t => t.ID));
+            tab.FilterChangeCommand.Execute("おすすめ");
+            Assert.Equal(3, tab.FilteredTutorialItems.Count);
+        }
+
+        // ---- 26. アンケート (表示するアンケートの選択と記録) ----
+
+        [Fact]
+        public void QuestionnaireSkipsOneWhoseConditionIsNotMetAndRecordsTheShownOne()
+        {
+            SettingManager.CultureName = "en-US";
+            LocalAddress.Register();
+            LocalAddress.Responses["http://localhost/questionnaire_en-US.json"] = @"[
+  { ""num"": 1, ""version"": ""1.0"", ""type"": ""TYPE_B"", ""showConditions"": { ""name"": ""CreateModels"", ""timeSpan"": 30 },
+    ""introductionMessage"": ""intro"", ""questionnaireSubject"": ""domain?"", ""isRequiredFiled"": true,
+    ""choiceLabels"": [ { ""id"": ""x"", ""phrase"": ""X"" } ] },
+  { ""num"": 2, ""version"": ""1.0"", ""type"": ""TYPE_A"", ""canSkipWithoutAnswer"": true,
+    ""introductionMessage"": ""intro"", ""questionnaireSubject"": ""recommend?"", ""negativeLabel"": ""no"", ""positiveLabel"": ""yes"",
+    ""isRequiredFiled"": true }
+]";
+            SettingManager.LastQuestionnaireNum = 0;
+            SettingManager.CreateModelUsedLog = DateTime.MinValue;
+
+            // モデルを作ったことがないので 1 (モデル作成後 30 日以内が条件) は飛ばして 2 を出す
+            var first = new QuestionnaireViewModel();
+            Assert.True(first.IsInitialized);
+            Assert.Equal(QuestionnaireType.TYPE_A, first.QuestionnaireType);
+            var before = DateTime.Now;
+            first.CloseDelegete();
+            Assert.Equal(2, SettingManager.LastQuestionnaireNum);
+            Assert.True(SettingManager.LastQuestionnaireDate >= before);
+
+            // モデルを作った後は、番号が一周して 1 を出す。回答必須なので閉じても番号は進まない
+            SettingManager.CreateModelUsedLog = DateTime.Now;
+            var second = new QuestionnaireViewModel();
+            Assert.True(second.IsInitialized);
+            Assert.Equal(QuestionnaireType.TYPE_B, second.QuestionnaireType);
+            Assert.Equal("X", second.Choice.Single().Phrase);
+            second.CloseDelegete();
+            Assert.Equal(2, SettingManager.LastQuestionnaireNum);
+        }
+
+        [Fact]
+        public void QuestionnaireIsNotShownWhenItsDefinitionCannotBeFetched()
+        {
+            SettingManager.CultureName = "en-US";
+            LocalAddress.Register();
+
+            var vm = new QuestionnaireViewModel();
+
+            Assert.False(vm.IsInitialized);
+            Assert.Equal(default(DateTime), SettingManager.LastQuestionnaireDate);
+        }
+
+        private static LibraryInfoWrapper NewLibraryInfo()
+        {
+            return (LibraryInfoWrapper)new SodaClassFactoryWrapper().CreateObject(typeof(LibraryInfoWrapper));
         }
     }
 }
