@@ -48,8 +48,6 @@ namespace SodaGui
 
             var window = new MainWindow();
             window.Closing += (sender, args) => IsShutdownExecuting = !args.Cancel;
-            this.MainWindow = window;
-            window.Show();
             window.Loaded += async (sender, args) =>
             {
                 if (await Task.Run(() => InitializeEngine()))
@@ -57,6 +55,8 @@ namespace SodaGui
                     window.NavigateHome();
                 }
             };
+            this.MainWindow = window;
+            window.Show();
         }
 
         protected override void OnExit(ExitEventArgs e)
