@@ -241,6 +241,15 @@ namespace SodaGui.ViewModels.Overlay
 
         private void OnEvaluationData(object parameter)
         {
+            if (this.Training.IsCreateFromDataset)
+            {
+                // データセットから作ったモデルは、評価用ファイルもデータセットと同じ手順で作る
+                var datasetViewModel = new DatasetEvaluationFileSelectViewModel(this.Training);
+                datasetViewModel.FileCreateCompleteEvent += OnDropEvalutionData;
+                datasetViewModel.Load();
+                OverlayOnOverlayViewModel.Instance.ShowOverlay(new DatasetEvaluationFileSelectView(), datasetViewModel);
+                return;
+            }
             var overlayViewModel = OverlayOnOverlayViewModel.Instance;
             var overlayView = new DataDropInputView();
             var contentViewModel = new DataDropInputViewModel();
