@@ -1,0 +1,143 @@
+using System;
+using System.Collections.Generic;
+using System.Collections.ObjectModel;
+using System.Globalization;
+using System.IO;
+using System.Linq;
+using System.Text;
+using System.Threading;
+using SodaCoreWrapper;
+using SodaGui.Constants;
+using SodaGui.Models;
+using SodaGui.Models.Overlay;
+using SodaGui.Utility;
+using SodaGui.ViewModels.Items;
+using Xunit;
+
+namespace SodaGui.Tests
+{
+    /// <summary>
+    /// ホーム画面 (ModelSettingPageModel) の仕事: プロジェクト (フォルダ) の作成・名前の変更・モデルの移動・削除と、
+    /// モデルの書出し (zip) と取込み。作業フォルダは一時フォルダに切り替える。
+    /// </summary>
+    [Collection(SettingManagerCollection.Name)]
+    public class HomePageTests : IDisposable
+    {
+        private readonly string tempFolder = Path.Combine(Path.GetTempPath(), "sodagui-home-" + Guid.NewGuid().ToString("N"));
+        private readonly string originalFolder;
+        private readonly ModelSettingModel model = new ModelSettingModel();
+
+        public HomePageTests()
+        {
+            Directory.CreateDirectory(tempFolder);
+            originalFolder = SettingManager.SettingFolder;
+            SettingManager.SettingFolder = tempFolder;
+            Directory.CreateDirectory(FileUtility.GetWorkSpacePath());
+        }
+
+        public void Dispose()
+        {
+            SettingManager.SettingFolder = originalFolder;
+            try { Directory.Delete(tempFolder, true); } catch (IOException) { }
+        }
+
+        private static Project NewProject(string name)
+        {
+            Thread.Sleep(5); // フォルダ名は作成時刻 (ミリ秒まで)
+            var project = new Project();
+            Assert.True(project.Create(name, string.Empty, ModelListItemType.Training));
+            return project;
+        }
+
+        /// <summary>学習ウィザードと同じ手順で、x が 5 より大きければ yes になるデータからモデルを作る。</summary>
+        private Training TrainModel(Project project, string name)
+        {
+            var sb = new StringBuilder("id,x,y\n");
+            for (int i = 0; i < 200; i++)
+            {
+                double x = (i * 37 % 100) / 10.0;
+                sb.AppendFormat(CultureInfo.InvariantCulture, "{0},{1},{2}\n", i, x, x > 5 ? "yes" : "no");
+            }
+            var dataPath = Path.Combine(tempFolder, name + ".csv");
+            File.WriteAllText(dataPath, sb.ToString(), new UTF8Encoding(false));
+
+            var tm = new Training(project);
+            Assert.True(tm.Create(project, name, string.Empty, dataPath));
+            Assert.True(tm.LoadTrainingData(dataPath));
+            tm.PredictionTargetName = "y";
+            tm.PredictionType = PredictionType.BinaryClassification;
+            tm.TrainingDatas.ForEach(td => td.IsUsed = td.Name != "id");
+            tm.CvInfo = tm.Core.DataAnalyzerProject.CreateLearningConfig(1, tm.OrgColumnList);
+            tm.EvalDataPolisy = DataProcPolicyIDs.AutoPickingEvalData;
+            using (var token = new OperationTokenSource())
+            {
+                Assert.Equal(SodaGuiResult.Success, new TrainingProgressModel().RunTraining(tm, token));
+            }
+            return tm;
+        }
+
+        [Fact]
+        public void ProjectFolders_AreCreatedRenamedGivenAMovedModelAndDeleted()
+        {
+            var first = NewProject("first");
+            var second = NewProject("second");
+            Assert.Equal(new[] { "first", "second" }, Project.GetProjects().Select(p => p.Name).OrderBy(n => n));
+
+            var renamed = new ProjectItem(first) { Name = "renamed", Description = "about" };
+            Assert.True(model.SaveProject(first, renamed));
+            var reloaded = Project.Load(first.ProjectPath);
+            Assert.Equal("renamed", reloaded.Name);
+            Assert.Equal("about", reloaded.Description);
+
+            var tm = TrainModel(first, "moved");
+            var oldPath = tm.TrainingPath;
+            Assert.True(new TrainingItem(tm).MoveProject(second));
+            Assert.False(Directory.Exists(oldPath));
+            Assert.StartsWith(second.ProjectPath, tm.TrainingPath);
+            var loaded = Training.LoadTraining(second, tm.TrainingPath);
+            Assert.Equal("moved", loaded.Name);
+            Assert.True(loaded.LoadCoreObject());
+
+            var items = new ObservableCollection<ProjectItem> { new ProjectItem(Project.Load(first.ProjectPath)), new ProjectItem(Project.Load(second.ProjectPath)) };
+            Assert.True(model.RemoveProject(items, items[1]));
+            Assert.False(Directory.Exists(second.ProjectPath));
+            Assert.Equal(new[] { "renamed" }, Project.GetProjects().Select(p => p.Name));
+        }
+
+        [Fact]
+        public void ModelExportedToAZip_ImportsBackAsTheSameModel()
+        {
+            var project = NewProject("models");
+            var tm = TrainModel(project, "exported");
+            var zipPath = Path.Combine(tempFolder, "exported.zip");
+
+            var errors = new List<string>();
+            Assert.True(model.ModelExport(tm, zipPath, errors, "export-test", false));
+            Assert.True(File.Exists(zipPath));
+            Assert.Empty(errors);
+
+            var target = NewProject("imported");
+            var datasetProject = new Project();
+            Assert.True(model.ModelImport(zipPath, target, datasetProject, out Training imported, out DataSet dataset));
+            Assert.Null(dataset);
+            Assert.Equal("exported", imported.Name);
+            Assert.Equal("y", imported.PredictionTargetName);
+            Assert.StartsWith(target.ProjectPath, imported.TrainingPath);
+            Assert.True(imported.LoadCoreObject());
+            Assert.Equal(tm.GetEvaluationValue(EvaluationType.Accuracy), imported.GetEvaluationValue(EvaluationType.Accuracy), 6);
+        }
+
+        [Fact]
+        public void ModelImport_RefusesAZipWithoutALearnedModel()
+        {
+            var zipPath = Path.Combine(tempFolder, "not-a-model.zip");
+            var source = Path.Combine(tempFolder, "not-a-model");
+            Directory.CreateDirectory(source);
+            File.WriteAllText(Path.Combine(source, "model.xml"), "<Training />");
+            System.IO.Compression.ZipFile.CreateFromDirectory(source, zipPath);
+
+            Assert.False(model.ModelImport(zipPath, NewProject("target"), new Project(), out Training imported, out DataSet dataset));
+            Assert.Null(imported);
+        }
+    }
+}
