@@ -37,6 +37,7 @@ namespace SodaGui.Tests
         public void Dispose()
         {
             SettingManager.SettingFolder = originalFolder;
+            TrainingSettingManager.ClearSettings();
             try { Directory.Delete(tempFolder, true); } catch (IOException) { }
         }
 
@@ -181,6 +182,33 @@ namespace SodaGui.Tests
             Assert.True(loaded.LoadCoreObject());
             Assert.True(loaded.IsUseDataCombine);
             Assert.True(loaded.GetEvaluationValue(EvaluationType.Accuracy) > 0.8);
+        }
+
+        [Fact]
+        public void TrainingSettings_ExportedAndImportedBack_GiveTheSameColumnSelection()
+        {
+            var tm = new Training(project);
+            string data = WriteSeparable("train.csv", 0, 50);
+            Assert.True(tm.Create(project, "settings", string.Empty, data));
+            Assert.True(tm.LoadTrainingData(data));
+            tm.TrainingDatas.ForEach(td => td.IsUsed = td.Name != "color");
+            var expected = tm.TrainingDatas.Select(td => new { td.Name, IsUse = td.IsUsed, Type = td.DataType.GetLocalizedDescription() }).ToList();
+
+            // 学習設定ページ (TrainingSettingViewModel) が登録する内容
+            TrainingSettingManager.RegisterBasicSettings(new BasicSettings
+            {
+                PredictionTargetName = "y",
+                ColumnInfoList = tm.TrainingDatas.Select(td => new ColumnInfo { Name = td.Name, IsUse = td.IsUsed, Type = td.DataType.GetLocalizedDescription() }).ToList(),
+            });
+            string json = Path.Combine(tempFolder, TrainingSettingManager.SettingFileName);
+            Assert.True(TrainingSettingManager.ExportCurrentSettings(json));
+            TrainingSettingManager.ClearSettings();
+
+            var imported = TrainingSettingManager.ImportSettings(json);
+
+            Assert.Equal("y", imported.BasicSettings.PredictionTargetName);
+            Assert.Equal(expected, imported.BasicSettings.ColumnInfoList.Select(c => new { c.Name, c.IsUse, c.Type }).ToList());
+            Assert.Same(imported, TrainingSettingManager.GetCurrentSettings());
         }
     }
 }
