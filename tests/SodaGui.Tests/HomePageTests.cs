@@ -112,7 +112,8 @@ namespace SodaGui.Tests
             var zipPath = Path.Combine(tempFolder, "exported.zip");
 
             var errors = new List<string>();
-            Assert.True(model.ModelExport(tm, zipPath, errors, "export-test", false));
+            // すべてのファイルを書き出す (学習データはモデルのフォルダが持つ写し)
+            Assert.True(model.ModelExport(tm, zipPath, errors, "export-test", true));
             Assert.True(File.Exists(zipPath));
             Assert.Empty(errors);
 

@@ -15,7 +15,6 @@ namespace SodaGui.Tests
 {
     /// <summary>
     /// データインサイトの作成（ウィザードと同じ手順で DataInsight と MkInsightRunCtx、PredictionOneCmd の代役）、
-    /// 資料作成（学習済みモデルから MkSlideRunCtx がパラメータを作る）、
     /// インサイトの取込みと書出し（ModelSettingModel の DataInsightExport / DataInsightImport）のテスト。
     /// 作業フォルダは一時フォルダに切り替える。
     /// </summary>
@@ -122,51 +121,6 @@ namespace SodaGui.Tests
                 .ToList();
             Assert.Equal(new[] { "price", "sold" }, columns.Select(c => c.ColumnName));
             Assert.True(columns.Single(c => c.ColumnName == "sold").IsTargetColumn);
-        }
-
-        /// <summary>
-        /// 資料作成: 学習後のモデル（列、ターゲット、評価値）から MkSlideRunCtx がパラメータとモデル情報を書き、
-        /// 入力したビジネス情報とともに PredictionOneCmd の代役が資料を作る。
-        /// </summary>
-        [Fact]
-        public void SlideParameters_AreBuiltFromTheModel_AndTheSlideIsWritten()
-        {
-            var project = NewProject("models");
-            var tm = new Training(project);
-            tm.Create(project, "sales model", "", WriteCsv());
-            Assert.True(tm.LoadTrainingData(tm.TrainingDataPath));
-            tm.PredictionType = PredictionType.BinaryClassification;
-            tm.PredictionTargetName = "sold";
-            tm.SetXmlEvaluationValue(EvaluationType.AUC, 0.875);
-            tm.SetXmlEvaluationValue(EvaluationType.Accuracy, 0.8);
-            tm.Save(DateTime.Now);
-
-            var outDir = Path.Combine(tm.TrainingPath, "Slide");
-            var bizInfo = new MkSlideModdelBizInfo();
-            bizInfo.AddOrReplace(MkSlideModdelBizInfo.KEY_MODEL_DESC, "predicts whether an item sells");
-            using (var ctx = new MkSlideRunCtx { AutoDelete = false })
-            {
-                ctx.Initialize(outDir);
-                ctx.SetModelInfo(tm);
-                ctx.BizInfo = bizInfo;
-                Assert.Equal(0, ctx.GenerateSlideAsync(CancellationToken.None).Result);
-                Assert.Equal(ProcessResult.SUCCESS, ctx.ProcessResult);
-
-                var param = JObject.Parse(File.ReadAllText(Directory.GetFiles(outDir, "mkslide_param.json", SearchOption.AllDirectories).Single()));
-                Assert.Equal(tm.TrainingDataPath, (string)param["model_file_info"]["train_data_path"]);
-                Assert.Equal("predicts whether an item sells", (string)param["model_biz_info"][MkSlideModdelBizInfo.KEY_MODEL_DESC]);
-                var learnInfo = JObject.Parse(File.ReadAllText((string)param["model_detail_info"]["learn_model_info_path"]));
-                Assert.Equal("binary", (string)learnInfo["model_type"]);
-                Assert.Equal("sold", (string)learnInfo["target_column"]);
-                var evalInfo = JObject.Parse(File.ReadAllText((string)param["model_detail_info"]["eval_result_info_path"]));
-                Assert.Equal(0.875, (double)evalInfo["metrics"]["AUC"], 3);
-                var columnInfo = JObject.Parse(File.ReadAllText((string)param["model_detail_info"]["columns_detail_info_path"]));
-                Assert.Equal(new[] { "price", "region", "sold" }, columnInfo["columns"].Select(c => (string)c["name"]));
-
-                var slide = File.ReadAllText(ctx.SlideFilePath);
-                Assert.Contains("sales model", slide);
-                Assert.Contains("predicts whether an item sells", slide);
-            }
         }
 
         [Fact]

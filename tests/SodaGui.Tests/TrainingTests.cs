@@ -5,10 +5,13 @@ using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Text;
+using System.Threading;
+using Newtonsoft.Json.Linq;
 using SodaCoreWrapper;
 using SodaGui.Constants;
 using SodaGui.Models;
 using SodaGui.Models.Overlay;
+using SodaGui.Properties;
 using SodaGui.Utility;
 using Xunit;
 
@@ -96,13 +99,54 @@ namespace SodaGui.Tests
 
             Assert.Equal(SodaGuiResult.Success, Run(tm));
 
+            // モデル一覧は model.xml の評価値とバージョンを読む
             var loaded = Training.LoadTraining(project, tm.TrainingPath);
+            double listedAuc = loaded.GetEvaluationValue(EvaluationType.AUC);
+            // 書かれるのは動いているプログラム (ここではテストランナー) のバージョン。SodaGui.exe は製品のバージョンを持つ
+            Assert.Equal(System.Reflection.Assembly.GetEntryAssembly().GetName().Version, loaded.AppVersion);
+            Assert.Equal(new Version(4, 5, 0, 4), typeof(Training).Assembly.GetName().Version);
             Assert.True(loaded.LoadCoreObject());
             Assert.True(loaded.HasLearningModel());
             Assert.True(loaded.HasModelEvaluationResult());
             Assert.Equal("y", loaded.PredictionTargetName);
             Assert.True(loaded.GetEvaluationValue(EvaluationType.Accuracy) > 0.8);
             Assert.True(loaded.GetEvaluationValue(EvaluationType.AUC) > 0.8);
+            Assert.Equal(loaded.GetEvaluationValue(EvaluationType.AUC), listedAuc, 6);
+
+            // 学習の後に作ったアドバイス (ModelAccuracyAdviceModel が読むファイル) は、そのモデルの AUC を引く
+            var advice = JObject.Parse(File.ReadAllText(Path.Combine(tm.TrainingPath, Resources.IDS_AccuracyAdvice_OutputJsonFileName)));
+            var suspicious = advice["y"][Resources.IDS_AccuracyAdvice_contents].Single(a => (string)a[Resources.IDS_AccuracyAdvice_id] == "suspicious_accuracy");
+            Assert.Equal("AUC", (string)suspicious[Resources.IDS_AccuracyAdvice_MessageValues][0]);
+            Assert.Equal(listedAuc, double.Parse((string)suspicious[Resources.IDS_AccuracyAdvice_MessageValues][1], CultureInfo.InvariantCulture), 3);
+            Assert.Equal("x", (string)suspicious[Resources.IDS_AccuracyAdvice_MessageValues][2]);
+        }
+
+        /// <summary>
+        /// 資料作成: CreateSlideWizardViewModel と同じ呼び方で、学習したモデルから MkSlideRunCtx が PredictionOneCmd に資料を作らせる。
+        /// </summary>
+        [Fact]
+        public void Slides_AreMadeFromATrainedModel()
+        {
+            var tm = NewTraining("slides", WriteSeparable("train.csv", 0, 300), "y");
+            Assert.Equal(SodaGuiResult.Success, Run(tm));
+            var bizInfo = new MkSlideModdelBizInfo();
+            bizInfo.AddOrReplace(MkSlideModdelBizInfo.KEY_MODEL_DESC, "predicts whether an item sells");
+
+            using (var ctx = new MkSlideRunCtx())
+            {
+                ctx.Initialize(Path.Combine(tm.TrainingPath, "Slide"));
+                ctx.SetModelInfo(tm);
+                ctx.BizInfo = bizInfo;
+                Assert.Equal(0, ctx.GenerateSlideAsync(CancellationToken.None).Result);
+                Assert.Equal(ProcessResult.SUCCESS, ctx.ProcessResult);
+
+                var slide = File.ReadAllText(ctx.SlideFilePath);
+                Assert.Contains("predicts whether an item sells", slide);
+                // 資料の数字: モデルのフォルダが持つ学習データの行数と、モデルの AUC
+                int rows = File.ReadAllLines(Path.Combine(tm.TrainingPath, Training.Training_DataName + ".csv")).Length - 1;
+                Assert.Contains("Rows: " + rows.ToString(CultureInfo.InvariantCulture) + ",", slide);
+                Assert.Contains("AUC: " + Math.Round(tm.GetEvaluationValue(EvaluationType.AUC), 4).ToString("0.####", CultureInfo.InvariantCulture), slide);
+            }
         }
 
         [Fact]

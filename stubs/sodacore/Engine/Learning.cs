@@ -130,6 +130,9 @@ namespace sodacore.Engine
 
         [DataMember] public string TrainDataPath { get; set; }
 
+        /// <summary>保存した (読み込んだ) ファイル。モデルのフォルダが学習データの写しを持つ。</summary>
+        public string FilePath { get; private set; }
+
         // 時系列
         [DataMember] public string TimeColumn { get; set; }
 
@@ -250,6 +253,7 @@ namespace sodacore.Engine
                 {
                     new DataContractJsonSerializer(typeof(LearningModel)).WriteObject(s, this);
                 }
+                FilePath = path;
             }
             catch (Exception e) when (e is IOException || e is UnauthorizedAccessException)
             {
@@ -261,6 +265,7 @@ namespace sodacore.Engine
         public static LearningModel Load(string path)
         {
             var m = Json.Load<LearningModel>(path);
+            m.FilePath = path;
             m.Config = new LearningConfig(m.DoCV ? m.KFold : 1, null) { ModelTimeZoneId = m.TimeZoneId ?? string.Empty };
             m.Statistics = m.StatisticsRecord?.ToStatistics(m.Config);
             return m;

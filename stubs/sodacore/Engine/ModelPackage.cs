@@ -74,7 +74,7 @@ namespace sodacore.Engine
                 throw new EngineException(ResultCodes.E_INVALIDPARAM, "No learning model is given.");
             }
             var missing = new List<ErrorInfo>();
-            foreach (var f in new[] { model.TrainDataPath }.Where(p => !string.IsNullOrEmpty(p)))
+            foreach (var f in new[] { KeptDataPath(model) }.Where(p => !string.IsNullOrEmpty(p)))
             {
                 if (File.Exists(f))
                 {
@@ -86,6 +86,17 @@ namespace sodacore.Engine
                 }
             }
             return missing.Count == 0 ? null : new ErrorInfo(ResultCodes.E_STREAM_OPEN_FAILED, "Some files are missing.").With("ErrorPathList", missing);
+        }
+
+        /// <summary>学習データ。分割したファイルが消えていれば、モデルのフォルダが持つ写し (TrainingData.csv/.tsv)。</summary>
+        private static string KeptDataPath(LearningModel model)
+        {
+            if (string.IsNullOrEmpty(model.TrainDataPath) || File.Exists(model.TrainDataPath) || string.IsNullOrEmpty(model.FilePath))
+            {
+                return model.TrainDataPath;
+            }
+            var kept = Path.Combine(Path.GetDirectoryName(model.FilePath), "TrainingData" + Path.GetExtension(model.TrainDataPath));
+            return File.Exists(kept) ? kept : model.TrainDataPath;
         }
 
         public List<string> Entries()

@@ -26,13 +26,20 @@ namespace SodaGui.Utility
         /// <returns>書き出したファイル</returns>
         public AutoFileInfo BuildParamJson(Training tm, int maxInfluenceCount)
         {
+            // 保存したモデルを読み込み、評価値を得る (モデル一覧が読む model.xml にも書く)
+            if (!tm.IsGetFullTrainingData && tm.LoadCoreObject())
+            {
+                tm.Save();
+            }
+
+            var modelDir = new ModelDirectoryPathExtractor(tm);
             var param = new JObject
             {
                 ["model_name"] = tm.Name ?? string.Empty,
                 ["model_type"] = GetModelTypeString(tm.PredictionType),
                 ["target_column"] = tm.PredictionTargetName ?? string.Empty,
-                ["train_data_path"] = GetSavedDataPath(tm, Training.Training_DataName, tm.TrainingDataPath),
-                ["eval_data_path"] = GetSavedDataPath(tm, Training.Evalution_DataName, tm.EvalutionDataPath),
+                ["train_data_path"] = modelDir.TrainDataPath,
+                ["eval_data_path"] = modelDir.EvaluationDataPath,
                 ["timeline_column"] = tm.TimelineTargetName ?? string.Empty,
                 ["series_column"] = tm.TimelinePredSeriesName ?? string.Empty,
                 ["used_columns"] = new JArray((tm.TrainingDatas ?? new List<TrainingData>()).Where(td => td.IsUsed).Select(td => td.Name)),
@@ -43,19 +50,6 @@ namespace SodaGui.Utility
             var path = Path.Combine(tm.TrainingPath, ParamFileName);
             File.WriteAllText(path, param.ToString(Formatting.Indented), new UTF8Encoding(false));
             return new AutoFileInfo(path);
-        }
-
-        /// <summary>
-        /// 学習・評価に使ったデータのパス。学習の保存 (SaveCoreObject) がモデルのフォルダに写しを置き、分割した元のファイルは消すため、写しがあればそれを使う。
-        /// </summary>
-        private static string GetSavedDataPath(Training tm, string savedName, string dataPath)
-        {
-            if (string.IsNullOrEmpty(dataPath))
-            {
-                return string.Empty;
-            }
-            var savedPath = Path.Combine(tm.TrainingPath, savedName + Path.GetExtension(dataPath));
-            return File.Exists(savedPath) ? savedPath : dataPath;
         }
 
         internal static string GetModelTypeString(PredictionType type)

@@ -8,7 +8,6 @@ using System.Threading.Tasks;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using SodaGui.Models;
-using SodaGui.Properties;
 
 namespace SodaGui.Utility
 {
@@ -76,11 +75,12 @@ namespace SodaGui.Utility
         {
             Directory.CreateDirectory(workDirPath);
 
+            var modelDir = new ModelDirectoryPathExtractor(tm);
             var files = param.ModelInfo;
-            files.TrainDataPath = tm.TrainingDataPath ?? string.Empty;
-            files.EvalDataPath = tm.EvalutionDataPath ?? string.Empty;
-            files.LearningModelPath = Path.Combine(tm.TrainingPath, Training.LearningModel_DataName);
-            files.AdviceJsonPath = Path.Combine(tm.TrainingPath, Resources.IDS_AccuracyAdvice_OutputJsonFileName);
+            files.TrainDataPath = modelDir.TrainDataPath;
+            files.EvalDataPath = modelDir.EvaluationDataPath;
+            files.LearningModelPath = modelDir.LearningModelPath;
+            files.AdviceJsonPath = modelDir.AdviceJsonPath;
             files.UserSelectedEvalType = tm.EvalDataPolisy.GetStringExpression();
             files.EvalDataPickingCondition = tm.EvalDataPolisy == SodaCoreWrapper.DataProcPolicyIDs.RangePickingEvalData
                 ? string.Format("{0}: {1} - {2}", tm.EvaluationRangeColumnname, tm.RangeEvalParamMin, tm.RangeEvalParamMax) : string.Empty;
