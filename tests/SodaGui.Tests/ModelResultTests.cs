@@ -219,6 +219,10 @@ namespace SodaGui.Tests
             Assert.Equal(new[] { "No", "Yes" }, items.Select(i => i.Value).ToArray());
             Assert.True(items.Single(i => (string)i.Value == "Yes").IsChecked);
             Assert.Contains(SodaGui.Utility.ValueUtility.PredaValueToString(yesShare), items[1].Text);
+
+            // 学習データの情報: ファイルサイズは単位付き
+            Assert.Equal(string.Format(SodaGui.Properties.Resources.IDS_ModelSetting_FileInfoFormat, 10.1.ToString("0.0") + "KB", "3", "1,200"),
+                new ModelSettingDetailModel().GetDataFileInfo(10301, 3, 1200));
         }
 
         // ---- job 15: model compare ----

@@ -23,7 +23,7 @@ namespace SodaGui.Models
             string colsizeInfo = string.Format("{0:#,0}", columnSize);
             string rowsizeInfo = string.Format("{0:#,0}", rowSize);
 
-            return string.Format(Properties.Resources.IDS_ModelSetting_FileInfoFormat, fileSize, colsizeInfo, rowsizeInfo);
+            return string.Format(Properties.Resources.IDS_ModelSetting_FileInfoFormat, fileSizeInfo, colsizeInfo, rowsizeInfo);
         }
 
 		/// <summary>

@@ -183,6 +183,10 @@ namespace SodaGui.ViewModels.Overlay
             }
             string joinedPath = Path.Combine(Training.TrainingPath, Resources.IDS_DataCombin_LearnOutPutName);
             joiner.GetOutputTrainDataSet().Export(PathStringWrapper.FromString(joinedPath), OutputFileFormat.CSV);
+            // 横結合したテーブルの ID と表示の順番 (モデルの結合タブと予測の結合が読む)
+            var config = joiner.ExportBuildConfig();
+            Training.DataCombineTableIndexDictionary = Enumerable.Range(1, config.GetTableCount() - 1)
+                .ToDictionary(t => config.GetSourceDataSetTable(t).GetTableID().ToString(), t => t - 1);
 
             Training.IsUseDataCombine = true;
             Training.DataCombineSourceFilePath = BaseFilePath;

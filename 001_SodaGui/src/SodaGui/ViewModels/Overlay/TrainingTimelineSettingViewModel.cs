@@ -68,6 +68,8 @@ namespace SodaGui.ViewModels.Overlay
             Training.TimelineTargetName = TimelineTargetName;
             Training.TimelinePeriodFromValue = PeriodFrom;
             Training.TimelinePeriodToValue = PeriodTo;
+            // 時刻の列で時系列データを読む (学習が予測系列と学習データを作る)
+            Training.InitializeTimelineData();
             var column = Training.TrainingDatas.FirstOrDefault(td => td.Name == TimelineTargetName);
             if (column != null)
             {
