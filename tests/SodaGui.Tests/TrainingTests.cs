@@ -4,6 +4,7 @@ using System.Collections.ObjectModel;
 using System.Globalization;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using System.Text;
 using SodaCoreWrapper;
 using SodaGui.Constants;
@@ -131,6 +132,14 @@ namespace SodaGui.Tests
                 IsUseOldLearningData = false,
             };
             string newData = WriteSeparable("new.csv", 200, 200);
+
+            // 新しい学習データのページ (ModelUpdateTrainingFileSelectViewModel) は、ドロップされた CSV と TSV を受け付ける
+            var page = Activator.CreateInstance(typeof(Training).Assembly.GetType("SodaGui.ViewModels.Overlay.ModelUpdateTrainingFileSelectViewModel"),
+                BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, new object[] { old }, null);
+            var extensions = (List<string>)page.GetType().GetField("supportExtension", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(page);
+            Assert.Equal(new[] { ".csv", ".tsv" }, extensions);
+            Assert.Equal(newData, FileUtility.GetFirstPath(new[] { newData }, extensions.ToArray()));
+
             Assert.True(update.Create(project, "updated", string.Empty, newData));
             Assert.True(update.LoadTrainingDataForModelUpdate(newData));
             SetAutoEvaluation(update);
