@@ -313,8 +313,8 @@ namespace sodacore
         public string GetCategoryName() => O.CategoryName;
         public string GetCategoryTitle() => O.CategoryTitle;
 
-        /// <summary>説明書の場所 (このスタンドインにはない)。</summary>
-        public string GetReferenceURI() => null;
+        /// <summary>説明書の場所 (ユーザーズガイドのフォルダからの相対パス)。処理はどれもカスタムモードの説明書に載る。</summary>
+        public string GetReferenceURI() => "manual_custom_mode.pdf";
     }
 
     public unsafe partial struct ProcessParamSetting_i

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Reflection;
+using Newtonsoft.Json.Linq;
 using SodaCoreWrapper;
 using SodaGui.Models;
 using SodaGui.Models.Popup;
@@ -216,6 +217,26 @@ namespace SodaGui.Tests
             var template = FileUtility.GetTutorialItemsFromTutorialID(Resources.IDS_TemplateTab_CreateTemplate_HelpDirID);
             Assert.NotNull(template);
             Assert.False(string.IsNullOrEmpty(template.Subdir));
+            Assert.NotNull(FileUtility.GetTutorialItemsFromTutorialID(Resources.IDS_CustomTab_CreateCustom_HelpDirID));
+
+            // 一覧の各チュートリアルの資料とサンプルデータは、起動時にドキュメントフォルダへ写す Documents (SodaGui.exe の隣) にある
+            // (Tutorial.json のパスの区切りは Windows の "\")
+            var shipped = Path.Combine(FileUtility.GetApplicationDirectory(), "Documents");
+            var manual = Path.Combine(shipped, Path.GetFileName(FileUtility.GetTutorialDocPath(false)));
+            Func<string, string> local = path => path.Replace('\\', Path.DirectorySeparatorChar);
+            var entries = JObject.Parse(File.ReadAllText(Path.Combine(FileUtility.GetApplicationDirectory(), Resources.IDS_FileName_Json)))[Resources.IDS_Tutorial_Key_Tutorial];
+            foreach (var entry in entries)
+            {
+                var tutorial = FileUtility.GetTutorialItemsFromTutorialID((string)entry[Resources.IDS_Tutorial_ID]);
+                Assert.True(File.Exists(Path.Combine(manual, local(tutorial.Path))), tutorial.Path);
+                var sampleFolder = Path.Combine(shipped, local(tutorial.Subdir));
+                Assert.NotEmpty(Directory.GetFiles(sampleFolder, "*.csv"));
+                foreach (var key in new[] { Resources.IDS_Tutorial_OldTrainFile, Resources.IDS_Tutorial_NewTrainFile, Resources.IDS_Tutorial_EvalFile, Resources.IDS_Tutorial_PredFile })
+                {
+                    var file = (string)entry[key];
+                    Assert.True(file == null || File.Exists(Path.Combine(sampleFolder, file)), file);
+                }
+            }
 
             var items = new List<TutorialItem>
             {
