@@ -174,8 +174,8 @@ namespace SodaGui.ViewModels
                                 }
                             },
                             MsgButtonStyle.OKCancel,
-                            okLabel: Properties.Resources.IDS_NoASCContain_TutorialOpenBtn,
-                            cancelLabel: Properties.Resources.IDS_NoASCContain_CancelBtn);
+                            buttonNameLeft: Properties.Resources.IDS_NoASCContain_TutorialOpenBtn,
+                            buttonNameRight: Properties.Resources.IDS_NoASCContain_CancelBtn);
                     }
                     else
                     {

@@ -1217,7 +1217,7 @@ namespace SodaGui.ViewModels
             {
                 string innerException = ex.Message ?? string.Empty;
                 Logger.Error($"[Error]OutPutScreenImage  Error='{innerException}'");
-                MsgBoxPresenter.ShowMessageBox("IDS_Output_Error", null, Resources.IDS_Output_Error, null, MsgButtonStyle.OK, HorizontalAlignment.Center);
+                MsgBoxPresenter.ShowMessageBox("IDS_Output_Error", null, Resources.IDS_Output_Error, null, MsgButtonStyle.OK, HorizontalAlignment.Center, autoClose: true);
             }
             finally
             {
@@ -1248,7 +1248,7 @@ namespace SodaGui.ViewModels
             }
             catch
             {
-                MsgBoxPresenter.ShowMessageBox("IDS_ErrorMsg_FileOpenFailed", null, Resources.IDS_ErrorMsg_FileOpenFailed, null, MsgButtonStyle.OK, HorizontalAlignment.Center);
+                MsgBoxPresenter.ShowMessageBox("IDS_ErrorMsg_FileOpenFailed", null, Resources.IDS_ErrorMsg_FileOpenFailed, null, MsgButtonStyle.OK, HorizontalAlignment.Center, autoCloseParent: false, autoClose: true);
             }
         }
 
@@ -1279,7 +1279,7 @@ namespace SodaGui.ViewModels
             }
             catch
             {
-                MsgBoxPresenter.ShowMessageBox("IDS_ErrorMsg_FileOpenFailed", null, Resources.IDS_ErrorMsg_FileOpenFailed, null, MsgButtonStyle.OK, HorizontalAlignment.Center);
+                MsgBoxPresenter.ShowMessageBox("IDS_ErrorMsg_FileOpenFailed", null, Resources.IDS_ErrorMsg_FileOpenFailed, null, MsgButtonStyle.OK, HorizontalAlignment.Center, autoCloseParent: false, autoClose: true);
             }
         }
 

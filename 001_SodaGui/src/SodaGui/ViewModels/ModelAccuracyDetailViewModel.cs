@@ -269,7 +269,7 @@ namespace SodaGui.ViewModels
                                              , true
                                              , true
                                              , true
-                                             );
+                                             , error: true);
             }
             finally
             {

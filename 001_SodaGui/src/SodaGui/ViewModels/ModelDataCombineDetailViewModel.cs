@@ -218,7 +218,7 @@ namespace SodaGui.ViewModels {
 					waitView.Name += "_CaptureProcessing";
 					WaitSpinnerViewModel wvm = new WaitSpinnerViewModel();
 					wvm.Title = Resources.IDS_Processing_Msg;
-					ov.ShowOverlay(waitView, wvm, VerticalAlignment.Center, HorizontalAlignment.Center, cancelable: true, showWindowBorder: Visibility.Visible);
+					ov.ShowOverlay(waitView, wvm, VerticalAlignment.Center, HorizontalAlignment.Center, isVisibledBackground: true, visibility: Visibility.Visible);
 					//画面のキャプチャ取得
 					RenderTargetBitmap rtb = this.SaveScreenImage("screenshotTarget");
 					//Directory作成
@@ -241,7 +241,7 @@ namespace SodaGui.ViewModels {
 			} catch (Exception e) {
 				string message = e.Message ?? "";
 				Logger.Error($"[Error]OutPutScreenImage  Error='{message}'");
-				MsgBoxPresenter.ShowMessageBox("IDS_Output_Error", null, Resources.IDS_Output_Error, null, MsgButtonStyle.OK);
+				MsgBoxPresenter.ShowMessageBox("IDS_Output_Error", null, Resources.IDS_Output_Error, null, MsgButtonStyle.OK, ClearQueue: true);
 			} finally {
 				ov.CloseOverlay();
 			}

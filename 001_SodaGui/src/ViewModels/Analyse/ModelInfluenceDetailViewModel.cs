@@ -919,7 +919,7 @@ namespace SodaGui.ViewModels {
                     var waitViewModel = new WaitSpinnerViewModel();
                     waitViewModel.Title = Properties.Resources.IDS_Processing_Msg;
                     inst.ShowOverlay(waitView, waitViewModel, VerticalAlignment.Center,
-                        HorizontalAlignment.Center, cancelable: true, showWindowBorder: Visibility.Visible);
+                        HorizontalAlignment.Center, isCloseWithTouch: true, visibility: Visibility.Visible);
                     await WaitFinishRenderingAsync();
 
                     Directory.CreateDirectory(sfd.FileName);
@@ -946,7 +946,7 @@ namespace SodaGui.ViewModels {
             } catch (Exception ex) {
                 var exMsg = ex.Message ?? "";
                 Logger.Error(string.Format("[Error]OutPutScreenImage  Error='{0}'", exMsg));
-                MsgBoxPresenter.ShowMessageBox("IDS_Output_Error", null, Properties.Resources.IDS_Output_Error, null);
+                MsgBoxPresenter.ShowMessageBox("IDS_Output_Error", null, Properties.Resources.IDS_Output_Error, null, isHideWindow: true);
             } finally {
                 VirtualContentViewport = null;
                 inst.CloseOverlay();

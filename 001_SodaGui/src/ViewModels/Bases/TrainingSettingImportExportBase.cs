@@ -105,22 +105,22 @@ namespace SodaGui.ViewModels.Bases
         protected void ShowMessageBox(string messageID, string message, string subMessage = "")
         {
             MsgBoxPresenter.ShowMessageBox(
-                messageID,
-                null,
-                message,
-                null,
-                MsgButtonStyle.OK,
-                HorizontalAlignment.Center,
-                MsgBoxTextColor.Black,
-                null,
-                null,
-                false,
-                true,
-                true,
-                false,
-                null,
-                "",
-                subMessage
+                messageID: messageID,
+                title: null,
+                message: message,
+                subMessage: null,
+                btnStyle: MsgButtonStyle.OK,
+                hAlignment: HorizontalAlignment.Center,
+                messageColor: MsgBoxTextColor.Black,
+                btnOKCommand: null,
+                btnCancelCommand: null,
+                isUnNotice: false,
+                showCancel: true,
+                closeByResult: true,
+                isCenter: false,
+                imageSource: null,
+                header: "",
+                subMessageLabel: subMessage
             );
         }
     }

@@ -65,13 +65,13 @@ namespace SodaGui.ViewModels
             else
             {
                 string message = Properties.Resources.IDS_NewModel_CreateFailed;
-                MsgBoxPresenter.ShowMessageBox("IDS_NewModel_CreateFailed", msg: message, onResultAction: (state, param) =>
+                MsgBoxPresenter.ShowMessageBox("IDS_NewModel_CreateFailed", message: message, handler: (state, param) =>
                 {
                     if (state == MsgResultState.OK)
                     {
                         OverlayViewModel.Instance.CloseOverlay();
                     }
-                });
+                }, isCenterButton: true);
             }
         }
 
@@ -219,7 +219,7 @@ namespace SodaGui.ViewModels
             }
             catch (Exception ex)
             {
-                MsgBoxPresenter.ShowMessageBox("IDS_CommonError", msg: Properties.Resources.IDS_CommonError);
+                MsgBoxPresenter.ShowMessageBox("IDS_CommonError", message: Properties.Resources.IDS_CommonError);
                 Logger.Error($"[Error] ModelSettingPageModel OnCreateInsightFromModel Error='{ex.Message}'");
             }
         }

@@ -471,7 +471,7 @@ namespace SodaGui.ViewModels
                         new LicenseErrorMsgViewModel() { Text = Properties.Resources.IDS_LicenseError_NoExecutePrediction },
                         VerticalAlignment.Center,
                         HorizontalAlignment.Center,
-                        cancelable: true);
+                        isModal: true);
             }
             else if ((training = this.SelectedTrItem.SelectedTraining).IsCreateFromDataset && training.BaseDataset != null &&
                         (SettingManager.UsedFeatureInfo == null || !SettingManager.UsedFeatureInfo.HasLicensedPermission(CreateDatasetFeatureId))) // データセットから作ったモデルの時はデータセット作成可能なライセンスが必要
@@ -481,7 +481,7 @@ namespace SodaGui.ViewModels
                         new LicenseErrorMsgViewModel() { Text = Properties.Resources.IDS_LicenseError_NoExecuteCreateDataset },
                         VerticalAlignment.Center,
                         HorizontalAlignment.Center,
-                        cancelable: true);
+                        isModal: true);
             }
             else
             {

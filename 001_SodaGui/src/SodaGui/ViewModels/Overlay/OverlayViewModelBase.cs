@@ -19,6 +19,7 @@ namespace SodaGui.ViewModels.Overlay
         private Thickness overlayMargin;
         private bool isCancelable;
         private Visibility windowBorderVisibility = Visibility.Visible;
+        private Visibility backgroundVisibility = Visibility.Visible;
         private double overlayMaxWidth = double.PositiveInfinity;
         private double overlayMaxHeight = double.PositiveInfinity;
         private Action cancelDelegate;
@@ -107,6 +108,15 @@ namespace SodaGui.ViewModels.Overlay
         }
 
         /// <summary>
+        /// 背景（メイン画面を覆う半透明の層）の表示状態
+        /// </summary>
+        public Visibility BackgroundVisibility
+        {
+            get => this.backgroundVisibility;
+            private set => this.SetProperty(ref this.backgroundVisibility, value);
+        }
+
+        /// <summary>
         /// 表示中Viewの最大幅
         /// </summary>
         public double OverlayMaxWidth
@@ -139,11 +149,17 @@ namespace SodaGui.ViewModels.Overlay
         /// <param name="handle_">背景クリックで閉じたときに呼ぶ処理</param>
         /// <param name="cancelable">背景クリックで閉じられるかどうか</param>
         /// <param name="showWindowBorder">Viewの枠（インアプリヘルプボタンを含む）の表示状態</param>
+        /// <param name="isModal">モーダル表示（背景クリックでは閉じず、View自身のボタンで閉じる）</param>
+        /// <param name="isCloseWithTouch">背景のクリック（タッチ）で閉じられるかどうか</param>
+        /// <param name="isVisibledBackground">背景（メイン画面を覆う半透明の層）を表示するかどうか</param>
+        /// <param name="visibility">Viewの枠（インアプリヘルプボタンを含む）の表示状態（指定したときは showWindowBorder に代わる）</param>
         public void ShowOverlay(FrameworkElement view, object viewModel,
             VerticalAlignment verticalAlignment = VerticalAlignment.Center, HorizontalAlignment horizontalAlignment = HorizontalAlignment.Center,
-            Action handle_ = null, bool cancelable = false, Visibility showWindowBorder = Visibility.Visible)
+            Action handle_ = null, bool cancelable = false, Visibility showWindowBorder = Visibility.Visible,
+            bool isModal = false, bool isCloseWithTouch = false, bool isVisibledBackground = true, Visibility? visibility = null)
         {
-            this.Display(view, viewModel, verticalAlignment, horizontalAlignment, default(Thickness), handle_, cancelable, showWindowBorder);
+            this.Display(view, viewModel, verticalAlignment, horizontalAlignment, default(Thickness), handle_,
+                (cancelable || isCloseWithTouch) && !isModal, visibility ?? showWindowBorder, isVisibledBackground);
         }
 
         /// <summary>
@@ -158,7 +174,7 @@ namespace SodaGui.ViewModels.Overlay
         public void ShowOverlay(FrameworkElement overlayView, object overlayViewModel,
             VerticalAlignment vAlignment, HorizontalAlignment hAlignment, Thickness? overlayMargin, Visibility overlayVisibility)
         {
-            this.Display(overlayView, overlayViewModel, vAlignment, hAlignment, overlayMargin ?? default(Thickness), null, false, overlayVisibility);
+            this.Display(overlayView, overlayViewModel, vAlignment, hAlignment, overlayMargin ?? default(Thickness), null, false, overlayVisibility, true);
         }
 
         /// <summary>
@@ -203,7 +219,7 @@ namespace SodaGui.ViewModels.Overlay
         }
 
         private void Display(FrameworkElement view, object viewModel, VerticalAlignment vAlignment, HorizontalAlignment hAlignment,
-            Thickness margin, Action handle, bool cancelable, Visibility borderVisibility)
+            Thickness margin, Action handle, bool cancelable, Visibility borderVisibility, bool isVisibledBackground)
         {
             if (view != null)
             {
@@ -215,6 +231,7 @@ namespace SodaGui.ViewModels.Overlay
             this.OverlayMargin = margin;
             this.IsCancelable = cancelable;
             this.WindowBorderVisibility = borderVisibility;
+            this.BackgroundVisibility = isVisibledBackground ? Visibility.Visible : Visibility.Collapsed;
             this.OverlayContent = view;
             this.OverlayVisibility = Visibility.Visible;
 
