@@ -131,20 +131,9 @@ namespace SodaGui.ViewModels.Overlay.License
             }
 
             // 登録したライセンスでログインし直す
-            int primaryFeatureInfoErrCode;
-            var primary = LicenseManager.GetLoginPrimaryFeatureInfo(false, out primaryFeatureInfoErrCode);
-            if (primary == null)
-            {
-                LicenseManager.GetLicenseSodaRetErrorMsg(primaryFeatureInfoErrCode, out resourceKey, out errorMessage);
-                this.Message = errorMessage;
-                LogSendManager.TrackEvent("LicenseOfflineRegisterFailed");
-                return;
-            }
-
-            SettingManager.UsedFeatureInfo = primary;
-            LicenseManager.SetLogLicID();
-            this.Message = Resources.IDS_LicenseRegisterSuccess_Msg;
-            LogSendManager.TrackEvent("LicenseOfflineRegisterComplete");
+            string message;
+            LicenseLogin.Relogin("LicenseOfflineRegister", out message);
+            this.Message = message;
         }
 
         /// <summary>

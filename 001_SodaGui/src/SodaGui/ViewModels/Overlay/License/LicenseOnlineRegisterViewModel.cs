@@ -120,21 +120,9 @@ namespace SodaGui.ViewModels.Overlay.License
             }
 
             // 登録したライセンスでログインし直す
-            int primaryFeatureInfoErrCode;
-            var primary = LicenseManager.GetLoginPrimaryFeatureInfo(false, out primaryFeatureInfoErrCode);
-            if (primary == null)
-            {
-                LicenseManager.GetLicenseSodaRetErrorMsg(primaryFeatureInfoErrCode, out resourceKey, out errorMessage);
-                this.Message = errorMessage;
-                LogSendManager.TrackEvent("LicenseOnlineRegisterFailed");
-                return;
-            }
-
-            SettingManager.UsedFeatureInfo = primary;
-            LicenseManager.SetLogLicID();
-            this.IsRegistered = true;
-            this.Message = Resources.IDS_LicenseRegisterSuccess_Msg;
-            LogSendManager.TrackEvent("LicenseOnlineRegisterComplete");
+            string message;
+            this.IsRegistered = LicenseLogin.Relogin("LicenseOnlineRegister", out message);
+            this.Message = message;
         }
 
         /// <summary>
