@@ -1,47 +1,27 @@
 namespace SodaGui.ViewModels.Overlay.License
 {
     using System;
-    using System.Threading.Tasks;
     using System.Windows;
-    using System.Windows.Input;
-    using SodaCoreWrapper;
     using SodaGui.Models;
     using SodaGui.Properties;
     using SodaGui.Utility;
-    using SodaGui.ViewModels.Bases;
-    using SodaGui.ViewModels.Commands;
 
     /// <summary>
     /// オンラインライセンス登録画面のViewModel
     /// </summary>
-    public class LicenseOnlineRegisterViewModel : SharedPropertyBase
+    public class LicenseOnlineRegisterViewModel : LicenseOnlineViewModelBase
     {
-        /// <summary>
-        /// メッセージ
-        /// </summary>
-        private string message;
-
-        /// <summary>
-        /// 登録処理中か
-        /// </summary>
-        private bool isProcessing;
-
         /// <summary>
         /// Initializes a new instance of the <see cref="LicenseOnlineRegisterViewModel"/> class.
         /// </summary>
         /// <param name="licenseId">ライセンスID</param>
         public LicenseOnlineRegisterViewModel(string licenseId)
+            : base("CloseLicenseOnlineRegisterPage")
         {
             this.LicenseId = licenseId;
             this.IsAlreadyRegister = false;
-            this.CloseCmd = new SimpleCommand(this.OnClose, p => !this.IsProcessing);
             this.Message = Resources.IDS_License_OnlineRegister_Progress;
         }
-
-        /// <summary>
-        /// 閉じるコマンド
-        /// </summary>
-        public ICommand CloseCmd { get; private set; }
 
         /// <summary>
         /// ライセンスIDプロパティ
@@ -59,39 +39,6 @@ namespace SodaGui.ViewModels.Overlay.License
         public bool IsRegistered { get; private set; }
 
         /// <summary>
-        /// 結果メッセージのプロパティ
-        /// </summary>
-        public string Message
-        {
-            get
-            {
-                return this.message;
-            }
-
-            private set
-            {
-                this.SetProperty(ref this.message, value);
-            }
-        }
-
-        /// <summary>
-        /// 登録処理中かのプロパティ
-        /// </summary>
-        public bool IsProcessing
-        {
-            get
-            {
-                return this.isProcessing;
-            }
-
-            private set
-            {
-                this.SetProperty(ref this.isProcessing, value);
-                (this.CloseCmd as SimpleCommand)?.RaiseCanExecuteChanged();
-            }
-        }
-
-        /// <summary>
         /// 画面表示時にオンライン登録を実施する
         /// </summary>
         /// <param name="sender">送信元</param>
@@ -105,9 +52,7 @@ namespace SodaGui.ViewModels.Overlay.License
                 return;
             }
 
-            this.IsProcessing = true;
-            var errorCode = await Task.Run(() => this.RegisterOnline());
-            this.IsProcessing = false;
+            var errorCode = await this.RunOnline(() => LicenseManager.OnlineLicenseRegister(this.LicenseId), "LicenseOnlineRegister");
 
             string resourceKey;
             string errorMessage;
@@ -123,25 +68,6 @@ namespace SodaGui.ViewModels.Overlay.License
             string message;
             this.IsRegistered = LicenseLogin.Relogin("LicenseOnlineRegister", out message);
             this.Message = message;
-        }
-
-        /// <summary>
-        /// オンライン登録を実行し、エンジンのエラーコードを返す（成功時は0）
-        /// </summary>
-        /// <returns>エラーコード</returns>
-        private int RegisterOnline()
-        {
-            return LicenseOnlineTask.Run(() => LicenseManager.OnlineLicenseRegister(this.LicenseId), "LicenseOnlineRegister");
-        }
-
-        /// <summary>
-        /// オーバーレイを閉じる
-        /// </summary>
-        /// <param name="parameter">引数</param>
-        private void OnClose(object parameter)
-        {
-            LogSendManager.TrackEvent("CloseLicenseOnlineRegisterPage");
-            OverlayViewModel.Instance.CloseOverlay();
         }
     }
 }
