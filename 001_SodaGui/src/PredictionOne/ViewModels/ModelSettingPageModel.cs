@@ -156,8 +156,8 @@ namespace SodaGui.ViewModels
                             datasetWizardVM,
                             verticalAlignment: VerticalAlignment.Stretch,
                             horizontalAlignment: HorizontalAlignment.Stretch,
-                            handle_: null,
-                            cancelable: false
+                            cancelDelegate: null,
+                            showLaunching: false
                         );
                 }
                 catch (Exception ex)
@@ -212,7 +212,7 @@ namespace SodaGui.ViewModels
                 viewModel.CompleteEvent += CreateDatasetSuccess;
                 viewModel.Load();
 
-                OverlayViewModel.Instance.ShowOverlay(view, viewModel, verticalAlignment: VerticalAlignment.Stretch, horizontalAlignment: HorizontalAlignment.Stretch, handle_: null, cancelable: true);
+                OverlayViewModel.Instance.ShowOverlay(view, viewModel, verticalAlignment: VerticalAlignment.Stretch, horizontalAlignment: HorizontalAlignment.Stretch, cancelDelegate: null, showLaunching: true);
             }
             catch (Exception ex)
             {

@@ -52,7 +52,7 @@ namespace SodaGui.ViewModels
                 waitView.Name += "_exportProcessing";
                 WaitSpinnerViewModel waitVM = new WaitSpinnerViewModel();
                 waitVM.Title = Properties.Resources.IDS_ModelImport_Progress;
-                oModel.ShowOverlay(waitView, waitVM, VerticalAlignment.Center, HorizontalAlignment.Center, handle_: null, cancelable: true, showWindowBorder: Visibility.Visible);
+                oModel.ShowOverlay(waitView, waitVM, VerticalAlignment.Center, HorizontalAlignment.Center, cancelDelegate: null, cancelable: true, showWindowBorder: Visibility.Visible);
 
                 (var model, var dataset) = await Task.Run(() =>
                 {
@@ -167,7 +167,7 @@ namespace SodaGui.ViewModels
                     waitView.Name += "_exportProcessing";
                     WaitSpinnerViewModel waitVM = new WaitSpinnerViewModel();
                     waitVM.Title = Properties.Resources.IDS_ModelExport_Progress;
-                    oModel.ShowOverlay(waitView, waitVM, VerticalAlignment.Center, HorizontalAlignment.Center, handle_: null, cancelable: true, showWindowBorder: Visibility.Visible);
+                    oModel.ShowOverlay(waitView, waitVM, VerticalAlignment.Center, HorizontalAlignment.Center, cancelDelegate: null, cancelable: true, showWindowBorder: Visibility.Visible);
 
                     List<string> errorPathList = new List<string>();
                     var retExport = await Task.Run(() =>
@@ -186,7 +186,7 @@ namespace SodaGui.ViewModels
                         {
                             ModelExportCautionDialogView dialog = new ModelExportCautionDialogView();
                             ModelExportCautionDialogViewModel vm = new ModelExportCautionDialogViewModel(savePath, errorPathList);
-                            oModel.ShowOverlay(dialog, vm, VerticalAlignment.Center, HorizontalAlignment.Center, handle_: null, cancelable: true, showWindowBorder: Visibility.Visible);
+                            oModel.ShowOverlay(dialog, vm, VerticalAlignment.Center, HorizontalAlignment.Center, cancelDelegate: null, cancelable: true, showWindowBorder: Visibility.Visible);
                         }
                         else
                         {
@@ -218,7 +218,7 @@ namespace SodaGui.ViewModels
 
                 ExportMsgView msgView = new ExportMsgView();
                 ExportMsgViewModel msgVM = new ExportMsgViewModel(msgResultDelegate, confirmationMsg, Properties.Resources.IDS_ModelExport_AllFie, Properties.Resources.IDS_ModelExport_LearnModelOnly);
-                oModel.ShowOverlay(msgView, msgVM, VerticalAlignment.Center, HorizontalAlignment.Center, handle_: null, cancelable: true, showWindowBorder: Visibility.Visible);
+                oModel.ShowOverlay(msgView, msgVM, VerticalAlignment.Center, HorizontalAlignment.Center, cancelDelegate: null, cancelable: true, showWindowBorder: Visibility.Visible);
             }
             catch (Exception ex)
             {
@@ -502,7 +502,7 @@ namespace SodaGui.ViewModels
                 LicenseErrorMsgView errorDialog = new LicenseErrorMsgView();
                 LicenseErrorMsgViewModel licenseErrorMsgModelVM = new LicenseErrorMsgViewModel();
                 licenseErrorMsgModelVM.Text = Properties.Resources.IDS_LicenseError_NoExecuteCreateDataset;
-                licenseOverlay.ShowOverlay(errorDialog, licenseErrorMsgModelVM, VerticalAlignment.Center, HorizontalAlignment.Center, handle_: null, cancelable: true, showWindowBorder: Visibility.Visible);
+                licenseOverlay.ShowOverlay(errorDialog, licenseErrorMsgModelVM, VerticalAlignment.Center, HorizontalAlignment.Center, cancelDelegate: null, cancelable: true, showWindowBorder: Visibility.Visible);
                 return;
             }
 
@@ -520,7 +520,7 @@ namespace SodaGui.ViewModels
 
             OverlayViewModel oModel = OverlayViewModel.Instance;
             oModel.CloseDelegete += OverlayClosed;
-            oModel.ShowOverlay(view, vm, VerticalAlignment.Stretch, HorizontalAlignment.Stretch, handle_: null, cancelable: false, showWindowBorder: Visibility.Visible);
+            oModel.ShowOverlay(view, vm, VerticalAlignment.Stretch, HorizontalAlignment.Stretch, cancelDelegate: null, cancelable: false, showWindowBorder: Visibility.Visible);
         }
         #endregion
 
@@ -650,7 +650,7 @@ namespace SodaGui.ViewModels
                     waitView.Name += "_exportProcessing";
                     WaitSpinnerViewModel waitVM = new WaitSpinnerViewModel();
                     waitVM.Title = Properties.Resources.IDS_ModelExport_Progress;
-                    oModel.ShowOverlay(waitView, waitVM, VerticalAlignment.Center, HorizontalAlignment.Center, handle_: null, cancelable: true, showWindowBorder: Visibility.Visible);
+                    oModel.ShowOverlay(waitView, waitVM, VerticalAlignment.Center, HorizontalAlignment.Center, cancelDelegate: null, cancelable: true, showWindowBorder: Visibility.Visible);
 
                     List<string> errorPathList = new List<string>();
                     var retExport = await Task.Run(() =>
@@ -667,7 +667,7 @@ namespace SodaGui.ViewModels
                         {
                             ModelExportCautionDialogView dialog = new ModelExportCautionDialogView();
                             ModelExportCautionDialogViewModel vm = new ModelExportCautionDialogViewModel(savePath, errorPathList);
-                            oModel.ShowOverlay(dialog, vm, VerticalAlignment.Center, HorizontalAlignment.Center, handle_: null, cancelable: true, showWindowBorder: Visibility.Visible);
+                            oModel.ShowOverlay(dialog, vm, VerticalAlignment.Center, HorizontalAlignment.Center, cancelDelegate: null, cancelable: true, showWindowBorder: Visibility.Visible);
                         }
                         else
                         {
@@ -699,7 +699,7 @@ namespace SodaGui.ViewModels
 
                 ExportMsgView msgView = new ExportMsgView();
                 ExportMsgViewModel msgVM = new ExportMsgViewModel(msgResultDelegate, Properties.Resources.IDS_DatasetExport_ConfirmMsg, Properties.Resources.IDS_DatasetExport_AllFile, Properties.Resources.IDS_DatasetExport_DatasetOnly);
-                oModel.ShowOverlay(msgView, msgVM, VerticalAlignment.Center, HorizontalAlignment.Center, handle_: null, cancelable: true, showWindowBorder: Visibility.Visible);
+                oModel.ShowOverlay(msgView, msgVM, VerticalAlignment.Center, HorizontalAlignment.Center, cancelDelegate: null, cancelable: true, showWindowBorder: Visibility.Visible);
             }
             catch (Exception ex)
             {

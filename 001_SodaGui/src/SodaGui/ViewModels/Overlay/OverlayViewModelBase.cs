@@ -20,6 +20,7 @@ namespace SodaGui.ViewModels.Overlay
         private bool isCancelable;
         private Visibility windowBorderVisibility = Visibility.Visible;
         private Visibility backgroundVisibility = Visibility.Visible;
+        private bool isLaunching;
         private double overlayMaxWidth = double.PositiveInfinity;
         private double overlayMaxHeight = double.PositiveInfinity;
         private Action cancelDelegate;
@@ -117,6 +118,15 @@ namespace SodaGui.ViewModels.Overlay
         }
 
         /// <summary>
+        /// 表示中Viewを起動時のアニメーション（フェードイン）で表示するかどうか
+        /// </summary>
+        public bool IsLaunching
+        {
+            get => this.isLaunching;
+            private set => this.SetProperty(ref this.isLaunching, value);
+        }
+
+        /// <summary>
         /// 表示中Viewの最大幅
         /// </summary>
         public double OverlayMaxWidth
@@ -146,20 +156,23 @@ namespace SodaGui.ViewModels.Overlay
         /// <param name="viewModel">ViewのDataContextにするViewModel</param>
         /// <param name="verticalAlignment">垂直方向位置</param>
         /// <param name="horizontalAlignment">水平方向位置</param>
-        /// <param name="handle_">背景クリックで閉じたときに呼ぶ処理</param>
+        /// <param name="cancelDelegate">背景クリックで閉じたときに呼ぶ処理</param>
         /// <param name="cancelable">背景クリックで閉じられるかどうか</param>
         /// <param name="showWindowBorder">Viewの枠（インアプリヘルプボタンを含む）の表示状態</param>
         /// <param name="isModal">モーダル表示（背景クリックでは閉じず、View自身のボタンで閉じる）</param>
         /// <param name="isCloseWithTouch">背景のクリック（タッチ）で閉じられるかどうか</param>
         /// <param name="isVisibledBackground">背景（メイン画面を覆う半透明の層）を表示するかどうか</param>
         /// <param name="visibility">Viewの枠（インアプリヘルプボタンを含む）の表示状態（指定したときは showWindowBorder に代わる）</param>
+        /// <param name="showLaunching">Viewを起動時のアニメーション（フェードイン）で表示するかどうか</param>
         public void ShowOverlay(FrameworkElement view, object viewModel,
             VerticalAlignment verticalAlignment = VerticalAlignment.Center, HorizontalAlignment horizontalAlignment = HorizontalAlignment.Center,
-            Action handle_ = null, bool cancelable = false, Visibility showWindowBorder = Visibility.Visible,
-            bool isModal = false, bool isCloseWithTouch = false, bool isVisibledBackground = true, Visibility? visibility = null)
+            Action cancelDelegate = null, bool cancelable = false, Visibility showWindowBorder = Visibility.Visible,
+            bool isModal = false, bool isCloseWithTouch = false, bool isVisibledBackground = true, Visibility? visibility = null,
+            bool showLaunching = false)
         {
-            this.Display(view, viewModel, verticalAlignment, horizontalAlignment, default(Thickness), handle_,
+            this.Display(view, viewModel, verticalAlignment, horizontalAlignment, default(Thickness), cancelDelegate,
                 (cancelable || isCloseWithTouch) && !isModal, visibility ?? showWindowBorder, isVisibledBackground);
+            this.IsLaunching = showLaunching;
         }
 
         /// <summary>
@@ -192,6 +205,7 @@ namespace SodaGui.ViewModels.Overlay
 
             this.OverlayVisibility = Visibility.Collapsed;
             this.IsCancelable = false;
+            this.IsLaunching = false;
             this.OverlayMaxWidth = double.PositiveInfinity;
             this.OverlayMaxHeight = double.PositiveInfinity;
 
