@@ -254,6 +254,19 @@ namespace SodaGui.Tests
             var newEval = (ModelEvaluationResultWithGraphPlotsWrapper)tm.Core.ModelComparationResultWrapper.GetNewModelEvaluationResult();
             Assert.Equal(SodaGui.Utility.ValueUtility.ToString(oldEval.GetAccuracy(), "{0:P2}"), accuracy.UpdateBeforeValue);
             Assert.Equal(SodaGui.Utility.ValueUtility.ToString(newEval.GetAccuracy(), "{0:P2}"), accuracy.UpdateAfterValue);
+
+            // 比較タブの混同行列は既定の閾値のもの (表の DataGridCellItem は WPF の型を持ち Mono では読めない): 評価データ 70 行、対角の割合がそのモデルの正解率
+            var bin = new ModelCompareTabBinModel();
+            var cells = new[] { oldEval, newEval }.Select(eval =>
+            {
+                var emi = bin.GetDefaultThres(eval);
+                var m = emi.GetConfusionMatrix().Get2DList();
+                Assert.Equal(70, m.SelectMany(r => r).Sum());
+                Assert.Equal(eval.GetAccuracy(), (m[0][0] + m[1][1]) / 70, 10);
+                Assert.Equal(eval.GetAccuracy(), bin.GetMetricsValue(emi, EvaluationType.Accuracy), 10);
+                return m;
+            }).ToList();
+            Assert.True(cells[1][0][0] + cells[1][1][1] >= cells[0][0][0] + cells[0][1][1]);
         }
 
         [Fact]

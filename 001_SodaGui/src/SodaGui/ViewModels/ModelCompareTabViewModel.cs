@@ -1,3 +1,4 @@
+using LiveCharts;
 using SodaCoreWrapper;
 using SodaGui.Interface;
 using SodaGui.Models;
@@ -8,6 +9,7 @@ using SodaGui.ViewModels.Items;
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
+using System.Data;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
@@ -27,6 +29,8 @@ namespace SodaGui.ViewModels
 
         private readonly WeakReference<FrameworkElement> targetView;
         private readonly ModelCompareTabModel model = new ModelCompareTabModel();
+        private readonly ModelCompareTabBinModel binModel = new ModelCompareTabBinModel();
+        private readonly ModelCompareTabNumModel numModel = new ModelCompareTabNumModel();
         private bool isLoaded;
         private int summaryTabIndex;
         private int influenceTabIndex;
@@ -81,6 +85,94 @@ namespace SodaGui.ViewModels
             set { SetProperty(ref summaryComment, value); }
         }
 
+        private SeriesCollection rocGraphs;
+        /// <summary> ROC曲線(更新前・更新後, 二値分類) </summary>
+        public SeriesCollection RocGraphs
+        {
+            get { return rocGraphs; }
+            set { SetProperty(ref rocGraphs, value); }
+        }
+
+        private DataTable oldConfusionMatrix;
+        /// <summary> 更新前モデルの混同行列(二値分類) </summary>
+        public DataTable OldConfusionMatrix
+        {
+            get { return oldConfusionMatrix; }
+            set { SetProperty(ref oldConfusionMatrix, value); }
+        }
+
+        private DataTable newConfusionMatrix;
+        /// <summary> 更新後モデルの混同行列(二値分類) </summary>
+        public DataTable NewConfusionMatrix
+        {
+            get { return newConfusionMatrix; }
+            set { SetProperty(ref newConfusionMatrix, value); }
+        }
+
+        private SeriesCollection oldDataDistributions;
+        /// <summary> 更新前モデルの実測値と予測値の分布(数値予測) </summary>
+        public SeriesCollection OldDataDistributions
+        {
+            get { return oldDataDistributions; }
+            set { SetProperty(ref oldDataDistributions, value); }
+        }
+
+        private SeriesCollection newDataDistributions;
+        /// <summary> 更新後モデルの実測値と予測値の分布(数値予測) </summary>
+        public SeriesCollection NewDataDistributions
+        {
+            get { return newDataDistributions; }
+            set { SetProperty(ref newDataDistributions, value); }
+        }
+
+        private SeriesCollection oldErrorDistribution;
+        /// <summary> 更新前モデルの予測誤差の分布(数値予測) </summary>
+        public SeriesCollection OldErrorDistribution
+        {
+            get { return oldErrorDistribution; }
+            set { SetProperty(ref oldErrorDistribution, value); }
+        }
+
+        private SeriesCollection newErrorDistribution;
+        /// <summary> 更新後モデルの予測誤差の分布(数値予測) </summary>
+        public SeriesCollection NewErrorDistribution
+        {
+            get { return newErrorDistribution; }
+            set { SetProperty(ref newErrorDistribution, value); }
+        }
+
+        private string[] oldErrorDistributionXLabels;
+        /// <summary> 更新前モデルの予測誤差の分布のX軸文言 </summary>
+        public string[] OldErrorDistributionXLabels
+        {
+            get { return oldErrorDistributionXLabels; }
+            set { SetProperty(ref oldErrorDistributionXLabels, value); }
+        }
+
+        private string[] newErrorDistributionXLabels;
+        /// <summary> 更新後モデルの予測誤差の分布のX軸文言 </summary>
+        public string[] NewErrorDistributionXLabels
+        {
+            get { return newErrorDistributionXLabels; }
+            set { SetProperty(ref newErrorDistributionXLabels, value); }
+        }
+
+        private Visibility binaryVisibility = Visibility.Collapsed;
+        /// <summary> 二値分類の図(ROC曲線・混同行列)の表示 </summary>
+        public Visibility BinaryVisibility
+        {
+            get { return binaryVisibility; }
+            set { SetProperty(ref binaryVisibility, value); }
+        }
+
+        private Visibility numericalVisibility = Visibility.Collapsed;
+        /// <summary> 数値予測の図(分布・予測誤差)の表示 </summary>
+        public Visibility NumericalVisibility
+        {
+            get { return numericalVisibility; }
+            set { SetProperty(ref numericalVisibility, value); }
+        }
+
         /// <summary>
         /// 関連タブ(サマリー, 影響度, 比較)の位置
         /// </summary>
@@ -101,6 +193,8 @@ namespace SodaGui.ViewModels
             OldEffectiveness = new ObservableCollection<Effectiveness>();
             NewEffectiveness = new ObservableCollection<Effectiveness>();
             SummaryComment = string.Empty;
+            BinaryVisibility = Visibility.Collapsed;
+            NumericalVisibility = Visibility.Collapsed;
         }
 
         /// <summary>
@@ -128,6 +222,18 @@ namespace SodaGui.ViewModels
                     OldEffectiveness = model.GetEffectiveness(training.ModelUpdateOldTraining.Core.AnalysisResult, training.PredictionType);
                 }
 
+                var oldEval = training.Core.ModelComparationResultWrapper.GetOldModelEvaluationResult();
+                var newEval = training.Core.ModelComparationResultWrapper.GetNewModelEvaluationResult();
+                switch (training.PredictionType)
+                {
+                    case PredictionType.BinaryClassification:
+                        SetBinaryGraphs(training, (ModelEvaluationResultWithGraphPlotsWrapper)oldEval, (ModelEvaluationResultWithGraphPlotsWrapper)newEval);
+                        break;
+                    case PredictionType.NumericalPrediction:
+                        SetNumericalGraphs((ModelEvaluationResultRegressionWrapper)oldEval, (ModelEvaluationResultRegressionWrapper)newEval);
+                        break;
+                }
+
                 var oldLevel = model.GetModelLevel(training.Core.ModelComparationResultWrapper.GetOldModelEvaluationResult());
                 var newLevel = model.GetModelLevel(training.Core.ModelComparationResultWrapper.GetNewModelEvaluationResult());
                 SummaryComment = newLevel > oldLevel ? Properties.Resources.IDS_ModelCompareTab_UpdateBeforeModelImprovement
@@ -139,6 +245,31 @@ namespace SodaGui.ViewModels
             {
                 Logger.Error($"[Error] {nameof(ModelCompareTabViewModel)} - WillDisplay ErrorMessage = {ex.Message}");
             }
+        }
+
+        /// <summary>
+        /// 二値分類: 更新前後のROC曲線と混同行列(既定の閾値)
+        /// </summary>
+        private void SetBinaryGraphs(Training training, ModelEvaluationResultWithGraphPlotsWrapper oldEval, ModelEvaluationResultWithGraphPlotsWrapper newEval)
+        {
+            RocGraphs = binModel.GetROCGraphs(newEval, oldEval);
+            OldConfusionMatrix = binModel.GetConfusionMatrix(oldEval, binModel.GetDefaultThres(oldEval), training.PredictionTargetValue, out _, out _, out _);
+            NewConfusionMatrix = binModel.GetConfusionMatrix(newEval, binModel.GetDefaultThres(newEval), training.PredictionTargetValue, out _, out _, out _);
+            BinaryVisibility = Visibility.Visible;
+        }
+
+        /// <summary>
+        /// 数値予測: 更新前後の実測値と予測値の分布、予測誤差の分布
+        /// </summary>
+        private void SetNumericalGraphs(ModelEvaluationResultRegressionWrapper oldEval, ModelEvaluationResultRegressionWrapper newEval)
+        {
+            OldDataDistributions = numModel.GetDataDistributions(oldEval, out _, out _);
+            NewDataDistributions = numModel.GetDataDistributions(newEval, out _, out _);
+            OldErrorDistribution = numModel.GetPredictionErrorDistribution(oldEval, out _);
+            NewErrorDistribution = numModel.GetPredictionErrorDistribution(newEval, out _);
+            OldErrorDistributionXLabels = numModel.GetPredictionErrorDistributionXLablels(oldEval);
+            NewErrorDistributionXLabels = numModel.GetPredictionErrorDistributionXLablels(newEval);
+            NumericalVisibility = Visibility.Visible;
         }
 
         /// <summary>
