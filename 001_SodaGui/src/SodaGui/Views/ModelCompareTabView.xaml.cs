@@ -1,4 +1,3 @@
-using System.Windows;
 using System.Windows.Controls;
 
 using SodaGui.Views.Controls;
@@ -19,16 +18,11 @@ namespace SodaGui.Views
         }
 
         /// <summary>
-        /// 指定要素までスクロールする
+        /// 内容へのスクロール (呼ぶ所は無い。IScrollable で呼ばれるのは ResetScroll、目次からのスクロールは ContentScrollBehavior)
         /// </summary>
-        /// <param name="param">スクロール先の要素名</param>
+        /// <param name="param">スクロール情報</param>
         public void ScrollToContent(object param)
         {
-            var name = param as string;
-            if (!string.IsNullOrEmpty(name))
-            {
-                (FindName(name) as FrameworkElement)?.BringIntoView();
-            }
         }
 
         /// <summary>

@@ -1,4 +1,5 @@
 using System.Windows.Controls;
+using System.Windows.Media;
 
 using SodaGui.Views.Controls;
 
@@ -20,7 +21,11 @@ namespace SodaGui.Views.DataInsight
         /// <param name="param">ページ内のコンテンツ番号</param>
         public void ScrollToContent(object param)
         {
-            InsightContentScroller.ScrollToContent(scrollViewer, contents, param);
+            // ContentScrollBehavior と同じく、内容の位置 (一覧の中でのオフセット) までスクロールする
+            if (param is int index && contents.ItemContainerGenerator.ContainerFromIndex(index) is Visual content)
+            {
+                scrollViewer.ScrollToVerticalOffset(VisualTreeHelper.GetOffset(content).Y);
+            }
         }
 
         /// <summary>

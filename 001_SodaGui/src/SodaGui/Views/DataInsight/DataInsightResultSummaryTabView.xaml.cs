@@ -15,12 +15,11 @@ namespace SodaGui.Views.DataInsight
         }
 
         /// <summary>
-        /// 指定した番号のコンテンツが先頭に来るようにスクロールします。
+        /// 内容へのスクロール (呼ぶ所は無い。IScrollable で呼ばれるのは ResetScroll)
         /// </summary>
-        /// <param name="param">ページ内のコンテンツ番号</param>
+        /// <param name="param">スクロール情報</param>
         public void ScrollToContent(object param)
         {
-            InsightContentScroller.ScrollToContent(scrollViewer, contents, param);
         }
 
         /// <summary>
