@@ -133,20 +133,8 @@ namespace SodaGui.ViewModels.Overlay.DataInsight
                         continue;
                     }
 
-                    var column = trainingData.Column;
-                    switch (trainingData.DataType)
-                    {
-                    case TrainingDataType.Date:
-                        column.SetColumnType(ColumnWrapper.ColumnTypeID.DATE);
-                        break;
-                    case TrainingDataType.Number:
-                        column.SetColumnType(ColumnWrapper.ColumnTypeID.REAL);
-                        break;
-                    case TrainingDataType.Text:
-                        column.SetColumnType(ColumnWrapper.ColumnTypeID.TEXT);
-                        break;
-                    }
-                    columnList.InsertAt(columnList.GetSize(), column);
+                    trainingData.SetColumnType(trainingData.DataType);
+                    columnList.InsertAt(columnList.GetSize(), trainingData.Column);
                 }
 
                 insight.SaveColumnSelectionInfo(columnList);
