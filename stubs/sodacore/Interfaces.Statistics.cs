@@ -53,7 +53,8 @@ namespace sodacore
         private DataSetStats O => (DataSetStats)Native.Target(self);
         public CoreStringList_i* GetColumnHeaders() => Native.New<CoreStringList_i>(O.DataSet.Table.ColumnNames.ToList());
         public ColumnList_i* GetColumnList() => Native.New<ColumnList_i>(new ColumnList(O.Columns, O.DataSet.Path));
-        public ColumnList_i* GetColumnListForIdMap() => Native.New<ColumnList_i>(new ColumnList(O.AllColumns, O.DataSet.Path));
+        /// <summary>モデルが使った列 (目的変数を含む)。GUI はこれを読み込んだモデルの使う列とする (Training.LoadCoreObject)。</summary>
+        public ColumnList_i* GetColumnListForIdMap() => Native.New<ColumnList_i>(new ColumnList(O.Columns, O.DataSet.Path));
         public Column_i* GetTargetColumn() => Native.New<Column_i>(O.Target);
         public string GetTargetValue() => O.TargetValue;
         public DataSetConcatInfo_i* GetDataSetConcatInfo() => Native.New<DataSetConcatInfo_i>(O.ConcatInfo);

@@ -103,6 +103,18 @@ namespace SodaGui.Tests
             Assert.Equal("y", loaded.PredictionTargetName);
             Assert.True(loaded.GetEvaluationValue(EvaluationType.Accuracy) > 0.8);
             Assert.True(loaded.GetEvaluationValue(EvaluationType.AUC) > 0.8);
+
+            // 精度のまとめ (ModelAccuracySummaryViewModel): ほぼ完全なモデルは星 5 つ
+            var summary = new ModelAccuracySummaryModel();
+            var evaluation = summary.GetModelEvaluationBinResult(loaded);
+            Assert.True(evaluation.GetAuc() > 0.99);
+            Assert.Equal(5, summary.GetModelLevel(loaded, evaluation));
+            Assert.Equal(Properties.Resources.IDS_EvaluationResult_ModelLevel5_Comment, summary.GetModelLevelComment(loaded, evaluation));
+
+            // 影響度の一覧 (ModelInfluenceDetailViewModel): カテゴリの列 color も学習に使われて順位を持つ
+            var effectiveness = new InfluenceManager().GetEffectiveness(loaded, string.Empty, 0);
+            Assert.Equal(new[] { "color", "x" }, effectiveness.Select(e => e.Name).OrderBy(n => n));
+            Assert.Equal("x", effectiveness.OrderBy(e => e.Rank).First().Name);
         }
 
         [Fact]
@@ -120,9 +132,13 @@ namespace SodaGui.Tests
         public void ModelUpdate_ComparisonHasTheMetricsOfBothModels()
         {
             var first = NewTraining("first", WriteSeparable("train.csv", 0, 200), "y");
+            first.TrainingDatas.Single(td => td.Name == "color").IsUsed = false;
             Assert.Equal(SodaGuiResult.Success, Run(first));
+            // 学習の行が少ない (200 行): アドバイスのコメントが出る
+            Assert.Equal(Properties.Resources.IDS_TrainingProgress_AdviceScore2_Comment, new ModelAccuracyModelBase().GetAdviceScoreComment(first));
             var old = Training.LoadTraining(project, first.TrainingPath);
             Assert.True(old.LoadCoreObject());
+            Assert.Equal(new[] { "x", "y" }, old.TrainingDatas.Where(td => td.IsUsed).Select(td => td.Name));
 
             var update = new Training(project)
             {
@@ -135,7 +151,9 @@ namespace SodaGui.Tests
             Assert.True(update.LoadTrainingDataForModelUpdate(newData));
             SetAutoEvaluation(update);
 
+            Assert.Equal(new[] { "x", "y" }, update.TrainingDatas.Where(td => td.IsUsed).Select(td => td.Name));
             Assert.Equal(SodaGuiResult.Success, Run(update));
+            Assert.Equal(new[] { "x" }, new InfluenceManager().GetEffectiveness(update, string.Empty, 0).Select(e => e.Name));
 
             var items = new ObservableCollection<EvaluationItem>();
             new ModelCompareTabModel().SetEvaluationValue(update, items);
@@ -154,21 +172,24 @@ namespace SodaGui.Tests
         [Fact]
         public void DataCombine_TrainsOnTheJoinedColumns()
         {
-            // 学習データ (id, x, y) に、id で size 列を横結合する
+            // 学習データ (id, x, y) に、続きの行 (base2) を縦に、id で size 列を横に結合する
             var train = new StringBuilder("id,x,y\n");
+            var more = new StringBuilder("id,x,y\n");
             var sizes = new StringBuilder("id,size\n");
-            for (int i = 0; i < 200; i++)
+            for (int i = 0; i < 300; i++)
             {
                 double size = (i * 53 % 100) / 10.0;
-                train.AppendFormat(CultureInfo.InvariantCulture, "{0},{1},{2}\n", i, i % 7, size > 5 ? "yes" : "no");
+                (i < 200 ? train : more).AppendFormat(CultureInfo.InvariantCulture, "{0},{1},{2}\n", i, i % 7, size > 5 ? "yes" : "no");
                 sizes.AppendFormat(CultureInfo.InvariantCulture, "{0},{1}\n", i, size);
             }
             string trainPath = Write("base.csv", train.ToString());
+            string morePath = Write("base2.csv", more.ToString());
             string sizePath = Write("sizes.csv", sizes.ToString());
 
             var tm = NewTraining("combined", trainPath, "y");
             tm.Core.InitDataCombineObj();
             tm.Core.DatasetPreprocWrap.AddSourceDataSet(0, CoreStringWrapper.FromString("base"), PathStringWrapper.FromString(trainPath));
+            tm.Core.DatasetPreprocWrap.AddSourceDataSet(0, CoreStringWrapper.FromString("base2"), PathStringWrapper.FromString(morePath));
             tm.Core.DatasetPreprocWrap.AddSourceDataSet(1, CoreStringWrapper.FromString("sizes"), PathStringWrapper.FromString(sizePath));
             tm.Core.DatasetPreprocWrap.AddTableRelation(1, CoreStringWrapper.FromString("id"), CoreStringWrapper.FromString("id"));
             tm.IsUseDataCombine = true;
@@ -182,6 +203,14 @@ namespace SodaGui.Tests
             Assert.True(loaded.LoadCoreObject());
             Assert.True(loaded.IsUseDataCombine);
             Assert.True(loaded.GetEvaluationValue(EvaluationType.Accuracy) > 0.8);
+
+            // 読み込んだモデルの結合の形 (結合タブとモデルのコピーが読むもの)
+            Assert.Equal(1, loaded.VerticalDataCombineCount);
+            Assert.Equal(1, loaded.HorizontalDataCombineCount);
+            Assert.Equal(new[] { morePath, sizePath }, loaded.RelationPathList);
+            var info = loaded.Core.DataSetStatistics.GetDataSetConcatInfo();
+            var trained = tm.Core.DataSetStatistics.GetDataSetConcatInfo();
+            Assert.Equal(trained.GetSourceDataSetTable(1).GetTableID(), info.GetSourceDataSetTable(1).GetTableID());
         }
 
         [Fact]

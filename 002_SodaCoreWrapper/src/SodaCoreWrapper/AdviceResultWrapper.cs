@@ -8,7 +8,7 @@ namespace SodaCoreWrapper
         {
         }
 
-        /// <summary>点数 (0〜100, 高いほど問題が少ない)。</summary>
+        /// <summary>点数 (0 直すところなし, 1 直すところが多い, 2 直すところが少しある)。</summary>
         public unsafe double GetScore()
         {
             return IF<sodacore.AdviceResult_i>()->GetScore();

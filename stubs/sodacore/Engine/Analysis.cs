@@ -84,7 +84,10 @@ namespace sodacore.Engine
         [DataMember] public AnalysisResult Old { get; set; }
     }
 
-    /// <summary>アドバイス: 0〜100 の点数と、気づいたことの一覧。</summary>
+    /// <summary>
+    /// アドバイス: 点数と、気づいたことの一覧。点数は GUI の読む 3 段 (ModelAccuracyModelBase.GetAdviceScoreComment):
+    /// 0 直すところなし, 1 直すところが多い (減点 40 以上), 2 直すところが少しある。
+    /// </summary>
     public class AdviceResult
     {
         public double Score { get; set; }
@@ -245,16 +248,17 @@ namespace sodacore.Engine
             {
                 throw new EngineException(ResultCodes.E_INVALIDPARAM, "No learning model is given.");
             }
-            var a = new AdviceResult { Score = 100 };
+            var a = new AdviceResult();
+            int penalty = 0;
             int rows = model.TrainRowCount;
             if (rows < 50)
             {
-                a.Score -= 40;
+                penalty += 40;
                 a.Messages.Add($"Too few rows for learning: {rows}.");
             }
             else if (rows < 300)
             {
-                a.Score -= 20;
+                penalty += 20;
                 a.Messages.Add($"Few rows for learning: {rows}.");
             }
             if (model.IsClassification && model.ClassCounts.Count > 0)
@@ -262,7 +266,7 @@ namespace sodacore.Engine
                 double min = model.ClassCounts.Min(), total = model.ClassCounts.Sum();
                 if (total > 0 && min / total < 0.1)
                 {
-                    a.Score -= 20;
+                    penalty += 20;
                     a.Messages.Add(string.Format(CultureInfo.InvariantCulture, "The classes are imbalanced: the smallest class has {0:P0} of the rows.", min / total));
                 }
             }
@@ -274,7 +278,7 @@ namespace sodacore.Engine
                 long missing = cells.Sum(i => (long)t.Rows.Count(r => ColumnAnalyzer.IsMissing(r[i])));
                 if (all > 0 && missing / (double)all > 0.2)
                 {
-                    a.Score -= 15;
+                    penalty += 15;
                     a.Messages.Add(string.Format(CultureInfo.InvariantCulture, "Many values are missing: {0:P0}.", missing / (double)all));
                 }
             }
@@ -299,11 +303,11 @@ namespace sodacore.Engine
                 }
                 if (quality < 0.7)
                 {
-                    a.Score -= 20;
+                    penalty += 20;
                     a.Messages.Add(string.Format(CultureInfo.InvariantCulture, "The model is weak on the evaluation data: {0:0.###}.", quality));
                 }
             }
-            a.Score = Math.Max(0, a.Score);
+            a.Score = penalty == 0 ? 0 : penalty >= 40 ? 1 : 2;
             return a;
         }
     }

@@ -80,18 +80,40 @@ namespace sodacore.Engine
 
         [DataMember] public int RowCount { get; set; }
 
-        /// <summary>モデルの良さ 1 (低い)〜5 (高い)。</summary>
-        [DataMember] public int ModelLevel { get; set; } = 3;
+        /// <summary>モデルの良さ 1 (低い)〜9 (高い)。GUI は (レベル + 1) / 2 個の星を出す (偶数は半分の星)。</summary>
+        [DataMember] public int ModelLevel { get; set; } = 5;
 
-        /// <summary>主な指標 (分類は AUC または正解率, 回帰は R2) からモデルの良さを決める。</summary>
-        public static int LevelOf(double score)
+        /// <summary>星 2, 3, 4, 5 の境 (GUI の精度の表 ModelAccuracySummaryViewModel.GetAccuracyRange と同じ)。</summary>
+        public static readonly double[] AucBounds = { 0.56, 0.63, 0.74, 0.88 };
+
+        public static readonly double[] AccuracyBounds = { 0.20, 0.40, 0.675, 0.925 };
+
+        public static readonly double[] R2Bounds = { 0.1, 0.3, 0.6, 0.9 };
+
+        /// <summary>誤差率の中央値 (小さいほど良い)。</summary>
+        public static readonly double[] ErrorRateBounds = { 0.70, 0.35, 0.15, 0.03 };
+
+        /// <summary>
+        /// 主な指標からモデルの良さを決める: 星の数 n の範囲の悪い側の半分は 2n-1、良い側の半分は 2n (星 5 は 9)。
+        /// worst は星 1 の範囲の悪い端。
+        /// </summary>
+        public static int LevelOf(double score, double worst, double[] bounds)
         {
-            if (double.IsNaN(score)) return 1;
-            if (score >= 0.9) return 5;
-            if (score >= 0.8) return 4;
-            if (score >= 0.7) return 3;
-            if (score >= 0.6) return 2;
-            return 1;
+            if (double.IsNaN(score))
+            {
+                return 1;
+            }
+            double sign = bounds[3] > bounds[0] ? 1 : -1;
+            double lo = worst;
+            for (int k = 0; k < bounds.Length; k++)
+            {
+                if (sign * score < sign * bounds[k])
+                {
+                    return 2 * k + (sign * score >= sign * (lo + bounds[k]) / 2 ? 2 : 1);
+                }
+                lo = bounds[k];
+            }
+            return 9;
         }
 
         public void Save(string path) => Json.Save<EvalResult>(path, this);
@@ -225,7 +247,7 @@ namespace sodacore.Engine
             }
             ErrorDistAxisNames = Enumerable.Range(0, bins)
                 .Select(b => (lo + b * w).ToString("G4", CultureInfo.InvariantCulture) + "-" + (lo + (b + 1) * w).ToString("G4", CultureInfo.InvariantCulture)).ToList();
-            ModelLevel = LevelOf(R2);
+            ModelLevel = LevelOf(R2, 0, R2Bounds);
         }
 
         public static double Median(List<double> sorted) =>
@@ -451,7 +473,7 @@ namespace sodacore.Engine
                 r.DistTopAxisNames.Add((q * 10).ToString(CultureInfo.InvariantCulture) + "%");
             }
             r.DistTopAverageRate = r.PredDistAverageRate;
-            r.ModelLevel = EvalResult.LevelOf(r.Auc);
+            r.ModelLevel = EvalResult.LevelOf(r.Auc, 0, EvalResult.AucBounds);
             WriteOutput(model, s, outPath, format, r.Default.Thres);
             return r;
         }
@@ -515,7 +537,7 @@ namespace sodacore.Engine
             r.Precision = r.PrecisionMap.Values.Average();
             r.Recall = r.RecallMap.Values.Average();
             r.FMeasure = r.Precision + r.Recall > 0 ? 2 * r.Precision * r.Recall / (r.Precision + r.Recall) : 0;
-            r.ModelLevel = EvalResult.LevelOf(r.Accuracy);
+            r.ModelLevel = EvalResult.LevelOf(r.Accuracy, 0, EvalResult.AccuracyBounds);
             WriteOutput(model, s, outPath, format, 0.5);
             return r;
         }
@@ -630,7 +652,7 @@ namespace sodacore.Engine
             r.ErrorDistAxisNames = sum.ErrorDistAxisNames;
             r.ErrorDistAxisPlots = sum.ErrorDistAxisPlots;
             r.Errors = sum.Errors;
-            r.ModelLevel = sum.ModelLevel;
+            r.ModelLevel = EvalResult.LevelOf(sum.MedianAeRate, 1, EvalResult.ErrorRateBounds);
             if (!string.IsNullOrEmpty(outPath))
             {
                 output.Write(outPath, OutputFormat(outPath, format));

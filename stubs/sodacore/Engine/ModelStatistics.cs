@@ -95,6 +95,16 @@ namespace sodacore.Engine
         [DataMember] public List<ColumnRecord> Columns { get; set; } = new List<ColumnRecord>();
     }
 
+    /// <summary>元データの表 (ID と、縦に結合したデータセットの名前とパス)。データの行は持たない。</summary>
+    [DataContract]
+    public class SourceTableRecord
+    {
+        [DataMember] public string Name { get; set; }
+        [DataMember] public ulong Id { get; set; }
+        [DataMember] public List<string> DataNames { get; set; } = new List<string>();
+        [DataMember] public List<string> DataPaths { get; set; } = new List<string>();
+    }
+
     /// <summary>学習データの統計の保存形。</summary>
     [DataContract]
     public class StatisticsRecord
@@ -108,7 +118,7 @@ namespace sodacore.Engine
         [DataMember] public string TargetValue { get; set; }
         [DataMember] public int ModelType { get; set; }
         [DataMember] public int TemplateId { get; set; } = -1;
-        [DataMember] public List<string> SourceTableNames { get; set; } = new List<string>();
+        [DataMember] public List<SourceTableRecord> SourceTables { get; set; } = new List<SourceTableRecord>();
         [DataMember] public List<JoinTableRecord> Tables { get; set; } = new List<JoinTableRecord>();
         [DataMember] public List<RelationRecord> Relations { get; set; } = new List<RelationRecord>();
         [DataMember] public List<string> SourceColumnNames { get; set; } = new List<string>();
@@ -128,7 +138,10 @@ namespace sodacore.Engine
             if (ci != null)
             {
                 r.TemplateId = ci.AppliedGenerationRuleTemplateId;
-                r.SourceTableNames = ci.SourceTables.Select(t => t.Name).ToList();
+                r.SourceTables = ci.SourceTables.Select(t => new SourceTableRecord
+                {
+                    Name = t.Name, Id = t.Id, DataNames = t.DataSets.Select(d => d.Name).ToList(), DataPaths = t.DataSets.Select(d => d.Path).ToList(),
+                }).ToList();
                 r.Tables = ci.Tables.Select(t => new JoinTableRecord { Name = t.Name, Columns = t.Columns.Select(ColumnRecord.Of).ToList() }).ToList();
                 r.Relations = ci.Relations.Select(x => new RelationRecord
                 {
@@ -150,7 +163,15 @@ namespace sodacore.Engine
             s.Columns.AddRange(Columns.Select(c => c.ToColumn()));
             s.Target = s.Columns.FirstOrDefault(c => c.Name == TargetName);
             var ci = new ConcatInfo { AppliedGenerationRuleTemplateId = TemplateId };
-            ci.SourceTables.AddRange(SourceTableNames.Select(n => new SourceTable(n)));
+            foreach (var t in SourceTables)
+            {
+                var st = new SourceTable(t.Name, t.Id);
+                for (int i = 0; i < t.DataNames.Count && i < t.DataPaths.Count; i++)
+                {
+                    st.DataSets.Add(new DataSet(new Table(new List<string>()) { Name = t.DataNames[i], Path = t.DataPaths[i] }, new List<Column>()));
+                }
+                ci.SourceTables.Add(st);
+            }
             foreach (var t in Tables)
             {
                 var jt = new JoinTable { Name = t.Name };

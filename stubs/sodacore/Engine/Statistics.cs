@@ -17,6 +17,13 @@ namespace sodacore.Engine
             Id = (ulong)System.Threading.Interlocked.Increment(ref nextId);
         }
 
+        /// <summary>保存した表を戻す (ID もそのまま)。</summary>
+        public SourceTable(string name, ulong id)
+        {
+            Name = name;
+            Id = id;
+        }
+
         public ulong Id { get; }
 
         public string Name { get; set; }
