@@ -460,6 +460,7 @@ namespace sodacore
         public int GetMainFileIndex() => O.MainFileIndex;
         public int GetInputFileCount() => O.Inputs.Count;
         public List<string> GetInputFileColumns(int i) => O.Inputs[i].Columns.ToList();
+        public List<int> GetInputFileColumnTypes(int i) => O.Inputs[i].Types.ToList();
         public List<string> GetOutputFileColumns() => O.OutputColumns.ToList();
         public List<int> GetOutputFileColumnTypes() => O.OutputTypes.ToList();
         public bool CanPredictionTarget(string name) => O.PredictableColumns.Contains(name);

@@ -11,6 +11,7 @@ using SodaGui.Models.Overlay.Dataset.Custom.CustomDataJoin;
 using SodaGui.Models.Overlay.Dataset.Template;
 using SodaGui.Utility;
 using SodaGui.ViewModels.Items;
+using SodaGui.ViewModels.Overlay.Dataset.Custom;
 using Xunit;
 
 namespace SodaGui.Tests
@@ -57,17 +58,27 @@ namespace SodaGui.Tests
             return rows.Skip(1).Select(r => r[index]).ToArray();
         }
 
-        // テンプレートタブ (TemplateTabViewModel) の一覧から選び、パターン選択ページを通ったウィザード
-        private TemplateWizardCtrlWrapper StartTemplate(TemplateWizardModel wizard, string templateName, string patternName)
+        // カスタムウィザードの時系列データ変換タブ (CustomTimelineDataConvertViewModel) が読み込むテンプレートで、パターン選択ページを通ったウィザード
+        private TemplateWizardCtrlWrapper StartTimelineConvert(TemplateWizardModel wizard)
         {
-            var item = new TemplateTabModel().GetTemplateList().SelectMany(g => g.TemplateItemList).Single(t => t.Name == templateName);
-            var ctrl = wizard.CreateTemplateCtrl(item.TemplateSpec);
+            var convert = new CustomTimelineDataConvertViewModel();
+            convert.Load();
+            Assert.True(convert.IsTemplateLoadSuccess);
+            var spec = convert.TimelineConvertTemplate.TemplateSpec;
+            var ctrl = wizard.CreateTemplateCtrl(spec);
             WizardStepPageWrapper page;
             Assert.True(wizard.GetCurentPageID(ctrl, out page));
-            var pattern = item.TemplateSpec.GetDataPatterns().First(p => p.GetName().GetStr() == patternName);
-            Assert.True(wizard.RegisterSelectedPattern((WzpDataPatternSelectWrapper)page, pattern));
+            Assert.True(wizard.RegisterSelectedPattern((WzpDataPatternSelectWrapper)page, spec.GetDataPatterns().First()));
             Assert.True(wizard.NextPage(ctrl));
             return ctrl;
+        }
+
+        // 列選択ページ (TemplateSelectTargetViewModel) が示す選べる列
+        private static string[] SelectableColumns(WizardStepPageWrapper page)
+        {
+            var columnPage = (WzpColumnSelectWrapper)page;
+            var items = new TemplateSelectTargetModel().GetDatasetColumnCollection(columnPage, DatasetWrapperUtility.GetDatasetPreviewColumnList(columnPage));
+            return items.Where(i => i.CanTarget).Select(i => i.Name).ToArray();
         }
 
         // ビューモデルが「次へ」でするように、満たされたページを確定して進む
@@ -152,17 +163,17 @@ namespace SodaGui.Tests
         }
 
         [Fact]
-        public void TemplateWizard_MakesTheDataSetFromTheChosenTargetAndColumns()
+        public void TimelineConvertTemplate_TotalsTheChosenColumnPerTimeUnit()
         {
-            var data = Write("customers.csv", "ID,Age,City,Score,Bought", "1,34,Tokyo,0.5,yes", "2,45,Osaka,0.7,no", "3,29,Tokyo,0.1,yes");
+            var data = Write("sales.csv", "Day,Shop,Amount", "2024/01/05,A,1", "2024/01/20,B,2", "2024/02/03,A,4", "2024/02/28,B,8");
             var wizard = new TemplateWizardModel();
-            var ctrl = StartTemplate(wizard, "TableTarget", "OneTable");
+            var ctrl = StartTimelineConvert(wizard);
             Assert.NotEmpty(wizard.GetTemplateNameList(ctrl));
 
             var dt = new DataSet();
             dt.DatasetSourcePathList.Add(data);
             wizard.CreateDataset(project, dt);
-            Assert.Equal("customers", dt.Name);
+            Assert.Equal("sales", dt.Name);
 
             WizardStepPageWrapper page;
             wizard.GetCurentPageID(ctrl, out page);
@@ -171,17 +182,24 @@ namespace SodaGui.Tests
             Assert.True(fileSelect.RegisterFile(dt, (WzpFileSelectWrapper)page));
             page = CommitAndNext(wizard, ctrl, page);
 
+            // 列選択ページはどれも 1 列を選ぶ
             var select = new TemplateSelectTargetModel();
+            Assert.Equal(WzdColumnSelectPageTypeIDs.Timeline, select.GetColumnType((WzpColumnSelectWrapper)page));
+            Assert.Equal(new[] { "Day" }, SelectableColumns(page));
+            select.SetSelectedColumn((WzpColumnSelectWrapper)page, "Day");
+            page = CommitAndNext(wizard, ctrl, page);
             Assert.Equal(WzdColumnSelectPageTypeIDs.Target, select.GetColumnType((WzpColumnSelectWrapper)page));
-            select.SetSelectedColumn((WzpColumnSelectWrapper)page, "Bought");
+            Assert.Equal(new[] { "Amount" }, SelectableColumns(page));
+            select.SetSelectedColumn((WzpColumnSelectWrapper)page, "Amount");
             page = CommitAndNext(wizard, ctrl, page);
-            Assert.Equal(WzdColumnSelectPageTypeIDs.MultiSteps, select.GetColumnType((WzpColumnSelectWrapper)page));
-            select.SetSelectedColumn((WzpColumnSelectWrapper)page, new List<string> { "Age" }, "City");
+
+            var timeUnit = new TemplateTimeUnitSelectModel();
+            Assert.Contains(TimeUnitType.MONTH, timeUnit.GetAvailableUnits((WzpTimeUnitSelectWrapper)page));
+            timeUnit.SetTimeUnitType((WzpTimeUnitSelectWrapper)page, TimeUnitType.MONTH);
             page = CommitAndNext(wizard, ctrl, page);
-            while (!wizard.CanComplete(ctrl))
-            {
-                page = CommitAndNext(wizard, ctrl, page);
-            }
+            Assert.Equal(StepPageIDs.DataPreview, page.GetStepPageId());
+            page.Commit();
+            Assert.True(wizard.CanComplete(ctrl));
 
             using (var token = new OperationTokenSource())
             {
@@ -189,8 +207,10 @@ namespace SodaGui.Tests
                 Assert.True(new TemplateCompleteModel().ExcecutionCompleteProcess(ctrl, contentPath, dt.DatasetOutputPath, token));
             }
             Assert.True(dt.LoadCoreObject());
-            Assert.Equal(new[] { "Bought", "Age", "City" }, ReadCsv(dt.DatasetOutputPath)[0]);
-            Assert.Equal("Bought", dt.ProcessContentWrap.GetTargetColumn().GetStr());
+            var rows = ReadCsv(dt.DatasetOutputPath);
+            Assert.Equal(new[] { "2024/01/01", "2024/02/01" }, Column(rows, "Day"));
+            Assert.Equal(new[] { "3", "12" }, Column(rows, "Amount"));
+            Assert.Equal("Amount", dt.ProcessContentWrap.GetTargetColumn().GetStr());
             Assert.Contains(dt, project.ModelListItems);
         }
 
@@ -198,7 +218,7 @@ namespace SodaGui.Tests
         public void TemplateWizard_PageWithUnsatisfiedInputCannotGoOn()
         {
             var wizard = new TemplateWizardModel();
-            var ctrl = StartTemplate(wizard, "TableTarget", "OneTable");
+            var ctrl = StartTimelineConvert(wizard);
             WizardStepPageWrapper page;
             wizard.GetCurentPageID(ctrl, out page);
 
@@ -230,6 +250,11 @@ namespace SodaGui.Tests
                 Assert.Equal(new[] { "Shop", "Amount", "Day" }, ReadCsv(dt.DatasetOutputPath)[0]);
                 Assert.False(dt.IsConvertInputFile);
                 Assert.Equal(new[] { data }, DataSet.LoadDataset(project, dt.DatasetPath).DatasetSourcePathList);
+
+                // データセット結果の「データ型」タブ
+                var types = new DatasetResultDataTypeTabModel().GetDataTypeList(dt.ProcessContentWrap, 0);
+                Assert.Equal(new[] { SodaGui.Properties.Resources.IDS_Enum_TrainingDataType_String, SodaGui.Properties.Resources.IDS_Enum_TrainingDataType_Number, SodaGui.Properties.Resources.IDS_Enum_TrainingDataType_Date },
+                    types.Select(t => t.Type));
             }
         }
 

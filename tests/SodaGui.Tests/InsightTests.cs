@@ -115,8 +115,11 @@ namespace SodaGui.Tests
         {
             string csv = WriteCsv(30);
             string paramPath = Path.Combine(outDir, "mkinsight_param.json");
+            var columns = ReadColumns(new SodaCoreWrapperInsight(), csv);
+            // 列の一覧 (DataInsight.LoadTrainingData が作る TrainingData) で date は日付
+            Assert.Equal(TrainingDataType.Date, new TrainingData(columns.GetAt(0)).DataType);
 
-            using (var ctx = CreateRunCtx(csv, ReadColumns(new SodaCoreWrapperInsight(), csv)))
+            using (var ctx = CreateRunCtx(csv, columns))
             {
                 ctx.AutoDelete = false;
                 Assert.Equal(0, ctx.GenerateInsightAsync(CancellationToken.None).Result);
@@ -129,6 +132,7 @@ namespace SodaGui.Tests
             Assert.Equal("y", (string)param["data_file_info"]["target_column"]);
             var used = param["data_file_info"]["used_columns"].ToDictionary(c => (string)c["name"], c => (string)c["type"]);
             Assert.Equal(new[] { "date", "x", "noise", "shop", "y" }, used.Keys.ToArray());
+            Assert.Equal("date", used["date"]);
             Assert.Equal("float", used["x"]);
             Assert.Equal("string", used["shop"]);
             Assert.False(((JObject)param["data_file_info"]["time_series_info"]).HasValues);

@@ -50,7 +50,7 @@ namespace SodaGui.Tests
             Assert.Equal(new[]
             {
                 ColumnWrapper.ColumnTypeID.INTEGER, ColumnWrapper.ColumnTypeID.INTEGER, ColumnWrapper.ColumnTypeID.REAL,
-                ColumnWrapper.ColumnTypeID.STRING, ColumnWrapper.ColumnTypeID.DATE, ColumnWrapper.ColumnTypeID.STRING,
+                ColumnWrapper.ColumnTypeID.STRING, ColumnWrapper.ColumnTypeID.DATETIME, ColumnWrapper.ColumnTypeID.STRING,
             }, list.ToList().Select(c => c.GetColumnType()).ToArray());
 
             var age = list.GetAt(1).GetStatistics();

@@ -31,13 +31,16 @@ namespace SodaCoreWrapper
 
         public unsafe int GetInputFileCount() => Content->GetInputFileCount();
 
-        public unsafe ProcessColumnListWrapper GetInputFileColumns(int index) => new ProcessColumnListWrapper(Content->GetInputFileColumns(index), null);
+        public unsafe ProcessColumnListWrapper GetInputFileColumns(int index) => new ProcessColumnListWrapper(Content->GetInputFileColumns(index), Content->GetInputFileColumnTypes(index));
 
         /// <summary>予測のときの入力ファイルの列 (目的変数を除く)。</summary>
         public unsafe ProcessColumnListWrapper GetInputFileColumnsForPrediction(LearningModelWrapper model, int index)
         {
             var target = Content->GetTargetColumn();
-            return new ProcessColumnListWrapper(Content->GetInputFileColumns(index).Where(c => c != target).ToList(), null);
+            var names = Content->GetInputFileColumns(index);
+            var types = Content->GetInputFileColumnTypes(index);
+            var kept = Enumerable.Range(0, names.Count).Where(i => names[i] != target).ToList();
+            return new ProcessColumnListWrapper(kept.Select(i => names[i]).ToList(), kept.Select(i => types[i]).ToList());
         }
 
         public unsafe ProcessColumnListWrapper GetOutputFileColumns() => new ProcessColumnListWrapper(Content->GetOutputFileColumns(), Content->GetOutputFileColumnTypes());

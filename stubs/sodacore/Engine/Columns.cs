@@ -173,6 +173,9 @@ namespace sodacore.Engine
 
         public static DateTime FromUnixTime(double t) => new DateTime(1970, 1, 1, 0, 0, 0, DateTimeKind.Utc).AddSeconds(t);
 
+        /// <summary>処理コンテンツ (カスタムモード・テンプレートウィザード) の列の型: 日付の列は DATE。</summary>
+        public static ColumnType ContentType(ColumnType type) => type == ColumnType.DateTime ? ColumnType.Date : type;
+
         /// <summary>表のすべての列を作る (ID は 0 からの列番号)。</summary>
         public static List<Column> Analyze(Table table)
         {
@@ -194,8 +197,9 @@ namespace sodacore.Engine
         }
 
         /// <summary>
-        /// 欠損以外の値から型を推定する: すべて整数なら整数、すべて数値なら実数、すべて日付なら日付 (時刻があれば日時)、
+        /// 欠損以外の値から型を推定する: すべて整数なら整数、すべて数値なら実数、すべて日付 (時刻はあってもなくてもよい) なら日時、
         /// それ以外は文字列 (カテゴリ)。ただし値が長く (平均 20 文字以上) ほとんど重ならない (ユニーク率 50% 超) ものは文章。
+        /// 日付の列は DATE にもできる (GUI の学習・インサイトは DATETIME を、処理コンテンツの列は DATE を日付と読む)。
         /// </summary>
         public static ColumnType Infer(List<string> values, out int candidates)
         {
@@ -216,24 +220,17 @@ namespace sodacore.Engine
                 }
                 return allInt ? ColumnType.Integer : ColumnType.Real;
             }
-            bool anyTime = false;
             bool allDate = present.All(v =>
             {
                 DateTime dt;
                 string f;
                 bool t;
-                var ok = TryDate(v, out dt, out f, out t);
-                anyTime |= t;
-                return ok;
+                return TryDate(v, out dt, out f, out t);
             });
             if (allDate)
             {
-                candidates |= 1 << (int)ColumnType.DateTime;
-                if (!anyTime)
-                {
-                    candidates |= 1 << (int)ColumnType.Date;
-                }
-                return anyTime ? ColumnType.DateTime : ColumnType.Date;
+                candidates |= (1 << (int)ColumnType.DateTime) | (1 << (int)ColumnType.Date);
+                return ColumnType.DateTime;
             }
             double avgLen = present.Average(v => v.Length);
             double uniqueRate = present.Distinct().Count() / (double)present.Count;

@@ -94,6 +94,7 @@ namespace sodacore.Engine
             Converted.Name = Raw.Name;
             Format = format;
             Columns = ColumnAnalyzer.Analyze(Converted);
+            Columns.ForEach(c => c.Type = ColumnAnalyzer.ContentType(c.Type));
             dataset = null;
         }
 
@@ -109,10 +110,6 @@ namespace sodacore.Engine
             if (t == ColumnType.Integer && c.InferredType == ColumnType.Real)
             {
                 t = ColumnType.Real;
-            }
-            if (t == ColumnType.Date && c.InferredType == ColumnType.DateTime)
-            {
-                t = ColumnType.DateTime;
             }
             if (!c.IsCompatible(t))
             {
@@ -302,7 +299,7 @@ namespace sodacore.Engine
     {
         public HorizontalJoinPlugin()
         {
-            Name = "HorizontalJoin";
+            Name = "horizontal_join";
             Title = "Join files on key columns";
             Description = "Adds the columns of the other files to the main file, matching rows on key columns.";
             CategoryName = "CatJoin";

@@ -181,7 +181,7 @@ namespace sodacore.Engine
         {
             var cols = ColumnAnalyzer.Analyze(output);
             OutputColumns = cols.Select(c => c.Name).ToList();
-            OutputTypes = cols.Select(c => (int)c.Type).ToList();
+            OutputTypes = cols.Select(c => (int)ColumnAnalyzer.ContentType(c.Type)).ToList();
             PredictableColumns = cols.Where(c => c.LearnabilityTypes != Learnability.Nothing).Select(c => c.Name).ToList();
         }
 

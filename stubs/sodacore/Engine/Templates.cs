@@ -1,7 +1,6 @@
-// Stand-in for the native SodaCore engine: the template wizard. A few plain templates of its own (a table with a
-// target column, on one file or on a main file joined with a second file on a key; a threshold label; a time-line
-// total), their data patterns with example images, and the wizard that walks their pages over the user's files and
-// writes the built data set and its process content.
+// Stand-in for the native SodaCore engine: the template wizard. The one template the GUI reaches (the custom mode's
+// time-line data conversion: totals per time unit), its data pattern with example images, and the wizard that walks its
+// pages over the user's files and writes the built data set and its process content.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -116,7 +115,6 @@ namespace sodacore.Engine
     public class TemplateManager
     {
         public const string MainImage = "Training data";
-        public const string RelationImage = "Related data";
         public const string EvalImage = "Evaluation data";
         public const string PredImage = "Prediction data";
 
@@ -135,70 +133,35 @@ namespace sodacore.Engine
             return im;
         }
 
-        private static DataPatternSpec OneTable(string target)
+        private static DataPatternSpec OneTable()
         {
             var p = new DataPatternSpec { Name = "OneTable", Title = "One table", PatternId = 1 };
-            var rows = new[] { new[] { "ID", "Item1", "Item2", target }, new[] { "1", "a", "10", "x" }, new[] { "2", "b", "20", "y" } };
+            var rows = new[] { new[] { "Date", "Item", "Sales" }, new[] { "2024/01/01", "a", "10" }, new[] { "2024/01/01", "b", "20" }, new[] { "2024/01/02", "a", "15" } };
             foreach (var n in new[] { MainImage, EvalImage, PredImage })
             {
-                p.Images[n] = Image("Main data", 3, rows);
+                p.Images[n] = Image("Main data", 0, rows);
             }
             return p;
         }
 
-        private static DataPatternSpec TwoTables(string target)
-        {
-            var p = TwoTablesBase();
-            var rows = new[] { new[] { "Key", "Item1", target }, new[] { "k1", "a", "x" }, new[] { "k2", "b", "y" } };
-            foreach (var n in new[] { MainImage, EvalImage, PredImage })
-            {
-                p.Images[n] = Image("Main data", 2, rows);
-            }
-            p.Images[RelationImage] = Image("Related data (joined on Key)", 0,
-                new[] { "Key", "Item2" }, new[] { "k1", "10" }, new[] { "k1", "12" }, new[] { "k2", "20" });
-            return p;
-        }
-
-        private static DataPatternSpec TwoTablesBase() => new DataPatternSpec { Name = "TwoTablesOnKey", Title = "Main table and a table joined on a key", PatternId = 2 };
-
+        /// <summary>
+        /// テンプレートの一覧: カスタムモードの時系列データ変換 (CustomTimelineDataConvertViewModel が名前 template_wiz0110 で読む) だけ。
+        /// 日時の列と数値の列を選び、時間単位ごとに合計した時系列のデータセットを作る。
+        /// </summary>
         private static List<TemplateSpec> Build()
         {
             var list = new List<TemplateSpec>();
-
-            var basic = new TemplateSpec
+            var timeline = new TemplateSpec
             {
-                Name = "TableTarget", Title = "Predict a column of a table", Description = "Pick the column to predict and the columns to learn from.",
-                CategoryName = "CatBaisic", CategoryTitle = "Basic", ModelTypeFlags = 1 | 2 | 4, ModelType = 1,
-            };
-            basic.Patterns.Add(OneTable("Target"));
-            basic.Patterns.Add(TwoTables("Target"));
-            basic.Pages.Add(new PageDef { Kind = PageKinds.ColumnSelect, SubKind = ColumnSelectKinds.Target, Title = "Target", Description = "Select the column to predict." });
-            basic.Pages.Add(new PageDef { Kind = PageKinds.ColumnSelect, SubKind = ColumnSelectKinds.MultiSteps, Title = "Columns", Description = "Select the columns to learn from." });
-            basic.Pages.Add(new PageDef { Kind = PageKinds.DataPreview, Title = "Preview", Description = "Check the data set." });
-            list.Add(basic);
-
-            var threshold = new TemplateSpec
-            {
-                Name = "OverThreshold", Title = "Predict whether a value reaches a threshold", Description = "A numeric column becomes 1 at or over the threshold, else 0.",
-                CategoryName = "CatManagement", CategoryTitle = "Management", ModelTypeFlags = 1, ModelType = 1, NumericTarget = true,
-            };
-            threshold.Patterns.Add(OneTable("Amount"));
-            threshold.Pages.Add(new PageDef { Kind = PageKinds.ColumnSelect, SubKind = ColumnSelectKinds.Target, Title = "Value", Description = "Select the numeric column to judge." });
-            threshold.Pages.Add(new PageDef { Kind = PageKinds.InputValue, Title = "Threshold", Description = "Enter the threshold." });
-            threshold.Pages.Add(new PageDef { Kind = PageKinds.DataPreview, Title = "Preview", Description = "Check the data set." });
-            list.Add(threshold);
-
-            var demand = new TemplateSpec
-            {
-                Name = "DemandTotal", Title = "Forecast totals per period", Description = "Totals of the numeric columns per time unit.",
+                Name = "template_wiz0110", Title = "Convert to time-line data", Description = "Totals of the numeric columns per time unit of a date column.",
                 CategoryName = "CatDemandForecast", CategoryTitle = "Demand forecast", ModelTypeFlags = 8, ModelType = 4, NumericTarget = true,
             };
-            demand.Patterns.Add(OneTable("Sales"));
-            demand.Pages.Add(new PageDef { Kind = PageKinds.ColumnSelect, SubKind = ColumnSelectKinds.Timeline, Title = "Date", Description = "Select the date column." });
-            demand.Pages.Add(new PageDef { Kind = PageKinds.ColumnSelect, SubKind = ColumnSelectKinds.Target, Title = "Target", Description = "Select the numeric column to forecast." });
-            demand.Pages.Add(new PageDef { Kind = PageKinds.TimeUnitSelect, Title = "Time unit", Description = "Select the period to total by." });
-            demand.Pages.Add(new PageDef { Kind = PageKinds.DataPreview, Title = "Preview", Description = "Check the data set." });
-            list.Add(demand);
+            timeline.Patterns.Add(OneTable());
+            timeline.Pages.Add(new PageDef { Kind = PageKinds.ColumnSelect, SubKind = ColumnSelectKinds.Timeline, Title = "Date", Description = "Select the date column." });
+            timeline.Pages.Add(new PageDef { Kind = PageKinds.ColumnSelect, SubKind = ColumnSelectKinds.Target, Title = "Target", Description = "Select the numeric column to forecast." });
+            timeline.Pages.Add(new PageDef { Kind = PageKinds.TimeUnitSelect, Title = "Time unit", Description = "Select the period to total by." });
+            timeline.Pages.Add(new PageDef { Kind = PageKinds.DataPreview, Title = "Preview", Description = "Check the data set." });
+            list.Add(timeline);
             return list;
         }
     }
@@ -516,7 +479,7 @@ namespace sodacore.Engine
             for (int i = 0; i < Tables.Count; i++)
             {
                 var cols = ColumnAnalyzer.Analyze(Tables[i]);
-                c.Inputs.Add(new InputFileSpec { Name = Tables[i].Name, Columns = cols.Select(x => x.Name).ToList(), Types = cols.Select(x => (int)x.Type).ToList() });
+                c.Inputs.Add(new InputFileSpec { Name = Tables[i].Name, Columns = cols.Select(x => x.Name).ToList(), Types = cols.Select(x => (int)ColumnAnalyzer.ContentType(x.Type)).ToList() });
             }
             foreach (var p in Pages)
             {
