@@ -463,7 +463,7 @@ namespace sodacore.Engine
                 foreach (var c in cols.Where(c => c.Name != rightKey))
                 {
                     r.AggColumns.Add(c.Name);
-                    r.AggTypes.Add((int)c.Type);
+                    r.AggTypes.Add((int)ColumnAnalyzer.ContentType(c.Type));
                     r.AggMethods.Add(Array.IndexOf(AggregationMethods.Names, ProcessRunner.DefaultMethod(r.Other.Table, c.Name)));
                 }
             }
