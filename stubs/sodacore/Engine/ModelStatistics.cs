@@ -166,7 +166,7 @@ namespace sodacore.Engine
             foreach (var t in SourceTables)
             {
                 var st = new SourceTable(t.Name, t.Id);
-                for (int i = 0; i < t.DataNames.Count && i < t.DataPaths.Count; i++)
+                for (int i = 0; i < t.DataNames.Count; i++)
                 {
                     st.DataSets.Add(new DataSet(new Table(new List<string>()) { Name = t.DataNames[i], Path = t.DataPaths[i] }, new List<Column>()));
                 }
