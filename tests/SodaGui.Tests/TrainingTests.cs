@@ -14,6 +14,7 @@ using SodaGui.Models;
 using SodaGui.Models.Overlay;
 using SodaGui.Properties;
 using SodaGui.Utility;
+using SodaGui.ViewModels.Overlay;
 using Xunit;
 
 namespace SodaGui.Tests
@@ -239,15 +240,14 @@ namespace SodaGui.Tests
             string morePath = Write("base2.csv", more.ToString());
             string sizePath = Write("sizes.csv", sizes.ToString());
 
+            // 学習ウィザードのデータ結合ページ: ファイルを落とすと、同じ列なら縦、共通の列 id があれば横に結合する
             var tm = NewTraining("combined", trainPath, "y");
-            tm.Core.InitDataCombineObj();
-            tm.Core.DatasetPreprocWrap.AddSourceDataSet(0, CoreStringWrapper.FromString("base"), PathStringWrapper.FromString(trainPath));
-            tm.Core.DatasetPreprocWrap.AddSourceDataSet(0, CoreStringWrapper.FromString("base2"), PathStringWrapper.FromString(morePath));
-            tm.Core.DatasetPreprocWrap.AddSourceDataSet(1, CoreStringWrapper.FromString("sizes"), PathStringWrapper.FromString(sizePath));
-            tm.Core.DatasetPreprocWrap.AddTableRelation(1, CoreStringWrapper.FromString("id"), CoreStringWrapper.FromString("id"));
-            tm.IsUseDataCombine = true;
-            tm.DataCombineSourceFilePath = trainPath;
-            tm.CvInfo = tm.Core.DatasetPreprocWrap.CreateLearningConfigInfoFromCurrentConfig(0);
+            var page = new TrainingDataConbiningViewModel(tm, null);
+            page.DropCmd.Execute(new[] { morePath, sizePath });
+            page.NextCmd.Execute(null);
+            tm.PredictionTargetName = "y";
+            tm.TrainingDatas.ForEach(td => td.IsUsed = td.Name != "id");
+            SetAutoEvaluation(tm);
 
             Assert.Equal(SodaGuiResult.Success, Run(tm));
 
@@ -264,6 +264,36 @@ namespace SodaGui.Tests
             var info = loaded.Core.DataSetStatistics.GetDataSetConcatInfo();
             var trained = tm.Core.DataSetStatistics.GetDataSetConcatInfo();
             Assert.Equal(trained.GetSourceDataSetTable(1).GetTableID(), info.GetSourceDataSetTable(1).GetTableID());
+            // 結合タブ (ModelDataCombineDetailViewModel) の表示の順番: 横結合したテーブル 1 は 1 番目
+            loaded.CreateRelationIndexConverter(info, out var dispToCore, out var coreToDisp, out var tableToDisp);
+            Assert.Equal(new[] { -1, 0 }, tableToDisp);
+        }
+
+        [Fact]
+        public void TimeSeries_TrainsFromTheTimeLinePageAndLoadsBackWithItsEvaluation()
+        {
+            var sb = new StringBuilder("date,temp,sales\n");
+            for (int i = 0; i < 120; i++)
+            {
+                sb.AppendFormat(CultureInfo.InvariantCulture, "{0:yyyy-MM-dd},{1},{2}\n", new DateTime(2024, 1, 1).AddDays(i), i % 9, 100 + 2 * i + (i % 9));
+            }
+            var tm = NewTraining("timeline", Write("daily.csv", sb.ToString()), "sales");
+            tm.PredictionType = PredictionType.TimelinePrediction;
+
+            // 時系列設定ページ: 日付の列が時刻の列の候補
+            var page = new TrainingTimelineSettingViewModel(tm);
+            Assert.Equal(new[] { "date" }, page.TimelineColumnCandidates);
+            page.PeriodTo = 3;
+            page.NextCmd.Execute(null);
+            SetAutoEvaluation(tm);
+
+            Assert.Equal(SodaGuiResult.Success, Run(tm));
+
+            var loaded = Training.LoadTraining(project, tm.TrainingPath);
+            Assert.True(loaded.LoadCoreObject());
+            Assert.Equal("date", loaded.TimelineTargetName);
+            Assert.NotNull(loaded.Core.ModelEvaluationResultTimeRegression);
+            Assert.True(loaded.GetEvaluationValue(EvaluationType.ErrorMean) > 0);
         }
 
         [Fact]
