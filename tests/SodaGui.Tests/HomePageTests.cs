@@ -21,58 +21,20 @@ namespace SodaGui.Tests
     /// モデルの書出し (zip) と取込み。作業フォルダは一時フォルダに切り替える。
     /// </summary>
     [Collection(SettingManagerCollection.Name)]
-    public class HomePageTests : IDisposable
+    public class HomePageTests : JobTestBase
     {
-        private readonly string tempFolder = Path.Combine(Path.GetTempPath(), "sodagui-home-" + Guid.NewGuid().ToString("N"));
-        private readonly string originalFolder;
         private readonly ModelSettingModel model = new ModelSettingModel();
 
         public HomePageTests()
         {
-            Directory.CreateDirectory(tempFolder);
-            originalFolder = SettingManager.SettingFolder;
-            SettingManager.SettingFolder = tempFolder;
             Directory.CreateDirectory(FileUtility.GetWorkSpacePath());
-        }
-
-        public void Dispose()
-        {
-            SettingManager.SettingFolder = originalFolder;
-            try { Directory.Delete(tempFolder, true); } catch (IOException) { }
-        }
-
-        private static Project NewProject(string name)
-        {
-            Thread.Sleep(5); // フォルダ名は作成時刻 (ミリ秒まで)
-            var project = new Project();
-            Assert.True(project.Create(name, string.Empty, ModelListItemType.Training));
-            return project;
         }
 
         /// <summary>学習ウィザードと同じ手順で、x が 5 より大きければ yes になるデータからモデルを作る。</summary>
         private Training TrainModel(Project project, string name)
         {
-            var sb = new StringBuilder("id,x,y\n");
-            for (int i = 0; i < 200; i++)
-            {
-                double x = (i * 37 % 100) / 10.0;
-                sb.AppendFormat(CultureInfo.InvariantCulture, "{0},{1},{2}\n", i, x, x > 5 ? "yes" : "no");
-            }
-            var dataPath = Path.Combine(tempFolder, name + ".csv");
-            File.WriteAllText(dataPath, sb.ToString(), new UTF8Encoding(false));
-
-            var tm = new Training(project);
-            Assert.True(tm.Create(project, name, string.Empty, dataPath));
-            Assert.True(tm.LoadTrainingData(dataPath));
-            tm.PredictionTargetName = "y";
-            tm.PredictionType = PredictionType.BinaryClassification;
-            tm.TrainingDatas.ForEach(td => td.IsUsed = td.Name != "id");
-            tm.CvInfo = tm.Core.DataAnalyzerProject.CreateLearningConfig(1, tm.OrgColumnList);
-            tm.EvalDataPolisy = DataProcPolicyIDs.AutoPickingEvalData;
-            using (var token = new OperationTokenSource())
-            {
-                Assert.Equal(SodaGuiResult.Success, new TrainingProgressModel().RunTraining(tm, token));
-            }
+            var tm = NewTraining(project, name, WriteSeparable(name + ".csv", 0, 200), "y");
+            Assert.Equal(SodaGuiResult.Success, Run(tm));
             return tm;
         }
 
@@ -109,7 +71,7 @@ namespace SodaGui.Tests
         {
             var project = NewProject("models");
             var tm = TrainModel(project, "exported");
-            var zipPath = Path.Combine(tempFolder, "exported.zip");
+            var zipPath = Path.Combine(TempFolder, "exported.zip");
 
             var errors = new List<string>();
             // すべてのファイルを書き出す (学習データはモデルのフォルダが持つ写し)
@@ -131,8 +93,8 @@ namespace SodaGui.Tests
         [Fact]
         public void ModelImport_RefusesAZipWithoutALearnedModel()
         {
-            var zipPath = Path.Combine(tempFolder, "not-a-model.zip");
-            var source = Path.Combine(tempFolder, "not-a-model");
+            var zipPath = Path.Combine(TempFolder, "not-a-model.zip");
+            var source = Path.Combine(TempFolder, "not-a-model");
             Directory.CreateDirectory(source);
             File.WriteAllText(Path.Combine(source, "model.xml"), "<Training />");
             System.IO.Compression.ZipFile.CreateFromDirectory(source, zipPath);

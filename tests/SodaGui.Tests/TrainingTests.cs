@@ -24,80 +24,26 @@ namespace SodaGui.Tests
     /// TrainingProgressModel.RunTraining が Training と SodaCoreWrapperUtility を通して学習・評価し、モデルを保存する。
     /// </summary>
     [Collection(SettingManagerCollection.Name)]
-    public class TrainingTests : IDisposable
+    public class TrainingTests : JobTestBase
     {
-        private readonly string tempFolder = Path.Combine(Path.GetTempPath(), "sodagui-training-" + Guid.NewGuid().ToString("N"));
-        private readonly string originalFolder;
         private readonly Project project;
 
         public TrainingTests()
         {
-            Directory.CreateDirectory(tempFolder);
-            originalFolder = SettingManager.SettingFolder;
-            SettingManager.SettingFolder = tempFolder;
             project = new Project() { ProjectPath = Path.Combine(FileUtility.GetWorkSpacePath(), "project"), Name = "project" };
             Directory.CreateDirectory(project.ProjectPath);
         }
 
-        public void Dispose()
+        public override void Dispose()
         {
-            SettingManager.SettingFolder = originalFolder;
             TrainingSettingManager.ClearSettings();
-            try { Directory.Delete(tempFolder, true); } catch (IOException) { }
-        }
-
-        /// <summary>id, x, color, y: x が 5 より大きければ yes (color は関係がない)。</summary>
-        private string WriteSeparable(string name, int from, int count)
-        {
-            var sb = new StringBuilder("id,x,color,y\n");
-            var colors = new[] { "red", "blue", "green" };
-            for (int i = from; i < from + count; i++)
-            {
-                double x = (i * 37 % 100) / 10.0;
-                sb.AppendFormat(CultureInfo.InvariantCulture, "{0},{1},{2},{3}\n", i, x, colors[i % 3], x > 5 ? "yes" : "no");
-            }
-            return Write(name, sb.ToString());
-        }
-
-        private string Write(string name, string text)
-        {
-            var path = Path.Combine(tempFolder, name);
-            File.WriteAllText(path, text, new UTF8Encoding(false));
-            return path;
-        }
-
-        /// <summary>ウィザードと同じ手順で学習を用意する: 作成、学習データ読み込み、目的変数、評価データは自動分割。</summary>
-        private Training NewTraining(string name, string dataPath, string target)
-        {
-            var tm = new Training(project);
-            Assert.True(tm.Create(project, name, string.Empty, dataPath));
-            Assert.True(tm.LoadTrainingData(dataPath));
-            tm.PredictionTargetName = target;
-            tm.PredictionType = PredictionType.BinaryClassification;
-            tm.TrainingDatas.ForEach(td => td.IsUsed = td.Name != "id");
-            SetAutoEvaluation(tm);
-            return tm;
-        }
-
-        /// <summary>評価データの選択ページ (EvaluationFileSelectViewModel) の「学習データから自動で選ぶ」と同じ設定。</summary>
-        private static void SetAutoEvaluation(Training tm)
-        {
-            tm.CvInfo = tm.Core.DataAnalyzerProject.CreateLearningConfig(1, tm.OrgColumnList);
-            tm.EvalDataPolisy = DataProcPolicyIDs.AutoPickingEvalData;
-        }
-
-        private static SodaGuiResult Run(Training tm)
-        {
-            using (var token = new OperationTokenSource())
-            {
-                return new TrainingProgressModel().RunTraining(tm, token);
-            }
+            base.Dispose();
         }
 
         [Fact]
         public void RunTraining_SavesTheModelWithItsEvaluation_AndItLoadsBack()
         {
-            var tm = NewTraining("first", WriteSeparable("train.csv", 0, 300), "y");
+            var tm = NewTraining(project, "first", WriteSeparable("train.csv", 0, 300), "y");
 
             Assert.Equal(SodaGuiResult.Success, Run(tm));
 
@@ -141,7 +87,7 @@ namespace SodaGui.Tests
         [Fact]
         public void Slides_AreMadeFromATrainedModel()
         {
-            var tm = NewTraining("slides", WriteSeparable("train.csv", 0, 300), "y");
+            var tm = NewTraining(project, "slides", WriteSeparable("train.csv", 0, 300), "y");
             Assert.Equal(SodaGuiResult.Success, Run(tm));
             var bizInfo = new MkSlideModdelBizInfo();
             bizInfo.AddOrReplace(MkSlideModdelBizInfo.KEY_MODEL_DESC, "predicts whether an item sells");
@@ -166,7 +112,7 @@ namespace SodaGui.Tests
         [Fact]
         public void RunTraining_WithoutTarget_IsRefusedAndSavesNoModel()
         {
-            var tm = NewTraining("no-target", WriteSeparable("train.csv", 0, 100), string.Empty);
+            var tm = NewTraining(project, "no-target", WriteSeparable("train.csv", 0, 100), string.Empty);
 
             var ex = Assert.Throws<SodaCoreException>(() => Run(tm));
             Assert.Equal((int)SodaResult.SODA_E_INVALIDPARAM, ex.ErrorCode);
@@ -175,9 +121,9 @@ namespace SodaGui.Tests
         }
 
         [Fact]
-        public void ModelUpdate_ComparisonHasTheMetricsOfBothModels()
+        public void ModelUpdate_TrainsOnTheSourceModelsColumns_AndTheCompareTabShowsBothModels()
         {
-            var first = NewTraining("first", WriteSeparable("train.csv", 0, 200), "y");
+            var first = NewTraining(project, "first", WriteSeparable("train.csv", 0, 200, flipEvery: 1), "y");
             first.TrainingDatas.Single(td => td.Name == "color").IsUsed = false;
             Assert.Equal(SodaGuiResult.Success, Run(first));
             // 学習の行が少ない (200 行): アドバイスのコメントが出る
@@ -209,18 +155,32 @@ namespace SodaGui.Tests
             Assert.Equal(SodaGuiResult.Success, Run(update));
             Assert.Equal(new[] { "x" }, new InfluenceManager().GetEffectiveness(update, string.Empty, 0).Select(e => e.Name));
 
+            // 比較タブ (ModelCompareTabViewModel) は読み込んだ更新モデルの、同じ評価データでの前後の評価値を並べる
+            var compared = Training.LoadTraining(project, update.TrainingPath);
+            Assert.True(compared.LoadCoreObject());
+            var model = new ModelCompareTabModel();
             var items = new ObservableCollection<EvaluationItem>();
-            new ModelCompareTabModel().SetEvaluationValue(update, items);
-            Assert.NotEmpty(items);
-            Assert.All(items, item =>
+            model.SetEvaluationValue(compared, items);
+            var oldEval = (ModelEvaluationResultWithGraphPlotsWrapper)compared.Core.ModelComparationResultWrapper.GetOldModelEvaluationResult();
+            var newEval = (ModelEvaluationResultWithGraphPlotsWrapper)compared.Core.ModelComparationResultWrapper.GetNewModelEvaluationResult();
+            Assert.Equal(ValueUtility.ToString(oldEval.GetAccuracy(), "{0:P2}"), items[1].UpdateBeforeValue);
+            Assert.Equal(ValueUtility.ToString(newEval.GetAccuracy(), "{0:P2}"), items[1].UpdateAfterValue);
+            var before = model.GetEvaluationValueDic(PredictionType.BinaryClassification, oldEval);
+            var after = model.GetEvaluationValueDic(PredictionType.BinaryClassification, newEval);
+            var types = new[] { EvaluationType.AUC, EvaluationType.Accuracy, EvaluationType.Precision, EvaluationType.Recall, EvaluationType.F_measure };
+            Assert.Equal(types.Select(t => after[t] >= before[t]), items.Select(i => i.IsIncrease));
+            // 元のモデルは逆の規則を学んだので、新しいモデルの正解率が上がる
+            Assert.True(after[EvaluationType.Accuracy] > before[EvaluationType.Accuracy]);
+
+            // 混同行列 (ModelCompareTabBinModel、既定の閾値): 評価データの行数を数え、対角の割合がそのモデルの正解率
+            int evalRows = File.ReadAllLines(Path.Combine(compared.TrainingPath, Training.Evalution_DataName + ".csv")).Length - 1;
+            var bin = new ModelCompareTabBinModel();
+            foreach (var eval in new[] { oldEval, newEval })
             {
-                Assert.False(string.IsNullOrEmpty(item.UpdateBeforeValue));
-                Assert.False(string.IsNullOrEmpty(item.UpdateAfterValue));
-            });
-            var oldAccuracy = update.Core.ModelComparationResultWrapper.GetOldModelEvaluationResult();
-            var newAccuracy = update.Core.ModelComparationResultWrapper.GetNewModelEvaluationResult();
-            Assert.NotNull(oldAccuracy);
-            Assert.NotNull(newAccuracy);
+                var m = bin.GetDefaultThres(eval).GetConfusionMatrix().Get2DList();
+                Assert.Equal(evalRows, m.SelectMany(r => r).Sum());
+                Assert.Equal(eval.GetAccuracy(), (m[0][0] + m[1][1]) / evalRows, 10);
+            }
         }
 
         [Fact]
@@ -241,7 +201,7 @@ namespace SodaGui.Tests
             string sizePath = Write("sizes.csv", sizes.ToString());
 
             // 学習ウィザードのデータ結合ページ: ファイルを落とすと、同じ列なら縦、共通の列 id があれば横に結合する
-            var tm = NewTraining("combined", trainPath, "y");
+            var tm = NewTraining(project, "combined", trainPath, "y");
             var page = new TrainingDataConbiningViewModel(tm, null);
             page.DropCmd.Execute(new[] { morePath, sizePath });
             page.NextCmd.Execute(null);
@@ -277,7 +237,7 @@ namespace SodaGui.Tests
             {
                 sb.AppendFormat(CultureInfo.InvariantCulture, "{0:yyyy-MM-dd},{1},{2}\n", new DateTime(2024, 1, 1).AddDays(i), i % 9, 100 + 2 * i + (i % 9));
             }
-            var tm = NewTraining("timeline", Write("daily.csv", sb.ToString()), "sales");
+            var tm = NewTraining(project, "timeline", Write("daily.csv", sb.ToString()), "sales");
             tm.PredictionType = PredictionType.TimelinePrediction;
 
             // 時系列設定ページ: 日付の列が時刻の列の候補
@@ -312,7 +272,7 @@ namespace SodaGui.Tests
                 PredictionTargetName = "y",
                 ColumnInfoList = tm.TrainingDatas.Select(td => new ColumnInfo { Name = td.Name, IsUse = td.IsUsed, Type = td.DataType.GetLocalizedDescription() }).ToList(),
             });
-            string json = Path.Combine(tempFolder, TrainingSettingManager.SettingFileName);
+            string json = Path.Combine(TempFolder, TrainingSettingManager.SettingFileName);
             Assert.True(TrainingSettingManager.ExportCurrentSettings(json));
             TrainingSettingManager.ClearSettings();
 
