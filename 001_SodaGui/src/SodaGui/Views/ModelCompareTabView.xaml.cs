@@ -1,5 +1,3 @@
-using System.Windows.Controls;
-
 using SodaGui.Views.Controls;
 
 namespace SodaGui.Views
@@ -7,30 +5,11 @@ namespace SodaGui.Views
     /// <summary>
     /// ModelCompareTabView.xaml の相互作用ロジック
     /// </summary>
-    public partial class ModelCompareTabView : UserControl, IScrollable
+    public partial class ModelCompareTabView : ScrollableView
     {
-        /// <summary>
-        /// コンストラクタ
-        /// </summary>
         public ModelCompareTabView()
         {
             InitializeComponent();
-        }
-
-        /// <summary>
-        /// 内容へのスクロール (呼ぶ所は無い。IScrollable で呼ばれるのは ResetScroll、目次からのスクロールは ContentScrollBehavior)
-        /// </summary>
-        /// <param name="param">スクロール情報</param>
-        public void ScrollToContent(object param)
-        {
-        }
-
-        /// <summary>
-        /// スクロール位置を先頭に戻す
-        /// </summary>
-        public void ResetScroll()
-        {
-            scrollViewer.ScrollToHome();
         }
     }
 }
