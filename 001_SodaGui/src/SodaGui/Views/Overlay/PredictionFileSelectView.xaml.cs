@@ -1,6 +1,4 @@
-using System.Windows;
 using System.Windows.Controls;
-using System.Windows.Input;
 
 namespace SodaGui.Views.Overlay
 {
@@ -15,19 +13,6 @@ namespace SodaGui.Views.Overlay
         public PredictionFileSelectView()
         {
             InitializeComponent();
-        }
-
-        /// <summary>
-        /// ドロップされたファイルのパスを、ドロップ先の Tag に束縛したコマンドへ渡す
-        /// </summary>
-        private void OnFileDrop(object sender, DragEventArgs e)
-        {
-            var command = (sender as FrameworkElement)?.Tag as ICommand;
-            var paths = e.Data.GetData(DataFormats.FileDrop) as string[];
-            if (command != null && paths != null && command.CanExecute(paths))
-            {
-                command.Execute(paths);
-            }
         }
     }
 }
