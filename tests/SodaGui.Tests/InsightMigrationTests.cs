@@ -1,4 +1,3 @@
-using System;
 using System.IO;
 using System.Linq;
 using System.Text;
@@ -11,36 +10,15 @@ using Xunit;
 namespace SodaGui.Tests
 {
     /// <summary>
-    /// データインサイトのテスト: 作成（PredictionOneCmd の代役が書いたファイルを DataInsight とインサイトのモデルで読む）、
-    /// 取込みと書出し、古いインサイトの移行。作業フォルダは一時フォルダに切り替える。
+    /// 古いインサイト (insight.json 一つ) の移行 (InsightMigrationManager)。
     /// </summary>
     [Collection(SettingManagerCollection.Name)]
-    public class InsightMigrationTests : IDisposable
+    public class InsightMigrationTests : JobTestBase
     {
-        private readonly string originalFolder;
-        private readonly string tempFolder;
-
-        public InsightMigrationTests()
-        {
-            originalFolder = SettingManager.SettingFolder;
-            tempFolder = Path.Combine(Path.GetTempPath(), "SodaGuiInsightMigrationTests_" + Guid.NewGuid().ToString("N"));
-            SettingManager.SettingFolder = tempFolder;
-            Directory.CreateDirectory(tempFolder);
-        }
-
-        public void Dispose()
-        {
-            SettingManager.SettingFolder = originalFolder;
-            if (Directory.Exists(tempFolder))
-            {
-                Directory.Delete(tempFolder, true);
-            }
-        }
-
         /// <summary>4.1.0.0 より前の形式: insight.json 一つに全部のインサイト。</summary>
         private string WriteOldInsight(string appVersion, int columnCount, int pairPlotCount)
         {
-            var dir = Path.Combine(tempFolder, "old_" + appVersion);
+            var dir = Path.Combine(TempFolder, "old_" + appVersion);
             Directory.CreateDirectory(dir);
             File.WriteAllText(Path.Combine(dir, "insight.xml"),
                 "<?xml version=\"1.0\" encoding=\"UTF-8\"?><root><Name>old</Name><AppVersion>" + appVersion + "</AppVersion></root>");
