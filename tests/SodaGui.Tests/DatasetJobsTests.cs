@@ -21,33 +21,16 @@ namespace SodaGui.Tests
     /// 画面のモデル (ビューモデルが呼ぶもの) から通す。
     /// </summary>
     [Collection(SettingManagerCollection.Name)]
-    public class DatasetJobsTests : IDisposable
+    public class DatasetJobsTests : JobTestBase
     {
-        private readonly string tempFolder = Path.Combine(Path.GetTempPath(), "sodagui-dataset-" + Guid.NewGuid().ToString("N"));
-        private readonly string originalFolder;
         private readonly Project project;
 
         public DatasetJobsTests()
         {
-            originalFolder = SettingManager.SettingFolder;
-            SettingManager.SettingFolder = tempFolder;
-            Directory.CreateDirectory(Path.Combine(tempFolder, "data"));
-            project = new Project();
-            Assert.True(project.Create("datasets", string.Empty, ModelListItemType.Dataset));
+            project = NewProject("datasets", ModelListItemType.Dataset);
         }
 
-        public void Dispose()
-        {
-            SettingManager.SettingFolder = originalFolder;
-            Directory.Delete(tempFolder, true);
-        }
-
-        private string Write(string name, params string[] lines)
-        {
-            var path = Path.Combine(tempFolder, "data", name);
-            File.WriteAllLines(path, lines);
-            return path;
-        }
+        private string Write(string name, params string[] lines) => base.Write(name, string.Join("\n", lines) + "\n");
 
         private static List<string[]> ReadCsv(string path) => File.ReadAllLines(path).Select(l => l.Split(',')).ToList();
 
@@ -380,7 +363,7 @@ namespace SodaGui.Tests
             var item = new DatasetItem(dt);
             Assert.Equal(dt.Name, item.Name);
             Assert.True(item.CanMultiSelectDelete);
-            var zip = Path.Combine(tempFolder, "exported.zip");
+            var zip = Path.Combine(TempFolder, "exported.zip");
             var model = new ModelSettingModel();
             var errors = new List<string>();
             Assert.True(model.DatasetExport(item.Dataset, zip, errors, Guid.NewGuid().ToString(), true));

@@ -22,42 +22,54 @@ namespace SodaGui.Tests
     /// その要求はテスト内の応答に差し替えるため、ネットワークには出ない。
     /// </summary>
     [Collection(SettingManagerCollection.Name)]
-    public class SettingsJobsTests : IDisposable
+    public class SettingsJobsTests : JobTestBase
     {
-        private readonly string originalFolder;
-        private readonly string tempFolder;
-
         public SettingsJobsTests()
         {
-            originalFolder = SettingManager.SettingFolder;
-            tempFolder = Path.Combine(Path.GetTempPath(), "SodaGuiSettingsJobsTests_" + Guid.NewGuid().ToString("N"));
-            SettingManager.SettingFolder = tempFolder;
             SettingManager.Load();
             SettingManager.UsedFeatureInfo = null;
             LocalAddress.Responses.Clear();
         }
 
-        public void Dispose()
+        public override void Dispose()
         {
             LocalAddress.Responses.Clear();
             SettingManager.UsedFeatureInfo = null;
-            SettingManager.SettingFolder = originalFolder;
-            if (Directory.Exists(tempFolder))
-            {
-                Directory.Delete(tempFolder, true);
-            }
+            base.Dispose();
         }
 
         // ---- 21. 設定 ----
 
+        /// <summary>
+        /// 設定画面 (SettingViewModel) は設定フォルダの中の作業フォルダを示す。画面で変えた設定は終了時に保存され、
+        /// 起動時の読み込みで戻る (App の OnExit / OnStartup)。壊れた設定ファイルは初回起動の既定値になる。
+        /// </summary>
         [Fact]
-        public void SettingModelShowsTheWorkSpaceInsideTheSettingFolder()
+        public void SettingsScreen_ShowsTheWorkSpace_AndItsChangesAreReadBackAtStartUp()
         {
-            var model = new SettingModel();
+            var screen = new SettingViewModel();
+            Assert.Equal(Path.Combine(TempFolder, "WorkSpace"), screen.WorkSpacePath);
+            Assert.True(Directory.Exists(screen.WorkSpacePath));
+            Assert.Equal(screen.WorkSpacePath, new VariousSettingTabModel().WorkSpacePath);
 
-            Assert.Equal(Path.Combine(tempFolder, "WorkSpace"), model.WorkSpacePath);
-            Assert.True(Directory.Exists(model.WorkSpacePath));
-            Assert.Equal(model.WorkSpacePath, new VariousSettingTabModel().WorkSpacePath);
+            // 予測理由の上限を外し、アンケートを出さない
+            screen.ChangeRemovePredictReasonCapToggleCmd.Execute(ToggleButton.On);
+            screen.ChangeShowQuestionnaireToggleCmd.Execute(ToggleButton.Off);
+            SettingManager.Save();
+            SettingManager.Load();
+
+            var reopened = new SettingViewModel();
+            Assert.True(reopened.IsRemovePredictReasonCapOnChecked);
+            Assert.True(reopened.IsShowQuestionnaireOffChecked);
+            Assert.Equal(-1, SettingManager.PredictReasonCountLimit);
+
+            Write("settings.json", "{ this is not json");
+            SettingManager.Load();
+
+            var defaults = new SettingViewModel();
+            Assert.True(defaults.IsRemovePredictReasonCapOffChecked);
+            Assert.True(defaults.IsShowQuestionnaireOnChecked);
+            Assert.True(SettingManager.PredictReasonCountLimit > 0);
         }
 
         // ---- 22. ライセンス (期限切れ) ----
@@ -168,8 +180,7 @@ namespace SodaGui.Tests
         public void RefusedActivationLeavesNoFeatureEnabled()
         {
             Assert.True(LicenseManager.InitLicManager(NewLibraryInfo()));
-            var keyFile = Path.Combine(tempFolder, "license.lic");
-            Directory.CreateDirectory(tempFolder);
+            var keyFile = Path.Combine(TempFolder, "license.lic");
             File.WriteAllText(keyFile, "ABCD-EFGH-1234");
 
             var keyError = Assert.Throws<SodaCoreException>(() => LicenseManager.InstallLicenseKey("ABCD-EFGH-1234"));
