@@ -62,6 +62,7 @@ namespace SodaGui.Tests
             Assert.Equal(loaded.GetEvaluationValue(EvaluationType.AUC), listedAuc, 6);
 
             // 学習の後に作ったアドバイス (ModelAccuracyAdviceModel が読むファイル) は、そのモデルの AUC を引く
+            // (ModelAccuracyAdviceModel 自体は WPF の型を持つ AccuracyAdviceItem を作るので Mono では動かない)
             var advice = JObject.Parse(File.ReadAllText(Path.Combine(tm.TrainingPath, Resources.IDS_AccuracyAdvice_OutputJsonFileName)));
             var suspicious = advice["y"][Resources.IDS_AccuracyAdvice_contents].Single(a => (string)a[Resources.IDS_AccuracyAdvice_id] == "suspicious_accuracy");
             Assert.Equal("AUC", (string)suspicious[Resources.IDS_AccuracyAdvice_MessageValues][0]);
@@ -173,6 +174,7 @@ namespace SodaGui.Tests
             Assert.True(after[EvaluationType.Accuracy] > before[EvaluationType.Accuracy]);
 
             // 混同行列 (ModelCompareTabBinModel、既定の閾値): 評価データの行数を数え、対角の割合がそのモデルの正解率
+            // (タブの表は WPF の Brush を持つ DataGridCellItem なので Mono では作れず、その元の数を読む)
             int evalRows = File.ReadAllLines(Path.Combine(compared.TrainingPath, Training.Evalution_DataName + ".csv")).Length - 1;
             var bin = new ModelCompareTabBinModel();
             foreach (var eval in new[] { oldEval, newEval })
