@@ -170,9 +170,9 @@ namespace SodaGui.ViewModels.Overlay
             bool isModal = false, bool isCloseWithTouch = false, bool isVisibledBackground = true, Visibility? visibility = null,
             bool showLaunching = false)
         {
+            this.IsLaunching = showLaunching;
             this.Display(view, viewModel, verticalAlignment, horizontalAlignment, default(Thickness), cancelDelegate,
                 (cancelable || isCloseWithTouch) && !isModal, visibility ?? showWindowBorder, isVisibledBackground);
-            this.IsLaunching = showLaunching;
         }
 
         /// <summary>
