@@ -209,7 +209,7 @@ namespace SodaCoreWrapper
         /// <summary>設定のコントロールの根。</summary>
         public unsafe ProcessControlWrapper GetControl(bool readOnly)
         {
-            return new ProcessControlListWrapper((sodacore.PluginControlList_i*)IF<sodacore.ProcessParamSetting_i>()->GetControl());
+            return new ProcessControlListWrapper((sodacore.PluginControlList_i*)IF<sodacore.ProcessParamSetting_i>()->GetControl()) { IsReadOnly = readOnly };
         }
 
         /// <summary>設定が変わったときに呼ばれる関数を登録します。</summary>

@@ -4,11 +4,23 @@ namespace SodaCoreWrapper
 {
     public partial class ProcessTextBoxWrapper
     {
-        /// <summary>入力された文字列。</summary>
+        /// <summary>見出し。</summary>
+        public string Title
+        {
+            get { return GetTitle().GetStr(); }
+        }
+
+        /// <summary>入力された文字列。読み取り専用なら変えません。</summary>
         public unsafe string Text
         {
             get { return IF<sodacore.PluginControl_i>()->GetText(); }
-            set { IF<sodacore.PluginControl_i>()->SetText(value); }
+            set
+            {
+                if (!IsReadOnly)
+                {
+                    IF<sodacore.PluginControl_i>()->SetText(value);
+                }
+            }
         }
     }
 
@@ -23,13 +35,19 @@ namespace SodaCoreWrapper
 
     public partial class ProcessGridWrapper
     {
+        /// <summary>列数。</summary>
+        public unsafe int ColumnCount
+        {
+            get { return IF<sodacore.PluginControl_i>()->GetGridColumnCount(); }
+        }
+
         /// <summary>セル (行, 列, 中のコントロール)。子コントロールを行ごとに列数ずつ並べたものです。</summary>
         public unsafe List<ProcessGridCell> Cells
         {
             get
             {
                 var rc = new List<ProcessGridCell>();
-                int columns = IF<sodacore.PluginControl_i>()->GetGridColumnCount();
+                int columns = ColumnCount;
                 int cnt = GetItemCount();
                 for (int i = 0; i < cnt; i++)
                 {

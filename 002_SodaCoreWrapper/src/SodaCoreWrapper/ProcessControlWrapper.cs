@@ -22,6 +22,9 @@ namespace SodaCoreWrapper
 
         public event PropertyChangedEventHandler PropertyChanged;
 
+        /// <summary>読み取り専用 (GetControl(true) とその子) なら、値を変えません。</summary>
+        internal bool IsReadOnly { get; set; }
+
         private unsafe void OnControlChanged()
         {
             NativeChanged(null);
@@ -73,6 +76,10 @@ namespace SodaCoreWrapper
 
         public unsafe void SetSelectedIndex(int index)
         {
+            if (IsReadOnly)
+            {
+                return;
+            }
             SodaError.Check(IF<sodacore.PluginControl_i>()->SetSelectedIndex(index));
         }
 
@@ -84,7 +91,13 @@ namespace SodaCoreWrapper
         /// <summary>子コントロール。種類に合った派生ラッパーで返します。</summary>
         public unsafe ProcessControlWrapper GetItem(int index)
         {
-            var p = IF<sodacore.PluginControl_i>()->GetItem(index);
+            var item = NewItem(IF<sodacore.PluginControl_i>()->GetItem(index));
+            item.IsReadOnly = IsReadOnly;
+            return item;
+        }
+
+        private static unsafe ProcessControlWrapper NewItem(sodacore.PluginControl_i* p)
+        {
             switch ((sodacore.Engine.PluginControlKind)p->GetKind())
             {
             case sodacore.Engine.PluginControlKind.List:
