@@ -102,5 +102,34 @@ namespace SodaGui.Tests
             Assert.False(model.ModelImport(zipPath, NewProject("target"), new Project(), out Training imported, out DataSet dataset));
             Assert.Null(imported);
         }
+
+        [Fact]
+        public void ModelsOutsideFolders_AreOrderedByTheChosenMetricAndByName()
+        {
+            // ホーム画面のモデル一覧 (ModelSettingPageModel.SortModelItems): フォルダの外のモデル 3 つ (行の 1/3, 1/5, 0 が逆の規則)、
+            // 空のフォルダ、末尾のお気に入り用のダミー
+            var project = NewProject("models");
+            Func<string, int, ModelListItem> outside = (name, flipEvery) =>
+            {
+                var tm = NewTraining(project, name, WriteSeparable(name + ".csv", 0, 200, flipEvery), "y");
+                Assert.Equal(SodaGuiResult.Success, Run(tm));
+                return new ModelListItem(false, new TrainingItem(tm), ModelListItemType.Training);
+            };
+            var list = new ObservableCollection<ModelListItem>
+            {
+                outside("gamma", 3), outside("alpha", 5),
+                new ModelListItem(true, new ProjectItem(NewProject("folder")), ModelListItemType.Training),
+                outside("beta", 0),
+                new ModelListItem(false, null, ModelListItemType.Training),
+            };
+            Func<string[]> order = () => list.Select(li => li.IsMarginItem ? "(dummy)" : li.SortTitle).ToArray();
+
+            // AUC の高い順、値の無いフォルダはその後
+            ViewModels.ModelListOrder.SortListItems(list, EvaluationType.AUC);
+            Assert.Equal(new[] { "beta", "alpha", "gamma", "folder", "(dummy)" }, order());
+
+            ViewModels.ModelListOrder.SortListItems(list, EvaluationType.Name);
+            Assert.Equal(new[] { "alpha", "beta", "folder", "gamma", "(dummy)" }, order());
+        }
     }
 }

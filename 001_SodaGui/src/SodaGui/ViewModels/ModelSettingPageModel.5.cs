@@ -1,7 +1,9 @@
+using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Linq;
 using System.Windows;
+using SodaGui.Converter;
 using SodaGui.Models;
 using SodaGui.Utility;
 using SodaGui.ViewModels.Bases;
@@ -20,6 +22,57 @@ namespace SodaGui.ViewModels
     }
 
     /// <summary>
+    /// ホーム画面の一覧 (モデル・データセット・データ分析) の並び替え
+    /// </summary>
+    internal static class ModelListOrder
+    {
+        /// <summary>
+        /// フォルダ内の項目を並び替え (SortProjectModel)、フォルダとフォルダの外の項目を名前順・更新日順・作成日順（既定）に並べる。
+        /// 評価値の順では、フォルダの外のモデルをその値の順 (誤差は昇順) に、値の無いモデルとフォルダを名前順にその後へ並べる。
+        /// どの順でもフォルダの外のお気に入りを先にする。お気に入り用のダミー項目など並び替えられない項目は末尾のまま残す。
+        /// </summary>
+        internal static void SortListItems(ObservableCollection<ModelListItem> list, EvaluationType type)
+        {
+            var sortable = list.Where(li => !li.IsMarginItem && (li.ProjectItem != null || !li.IsFolder)).ToList();
+            foreach (var li in sortable.Where(li => li.IsFolder))
+            {
+                li.SortProjectModel(type);
+            }
+
+            var favoriteFirst = sortable.OrderByDescending(li => !li.IsFolder && li.ProjectLearnItems.First().IsFavoriteItem);
+            IEnumerable<ModelListItem> sorted;
+            switch (type)
+            {
+                case EvaluationType.Name:
+                    sorted = favoriteFirst.ThenBy(li => li.SortTitle);
+                    break;
+                case EvaluationType.UpdateDate:
+                    sorted = favoriteFirst.ThenByDescending(li => li.SortUpdateTime);
+                    break;
+                case EvaluationType.Default:
+                    sorted = favoriteFirst.ThenByDescending(li => li.SortDate);
+                    break;
+                default:
+                    var evalType = EnumDescriptionTypeConverter.ConvertToString(typeof(EvaluationType), type);
+                    bool isError = type == EvaluationType.ErrorMean || type == EvaluationType.ErrorMedian ||
+                                   type == EvaluationType.ErrorRateMedian || type == EvaluationType.RMSE;
+                    Func<ModelListItem, TrainingItem> valued = li =>
+                        !li.IsFolder && li.ProjectLearnItems.First() is TrainingItem ti && ti.HasEvaluation(evalType) ? ti : null;
+                    sorted = favoriteFirst.ThenBy(li => valued(li) == null)
+                        .ThenBy(li => valued(li) == null ? 0 : (isError ? 1 : -1) * valued(li).GetEvaluationValue(evalType))
+                        .ThenBy(li => li.SortTitle);
+                    break;
+            }
+
+            int index = 0;
+            foreach (var li in sorted.ToList())
+            {
+                list.Move(list.IndexOf(li), index++);
+            }
+        }
+    }
+
+    /// <summary>
     /// モデルタブのビューモデル（一覧の並び替え・項目の編集と削除）
     /// </summary>
     public partial class ModelSettingPageModel : ProjectModelPageModel
@@ -30,7 +83,7 @@ namespace SodaGui.ViewModels
         /// <param name="type">並び替えの基準となる評価方法</param>
         private void SortModelItems(EvaluationType type)
         {
-            SortListItems(TrainingModelItemList, type);
+            ModelListOrder.SortListItems(TrainingModelItemList, type);
         }
 
         /// <summary>
@@ -39,7 +92,7 @@ namespace SodaGui.ViewModels
         /// <param name="order">並び順</param>
         private void SortDatasetItems(EvaluationType order)
         {
-            SortListItems(DataSetItemList, order);
+            ModelListOrder.SortListItems(DataSetItemList, order);
         }
 
         /// <summary>
@@ -48,40 +101,7 @@ namespace SodaGui.ViewModels
         /// <param name="order">並び順</param>
         private void SortDataInsightItems(EvaluationType order)
         {
-            SortListItems(DataInsightItemList, order);
-        }
-
-        /// <summary>
-        /// フォルダ内の項目を並び替え、フォルダを名前順・更新日順・作成日順（既定）に並べる。
-        /// お気に入り用のダミー項目など並び替えられない項目は末尾のまま残す。
-        /// </summary>
-        private static void SortListItems(ObservableCollection<ModelListItem> list, EvaluationType type)
-        {
-            var sortable = list.Where(li => !li.IsMarginItem && li.ProjectItem != null && li.ProjectLearnItems.Any()).ToList();
-            foreach (var li in sortable)
-            {
-                li.SortProjectModel(type);
-            }
-
-            IEnumerable<ModelListItem> sorted;
-            switch (type)
-            {
-                case EvaluationType.Name:
-                    sorted = sortable.OrderBy(li => li.SortTitle);
-                    break;
-                case EvaluationType.UpdateDate:
-                    sorted = sortable.OrderByDescending(li => li.SortUpdateTime);
-                    break;
-                default:
-                    sorted = sortable.OrderByDescending(li => li.SortDate);
-                    break;
-            }
-
-            int index = 0;
-            foreach (var li in sorted.ToList())
-            {
-                list.Move(list.IndexOf(li), index++);
-            }
+            ModelListOrder.SortListItems(DataInsightItemList, order);
         }
 
         /// <summary>
