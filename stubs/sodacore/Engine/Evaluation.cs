@@ -210,7 +210,7 @@ namespace sodacore.Engine
 
         [DataMember] public List<string> ErrorDistAxisNames { get; set; } = new List<string>();
 
-        /// <summary>誤差の階級ごとの件数。</summary>
+        /// <summary>誤差の階級ごとの割合 (件数 / 行数)。</summary>
         [DataMember] public List<double> ErrorDistAxisPlots { get; set; } = new List<double>();
 
         /// <summary>行ごとの誤差 (予測 − 実際)。比較に使う。</summary>
@@ -243,7 +243,7 @@ namespace sodacore.Engine
             ErrorDistAxisPlots = Enumerable.Repeat(0.0, bins).ToList();
             foreach (var e in Errors)
             {
-                ErrorDistAxisPlots[Math.Min(bins - 1, (int)((e - lo) / w))]++;
+                ErrorDistAxisPlots[Math.Min(bins - 1, (int)((e - lo) / w))] += 1.0 / n;
             }
             ErrorDistAxisNames = Enumerable.Range(0, bins)
                 .Select(b => (lo + b * w).ToString("G4", CultureInfo.InvariantCulture) + "-" + (lo + (b + 1) * w).ToString("G4", CultureInfo.InvariantCulture)).ToList();
