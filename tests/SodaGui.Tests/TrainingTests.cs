@@ -183,6 +183,36 @@ namespace SodaGui.Tests
                 Assert.Equal(evalRows, m.SelectMany(r => r).Sum());
                 Assert.Equal(eval.GetAccuracy(), (m[0][0] + m[1][1]) / evalRows, 10);
             }
+
+            // 多値分類 (x の範囲で low / mid / high) の更新: 比較タブは前後の評価結果から ModelCompareTabMltModel の混同行列を作る。
+            // その元の行列は評価データの行を数え、対角の割合がそのモデルの正解率
+            Func<string, int, string> multi = (name, from) => Write(name, "x,z,y\n" + string.Concat(Enumerable.Range(from, 240).Select(i =>
+                string.Format(CultureInfo.InvariantCulture, "{0},{1},{2}\n", (i * 37 % 90) / 10.0, i % 5, (i * 37 % 90) < 30 ? "low" : (i * 37 % 90) < 60 ? "mid" : "high"))));
+            var mltUpdate = new Training(project)
+            {
+                IsModelUpdateModel = true,
+                ModelUpdateOldTraining = TrainAndLoad(project, "mlt", multi("multi.csv", 0), "y", PredictionType.MultiClassification),
+                IsUseOldLearningData = false,
+            };
+            string mltData = multi("multi-new.csv", 240);
+            Assert.True(mltUpdate.Create(project, "mlt-updated", string.Empty, mltData));
+            Assert.True(mltUpdate.LoadTrainingDataForModelUpdate(mltData));
+            SetAutoEvaluation(mltUpdate);
+            Assert.Equal(SodaGuiResult.Success, Run(mltUpdate));
+            var mltCompared = Training.LoadTraining(project, mltUpdate.TrainingPath);
+            Assert.True(mltCompared.LoadCoreObject());
+            int mltRows = File.ReadAllLines(Path.Combine(mltCompared.TrainingPath, Training.Evalution_DataName + ".csv")).Length - 1;
+            var comparation = mltCompared.Core.ModelComparationResultWrapper;
+            foreach (var eval in new[] { comparation.GetOldModelEvaluationResult(), comparation.GetNewModelEvaluationResult() })
+            {
+                var mer = Assert.IsAssignableFrom<ModelEvaluationResultMultiClassifyWrapper>(eval);
+                Assert.Equal(new[] { "high", "low", "mid" }, mer.GetConfusionMatrixLabels().ToStringList().OrderBy(l => l));
+                var m = mer.GetConfusionMatrix();
+                m.GetDims(out int rows, out int columns);
+                Assert.Equal(3, rows);
+                Assert.Equal(mltRows, Enumerable.Range(0, 9).Sum(k => m.GetAt(k / 3, k % 3)));
+                Assert.Equal(mer.GetAccuracy(), Enumerable.Range(0, 3).Sum(k => m.GetAt(k, k)) / mltRows, 10);
+            }
         }
 
         [Fact]

@@ -31,6 +31,7 @@ namespace SodaGui.ViewModels
         private readonly ModelCompareTabModel model = new ModelCompareTabModel();
         private readonly ModelCompareTabBinModel binModel = new ModelCompareTabBinModel();
         private readonly ModelCompareTabNumModel numModel = new ModelCompareTabNumModel();
+        private readonly ModelCompareTabMltModel mltModel = new ModelCompareTabMltModel();
         private bool isLoaded;
         private int summaryTabIndex;
         private int influenceTabIndex;
@@ -94,7 +95,7 @@ namespace SodaGui.ViewModels
         }
 
         private DataTable oldConfusionMatrix;
-        /// <summary> 更新前モデルの混同行列(二値分類) </summary>
+        /// <summary> 更新前モデルの混同行列(二値分類・多値分類) </summary>
         public DataTable OldConfusionMatrix
         {
             get { return oldConfusionMatrix; }
@@ -102,7 +103,7 @@ namespace SodaGui.ViewModels
         }
 
         private DataTable newConfusionMatrix;
-        /// <summary> 更新後モデルの混同行列(二値分類) </summary>
+        /// <summary> 更新後モデルの混同行列(二値分類・多値分類) </summary>
         public DataTable NewConfusionMatrix
         {
             get { return newConfusionMatrix; }
@@ -165,6 +166,14 @@ namespace SodaGui.ViewModels
             set { SetProperty(ref binaryVisibility, value); }
         }
 
+        private Visibility multiClassVisibility = Visibility.Collapsed;
+        /// <summary> 多値分類の図(混同行列)の表示 </summary>
+        public Visibility MultiClassVisibility
+        {
+            get { return multiClassVisibility; }
+            set { SetProperty(ref multiClassVisibility, value); }
+        }
+
         private Visibility numericalVisibility = Visibility.Collapsed;
         /// <summary> 数値予測の図(分布・予測誤差)の表示 </summary>
         public Visibility NumericalVisibility
@@ -194,6 +203,7 @@ namespace SodaGui.ViewModels
             NewEffectiveness = new ObservableCollection<Effectiveness>();
             SummaryComment = string.Empty;
             BinaryVisibility = Visibility.Collapsed;
+            MultiClassVisibility = Visibility.Collapsed;
             NumericalVisibility = Visibility.Collapsed;
         }
 
@@ -229,6 +239,9 @@ namespace SodaGui.ViewModels
                     case PredictionType.BinaryClassification:
                         SetBinaryGraphs(training, (ModelEvaluationResultWithGraphPlotsWrapper)oldEval, (ModelEvaluationResultWithGraphPlotsWrapper)newEval);
                         break;
+                    case PredictionType.MultiClassification:
+                        SetMultiClassGraphs((ModelEvaluationResultMultiClassifyWrapper)oldEval, (ModelEvaluationResultMultiClassifyWrapper)newEval);
+                        break;
                     case PredictionType.NumericalPrediction:
                         SetNumericalGraphs((ModelEvaluationResultRegressionWrapper)oldEval, (ModelEvaluationResultRegressionWrapper)newEval);
                         break;
@@ -256,6 +269,16 @@ namespace SodaGui.ViewModels
             OldConfusionMatrix = binModel.GetConfusionMatrix(oldEval, binModel.GetDefaultThres(oldEval), training.PredictionTargetValue, out _, out _, out _);
             NewConfusionMatrix = binModel.GetConfusionMatrix(newEval, binModel.GetDefaultThres(newEval), training.PredictionTargetValue, out _, out _, out _);
             BinaryVisibility = Visibility.Visible;
+        }
+
+        /// <summary>
+        /// 多値分類: 更新前後の混同行列
+        /// </summary>
+        private void SetMultiClassGraphs(ModelEvaluationResultMultiClassifyWrapper oldEval, ModelEvaluationResultMultiClassifyWrapper newEval)
+        {
+            OldConfusionMatrix = mltModel.GetConfusionMatrix(oldEval);
+            NewConfusionMatrix = mltModel.GetConfusionMatrix(newEval);
+            MultiClassVisibility = Visibility.Visible;
         }
 
         /// <summary>
