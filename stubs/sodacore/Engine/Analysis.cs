@@ -154,7 +154,8 @@ namespace sodacore.Engine
             {
                 var f = model.Features[j];
                 var e = new ResultEntry { ColumnName = f.Name };
-                var items = Items(f, raw.Select(r => r[j]).ToList(), contrib[0].Select(c => c[j]).ToList());
+                // 多値分類の列は陽性・陰性の一覧と点数を持たない (クラスごとの一覧だけ)
+                var items = model.Kind == ModelKind.MultiClassify ? new List<FeatureScore>() : Items(f, raw.Select(r => r[j]).ToList(), contrib[0].Select(c => c[j]).ToList());
                 e.Positive = items.Where(i => i.Score > 0).OrderByDescending(i => i.Score).ToList();
                 e.Negative = items.Where(i => i.Score < 0).OrderBy(i => i.Score).ToList();
                 Rank(e.Positive);

@@ -190,13 +190,22 @@ namespace sodacore.Engine
                 entries = result.SeriesEntries[s][0];
             }
             var t = new Table(new[] { "Rank", "ColumnName", "Feature", "Score", "Occupancy" });
-            foreach (var e in entries.OrderBy(x => x.Rank))
+            int ci = string.IsNullOrEmpty(className) || entries.Count == 0 || entries[0].Classes.Count < 2 ? -1 : entries[0].Classes.IndexOf(className);
+            // クラスを指定すれば、そのクラスの影響度の順に並べて順位を付ける
+            var ordered = ci >= 0 ? entries.OrderByDescending(x => x.ClassScores[ci]).ThenBy(x => x.ColumnName, StringComparer.Ordinal).ToList() : entries.OrderBy(x => x.Rank).ToList();
+            Func<FeatureScore, bool> wanted = f => ((filter & 1) != 0 && f.Score > 0) || ((filter & 2) != 0 && f.Score < 0);
+            for (int r = 0; r < ordered.Count; r++)
             {
-                int ci = string.IsNullOrEmpty(className) ? -1 : e.Classes.IndexOf(className);
+                var e = ordered[r];
                 var items = new List<FeatureScore>();
-                if (ci >= 0 && e.Classes.Count > 1)
+                if (ci >= 0)
                 {
-                    items.AddRange(e.ClassFeatures[ci].Where(f => ((filter & 1) != 0 && f.Score > 0) || ((filter & 2) != 0 && f.Score < 0)));
+                    items.AddRange(e.ClassFeatures[ci].Where(wanted));
+                }
+                else if (e.Classes.Count > 1)
+                {
+                    // 多値分類の全クラス: クラスごとの特徴 (陽性・陰性の一覧はない)
+                    items.AddRange(e.ClassFeatures.SelectMany(cf => cf.Where(wanted)));
                 }
                 else
                 {
@@ -207,7 +216,7 @@ namespace sodacore.Engine
                 {
                     t.Rows.Add(new[]
                     {
-                        e.Rank.ToString(System.Globalization.CultureInfo.InvariantCulture), e.ColumnName, f.Name,
+                        (ci >= 0 ? r + 1 : e.Rank).ToString(System.Globalization.CultureInfo.InvariantCulture), e.ColumnName, f.Name,
                         f.Score.ToString("R", System.Globalization.CultureInfo.InvariantCulture), f.Occupancy.ToString("R", System.Globalization.CultureInfo.InvariantCulture)
                     });
                 }
