@@ -65,10 +65,14 @@ namespace SodaGui.Tests
         {
             var input = Input("new.csv", 500, 25);
 
-            var plain = Predict(NewPrediction(input, false, false, string.Empty), Path.Combine(TempFolder, "plain.csv"));
+            // 予測したクラスの列を出す (IsLabelOut)。その後にクラスごとの確率
+            var labelled = NewPrediction(input, false, false, string.Empty);
+            labelled.IsLabelOut = true;
+            var plain = Predict(labelled, Path.Combine(TempFolder, "plain.csv"));
 
             int pred = Array.IndexOf(plain[0], "Predicted_y");
-            Assert.True(pred >= 0);
+            Assert.Equal(0, pred);
+            Assert.Equal(new[] { "Probability_no", "Probability_yes" }, plain[0].Skip(1).OrderBy(h => h));
             Assert.Equal(25, plain.Length - 1);
             // x > 5 の行が yes になる (学習データの規則どおり)
             var expected = File.ReadAllLines(Path.Combine(TempFolder, "labelled-new.csv")).Skip(1).Select(l => l.Split(',')[3]);
@@ -86,11 +90,17 @@ namespace SodaGui.Tests
             Assert.Equal(inputRows.Select(r => r[0]), extra.Skip(1).Select(r => r[0]));
             Assert.Equal(inputRows.Select(r => r[2]), extra.Skip(1).Select(r => r[color]));
 
-            // 予測の理由: 一番の理由は x
-            var with = Predict(NewPrediction(input, true, false, string.Empty), Path.Combine(TempFolder, "with.csv"));
+            // 予測の理由: 一番の理由は x。ID は行番号 (主キーの列を選ばず ID を除かない)、クラスの列と元のデータは頼まなければ無い
+            var numbered = NewPrediction(input, true, false, string.Empty);
+            numbered.IsOmitID = false;
+            var with = Predict(numbered, Path.Combine(TempFolder, "with.csv"));
             int reason = Array.IndexOf(with[0], "Reason1");
             Assert.True(reason >= 0);
             Assert.All(with.Skip(1), r => Assert.StartsWith("x=", r[reason]));
+            Assert.Equal(Enumerable.Range(1, 25).Select(i => i.ToString()), with.Skip(1).Select(r => r[0]));
+            Assert.Equal(2, with[0].Count(h => h.StartsWith("Probability_")));
+            Assert.DoesNotContain("Predicted_y", with[0]);
+            Assert.DoesNotContain("color", with[0]);
         }
 
         [Fact]

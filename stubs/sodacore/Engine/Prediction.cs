@@ -14,12 +14,22 @@ namespace sodacore.Engine
         /// <summary>PredictionConfigFlagIDs.AppendRow: 入力の列も出力する。</summary>
         public const int AppendRawData = 0x1;
 
+        /// <summary>PredictionConfigFlagIDs.LabelOut: 予測したクラスの列も出力する (分類)。</summary>
+        public const int LabelOut = 0x2;
+
+        /// <summary>PredictionConfigFlagIDs.OmitID: ID の列 (主キーの列または行番号) を出力しない。</summary>
+        public const int OmitID = 0x4;
+
         private static string F(double v) => v.ToString("0.######", CultureInfo.InvariantCulture);
 
-        /// <summary>予測結果の表を作る。reasonCount が正なら寄与の大きい順にその数だけ理由の列を足す。</summary>
+        /// <summary>
+        /// 予測結果の表を作る。reasonCount が正なら寄与の大きい順にその数だけ理由の列を足す。
+        /// rowNumbers があれば (主キーの列が無いとき) ID の列は行番号。labelOut でなければ分類は確率の列だけ。
+        /// </summary>
         public static Table OutputTable(LearningModel model, List<string> header, List<string[]> rows, List<double[]> xs,
             long reasonCount, double thres, bool appendRaw, string primaryColumn = null,
-            LearningModel oldModel = null, List<double[]> oldXs = null, double oldThres = 0.5, List<LearningModel> rowModels = null)
+            LearningModel oldModel = null, List<double[]> oldXs = null, double oldThres = 0.5, List<LearningModel> rowModels = null,
+            List<int> rowNumbers = null, bool labelOut = true)
         {
             int pi = string.IsNullOrEmpty(primaryColumn) ? -1 : header.IndexOf(primaryColumn);
             var cols = new List<string>();
@@ -27,10 +37,14 @@ namespace sodacore.Engine
             {
                 cols.Add(primaryColumn);
             }
-            cols.AddRange(ResultColumns(model, string.Empty));
+            else if (rowNumbers != null)
+            {
+                cols.Add("RowNo");
+            }
+            cols.AddRange(ResultColumns(model, string.Empty, labelOut));
             if (oldModel != null)
             {
-                cols.AddRange(ResultColumns(oldModel, "Old_"));
+                cols.AddRange(ResultColumns(oldModel, "Old_", labelOut));
             }
             for (int k = 0; k < reasonCount; k++)
             {
@@ -49,11 +63,15 @@ namespace sodacore.Engine
                 {
                     v.Add(r[pi]);
                 }
+                else if (rowNumbers != null)
+                {
+                    v.Add(rowNumbers[i].ToString(CultureInfo.InvariantCulture));
+                }
                 var m = rowModels != null ? rowModels[i] : model;
-                v.AddRange(ResultValues(m, xs[i], thres));
+                v.AddRange(ResultValues(m, xs[i], thres, labelOut));
                 if (oldModel != null)
                 {
-                    v.AddRange(ResultValues(oldModel, oldXs[i], oldThres));
+                    v.AddRange(ResultValues(oldModel, oldXs[i], oldThres, labelOut));
                 }
                 if (reasonCount > 0)
                 {
@@ -68,20 +86,23 @@ namespace sodacore.Engine
             return t;
         }
 
-        private static IEnumerable<string> ResultColumns(LearningModel model, string prefix)
+        /// <summary>予測の列: 予測値 (分類は labelOut のときだけ予測したクラス) と、分類はクラスごとの確率。</summary>
+        private static IEnumerable<string> ResultColumns(LearningModel model, string prefix, bool labelOut)
         {
-            yield return prefix + "Predicted_" + model.TargetName;
+            if (labelOut || !model.IsClassification)
+            {
+                yield return prefix + "Predicted_" + model.TargetName;
+            }
             if (model.IsClassification)
             {
-                var classes = model.Kind == ModelKind.Classify ? model.Classes.Take(1) : model.Classes;
-                foreach (var c in classes)
+                foreach (var c in model.Classes)
                 {
                     yield return prefix + "Probability_" + c;
                 }
             }
         }
 
-        private static IEnumerable<string> ResultValues(LearningModel model, double[] x, double thres)
+        private static IEnumerable<string> ResultValues(LearningModel model, double[] x, double thres, bool labelOut)
         {
             if (!model.IsClassification)
             {
@@ -89,13 +110,10 @@ namespace sodacore.Engine
                 yield break;
             }
             var p = model.Probabilities(x);
-            if (model.Kind == ModelKind.Classify)
+            if (labelOut)
             {
-                yield return p[0] >= thres ? model.Classes[0] : model.Classes[1];
-                yield return F(p[0]);
-                yield break;
+                yield return model.Kind == ModelKind.Classify ? (p[0] >= thres ? model.Classes[0] : model.Classes[1]) : model.Classes[Evaluator.ArgMax(p)];
             }
-            yield return model.Classes[Evaluator.ArgMax(p)];
             foreach (var v in p)
             {
                 yield return F(v);
@@ -162,6 +180,7 @@ namespace sodacore.Engine
             var valid = new List<string[]>();
             var invalid = new List<string[]>();
             var skip = new List<string[]>();
+            var validNumbers = new List<int>();
             foreach (var r in table.Rows)
             {
                 token.ThrowIfCancellationRequested();
@@ -172,6 +191,7 @@ namespace sodacore.Engine
                 else if (IsValid(model, r, idx) && (oldModel == null || IsValid(oldModel, r, oldIdx)))
                 {
                     valid.Add(r);
+                    validNumbers.Add(valid.Count + invalid.Count);
                 }
                 else
                 {
@@ -191,9 +211,12 @@ namespace sodacore.Engine
             var oldXs = oldModel == null ? null : valid.Select(r => oldModel.Encode(r, oldIdx)).ToList();
             double thres = threshold > 0 && threshold <= 1 ? threshold : 0.5;
             double oldThres = oldThreshold > 0 && oldThreshold <= 1 ? oldThreshold : 0.5;
-            bool appendRaw = (outputConfig & AppendRawData) != 0 || withReason;
+            bool appendRaw = (outputConfig & AppendRawData) != 0;
+            // ID の列: OmitID でなければ主キーの列、主キーの列を選ばなければ (空) 入力の行番号
+            bool omitId = (outputConfig & OmitID) != 0;
             var outTable = OutputTable(model, table.ColumnNames, valid, xs, withReason ? (reasonCount < 0 ? model.Features.Count : reasonCount) : 0, thres, appendRaw,
-                primaryColumn, oldModel, oldXs, oldThres);
+                omitId ? null : primaryColumn, oldModel, oldXs, oldThres, null, omitId || !string.IsNullOrEmpty(primaryColumn) ? null : validNumbers,
+                (outputConfig & LabelOut) != 0);
             var fmt = Evaluator.OutputFormat(validPath ?? string.Empty, format);
             if (!string.IsNullOrEmpty(validPath))
             {
