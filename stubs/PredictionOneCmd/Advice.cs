@@ -1,6 +1,6 @@
 // Stand-in for the external command-line tool PredictionOneCmd: the "advice" command. From the parameter file DaaRunParamBuilder
 // writes (model type, target, data files, metrics, top influences) it checks plain rules against the metrics and the training data
-// (few rows, low or suspiciously high accuracy, one dominant column, an imbalanced target, many missing values, few columns) and
+// (few rows, low, good or suspiciously high accuracy, one dominant column, an imbalanced target, many missing values, few columns) and
 // writes the advice JSON the GUI reads: { "<target>": { "Contents": [ { "id", "advice_ver", "message_values" } ], "ab_test_type": "" } }.
 using System;
 using System.Collections.Generic;
@@ -38,13 +38,18 @@ namespace PredictionOneCmd
 
             string metricName;
             double score = MainMetric(modelType, metrics, out metricName);
-            if (!double.IsNaN(score) && score < (modelType == "binary" ? 0.7 : modelType == "multi" ? 0.6 : 0.5))
+            double lowBound = modelType == "binary" ? 0.7 : modelType == "multi" ? 0.6 : 0.5;
+            if (!double.IsNaN(score) && score < lowBound)
             {
                 add("low_accuracy", new[] { metricName, Stat.Format(score) });
             }
             if (!double.IsNaN(score) && score >= 0.99)
             {
                 add("suspicious_accuracy", new[] { metricName, Stat.Format(score), influences.Count > 0 ? influences[0].Item1 : string.Empty });
+            }
+            else if (!double.IsNaN(score) && score >= lowBound)
+            {
+                add("good_accuracy", new[] { metricName, Stat.Format(score) });
             }
 
             double total = influences.Sum(x => Math.Abs(x.Item2));
