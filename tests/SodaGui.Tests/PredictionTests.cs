@@ -1,10 +1,14 @@
 using System;
+using System.Globalization;
 using System.IO;
 using System.Linq;
+using System.Text;
 using SodaCoreWrapper;
+using SodaGui.Constants;
 using SodaGui.Models;
 using SodaGui.Models.Overlay;
 using SodaGui.Utility;
+using SodaGui.ViewModels.Overlay;
 using Xunit;
 
 namespace SodaGui.Tests
@@ -123,6 +127,48 @@ namespace SodaGui.Tests
             var run = Assert.Single(Training.LoadTraining(project, training.TrainingPath).Predictions);
             Assert.Equal("april.csv", FileUtility.GetFileName(run.InputPredictionDataPath));
             Assert.Equal(exported, run.FilePath);
+        }
+
+        [Fact]
+        public void TimeSeries_AutoCreatedForecastFollowsTheData_AndAFileWithoutTheTimeColumnIsRefused()
+        {
+            // 日ごとの 150 行 (最後は 2024-05-29): 時系列設定ページで 1〜3 日先を選んで学習し、ホーム画面と同じく読み込む
+            var sb = new StringBuilder("day,sales\n");
+            for (int i = 0; i < 150; i++)
+            {
+                sb.AppendFormat(CultureInfo.InvariantCulture, "{0:yyyy-MM-dd},{1}\n", new DateTime(2024, 1, 1).AddDays(i), 50 + i + 5 * (i % 7));
+            }
+            var tm = NewTraining(project, "series", Write("series.csv", sb.ToString()), "sales", PredictionType.TimelinePrediction);
+            new TrainingTimelineSettingViewModel(tm) { PeriodTo = 3 }.NextCmd.Execute(null);
+            Assert.Equal(SodaGuiResult.Success, Run(tm));
+            var series = Training.LoadTraining(project, tm.TrainingPath);
+            Assert.True(series.LoadCoreObject());
+
+            // 自動で作る予測データ: データの最後の翌日から 3 日、予測のプレビュー (CreatePredictGraphPlots) が読む列 (0: 時刻, 1: 予測値)
+            var output = Path.Combine(TempFolder, "forecast.csv");
+            var auto = NewPrediction(string.Empty, false, false, string.Empty);
+            auto.IsAutoCreatePredictionFile = true;
+            using (var tokenSrc = new OperationTokenSource())
+            {
+                Assert.Null(model.PredictionEx(series, auto, output, tokenSrc, (v, st) => { }, false).Result.Item1);
+            }
+            SodaCoreWrapperUtility.ReadRawData(output, -1, out var headers, out var columns);
+            Assert.Equal("Predicted_sales", headers[1]);
+            Assert.Equal(new[] { "2024-05-30", "2024-05-31", "2024-06-01" }, columns[0]);
+            Assert.All(columns[1], v => Assert.InRange(double.Parse(v, CultureInfo.InvariantCulture), 150, 260));
+
+            // 時刻の列のないファイル: エンジンのメッセージで断られ、予測はしない
+            var noTime = Write("no_day.csv", "sales\n210\n215\n220\n225\n230\n235\n240\n245\n");
+            var refused = Path.Combine(TempFolder, "refused_series.csv");
+            using (var tokenSrc = new OperationTokenSource())
+            {
+                var ex = Assert.Throws<AggregateException>(() =>
+                    model.PredictionEx(series, NewPrediction(noTime, false, false, string.Empty), refused, tokenSrc, (v, st) => { }, false).Wait());
+                var core = Assert.IsType<SodaCoreException>(ex.InnerException);
+                Assert.Equal((int)SodaResult.SODA_E_COLUMN_NOT_FOUND, core.ErrorCode);
+                Assert.Contains("day", core.Message);
+            }
+            Assert.False(File.Exists(refused));
         }
     }
 }

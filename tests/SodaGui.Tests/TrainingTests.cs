@@ -256,6 +256,19 @@ namespace SodaGui.Tests
             Assert.Equal("date", loaded.TimelineTargetName);
             Assert.NotNull(loaded.Core.ModelEvaluationResultTimeRegression);
             Assert.True(loaded.GetEvaluationValue(EvaluationType.ErrorMean) > 0);
+
+            // 精度詳細の 1 日先の行: 誤差の中央値と中央値の誤差率は、評価出力の 1 時点先の行 (date, Timing, sales, Predicted) から
+            var detail = new ModelAccuracyDetailTimelineModel();
+            var metrics = detail.CreateTimelineRes3DList(loaded, out _, out _, out var timings, out _, out _, out _);
+            var row = detail.CreateTimelineResultColection(metrics, 0, timings)[0];
+            var oneAhead = File.ReadAllLines(Path.Combine(loaded.TrainingPath, Resources.IDS_Evaluation_OutputFileName)).Skip(1).Select(l => l.Split(','))
+                .Where(r => r[1] == "1").Select(r => new { Actual = double.Parse(r[2], CultureInfo.InvariantCulture), Predicted = double.Parse(r[3], CultureInfo.InvariantCulture) }).ToList();
+            Func<IEnumerable<double>, double> median = v => { var o = v.OrderBy(x => x).ToList(); return (o[(o.Count - 1) / 2] + o[o.Count / 2]) / 2; };
+            Assert.Equal(median(oneAhead.Select(e => Math.Abs(e.Predicted - e.Actual))), row.ErrorMedium, 9);
+            Assert.Equal(median(oneAhead.Select(e => Math.Abs((e.Predicted - e.Actual) / e.Actual))), row.ErrorRateMedium, 9);
+            // 時間の単位は時刻の列から: 日
+            Assert.Equal(PredPeriodUnit.Day, loaded.TimelinePeriodUnit);
+            Assert.Equal(string.Format(Resources.IDS_EvaluationResult_Timeline_TimingName, 1, Resources.IDS_TimelineEdit_PredPeriodUnit_Day), timings[0]);
         }
 
         [Fact]

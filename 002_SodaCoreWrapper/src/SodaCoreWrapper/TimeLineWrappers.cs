@@ -141,26 +141,23 @@ namespace SodaCoreWrapper
             return IF<sodacore.TLForecastDataPreprocessor_i>()->CanGenerateForcastingData(model == null ? null : (sodacore.LearningModel_i*)model.m_pIF);
         }
 
-        /// <summary>学習データの最後の値から予測データを作ります。失敗すれば errorInfo にエラー情報を返します (成功なら null)。</summary>
+        /// <summary>学習データの最後の値から予測データを作ります。失敗すればエンジンのエラー情報を付けて SodaCoreException を投げます (errorInfo は null)。</summary>
         public unsafe void GenerateForecastingData(LearningModelTimeRegressionWrapper model, PathStringWrapper outPath, out ErrorInfoWrapper errorInfo)
         {
             int rc = IF<sodacore.TLForecastDataPreprocessor_i>()->GenerateForecastingData(model == null ? null : (sodacore.LearningModel_i*)model.m_pIF,
                 PathStringWrapper.Str(outPath));
-            Check(rc, out errorInfo);
+            SodaError.Check(rc);
+            errorInfo = null;
         }
 
-        /// <summary>入力ファイルを時刻順の予測データにします。</summary>
+        /// <summary>入力ファイルを時刻順の予測データにします。失敗すればエンジンのエラー情報を付けて SodaCoreException を投げます (errorInfo は null)。</summary>
         public unsafe void PreprocessForecastingData(LearningModelTimeRegressionWrapper model, PathStringWrapper inPath, PathStringWrapper outPath,
             out ErrorInfoWrapper errorInfo)
         {
             int rc = IF<sodacore.TLForecastDataPreprocessor_i>()->PreprocessForecastingData(model == null ? null : (sodacore.LearningModel_i*)model.m_pIF,
                 PathStringWrapper.Str(inPath), PathStringWrapper.Str(outPath));
-            Check(rc, out errorInfo);
-        }
-
-        private static void Check(int rc, out ErrorInfoWrapper errorInfo)
-        {
-            errorInfo = rc < 0 ? SodaError.Create(rc).GetErrorInfo() : null;
+            SodaError.Check(rc);
+            errorInfo = null;
         }
     }
 

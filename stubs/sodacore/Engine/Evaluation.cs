@@ -262,7 +262,7 @@ namespace sodacore.Engine
         /// <summary>予測時点 (何時点先か)。</summary>
         [DataMember] public List<int> Timings { get; set; } = new List<int>();
 
-        [DataMember] public List<string> MetricNames { get; set; } = new List<string> { "RMSE", "MAE", "MedianAE", "R2" };
+        [DataMember] public List<string> MetricNames { get; set; } = new List<string> { "MedianAE", "MedianAERate", "MAE", "RMSE", "R2", "Coverage" };
 
         /// <summary>[系列][予測時点][指標]。</summary>
         [DataMember] public List<List<List<double>>> MetricMatrix { get; set; } = new List<List<List<double>>>();
@@ -574,7 +574,7 @@ namespace sodacore.Engine
                 TargetName = model.TargetName,
                 SeriesNames = new List<string> { model.TargetName },
                 TimeUnitInterval = 1,
-                TimeAtXisZero = string.IsNullOrEmpty(model.TimeColumn) ? "0" : ColumnAnalyzer.FromUnixTime(ev.Times[0]).ToString("yyyyMMdd", CultureInfo.InvariantCulture),
+                TimeAtXisZero = string.IsNullOrEmpty(model.TimeColumn) ? "0" : ColumnAnalyzer.FromUnixTime(ev.Times[0]).ToString(TimeSeries.TimeFormat(model.TimeUnitId, true), CultureInfo.InvariantCulture),
             };
             var target = new Plots();
             for (int i = 0; i < ev.Values.Count; i++)
@@ -618,15 +618,18 @@ namespace sodacore.Engine
                 }
                 var part = new RegressionEvalResult();
                 part.Compute(a, p);
-                matrix.Add(new List<double> { part.Rmse, part.Mae, part.MedianAe, part.R2 });
+                // 予測区間 (予測 ± 1.96 RMSE) とその中にある実際の値の割合 (カバー率)
+                double band = 1.96 * part.Rmse;
+                double coverage = a.Count > 0 ? (double)Enumerable.Range(0, a.Count).Count(i => Math.Abs(a[i] - p[i]) <= band) / a.Count : 0;
+                matrix.Add(new List<double> { part.MedianAe, part.MedianAeRate, part.Mae, part.Rmse, part.R2, coverage });
                 preds.Add(pl);
                 errs.Add(el);
                 var up = new Plots();
                 var lo = new Plots();
                 for (int i = 0; i < pl.X.Count; i++)
                 {
-                    up.Add(pl.X[i], pl.Y[i] + 1.96 * part.Rmse);
-                    lo.Add(pl.X[i], pl.Y[i] - 1.96 * part.Rmse);
+                    up.Add(pl.X[i], pl.Y[i] + band);
+                    lo.Add(pl.X[i], pl.Y[i] - band);
                 }
                 upper.Add(up);
                 lower.Add(lo);

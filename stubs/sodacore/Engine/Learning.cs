@@ -151,6 +151,11 @@ namespace sodacore.Engine
 
         [DataMember] public List<double> TailTimes { get; set; } = new List<double>();
 
+        /// <summary>系列全体 (学習と評価のデータ) の最後の値 (古い順) と時刻: 自動で作る予測データ。</summary>
+        [DataMember] public List<double> LastValues { get; set; } = new List<double>();
+
+        [DataMember] public List<double> LastTimes { get; set; } = new List<double>();
+
         /// <summary>学習に使ったデータ統計の保存形 (保存のときに作る)。</summary>
         [DataMember] public StatisticsRecord StatisticsRecord { get; set; }
 
@@ -505,6 +510,10 @@ namespace sodacore.Engine
             }
             model.TailValues = series.Values.Skip(n - model.Lags).ToList();
             model.TailTimes = series.Times.Skip(n - model.Lags).ToList();
+            // 統計計算に渡された系列情報があれば、その系列全体の最後 (なければ学習データの最後)
+            var whole = TimeLineForecastInfo.SeriesOf(stats)?.Get(model.TargetName).Series ?? series;
+            model.LastValues = whole.Values.Skip(whole.Values.Count - model.Lags).ToList();
+            model.LastTimes = whole.Times.Skip(whole.Times.Count - model.Lags).ToList();
             return model;
         }
 
@@ -646,6 +655,45 @@ namespace sodacore.Engine
             string.IsNullOrEmpty(timeColumn)
                 ? ((long)Math.Round(t)).ToString(System.Globalization.CultureInfo.InvariantCulture)
                 : ColumnAnalyzer.FromUnixTime(t).ToString("yyyy/MM/dd HH:mm:ss", System.Globalization.CultureInfo.InvariantCulture);
+
+        /// <summary>時間の単位 (SodaCoreWrapper.TimeUnitType) の時刻の書式: compact なら評価の時刻 0 の形 (yyyyMM など)、でなければ予測の出力の形 (yyyy-MM など)。</summary>
+        public static string TimeFormat(int unitId, bool compact)
+        {
+            switch (unitId)
+            {
+                case 1:
+                    return "yyyy";
+                case 2:
+                case 7:
+                    return compact ? "yyyyMM" : "yyyy-MM";
+                case 4:
+                    return compact ? "yyyyMMddHH" : "yyyy-MM-dd HH:mm";
+                case 5:
+                    return compact ? "yyyyMMddHHmm" : "yyyy-MM-dd HH:mm";
+                case 6:
+                    return compact ? "yyyyMMdd" : "yyyy-MM-dd HH:mm:ss";
+                default:
+                    return compact ? "yyyyMMdd" : "yyyy-MM-dd";
+            }
+        }
+
+        /// <summary>時刻 t から h 時点先の時刻: 間隔が年・月の単位なら暦で (その単位の数ずつ)、ほかは間隔 (秒) ずつ進める。</summary>
+        public static double AddSteps(double t, int h, double interval)
+        {
+            int unit;
+            long count;
+            ColumnAnalyzer.TimeUnitOf(new List<double> { 0, interval }, out unit, out count);
+            var d = ColumnAnalyzer.FromUnixTime(t);
+            switch (unit)
+            {
+                case 1:
+                    return ColumnAnalyzer.ToUnixTime(d.AddYears((int)(h * count)));
+                case 2:
+                    return ColumnAnalyzer.ToUnixTime(d.AddMonths((int)(h * count)));
+                default:
+                    return t + h * interval;
+            }
+        }
 
         public static TimeSeries Read(Table table, string timeColumn, string target)
         {

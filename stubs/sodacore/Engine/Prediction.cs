@@ -227,12 +227,19 @@ namespace sodacore.Engine
                 var msg = "Too few rows to forecast: " + values.Count;
                 throw new EngineException(ResultCodes.E_INSUFFICIENTDATA, msg, new ErrorInfo(ResultCodes.E_INSUFFICIENTDATA, msg).With("ColumnName", model.TargetName));
             }
-            var t = new Table(new[] { string.IsNullOrEmpty(model.TimeColumn) ? "RowNo" : model.TimeColumn, "Timing", "Predicted_" + model.TargetName });
+            // GUI の読む形: 時刻 (単位ごとの yyyy-MM-dd など), 予測値
+            var t = new Table(new[] { string.IsNullOrEmpty(model.TimeColumn) ? "RowNo" : model.TimeColumn, "Predicted_" + model.TargetName });
             int last = values.Count - 1;
             for (int h = model.HorizonFrom; h <= model.HorizonTo; h++)
             {
                 token.ThrowIfCancellationRequested();
-                t.Rows.Add(new[] { TimeSeries.TimeText(model.TimeColumn, times[last] + h * model.TimeUnitInterval), h.ToString(CultureInfo.InvariantCulture), F(model.Forecast(values, last, h)) });
+                double time = TimeSeries.AddSteps(times[last], h, model.TimeUnitInterval);
+                t.Rows.Add(new[]
+                {
+                    string.IsNullOrEmpty(model.TimeColumn) ? TimeSeries.TimeText(model.TimeColumn, time)
+                        : ColumnAnalyzer.FromUnixTime(time).ToString(TimeSeries.TimeFormat(model.TimeUnitId, false), CultureInfo.InvariantCulture),
+                    F(model.Forecast(values, last, h)),
+                });
             }
             if (!string.IsNullOrEmpty(outPath))
             {

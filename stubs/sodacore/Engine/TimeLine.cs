@@ -214,9 +214,9 @@ namespace sodacore.Engine
     public static class ForecastDataPreprocessor
     {
         public static bool CanGenerate(LearningModel model) =>
-            model != null && model.Kind == ModelKind.TimeRegression && model.TailValues.Count >= model.Lags && model.Lags > 0;
+            model != null && model.Kind == ModelKind.TimeRegression && model.LastValues.Count >= model.Lags && model.Lags > 0;
 
-        /// <summary>学習データの最後の値 (ラグに要る分) を予測用のファイルに書く。</summary>
+        /// <summary>系列全体の最後の値 (ラグに要る分) を予測用のファイルに書く。</summary>
         public static void Generate(LearningModel model, string outPath)
         {
             if (!CanGenerate(model))
@@ -224,10 +224,10 @@ namespace sodacore.Engine
                 throw new EngineException(ResultCodes.E_INVALIDPARAM, "The model is not a time-series model with its last values.");
             }
             var t = new Table(string.IsNullOrEmpty(model.TimeColumn) ? new[] { model.TargetName } : new[] { model.TimeColumn, model.TargetName });
-            for (int i = 0; i < model.TailValues.Count; i++)
+            for (int i = 0; i < model.LastValues.Count; i++)
             {
-                var v = model.TailValues[i].ToString("R", CultureInfo.InvariantCulture);
-                t.Rows.Add(string.IsNullOrEmpty(model.TimeColumn) ? new[] { v } : new[] { TimeSeries.TimeText(model.TimeColumn, model.TailTimes[i]), v });
+                var v = model.LastValues[i].ToString("R", CultureInfo.InvariantCulture);
+                t.Rows.Add(string.IsNullOrEmpty(model.TimeColumn) ? new[] { v } : new[] { TimeSeries.TimeText(model.TimeColumn, model.LastTimes[i]), v });
             }
             t.Write(outPath, Evaluator.OutputFormat(outPath, FileFormat.Unknown));
         }

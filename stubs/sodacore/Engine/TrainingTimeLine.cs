@@ -19,11 +19,14 @@ namespace sodacore.Engine
             }
         }
 
-        public static TimeLineForecastInfo Of(DataSetStats stats)
+        public static TimeLineForecastInfo Of(DataSetStats stats) => new TimeLineForecastInfo(SeriesOf(stats));
+
+        /// <summary>統計計算に渡された系列情報 (なければ null)。</summary>
+        public static SeriesColumnInfo SeriesOf(DataSetStats stats)
         {
             SeriesColumnInfo info;
             var path = stats?.DataSet?.Path;
-            return new TimeLineForecastInfo(path != null && registered.TryGetValue(path, out info) ? info : null);
+            return path != null && registered.TryGetValue(path, out info) ? info : null;
         }
 
         public TimeLineForecastInfo(SeriesColumnInfo info)

@@ -1,10 +1,13 @@
 using System;
 using System.Collections.Generic;
+using System.Collections.ObjectModel;
 using System.Linq;
 using System.Windows.Input;
 using SodaGui.Models;
+using SodaGui.Utility;
 using SodaGui.ViewModels.Bases;
 using SodaGui.ViewModels.Commands;
+using SodaGui.ViewModels.Items;
 
 namespace SodaGui.ViewModels.Overlay
 {
@@ -16,6 +19,9 @@ namespace SodaGui.ViewModels.Overlay
         private string timelineTargetName;
         private int periodFrom;
         private int periodTo;
+        private readonly TimelineModelEditSettingModel graphModel = new TimelineModelEditSettingModel();
+        /// <summary>データの最後の時刻</summary>
+        private DateTime lastTime;
 
         /// <summary>
         /// コンストラクタ
@@ -27,6 +33,7 @@ namespace SodaGui.ViewModels.Overlay
             timelineTargetName = TimelineColumnCandidates.Contains(tm.TimelineTargetName) ? tm.TimelineTargetName : TimelineColumnCandidates.FirstOrDefault();
             periodFrom = Math.Max(1, tm.TimelinePeriodFromValue);
             periodTo = Math.Max(periodFrom, tm.TimelinePeriodToValue);
+            LoadTimeline();
             NextCmd = new SimpleCommand(OnNext, p => !string.IsNullOrEmpty(TimelineTargetName) && PeriodFrom >= 1 && PeriodTo >= PeriodFrom);
             BackCmd = new SimpleCommand(p => GoBackEvent?.Invoke());
             CloseCmd = new SimpleCommand(p => CallCloseEvent());
@@ -40,8 +47,20 @@ namespace SodaGui.ViewModels.Overlay
         public string TimelineTargetName
         {
             get => timelineTargetName;
-            set => SetProperty(ref timelineTargetName, value);
+            set
+            {
+                if (SetProperty(ref timelineTargetName, value))
+                {
+                    LoadTimeline();
+                }
+            }
         }
+
+        /// <summary>予測する期間の始めの選択肢 (単位つき)</summary>
+        public ObservableCollection<ComboBoxItemContext> PredFromCmb { get; } = new ObservableCollection<ComboBoxItemContext>();
+
+        /// <summary>予測する期間の終わりの選択肢 (単位つき)</summary>
+        public ObservableCollection<ComboBoxItemContext> PredToCmb { get; } = new ObservableCollection<ComboBoxItemContext>();
 
         /// <summary>予測する期間の始め (何単位先から)</summary>
         public int PeriodFrom
@@ -68,14 +87,40 @@ namespace SodaGui.ViewModels.Overlay
             Training.TimelineTargetName = TimelineTargetName;
             Training.TimelinePeriodFromValue = PeriodFrom;
             Training.TimelinePeriodToValue = PeriodTo;
-            // 時刻の列で時系列データを読む (学習が予測系列と学習データを作る)
-            Training.InitializeTimelineData();
+            // 予測する期間: データの最後の時刻から From〜To 単位先
+            Training.TimelinePredStartTimeValue = ValueUtility.GetAddTimeUnitDate(Training.TimelinePeriodUnit, PeriodFrom, lastTime).ConvertTimeValue();
+            Training.TimelinePredEndTimeValue = ValueUtility.GetAddTimeUnitDate(Training.TimelinePeriodUnit, PeriodTo, lastTime).ConvertTimeValue();
             var column = Training.TrainingDatas.FirstOrDefault(td => td.Name == TimelineTargetName);
             if (column != null)
             {
                 column.IsUsed = true;
             }
             GoNextEvent?.Invoke();
+        }
+
+        /// <summary>
+        /// 時刻の列で時系列データを読み、時間の単位、データの最後の時刻、予測する期間の選択肢を得る
+        /// </summary>
+        private void LoadTimeline()
+        {
+            if (string.IsNullOrEmpty(TimelineTargetName))
+            {
+                return;
+            }
+            Training.TimelineTargetName = TimelineTargetName;
+            Training.InitializeTimelineData();
+            Training.TimelinePeriodUnit = graphModel.GetPeriodUnit(Training);
+
+            // 系列の時刻の統計と値 (学習は使う列の一覧から作り直す: TrainingProgressModel)
+            var core = Training.Core;
+            core.TimelineColumnListWrapper = core.CreateTimelineColumnList(core.TLAnalysisResult, Training.OrgColumnList);
+            var plots = new Dictionary<string, List<DateModel>>();
+            graphModel.CreateGraphPlots(plots, Training.TimelinePredSeriesName, Training, Training.TimelinePeriodUnit, out _, out _, out int maxForecastableLength, out long timeUnitInterval);
+            core.TimelineColumnListWrapper = null;
+            core.TLForecastSeriesColumnInfoWrapper = null;
+
+            lastTime = plots.Values.First().Last().DateTime;
+            graphModel.CreatePredPeriodCmb(PredFromCmb, PredToCmb, Training.TimelinePeriodUnit, graphModel.CreateAllPredperiodList((int)timeUnitInterval, maxForecastableLength));
         }
     }
 }
