@@ -486,11 +486,11 @@ namespace sodacore
             return part == 0 ? s.Title : part == 1 ? s.Description : part == 2 ? s.Targets : s.Params;
         }
 
-        public int FindMatchedFileIndex(string path, bool prediction)
+        public int FindMatchedFileIndex(string path, bool prediction, LearningModel_i* model)
         {
             try
             {
-                return O.FindMatchedFileIndex(path, prediction);
+                return O.FindMatchedFileIndex(path, prediction, (Native.Target(model) as LearningModel)?.TargetName ?? string.Empty);
             }
             catch (Exception e)
             {

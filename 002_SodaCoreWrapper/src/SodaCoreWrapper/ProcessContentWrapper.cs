@@ -100,10 +100,11 @@ namespace SodaCoreWrapper
         private static string Escape(string s) => (s ?? string.Empty).Replace("\\", "\\\\").Replace("\"", "\\\"");
 
         /// <summary>そのファイルが入力ファイルのどれに合うか。合わなければ -1。</summary>
-        public unsafe int FindMatchedFileIndex(PathStringWrapper path) => Content->FindMatchedFileIndex(path.GetStr(), false);
+        public unsafe int FindMatchedFileIndex(PathStringWrapper path) => Content->FindMatchedFileIndex(path.GetStr(), false, null);
 
         /// <summary>予測のファイル (目的変数がなくてよい) が入力ファイルのどれに合うか。合わなければ -1。</summary>
-        public unsafe int FindMatchedFileIndexForPrediction(LearningModelWrapper model, PathStringWrapper path) => Content->FindMatchedFileIndex(path.GetStr(), true);
+        public unsafe int FindMatchedFileIndexForPrediction(LearningModelWrapper model, PathStringWrapper path) =>
+            Content->FindMatchedFileIndex(path.GetStr(), true, model == null ? null : (sodacore.LearningModel_i*)model.m_pIF);
 
         /// <summary>別の入力ファイルにこの手順を施し、outputPath に書き出します。flags は PluginRunFlagIDs (予測では目的変数の列がなくてよい)。</summary>
         public unsafe AsyncApiTaskWrapper ProcessAsync(PathStringListWrapper inputPaths, PathStringWrapper outputPath, uint flags)
