@@ -58,7 +58,18 @@ namespace sodacore
         public Column_i* GetTargetColumn() => Native.New<Column_i>(O.Target);
         public string GetTargetValue() => O.TargetValue;
         public DataSetConcatInfo_i* GetDataSetConcatInfo() => Native.New<DataSetConcatInfo_i>(O.ConcatInfo);
-        public void SetDataSetConcatInfo(DataSetConcatInfo_i* info) => O.ConcatInfo = (ConcatInfo)Native.Target(info);
+
+        /// <summary>組み立て方をモデルのものにし、表 0 の目的変数の列に印をつける (予測の結合ではその列がなくてよい)。</summary>
+        public void SetDataSetConcatInfo(DataSetConcatInfo_i* info)
+        {
+            var o = O;
+            o.ConcatInfo = (ConcatInfo)Native.Target(info);
+            var target = o.ConcatInfo?.Tables.FirstOrDefault()?.Columns.FirstOrDefault(c => c.Name == o.Target?.Name);
+            if (target != null)
+            {
+                target.Usage = 1;
+            }
+        }
     }
 
     public unsafe partial struct DataSetConcatInfo_i
