@@ -194,18 +194,18 @@ namespace sodacore
             O.OldModel = (LearningModel)Native.Target(oldModel);
         }
 
-        /// <summary>新旧モデルの列をそろえた予測データを作る。limit が正ならその行数まで。失敗なら ErrorInfo を返す (成功なら null)。</summary>
-        public ErrorInfo_i* BuildMuxedDataSet(int limit)
+        /// <summary>新旧モデルの列をそろえた予測データを作る。limit が正ならその行数まで。作れなければ失敗の結果コード (info は知らせ、なければ null)。</summary>
+        public int BuildMuxedDataSet(int limit, ErrorInfo_i** info)
         {
+            *info = null;
             try
             {
                 O.Result = DataSetMuxer.ForPrediction(O.Path, O.Model, O.OldModel, limit);
-                return null;
+                return ResultCodes.S_OK;
             }
             catch (Exception e)
             {
-                ErrorInfo.Fail(e);
-                return Native.New<ErrorInfo_i>(ErrorInfo.Last);
+                return ErrorInfo.Fail(e);
             }
         }
 

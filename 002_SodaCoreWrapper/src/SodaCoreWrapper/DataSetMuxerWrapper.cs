@@ -112,7 +112,7 @@ namespace SodaCoreWrapper
                 model == null ? null : (sodacore.LearningModel_i*)model.m_pIF, oldModel == null ? null : (sodacore.LearningModel_i*)oldModel.m_pIF);
         }
 
-        /// <summary>予測データを作ります。失敗したときはそのエラー情報を返します (成功なら null)。</summary>
+        /// <summary>予測データを作ります。作れなければ SodaCoreException、知らせがあればそのエラー情報を返します (なければ null)。</summary>
         public unsafe ErrorInfoWrapper BuildMuxedDataSet(ProcessInfoWrapper procInfo)
         {
             return BuildMuxedDataSet(0, procInfo);
@@ -121,7 +121,8 @@ namespace SodaCoreWrapper
         /// <summary>先頭の limitCount 行だけで予測データを作ります (プレビュー)。</summary>
         public unsafe ErrorInfoWrapper BuildMuxedDataSet(int limitCount, ProcessInfoWrapper procInfo)
         {
-            var p = IF<sodacore.DataSetPredictMuxer_i>()->BuildMuxedDataSet(limitCount);
+            sodacore.ErrorInfo_i* p;
+            SodaError.Check(IF<sodacore.DataSetPredictMuxer_i>()->BuildMuxedDataSet(limitCount, &p));
             return p == null ? null : new ErrorInfoWrapper(p);
         }
 

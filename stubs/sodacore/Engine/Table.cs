@@ -42,13 +42,14 @@ namespace sodacore.Engine
         /// <summary>列の値をすべて取り出す。</summary>
         public List<string> ColumnValues(int index) => Rows.Select(r => r[index]).ToList();
 
-        /// <summary>拡張子からファイル形式を決める (.tsv は TSV、.csv と .txt は CSV)。</summary>
+        /// <summary>拡張子からファイル形式を決める (.tsv は TSV、.csv と .txt と拡張子のないものは CSV)。</summary>
         public static FileFormat FormatOf(string path)
         {
             switch ((System.IO.Path.GetExtension(path) ?? string.Empty).ToLowerInvariant())
             {
             case ".csv":
             case ".txt":
+            case "":
                 return FileFormat.Csv;
             case ".tsv":
                 return FileFormat.Tsv;
