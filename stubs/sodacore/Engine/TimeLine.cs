@@ -68,12 +68,15 @@ namespace sodacore.Engine
             return new ColumnList(cols, org.SourcePath);
         }
 
-        /// <summary>予測系列にできる列: 時刻と目的変数以外の数値の列で、値が limit 個以下のもの。</summary>
+        /// <summary>
+        /// 予測系列にできる列: 時刻と目的変数以外で、値の種類が 20 以下の列 (TimelineModelEditSettingModel.GetPredSeriesCollection と同じ)。
+        /// 行が limit 個を超える列は除く。
+        /// </summary>
         public ColumnList SelectableSeries(ColumnList list, long limit)
         {
             return new ColumnList(list.Columns.Where(c => c.Name != TimeColumn && c.Name != Target
-                && (c.Type == ColumnType.Integer || c.Type == ColumnType.Real)
-                && (c.Stats == null || limit <= 0 || c.Stats.TotalNum <= limit)), list.SourcePath);
+                && c.Stats != null && c.Stats.UniqueNum <= 20
+                && (limit <= 0 || c.Stats.TotalNum <= limit)), list.SourcePath);
         }
 
         /// <summary>予測のデータに要る列 (用途 2〜4)。</summary>
