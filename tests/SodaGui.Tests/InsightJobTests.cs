@@ -99,6 +99,8 @@ namespace SodaGui.Tests
             var insight = CreateLikeTheWizard(project, 60, "date");
             Assert.Equal(new[] { "date", "x", "noise", "shop", "y" }, insight.TrainingDatas.Select(td => td.Name));
             Assert.Equal(60, insight.TrainingDataRowCount);
+            // 時間軸の設定ページが示す系列は、値が 20 種類以下の shop (x は値が多く、y は目的変数)
+            Assert.Equal(new[] { "shop" }, insight.TlInfoCtx.GetSeriesCandidateColumnList(null).ToList().Select(c => c.GetColumnName().ToString()));
 
             using (var ctx = NewRunCtx(insight))
             {

@@ -1,10 +1,14 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using SodaCoreWrapper;
+using SodaGui.Constants;
 using SodaGui.Models;
 using SodaGui.Models.Overlay;
+using SodaGui.Models.Overlay.Dataset.Custom;
 using SodaGui.Utility;
+using SodaGui.ViewModels.Overlay;
 using Xunit;
 
 namespace SodaGui.Tests
@@ -30,6 +34,18 @@ namespace SodaGui.Tests
             return Write(name, string.Concat(rows.Select(f => (withX ? f[0] + "," + f[1] : f[0]) + "," + f[2] + "\n")));
         }
 
+        /// <summary>CSV ファイル source の選んだ列だけのファイル name。</summary>
+        private string Pick(string source, string name, params int[] columns) =>
+            Write(name, string.Concat(File.ReadAllLines(source).Select(l => string.Join(",", columns.Select(c => l.Split(',')[c])) + "\n")));
+
+        /// <summary>予測 (Predicted_y) が "labelled-" + name の y と合う行の数。</summary>
+        private int Agreeing(string[][] rows, string name)
+        {
+            int pred = Array.IndexOf(rows[0], "Predicted_y");
+            var expected = File.ReadAllLines(Path.Combine(TempFolder, "labelled-" + name)).Skip(1).Select(l => l.Split(',')[3]);
+            return rows.Skip(1).Select(r => r[pred]).Zip(expected, (a, b) => a == b).Count(ok => ok);
+        }
+
         private Prediction NewPrediction(string inputPath, bool withReasons, bool addOriginal, string primaryColumn)
         {
             var now = DateTime.Now;
@@ -48,12 +64,12 @@ namespace SodaGui.Tests
             };
         }
 
-        private string[][] Predict(Prediction p, string outputPath)
+        private string[][] Predict(Prediction p, string outputPath, Training tm = null)
         {
             var progress = 0.0;
             using (var tokenSrc = new OperationTokenSource())
             {
-                var result = model.PredictionEx(training, p, outputPath, tokenSrc, (v, s) => progress = v, false).Result;
+                var result = model.PredictionEx(tm ?? training, p, outputPath, tokenSrc, (v, s) => progress = v, false).Result;
                 Assert.Null(result.Item1);
             }
             Assert.Equal(100.0, progress);
@@ -123,6 +139,124 @@ namespace SodaGui.Tests
             var run = Assert.Single(Training.LoadTraining(project, training.TrainingPath).Predictions);
             Assert.Equal("april.csv", FileUtility.GetFileName(run.InputPredictionDataPath));
             Assert.Equal(exported, run.FilePath);
+        }
+
+        /// <summary>
+        /// データセットから学習したモデル: 予測ウィザードのデータセットのページ (PredictionDatasetFileSelectViewModel と
+        /// CustomAnotherFileSelectViewModel) がファイルを入力に割り当て、データセットの処理を予測用に施したファイルから予測する。
+        /// </summary>
+        [Fact]
+        public void DatasetModel_PredictsFromTheFileTheDataSetsProcessRanOn()
+        {
+            var source = WriteSeparable("set.csv", 0, 150);
+            var manager = new CustomWizardModel().CreateCustomModeManager(SettingManager.CultureName);
+            var read = new CustomReadFileModel();
+            var builder = read.CreateContentBuilder(manager);
+            Assert.True(read.RegisterFileList(manager, builder, new List<ProcessInputFileWrapper> { read.CrateCoreFileFormat(manager, source) }));
+            var dt = new CustomWizardModel().CreateDataset(NewProject("sets", ModelListItemType.Dataset));
+            dt.DatasetSourcePathList.Add(source);
+            dt.Save();
+            using (var token = new OperationTokenSource())
+            {
+                Assert.True(new CustomBuildDatasetModel().BuildDatasetProcess(builder, dt.DatasetPath, token));
+            }
+            Assert.True(dt.LoadCoreObject());
+            // 学習ウィザード (データセットから作成): データセットの設定を読み、設定ページで目的変数 y を選ぶ
+            var tm = NewTraining(project, "from-set", dt.DatasetOutputPath, "y");
+            tm.ReadDatasetSettingData(dt);
+            tm.PredictionType = PredictionType.BinaryClassification;
+            Assert.Equal(SodaGuiResult.Success, Run(tm));
+            var loaded = Training.LoadTraining(project, tm.TrainingPath);
+            Assert.True(loaded.LoadCoreObject());
+            Assert.True(loaded.IsCreateFromDataset);
+            loaded.BaseDataset = dt; // ホーム画面が元のデータセットを結びつける
+
+            var select = new CustomAnotherFileSelectModel();
+            var content = dt.ProcessContentWrap;
+            var input = Input("set-new.csv", 500, 25);
+            int index;
+            Assert.True(select.CheckInputFileMatching(content, input, loaded.UsingLeaningModel, true, out index));
+            Assert.Equal(0, index);
+            // 処理の要る列 x のないファイルは割り当てられない
+            Assert.False(select.CheckInputFileMatching(content, Input("set-no-x.csv", 500, 5, withX: false), loaded.UsingLeaningModel, true, out index));
+
+            // 「次へ」: データセットの処理を予測として施す (PredictionDatasetFileSelectViewModel.OnNext)
+            var processed = Path.Combine(FileUtility.GetCoreWorkPath(), "DatasetPredictionOutput.csv");
+            var task = content.ProcessAsync(PathStringListWrapper.FromStringList(new List<string> { input }), PathStringWrapper.FromString(processed), 4u);
+            while (task.WaitFor(1000u) == IAsyncTaskProxy.WaitResult.WaitTimeOut)
+            {
+            }
+            task.Join();
+
+            var rows = Predict(NewPrediction(processed, false, true, "id"), Path.Combine(TempFolder, "set-predicted.csv"), loaded);
+            Assert.Equal(26, rows.Length);
+            Assert.Equal(File.ReadAllLines(input).Skip(1).Select(l => l.Split(',')[0]), rows.Skip(1).Select(r => r[0]));
+            Assert.InRange(Agreeing(rows, "set-new.csv"), 23, 25);
+        }
+
+        /// <summary>
+        /// データ結合したモデル: 予測ウィザードのデータ結合ページ (PredictionDataCombineViewModel) と同じく、目的変数のない基のファイルと
+        /// 結合するファイルを学習のときの表に入れ、進捗ページのモデルが結合して予測する。
+        /// </summary>
+        [Fact]
+        public void CombinedModel_JoinsTheNewFilesLikeTheTrainingAndPredicts()
+        {
+            var labelled = WriteSeparable("labelled-c.csv", 0, 150);
+            var tm = NewTraining(project, "combined", Pick(labelled, "c-base.csv", 0, 2, 3), "y");
+            var page = new TrainingDataConbiningViewModel(tm, null);
+            page.DropCmd.Execute(new[] { Pick(labelled, "c-sub.csv", 0, 1) });
+            page.NextCmd.Execute(null);
+            tm.PredictionTargetName = "y";
+            tm.TrainingDatas.ForEach(td => td.IsUsed = td.Name != "id");
+            SetAutoEvaluation(tm);
+            Assert.Equal(SodaGuiResult.Success, Run(tm));
+            var loaded = Training.LoadTraining(project, tm.TrainingPath);
+            Assert.True(loaded.LoadCoreObject());
+
+            var newBase = Input("c-new.csv", 500, 25, withX: false);
+            var newLabelled = Path.Combine(TempFolder, "labelled-c-new.csv");
+            loaded.Core.InitDatasetPredictionProc();
+            var join = loaded.Core.DatasetPredictPreprocWrap;
+            join.Initialize(loaded.Core.DataSetStatistics.GetDataSetConcatInfo());
+            join.AddDataSetToTable(0, join.CreateDataSet(PathStringWrapper.FromString(newBase)));
+            var sub = join.CreateDataSet(PathStringWrapper.FromString(Pick(newLabelled, "c-new-sub.csv", 0, 1)));
+            Assert.Equal(new[] { 1L }, join.FindCompatibleTableIndexes(sub).ToList());
+            Assert.True(join.IsCompatibleTable(1, sub));
+            join.AddDataSetToTable(1, sub);
+            // 結合のキー id のないファイルはどの表にも入らない
+            Assert.Empty(join.FindCompatibleTableIndexes(join.CreateDataSet(PathStringWrapper.FromString(Pick(newLabelled, "c-no-key.csv", 1)))).ToList());
+
+            var p = NewPrediction(newBase, false, true, "id");
+            p.DataCombineBasePredictFilePath = newBase;
+            var rows = Predict(p, Path.Combine(TempFolder, "c-predicted.csv"), loaded);
+            Assert.Equal(26, rows.Length);
+            Assert.Equal("id", rows[0][0]);
+            Assert.Contains("x", rows[0]);
+            // 予測は結合した x による (学習データの規則どおり)
+            Assert.InRange(Agreeing(rows, "c-new.csv"), 23, 25);
+        }
+
+        /// <summary>更新したモデル: 元のモデルの予測を並べて (IsAddOldModelRes) 予測する。</summary>
+        [Fact]
+        public void UpdatedModel_PredictsWithTheOldModelsResultsBeside()
+        {
+            var update = new Training(project) { IsModelUpdateModel = true, ModelUpdateOldTraining = training, IsUseOldLearningData = false };
+            var data = WriteSeparable("update.csv", 150, 150);
+            Assert.True(update.Create(project, "updated", string.Empty, data));
+            Assert.True(update.LoadTrainingDataForModelUpdate(data));
+            SetAutoEvaluation(update);
+            Assert.Equal(SodaGuiResult.Success, Run(update));
+            var loaded = Training.LoadTraining(project, update.TrainingPath);
+            Assert.True(loaded.LoadCoreObject());
+            loaded.ModelUpdateOldTraining = training; // ホーム画面で更新モデルを選ぶと (ModelSettingModel)
+
+            var p = NewPrediction(Input("u-new.csv", 500, 25), false, false, string.Empty);
+            p.IsAddOldModelRes = true;
+            var rows = Predict(p, Path.Combine(TempFolder, "u-predicted.csv"), loaded);
+
+            Assert.Equal(26, rows.Length);
+            Assert.Contains("Predicted_y", rows[0]);
+            Assert.Contains("Old_Predicted_y", rows[0]);
         }
     }
 }
