@@ -171,7 +171,7 @@ namespace sodacore
         public string GetColumnName() => O.Name;
         public int GetColumnType() => (int)O.Type;
 
-        /// <summary>型を変える (None はエンジンに任せる: 推定した型のまま)。値がその型に合わなければ E_TYPE_MISMATCH。</summary>
+        /// <summary>型を変える (None はカテゴリ: 値が許せば文字列、許さなければ推定した型)。値がその型に合わなければ E_TYPE_MISMATCH。</summary>
         public int SetColumnType(int type)
         {
             if (type != (int)ColumnType.None && !O.IsCompatible((ColumnType)type))
@@ -179,7 +179,7 @@ namespace sodacore
                 return ErrorInfo.Fail(new EngineException(ResultCodes.E_TYPE_MISMATCH,
                     $"The column '{O.Name}' cannot be of type {(ColumnType)type}."));
             }
-            O.Type = type == (int)ColumnType.None ? O.InferredType : (ColumnType)type;
+            O.Type = type != (int)ColumnType.None ? (ColumnType)type : O.IsCompatible(ColumnType.String) ? ColumnType.String : O.InferredType;
             return ResultCodes.S_OK;
         }
 

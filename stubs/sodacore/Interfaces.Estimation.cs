@@ -16,7 +16,7 @@ namespace sodacore
 
         public DataSetPreproc_i* CreateDataSetJoiner() => Native.New<DataSetPreproc_i>(new DataSetJoiner());
 
-        /// <summary>結合したデータの学習に使う列 (結合後の学習データの列)。</summary>
+        /// <summary>結合したデータの学習に使う列 (学習設定が使う列と、横結合した表の列)。</summary>
         public int CalcTrainColumnListForJoindData(DataSetPreproc_i* joiner, ColumnList_i** list)
         {
             try
@@ -26,7 +26,7 @@ namespace sodacore
                 {
                     throw new EngineException(ResultCodes.E_INVALIDSTATE, "The joined data set has not been built.");
                 }
-                *list = Native.New<ColumnList_i>(new ColumnList(j.Train.Columns, j.Train.Path));
+                *list = Native.New<ColumnList_i>(new ColumnList(j.TrainColumns(), j.Train.Path));
                 return ResultCodes.S_OK;
             }
             catch (Exception e)
@@ -149,9 +149,21 @@ namespace sodacore
             }));
         }
 
-        public MuxDataSet_i* GetTrainDataSet() => Native.New<MuxDataSet_i>(O.Train);
+        public int GetTrainDataSet(MuxDataSet_i** ds) => Built(O.Train, ds);
 
-        public MuxDataSet_i* GetEvalDataSet() => Native.New<MuxDataSet_i>(O.Eval);
+        public int GetEvalDataSet(MuxDataSet_i** ds) => Built(O.Eval, ds);
+
+        /// <summary>組み立てたデータ。組み立てていない (失敗した) ならその SodaResult を返し、エラー情報を残す。</summary>
+        private int Built(DataSet data, MuxDataSet_i** ds)
+        {
+            *ds = Native.New<MuxDataSet_i>(data);
+            if (data != null)
+            {
+                return ResultCodes.S_OK;
+            }
+            ErrorInfo.Last = O.BuildError ?? new ErrorInfo(ResultCodes.E_INVALIDSTATE, "The muxed data set has not been built.");
+            return ErrorInfo.Last.Code;
+        }
 
         public MuxDataSet_i* GetUnextractedSourceDataSet() => Native.New<MuxDataSet_i>(O.Source);
 
@@ -167,6 +179,10 @@ namespace sodacore
                     throw new EngineException(ResultCodes.E_INVALIDSTATE, "The muxer is not initialized.");
                 }
                 var list = new ColumnList(O.Source.Columns, O.Source.Path);
+                if (!string.IsNullOrEmpty(targetName) && list.ByName(targetName) == null)
+                {
+                    throw new EngineException(ResultCodes.E_MUX_NO_TARGET_IN_NEW_DATA, "The new data has no target column: " + targetName);
+                }
                 Column t;
                 ColumnList s, d;
                 new Project().DiscriminateColumns(list, list.ByName(targetName), out t, out s, out d);
@@ -217,9 +233,10 @@ namespace sodacore
         private IntPtr self;
         private DataSetJoiner O => (DataSetJoiner)Native.Target(self);
 
-        public AsyncApiTask_i* BuildJoinedDataSetAsync(ProcessInfo_i* procInfo)
+        public AsyncApiTask_i* BuildJoinedDataSetAsync(LearningConfigInfo_i* config, ProcessInfo_i* procInfo)
         {
             var j = O;
+            j.Config = (LearningConfig)Native.Target(config);
             return Native.New<AsyncApiTask_i>(ProgressTracker.Track(procInfo, new ApiTask(t =>
             {
                 j.Build(t.Token);

@@ -58,14 +58,20 @@ namespace SodaCoreWrapper
             return new AsyncApiTaskWrapper(Muxer->BuildMuxedDataSetAsync());
         }
 
+        /// <summary>学習用のデータ。組み立てに失敗していれば SodaCoreException。</summary>
         public unsafe MuxDataSetWrapper GetTrainDataSet()
         {
-            return Wrap(Muxer->GetTrainDataSet());
+            sodacore.MuxDataSet_i* p;
+            SodaError.Check(Muxer->GetTrainDataSet(&p));
+            return Wrap(p);
         }
 
+        /// <summary>評価用のデータ。組み立てに失敗していれば SodaCoreException。</summary>
         public unsafe MuxDataSetWrapper GetEvalDataSet()
         {
-            return Wrap(Muxer->GetEvalDataSet());
+            sodacore.MuxDataSet_i* p;
+            SodaError.Check(Muxer->GetEvalDataSet(&p));
+            return Wrap(p);
         }
 
         /// <summary>振り分ける前のデータ。</summary>
@@ -144,7 +150,8 @@ namespace SodaCoreWrapper
         /// <summary>結合したデータセットを作ります。通知は登録済みのリスナーに届きます。</summary>
         public unsafe AsyncApiTaskWrapper BuildJoinedDataSetAsync(LearningConfigInfoWrapper config, ProcessInfoWrapper procInfo, NotificationListenerWrapper sink)
         {
-            return new AsyncApiTaskWrapper(Joiner->BuildJoinedDataSetAsync(procInfo == null ? null : (sodacore.ProcessInfo_i*)procInfo.m_pIF));
+            return new AsyncApiTaskWrapper(Joiner->BuildJoinedDataSetAsync(config == null ? null : (sodacore.LearningConfigInfo_i*)config.m_pIF,
+                procInfo == null ? null : (sodacore.ProcessInfo_i*)procInfo.m_pIF));
         }
 
         public unsafe LearningConfigInfoWrapper CreateLearningConfigInfoFromCurrentConfig(int kFold)

@@ -41,6 +41,9 @@ namespace sodacore.Engine
         public const int E_LICENSE_NOT_ACTIVATED = -2147483502;
         public const int E_INVALID_LICENSE_KEY = -2147483498;
         public const int E_NETWORK_COULD_NOT_CONNECT = -2147483485;
+        public const int E_MUX_AUTOPICK_NO_TRAIN_DATA = -2147483436;
+        public const int E_MUX_AUTOPICK_NO_EVAL_DATA = -2147483435;
+        public const int E_MUX_NO_TARGET_IN_NEW_DATA = -2147483433;
     }
 
     /// <summary>エンジン処理の失敗。</summary>

@@ -122,6 +122,9 @@ namespace sodacore.Engine
 
         public DataSet Eval { get; private set; }
 
+        /// <summary>最後の組み立てが失敗したときのエラー情報 (成功なら null)。</summary>
+        public ErrorInfo BuildError { get; private set; }
+
         public void Initialize(string newDataPath, string oldDataPath, LearningModel oldModel, int strategy)
         {
             NewDataPath = newDataPath;
@@ -153,11 +156,22 @@ namespace sodacore.Engine
             return Properties.Values.TryGetValue(key, out v) ? v : null;
         }
 
+        /// <summary>組み立ての失敗を記録して、その例外を返す。</summary>
+        private EngineException Fail(int code, string message)
+        {
+            var e = new EngineException(code, message);
+            BuildError = e.Info;
+            return e;
+        }
+
         public void Build(int limit)
         {
+            Train = null;
+            Eval = null;
+            BuildError = null;
             if (Source == null)
             {
-                throw new EngineException(ResultCodes.E_INVALIDSTATE, "The muxer is not initialized.");
+                throw Fail(ResultCodes.E_INVALIDSTATE, "The muxer is not initialized.");
             }
             var table = Source.Table;
             var cols = Selected != null ? Selected.Columns.Select(c => c.Name).Where(n => table.IndexOf(n) >= 0).ToList() : table.ColumnNames.ToList();
@@ -191,6 +205,14 @@ namespace sodacore.Engine
                     }
                     (!double.IsNaN(v) && v >= threshold ? eval : train).Rows.Add(idx.Select(i => r[i]).ToArray());
                 }
+                if (train.RowCount == 0)
+                {
+                    throw Fail(ResultCodes.E_MUX_AUTOPICK_NO_TRAIN_DATA, "No rows are left for training before the evaluation range of " + judge + ".");
+                }
+                if (eval.RowCount == 0)
+                {
+                    throw Fail(ResultCodes.E_MUX_AUTOPICK_NO_EVAL_DATA, "No rows are in the evaluation range of " + judge + ".");
+                }
             }
             else
             {
@@ -204,7 +226,7 @@ namespace sodacore.Engine
             }
             if (train.RowCount == 0)
             {
-                throw new EngineException(ResultCodes.E_INSUFFICIENTDATA, "No rows are left for training.");
+                throw Fail(ResultCodes.E_INSUFFICIENTDATA, "No rows are left for training.");
             }
             Train = new DataSet(train);
             Eval = new DataSet(eval, ColumnAnalyzer.Analyze(eval.RowCount > 0 ? eval : train));
@@ -272,6 +294,22 @@ namespace sodacore.Engine
         public DataSet Eval { get; private set; }
 
         public string FirstDataPath => Info.SourceTables.SelectMany(t => t.DataSets).Select(d => d.Path).FirstOrDefault();
+
+        /// <summary>結合に渡された学習設定。</summary>
+        public LearningConfig Config { get; set; }
+
+        /// <summary>
+        /// 結合したデータの学習に使う列: 最初の表の列は学習設定の列のうち学習に使えるもの (値が 1 種類しかない列や ID のような列は除く)、
+        /// 横結合した表の列はすべて。
+        /// </summary>
+        public List<Column> TrainColumns()
+        {
+            var baseNames = new HashSet<string>(Info.Tables.Count > 0 ? Info.Tables[0].Columns.Select(c => c.Name) : Enumerable.Empty<string>());
+            Column target;
+            ColumnList used, discriminated;
+            new Project().DiscriminateColumns(Config?.Columns ?? new ColumnList(Train.Columns), null, out target, out used, out discriminated);
+            return Train.Columns.Where(c => !baseNames.Contains(c.Name) || used.ByName(c.Name) != null).ToList();
+        }
 
         /// <summary>表 i の元データを縦につないだもの。</summary>
         private Table Stack(int i)

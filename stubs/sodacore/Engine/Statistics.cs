@@ -155,6 +155,8 @@ namespace sodacore.Engine
                 }
                 var c = sel.Clone();
                 c.Id = i;
+                // 日付として学習した列は、学習の読み手 (GUI) には日時の列
+                c.Type = c.Type == ColumnType.Date ? ColumnType.DateTime : c.Type;
                 c.Stats = ColumnAnalyzer.Compute(ds.Table.ColumnValues(i), c.Type);
                 c.Attributes = ColumnAnalyzer.AttributesOf(c);
                 c.LearnabilityTypes = ColumnAnalyzer.LearnabilityOf(c);
