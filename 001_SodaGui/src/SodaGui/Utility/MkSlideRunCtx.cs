@@ -82,8 +82,12 @@ namespace SodaGui.Utility
             files.LearningModelPath = modelDir.LearningModelPath;
             files.AdviceJsonPath = modelDir.AdviceJsonPath;
             files.UserSelectedEvalType = tm.EvalDataPolisy.GetStringExpression();
-            files.EvalDataPickingCondition = tm.EvalDataPolisy == SodaCoreWrapper.DataProcPolicyIDs.RangePickingEvalData
-                ? string.Format("{0}: {1} - {2}", tm.EvaluationRangeColumnname, tm.RangeEvalParamMin, tm.RangeEvalParamMax) : string.Empty;
+            // 評価データの範囲は設定詳細 (ModelSettingDetailViewModel) と同じ文: 数値ならその値以上、日時ならその時刻以降
+            bool isDataOrder = tm.EvaluationRangeType == SodaCoreWrapper.TimeUnitType.DATAORDER;
+            files.EvalDataPickingCondition = tm.EvalDataPolisy == SodaCoreWrapper.DataProcPolicyIDs.RangePickingEvalData && tm.EvaluationRange != null
+                ? string.Format(isDataOrder ? Properties.Resources.IDS_TrainingSetting_ItemRangeText_Format : Properties.Resources.IDS_TrainingSetting_ItemRangeText_DateFormat,
+                    tm.EvaluationRangeColumnname, isDataOrder ? tm.EvaluationRange.ToString() : DateTimeOffset.FromUnixTimeSeconds((long)tm.EvaluationRange).LocalDateTime.ToString())
+                : string.Empty;
             files.IsCreatedFromDataset = tm.IsCreateFromDataset;
 
             var detail = param.DetailInfo;

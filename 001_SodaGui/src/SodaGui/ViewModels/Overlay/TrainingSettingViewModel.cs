@@ -8,6 +8,7 @@ using SodaGui.Properties;
 using SodaGui.Utility;
 using SodaGui.ViewModels.Bases;
 using SodaGui.ViewModels.Commands;
+using SodaGui.ViewModels.Items;
 
 namespace SodaGui.ViewModels.Overlay
 {
@@ -58,6 +59,9 @@ namespace SodaGui.ViewModels.Overlay
 
         /// <summary>列の一覧 (使う、型)</summary>
         public ObservableCollection<TrainingData> TrainingDataItems { get; private set; }
+
+        /// <summary>表に出す列 (型の選択肢は TrainingDataItem が列の値に合う型だけにする)</summary>
+        public List<TrainingDataItem> TrainingDataRows => TrainingDataItems.Select((td, i) => new TrainingDataItem(td, i)).ToList();
 
         public List<string> TargetCandidates { get; private set; }
         public List<PredictionType> PredictionTypes { get; private set; }
@@ -141,6 +145,13 @@ namespace SodaGui.ViewModels.Overlay
             Training.PredictionTargetIndex = TrainingDataItems.First(td => td.Name == PredictionTargetName).Index;
             Training.PredictionType = PredictionType;
             Training.TrainingDatas = TrainingDataItems.ToList();
+            if (PredictionType == PredictionType.BinaryClassification && !IsModelUpdate)
+            {
+                // 正例の値は設定詳細と同じ規則 (ModelSettingDetailModel.GetPredictionValueBinary が選ぶ値)
+                string ratio;
+                var positive = new ModelSettingDetailModel().GetPredictionValueBinary(TrainingDataItems.First(td => td.Name == PredictionTargetName), out ratio).FirstOrDefault(item => item.IsChecked);
+                Training.PredictionTargetValue = positive?.Value as string ?? string.Empty;
+            }
             return true;
         }
 
@@ -200,6 +211,7 @@ namespace SodaGui.ViewModels.Overlay
             }
             TrainingDataItems = new ObservableCollection<TrainingData>(TrainingDataItems);
             NotifyPropertyChanged(nameof(TrainingDataItems));
+            NotifyPropertyChanged(nameof(TrainingDataRows));
         }
     }
 }

@@ -181,6 +181,7 @@ namespace SodaGui.ViewModels.Overlay
             {
                 training.PredictionTargetName = copySource.PredictionTargetName;
             }
+            TrainingCopyEvaluation.Carry(copySource, training);
             if (doAutoTransitionDataCombinePage && copySource.IsUseDataCombine)
             {
                 ShowDataCombine();
@@ -243,6 +244,10 @@ namespace SodaGui.ViewModels.Overlay
         private void ShowEvaluationFileSelect()
         {
             var vm = new EvaluationFileSelectViewModel(training);
+            if (copySource != null)
+            {
+                TrainingCopyEvaluation.Preselect(vm, copySource);
+            }
             vm.GoBackEvent = () => ShowSetting(training.IsModelUpdateModel);
             vm.LearningStart = p => ShowProgress();
             ShowPage(new EvaluationFileSelectView(), vm, TrainingWizardPhase.Setting);

@@ -330,7 +330,7 @@ namespace SodaGui.ViewModels.Overlay
                                         VerticalAlignment.Center,
                                         HorizontalAlignment.Center);
         }
-        private void OnRangeDecision()
+        internal void OnRangeDecision()
         {
 
             var value = this.Training.EvaluationRange;
