@@ -43,7 +43,15 @@ namespace SodaGui.Tests
         [Fact]
         public void RunTraining_SavesTheModelWithItsEvaluation_AndItLoadsBack()
         {
-            var tm = NewTraining(project, "first", WriteSeparable("train.csv", 0, 300), "y");
+            // 数で書いた区分 plan と日付の列 day を足す
+            string data = WriteSeparable("train.csv", 0, 300);
+            File.WriteAllLines(data, File.ReadAllLines(data).Select((l, i) => i == 0 ? l + ",plan,day"
+                : l + "," + (i % 3) + "," + new DateTime(2024, 1, 1).AddDays(i).ToString("yyyy-MM-dd", CultureInfo.InvariantCulture)));
+            var tm = NewTraining(project, "first", data, "y");
+            // 学習設定ページ (TrainingSettingViewModel): plan はカテゴリにする。予測対象の正例の値は設定詳細と同じ yes (少ない方の値)
+            tm.TrainingDatas.Single(td => td.Name == "plan").DataType = TrainingDataType.String;
+            Assert.True(new TrainingSettingViewModel(tm, null, false) { PredictionTargetName = "y" }.ApplyToTraining(out _));
+            Assert.Equal("yes", tm.PredictionTargetValue);
 
             Assert.Equal(SodaGuiResult.Success, Run(tm));
 
@@ -60,6 +68,11 @@ namespace SodaGui.Tests
             Assert.True(loaded.GetEvaluationValue(EvaluationType.Accuracy) > 0.8);
             Assert.True(loaded.GetEvaluationValue(EvaluationType.AUC) > 0.8);
             Assert.Equal(loaded.GetEvaluationValue(EvaluationType.AUC), listedAuc, 6);
+            // 読み込んだモデルの列の型と正例の値は選んだとおり、正例は設定詳細 (ModelSettingDetailModel) が選ぶ値
+            Assert.Equal(TrainingDataType.String, loaded.TrainingDatas.Single(td => td.Name == "plan").DataType);
+            Assert.Equal(TrainingDataType.Date, loaded.TrainingDatas.Single(td => td.Name == "day").DataType);
+            Assert.Equal("yes", loaded.PredictionTargetValue);
+            Assert.Equal("yes", new ModelSettingDetailModel().GetPredictionValueBinary(loaded.TrainingDatas[loaded.PredictionTargetIndex], out _).Single(i => i.IsChecked).Value);
 
             // 学習の後に作ったアドバイス (ModelAccuracyAdviceModel が読むファイル) は、そのモデルの AUC を引く
             // (ModelAccuracyAdviceModel 自体は WPF の型を持つ AccuracyAdviceItem を作るので Mono では動かない)
@@ -78,7 +91,7 @@ namespace SodaGui.Tests
 
             // 影響度の一覧 (ModelInfluenceDetailViewModel): カテゴリの列 color も学習に使われて順位を持つ
             var effectiveness = new InfluenceManager().GetEffectiveness(loaded, string.Empty, 0);
-            Assert.Equal(new[] { "color", "x" }, effectiveness.Select(e => e.Name).OrderBy(n => n));
+            Assert.Equal(new[] { "color", "day", "plan", "x" }, effectiveness.Select(e => e.Name).OrderBy(n => n));
             Assert.Equal("x", effectiveness.OrderBy(e => e.Rank).First().Name);
         }
 
@@ -217,6 +230,7 @@ namespace SodaGui.Tests
             var loaded = Training.LoadTraining(project, tm.TrainingPath);
             Assert.True(loaded.LoadCoreObject());
             Assert.True(loaded.IsUseDataCombine);
+            Assert.False(loaded.TrainingDatas.Single(td => td.Name == "id").IsUsed);
             Assert.True(loaded.GetEvaluationValue(EvaluationType.Accuracy) > 0.8);
 
             // 読み込んだモデルの結合の形 (結合タブとモデルのコピーが読むもの)
@@ -283,6 +297,54 @@ namespace SodaGui.Tests
             Assert.Equal("y", imported.BasicSettings.PredictionTargetName);
             Assert.Equal(expected, imported.BasicSettings.ColumnInfoList.Select(c => new { c.Name, c.IsUse, c.Type }).ToList());
             Assert.Same(imported, TrainingSettingManager.GetCurrentSettings());
+        }
+
+        [Fact]
+        public void RangeEvaluation_LeavingNoTrainingRows_IsRefusedWithTheRangeMessage()
+        {
+            var tm = NewTraining(project, "range", WriteSeparable("train.csv", 0, 100), "y");
+            StartWithRange(tm, "x", -1.0);
+
+            var ex = Assert.Throws<SodaCoreException>(() => Run(tm));
+            Assert.Equal(ErrorDef.SODA_RET_ERROR_EVALUATION_RANGE_INSUFFICIENT_TRAIN_DATA, ex.ErrorCode);
+            // 学習ウィザードのエラー表示 (TrainingWizardViewModel.ShowError) の文
+            Assert.Equal(Resources.IDS_EvalRange_Error_AutopickNoTrainData, SodaCoreWrapperUtility.GetSodaRetErrorMsgOnTrain(ex.ErrorCode, out _, out _, out _, null));
+        }
+
+        [Fact]
+        public void CopiedModel_StartsFromTheSourcesEvaluationRange_AndEvaluatesOnTheSameRows()
+        {
+            var source = NewTraining(project, "source", WriteSeparable("train.csv", 0, 200), "y");
+            StartWithRange(source, "x", 8.0);
+            Assert.Equal(SodaGuiResult.Success, Run(source));
+            var loaded = Training.LoadTraining(project, source.TrainingPath);
+
+            // コピー作成 (TrainingWizardViewModel.StartCopy): 元の学習データの新しい学習に評価の選び方を引き継ぎ、評価データ選択ページはその範囲を選んでおく
+            var copy = NewTraining(project, "copy", loaded.OriginalTrainingDataPath, "y");
+            TrainingCopyEvaluation.Carry(loaded, copy);
+            var page = new EvaluationFileSelectViewModel(copy);
+            TrainingCopyEvaluation.Preselect(page, loaded);
+            Assert.True(page.IsItemRangeSelectCheck && page.IsLearningStartEnable);
+            Assert.Equal(string.Format(Resources.IDS_TrainingSetting_ItemRangeText_Format, "x", 8.0), page.EvaluationRangeText);
+            page.LearningStartCmd.Execute(null);
+            Assert.Equal(SodaGuiResult.Success, Run(copy));
+
+            var copied = Training.LoadTraining(project, copy.TrainingPath);
+            Assert.True(copied.IsCreatedByCopyNew);
+            Assert.Equal(DataProcPolicyIDs.RangePickingEvalData, copied.EvalDataPolisy);
+            Func<Training, string[]> evalRows = t => File.ReadAllLines(Path.Combine(t.TrainingPath, Training.Evalution_DataName + ".csv"));
+            Assert.Equal(evalRows(source), evalRows(copy));
+        }
+
+        /// <summary>評価データ選択ページで範囲 (列の値が from 以上の行を評価に) を選んで学習を始める。範囲は EvaluationRangeSelectViewModel の決定と同じく学習に入る。</summary>
+        private static void StartWithRange(Training tm, string column, double from)
+        {
+            tm.EvaluationRange = from;
+            tm.EvaluationRangeType = TimeUnitType.DATAORDER;
+            tm.EvaluationRangeColumnname = column;
+            var page = new EvaluationFileSelectViewModel(tm);
+            page.SelectChangedCmd.Execute(EvaluationFileSelectType.ItemRange);
+            page.LearningStartCmd.Execute(null);
         }
     }
 }
