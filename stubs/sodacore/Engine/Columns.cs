@@ -169,9 +169,10 @@ namespace sodacore.Engine
             return false;
         }
 
-        public static double ToUnixTime(DateTime dt) => (dt - new DateTime(1970, 1, 1, 0, 0, 0, DateTimeKind.Utc)).TotalSeconds;
+        /// <summary>データの日時 (その土地の時刻) の UNIX 時刻。GUI も UNIX 時刻をその土地の時刻で読み書きする (LocalDateTime, new DateTimeOffset(dt))。</summary>
+        public static double ToUnixTime(DateTime dt) => (DateTime.SpecifyKind(dt, DateTimeKind.Local).ToUniversalTime() - new DateTime(1970, 1, 1, 0, 0, 0, DateTimeKind.Utc)).TotalSeconds;
 
-        public static DateTime FromUnixTime(double t) => new DateTime(1970, 1, 1, 0, 0, 0, DateTimeKind.Utc).AddSeconds(t);
+        public static DateTime FromUnixTime(double t) => new DateTime(1970, 1, 1, 0, 0, 0, DateTimeKind.Utc).AddSeconds(t).ToLocalTime();
 
         /// <summary>処理コンテンツ (カスタムモード・テンプレートウィザード) の列の型: 日付の列は DATE。</summary>
         public static ColumnType ContentType(ColumnType type) => type == ColumnType.DateTime ? ColumnType.Date : type;

@@ -677,7 +677,7 @@ namespace sodacore.Engine
             }
         }
 
-        /// <summary>時刻 t から h 時点先の時刻: 間隔が年・月の単位なら暦で (その単位の数ずつ)、ほかは間隔 (秒) ずつ進める。</summary>
+        /// <summary>時刻 t から h 時点先の時刻: 間隔が年・月・週・日の単位なら暦で (その単位の数ずつ)、ほかは間隔 (秒) ずつ進める。</summary>
         public static double AddSteps(double t, int h, double interval)
         {
             int unit;
@@ -690,6 +690,10 @@ namespace sodacore.Engine
                     return ColumnAnalyzer.ToUnixTime(d.AddYears((int)(h * count)));
                 case 2:
                     return ColumnAnalyzer.ToUnixTime(d.AddMonths((int)(h * count)));
+                case 20:
+                    return ColumnAnalyzer.ToUnixTime(d.AddDays(7 * h * count));
+                case 3:
+                    return ColumnAnalyzer.ToUnixTime(d.AddDays(h * count));
                 default:
                     return t + h * interval;
             }
