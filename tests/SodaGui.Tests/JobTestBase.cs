@@ -105,6 +105,19 @@ namespace SodaGui.Tests
             return loaded;
         }
 
+        /// <summary>モデル更新のウィザードと同じく、元のモデル old を新しいデータで (元の学習データは使わずに) 学習して、ホーム画面と同じく読み込む。</summary>
+        protected static Training UpdateAndLoad(Project project, string name, Training old, string dataPath)
+        {
+            var update = new Training(project) { IsModelUpdateModel = true, ModelUpdateOldTraining = old, IsUseOldLearningData = false };
+            Assert.True(update.Create(project, name, string.Empty, dataPath));
+            Assert.True(update.LoadTrainingDataForModelUpdate(dataPath));
+            SetAutoEvaluation(update);
+            Assert.Equal(SodaGuiResult.Success, Run(update));
+            var loaded = Training.LoadTraining(project, update.TrainingPath);
+            Assert.True(loaded.LoadCoreObject());
+            return loaded;
+        }
+
         /// <summary>作業フォルダの中のプロジェクト (フォルダ)</summary>
         protected static Project NewProject(string name, ModelListItemType type = ModelListItemType.Training)
         {

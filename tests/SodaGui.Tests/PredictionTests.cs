@@ -293,14 +293,7 @@ namespace SodaGui.Tests
         [Fact]
         public void UpdatedModel_PredictsWithTheOldModelsResultsBeside()
         {
-            var update = new Training(project) { IsModelUpdateModel = true, ModelUpdateOldTraining = training, IsUseOldLearningData = false };
-            var data = WriteSeparable("update.csv", 150, 150);
-            Assert.True(update.Create(project, "updated", string.Empty, data));
-            Assert.True(update.LoadTrainingDataForModelUpdate(data));
-            SetAutoEvaluation(update);
-            Assert.Equal(SodaGuiResult.Success, Run(update));
-            var loaded = Training.LoadTraining(project, update.TrainingPath);
-            Assert.True(loaded.LoadCoreObject());
+            var loaded = UpdateAndLoad(project, "updated", training, WriteSeparable("update.csv", 150, 150));
             loaded.ModelUpdateOldTraining = training; // ホーム画面で更新モデルを選ぶと (ModelSettingModel)
 
             var p = NewPrediction(Input("u-new.csv", 500, 25), false, false, string.Empty);

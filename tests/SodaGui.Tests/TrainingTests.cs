@@ -201,19 +201,8 @@ namespace SodaGui.Tests
             // その元の行列は評価データの行を数え、対角の割合がそのモデルの正解率
             Func<string, int, string> multi = (name, from) => Write(name, "x,z,y\n" + string.Concat(Enumerable.Range(from, 240).Select(i =>
                 string.Format(CultureInfo.InvariantCulture, "{0},{1},{2}\n", (i * 37 % 90) / 10.0, i % 5, (i * 37 % 90) < 30 ? "low" : (i * 37 % 90) < 60 ? "mid" : "high"))));
-            var mltUpdate = new Training(project)
-            {
-                IsModelUpdateModel = true,
-                ModelUpdateOldTraining = TrainAndLoad(project, "mlt", multi("multi.csv", 0), "y", PredictionType.MultiClassification),
-                IsUseOldLearningData = false,
-            };
-            string mltData = multi("multi-new.csv", 240);
-            Assert.True(mltUpdate.Create(project, "mlt-updated", string.Empty, mltData));
-            Assert.True(mltUpdate.LoadTrainingDataForModelUpdate(mltData));
-            SetAutoEvaluation(mltUpdate);
-            Assert.Equal(SodaGuiResult.Success, Run(mltUpdate));
-            var mltCompared = Training.LoadTraining(project, mltUpdate.TrainingPath);
-            Assert.True(mltCompared.LoadCoreObject());
+            var mltCompared = UpdateAndLoad(project, "mlt-updated",
+                TrainAndLoad(project, "mlt", multi("multi.csv", 0), "y", PredictionType.MultiClassification), multi("multi-new.csv", 240));
             int mltRows = File.ReadAllLines(Path.Combine(mltCompared.TrainingPath, Training.Evalution_DataName + ".csv")).Length - 1;
             var comparation = mltCompared.Core.ModelComparationResultWrapper;
             foreach (var eval in new[] { comparation.GetOldModelEvaluationResult(), comparation.GetNewModelEvaluationResult() })
