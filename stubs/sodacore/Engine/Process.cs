@@ -224,9 +224,15 @@ namespace sodacore.Engine
             }
         }
 
-        /// <summary>予測のときになくてよい列 (目的変数)。目的変数が決まっていなければ、欠けた 1 列をそれとみなす。</summary>
-        private List<string> Optional(List<string> missing) =>
-            TargetColumn.Length > 0 ? missing.Where(c => c == TargetColumn).ToList() : (missing.Count == 1 ? missing.ToList() : new List<string>());
+        /// <summary>
+        /// 予測のときになくてよい列 (目的変数: モデルの目的変数 target、なければこの手順の目的変数)。
+        /// どちらも決まっていなければ、欠けた 1 列をそれとみなす。
+        /// </summary>
+        private List<string> Optional(List<string> missing, string target = "")
+        {
+            string name = target.Length > 0 ? target : TargetColumn;
+            return name.Length > 0 ? missing.Where(c => c == name).ToList() : (missing.Count == 1 ? missing.ToList() : new List<string>());
+        }
 
         /// <summary>そのファイルの列が入力ファイルのどれに合うか。合わなければ -1。prediction なら目的変数 (モデルの目的変数 target があればその列) はなくてよい。</summary>
         public int FindMatchedFileIndex(string path, bool prediction, string target = "")
@@ -236,7 +242,7 @@ namespace sodacore.Engine
             {
                 var have = ProcessRunner.Convert(table, Inputs[i].Format).ColumnNames;
                 var missing = Inputs[i].Columns.Where(c => !have.Contains(c)).ToList();
-                if (missing.Count == 0 || (prediction && (target.Length > 0 ? missing.All(c => c == target) : Optional(missing).Count == missing.Count)))
+                if (missing.Count == 0 || (prediction && Optional(missing, target).Count == missing.Count))
                 {
                     return i;
                 }
