@@ -150,6 +150,11 @@ namespace SodaGui.Tests
             var run = Assert.Single(Training.LoadTraining(project, training.TrainingPath).Predictions);
             Assert.Equal("april.csv", FileUtility.GetFileName(run.InputPredictionDataPath));
             Assert.Equal(exported, run.FilePath);
+
+            // 履歴の結果を同じファイルへもう一度保存しても、結果は消えない
+            var before = File.ReadAllText(exported);
+            Assert.True(model.ExportPredictionResultFile(training, run, exported));
+            Assert.Equal(before, File.ReadAllText(exported));
         }
 
         [Fact]

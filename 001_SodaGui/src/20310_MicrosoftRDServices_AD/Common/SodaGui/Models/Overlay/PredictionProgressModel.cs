@@ -892,6 +892,11 @@ namespace SodaGui.Models.Overlay
                     return false;
                 }
 
+                if (string.Equals(Path.GetFullPath(srcFilePath), Path.GetFullPath(dstFilePath), StringComparison.OrdinalIgnoreCase))
+                {
+                    return File.Exists(srcFilePath);
+                }
+
                 if (File.Exists(dstFilePath))
                 {
                     File.Delete(dstFilePath);
