@@ -188,7 +188,7 @@ namespace SodaGui.ViewModels
             {
                 try
                 {
-                    var singleColumns = LoadJson(insightPath).SelectTokens("$.univariate_insights..single_columns");
+                    var singleColumns = LoadJson(insightPath).SelectTokens("$.univariate_insights..single_columns[*]");
                     if (singleColumns != null)
                     {
                         if (logModel.Columns == null)
