@@ -32,8 +32,8 @@ namespace SodaGui.Utility
 
             var bmpsDiv = new List<System.Drawing.Bitmap>();
             var elementHeight = element.ActualHeight;
-            var divCount = (int)(elementHeight / divHeight) + 1;
-            var remainder = (int)(elementHeight % divHeight);
+            var divCount = (int)System.Math.Ceiling((int)elementHeight / divHeight);
+            var remainder = (int)elementHeight - (int)(divHeight * (divCount - 1));
             for (int i = 0; i < divCount; i++)
             {
                 Rect bounds = VisualTreeHelper.GetDescendantBounds(element);
@@ -55,8 +55,12 @@ namespace SodaGui.Utility
                     BitmapEncoder encoder = new BmpBitmapEncoder();
                     encoder.Frames.Add(BitmapFrame.Create(bmp));
                     encoder.Save(stream);
-                    System.Drawing.Bitmap chartPng = new System.Drawing.Bitmap(stream);
-                    bmpsDiv.Add(chartPng);
+                    stream.Position = 0;
+                    using (var source = new System.Drawing.Bitmap(stream))
+                    {
+                        System.Drawing.Bitmap chartPng = new System.Drawing.Bitmap(source);
+                        bmpsDiv.Add(chartPng);
+                    }
                 }
             }
 
