@@ -306,7 +306,7 @@ namespace SodaGui.ViewModels.Overlay
                     canSend = () =>
                     {
                         var isRequiredScale = questionnaire.IsRequiredFiled;
-                        var isSelectedScale = questionnaire.IsRequiredFiled && (ScaleChoice.None <= SelectedScale && SelectedScale <= ScaleChoice.Unknown);
+                        var isSelectedScale = questionnaire.IsRequiredFiled && (ScaleChoice.None < SelectedScale && SelectedScale <= ScaleChoice.Unknown);
                         var isRequiredFreeEntry = questionnaire.FreeEntry?.IsRequiredFiled ?? false;
                         var isEnteredMessage = isRequiredFreeEntry && !string.IsNullOrWhiteSpace(FreeEntryMessage);
 
