@@ -209,6 +209,7 @@ namespace SodaGui.Views.Behaviors
                     try
                     {
                         var result = System.Windows.DragDrop.DoDragDrop(lv, lv.SelectedItems, DragDropEffects.Move);
+                        IsDragStartCurrentLVItem = false;
 
                         switch (result)
                         {
