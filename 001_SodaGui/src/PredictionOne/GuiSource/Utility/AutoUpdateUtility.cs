@@ -161,12 +161,12 @@ namespace SodaGui.Utility
             }
 
             // スキーマを除去 + @でSplit
-            envList1 = sourceProxyInfo.Split(proto, StringSplitOptions.None);
-            string urlInfo = envList1[1].Split('@').Last();
+            envList1 = sourceProxyInfo.Split(new[] { "://" }, 2, StringSplitOptions.None);
+            string urlInfo = envList1.Last().Split('@').Last();
 
             // URLのみにした文字列を復元
             sep2[0] = string.Format("{0}{1}", "@", urlInfo);
-            envList2 = envList1[1].Split(sep2, StringSplitOptions.None);
+            envList2 = envList1.Last().Split(sep2, StringSplitOptions.None);
 
             string proxyInfoURL = string.Format("{0}{1}", proto[0], urlInfo);
 
