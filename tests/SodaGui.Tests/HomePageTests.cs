@@ -50,6 +50,8 @@ namespace SodaGui.Tests
             var reloaded = Project.Load(first.ProjectPath);
             Assert.Equal("renamed", reloaded.Name);
             Assert.Equal("about", reloaded.Description);
+            // 保存し直しても作成日時はそのまま (フォルダの並びが読む)
+            Assert.Equal(first.CreateTime.ToString("yyyy/MM/dd HH:mm:ss.fff"), reloaded.CreateTime.ToString("yyyy/MM/dd HH:mm:ss.fff"));
 
             var tm = TrainModel(first, "moved");
             var oldPath = tm.TrainingPath;

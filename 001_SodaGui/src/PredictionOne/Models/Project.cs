@@ -507,7 +507,7 @@ namespace SodaGui.Models
                 updateTime.InnerText = now.ToString("yyyy/MM/dd HH:mm:ss.fff");
                 root.AppendChild(updateTime);
                 XmlElement createTime = xmlDoc.CreateElement(ElmName_CreateTime);
-                createTime.InnerText = now.ToString("yyyy/MM/dd HH:mm:ss.fff");
+                createTime.InnerText = (CreateTime == default(DateTime) ? now : CreateTime).ToString("yyyy/MM/dd HH:mm:ss.fff");
                 root.AppendChild(createTime);
                 XmlElement projectIndex = xmlDoc.CreateElement(ElmName_ProjectIndex);
                 projectIndex.InnerText = ProjectIndex.ToString();
