@@ -255,6 +255,7 @@ namespace SodaGui.ViewModels.Overlay.Dataset.Custom
         /// <param name="pathList">ファイルパスリスト</param>
         private async void CreateTab(List<string> pathList)
         {
+            bool isAddedToInputList = false;
             try
             {
                 //待機スピナー表示
@@ -266,6 +267,7 @@ namespace SodaGui.ViewModels.Overlay.Dataset.Custom
                 overlayVM.ShowOverlay(view, viewmodel, VerticalAlignment.Center, HorizontalAlignment.Center, null, Visibility.Visible);
 
                 List<ProcessInputFileWrapper> addFileList = new List<ProcessInputFileWrapper>();
+                List<string> failedPathList = new List<string>();
 
                 System.Collections.Generic.List<System.Tuple<System.Collections.ObjectModel.ObservableCollection<DispColumnItem>, ProcessInputFileWrapper, ProcessNamedDatasetWrapper>> tabItemList = new List<Tuple<ObservableCollection<DispColumnItem>, ProcessInputFileWrapper, ProcessNamedDatasetWrapper>>();
                 
@@ -281,8 +283,10 @@ namespace SodaGui.ViewModels.Overlay.Dataset.Custom
                             if (target != null)
                             {
                                 addFileList.Add(target);
+                                continue;
                             }
                         }
+                        failedPathList.Add(path);
                     }
 
 
@@ -325,12 +329,18 @@ namespace SodaGui.ViewModels.Overlay.Dataset.Custom
                     SelectedTabIndex = TabItems.IndexOf(item);
                 }
                 addFileList.ForEach(file => { ProcessInputFileList.Add(file); });
+                isAddedToInputList = true;
+                failedPathList.ForEach(failedPath => { this.Dataset.DatasetSourcePathList.RemoveAt(this.Dataset.DatasetSourcePathList.LastIndexOf(failedPath)); });
                 IsExistReadFile = ProcessInputFileList.Any();
                 IsVerticalJoin = Model.IsVerticalJoin(Manager, ProcessInputFileList);
                 OverlayOnOverlayViewModel.Instance.CloseOverlay();
             }
             catch (Exception e)
             {
+                if (!isAddedToInputList)
+                {
+                    pathList.ForEach(path => { this.Dataset.DatasetSourcePathList.RemoveAt(this.Dataset.DatasetSourcePathList.LastIndexOf(path)); });
+                }
                 string msg = Resources.IDS_Custom_FileRead_ErrorMsg;
                 MsgBoxPresenter.ShowOverlayMessageBox("IDS_Custom_FileRead_ErrorMsg", null, msg,
                     (state, param) =>
