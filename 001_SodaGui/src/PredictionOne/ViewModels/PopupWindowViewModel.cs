@@ -209,7 +209,7 @@ namespace SodaGui.ViewModels {
 		}
 
 		private void ClosePopup() {
-			foreach (object window in OwnerWindow.OwnedWindows) {
+			foreach (object window in (OwnerWindow ?? Application.Current.MainWindow).OwnedWindows) {
 				if (window is Window) {
 					Window w = (Window)window;
 					if (w.Title == popupTitle) {
