@@ -129,6 +129,7 @@ namespace SodaGui.Models.Overlay.Dataset
                 List<string> targetList = new List<string>();
                 targetList.Add(selectedTarget);
                 colWrap.SetSelectedColumns(CoreStringListWrapper.FromStringList(targetList));
+                isSucceeded = true;
             }
             catch (Exception e)
             {
@@ -152,6 +153,7 @@ namespace SodaGui.Models.Overlay.Dataset
                 });
                 targetList.Add(selectedTarget);
                 colWrap.SetSelectedColumns(CoreStringListWrapper.FromStringList(targetList));
+                isSucceeded = true;
             }
             catch (Exception e)
             {
