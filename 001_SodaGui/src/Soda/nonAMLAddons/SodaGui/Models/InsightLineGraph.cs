@@ -133,7 +133,7 @@ namespace SodaGui.Models
                     LineSeriesCollection.Add(predaSeries);
                     Labels = labels;
                     var min = double.Parse(values.Min().ToString());
-                    MinValueY = Math.Min(0, min);
+                    MinValueY = i == 0 ? Math.Min(0, min) : Math.Min(MinValueY, min);
 
                     var legend = new LegendItem
                     {
