@@ -440,7 +440,7 @@ namespace SodaGui.ViewModels.Items
             {
                 bool isEmpty = false;
 
-                if (this.LearnObjectBase != null && !(string.IsNullOrEmpty(this.LearnObjectBase.Description)))
+                if (this.LearnObjectBase == null || string.IsNullOrEmpty(this.LearnObjectBase.Description))
                 {
                     isEmpty = true;
                 }
