@@ -115,6 +115,14 @@ namespace SodaGui.Tests
             Assert.False(File.Exists(Path.Combine(insight.TrainingPath, "mkinsight_param.json")));
             Assert.Empty(Directory.GetDirectories(insight.TrainingPath));
 
+            // insight.xml の壊れたインサイトがあっても、ほかのインサイトは一覧に出る
+            var broken = Directory.CreateDirectory(Path.Combine(project.ProjectPath, "broken")).FullName;
+            foreach (var file in Directory.GetFiles(insight.TrainingPath))
+            {
+                File.Copy(file, Path.Combine(broken, Path.GetFileName(file)));
+            }
+            File.WriteAllText(Path.Combine(broken, DataInsight.InfoFileName), "<Insight>");
+
             var found = DataInsight.Load(project, project.ProjectPath).Single();
             Assert.Equal("sales", found.Name);
             Assert.Equal(insight.TrainingPath, found.TrainingPath);

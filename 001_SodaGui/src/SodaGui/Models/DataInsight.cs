@@ -393,7 +393,10 @@ namespace SodaGui.Models
                 {
                     DataInsight _item = LoadTraining(project, i);
 
-                    items.Add(_item);
+                    if (_item != null)
+                    {
+                        items.Add(_item);
+                    }
                 }
             }
 
