@@ -252,6 +252,7 @@ namespace SodaGui.Models.Overlay.Dataset.Template
                     default:
                         break;
                 }
+                isSuccess = selectImage != null && noSelectImage != null;
             }
             catch(Exception exp)
             {
