@@ -380,7 +380,7 @@ namespace SodaGui.ViewModels
 		{
 			var strEType = EnumDescriptionTypeConverter.ConvertToString(typeof(EvaluationType), type);
 			bool minMaxFlag = type is EvaluationType.LogLoss or EvaluationType.Loss or EvaluationType.ValidationLoss;
-			var bestValue = minMaxFlag ? double.MinValue : double.MaxValue;
+			var bestValue = minMaxFlag ? double.MaxValue : double.MinValue;
 
 			foreach (var trainingItemContext in TrainingModelItemList)
 			{
@@ -425,15 +425,13 @@ namespace SodaGui.ViewModels
 					{
 						tItem.EvaluationValue = Resources.IDS_Value_NaN;
 					}
-
-					// 最大値判定
-					var isHighlight = false;
-					if (type != EvaluationType.Default && tItem.HasEvaluation(strEType))
-					{
-						isHighlight = bestValue == tItem.GetEvaluationValue(strEType);
-					}
-					tItem.IsHighlightValue = isHighlight;
 				}
+			}
+
+			// 最大値判定 (最良値が決まってから)
+			foreach (var tItem in TrainingModelItemList.Where(item => item.Type == ModelListItemType.Training).SelectMany(item => item.ProjectLearnItems).OfType<TrainingItem>())
+			{
+				tItem.IsHighlightValue = type != EvaluationType.Default && tItem.HasEvaluation(tItem.EvaluationType) && bestValue == tItem.GetEvaluationValue(tItem.EvaluationType);
 			}
 		}
 
