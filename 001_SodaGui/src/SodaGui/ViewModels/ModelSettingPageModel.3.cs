@@ -360,6 +360,8 @@ namespace SodaGui.ViewModels
                 item.UpdateCheckStatus();
                 itemCount = itemCount + item.ProjectLearnItems.Count(model => !model.IsDummyTrainingItem && model.IsSelectDeleteTarget);
             }
+            DataSetItemList.ForEachX(item => item.UpdateCheckStatus());
+            DataInsightItemList.ForEachX(item => item.UpdateCheckStatus());
 
             NotifyPropertyChanged(nameof(DeleteRevervedItemCount));
             CreateNewFolderCommand?.CanExecute(null);
