@@ -51,6 +51,7 @@ namespace SodaGui.Views.Controls
                 {
                     var memory = new MemoryStream();
                     stream.CopyTo(memory);
+                    memory.Position = 0;
                     animationImage = Image.FromStream(memory);
                 }
             }
