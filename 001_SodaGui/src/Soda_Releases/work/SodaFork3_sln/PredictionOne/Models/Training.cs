@@ -3028,6 +3028,7 @@ namespace SodaGui.Models
             {
                 string message = ex.Message != null ? ex.Message : string.Empty;
                 Logger.Error($"[Error] LoadModelUpdateTrainingDataPreLearning ErrorMessage = '{message}'");
+                result = false;
             }
             return result;
         }
@@ -3635,13 +3636,13 @@ namespace SodaGui.Models
                     result = this.Core.ModelEvaluationResultWithGraphPlots;
                     break;
                 case PredictionType.MultiClassification:
-                    result = this.Core.ModelEvaluationResultWithGraphPlots;
+                    result = this.Core.ModelEvaluationResultMultiClassify;
                     break;
                 case PredictionType.NumericalPrediction:
-                    result = this.Core.ModelEvaluationResultWithGraphPlots;
+                    result = this.Core.ModelEvaluationResultRegression;
                     break;
                 case PredictionType.TimelinePrediction:
-                    result = this.Core.ModelEvaluationResultWithGraphPlots;
+                    result = this.Core.ModelEvaluationResultTimeRegression;
                     break;
             }
             return result;
@@ -3655,7 +3656,10 @@ namespace SodaGui.Models
                 // 全部使用しない
                 for (int i = 0; i < this.TrainingDatas.Count; i++)
                 {
-                    retData.Add(this.TrainingDatas[i].Column.GetColumnName().GetStr());
+                    if (this.TrainingDatas[i].Column != null)
+                    {
+                        retData.Add(this.TrainingDatas[i].Column.GetColumnName().GetStr());
+                    }
                 }
 
             }
@@ -3664,7 +3668,7 @@ namespace SodaGui.Models
 
                 for (int i = 0; i < this.TrainingDatas.Count; i++)
                 {
-                    if (this.TrainingDatas[i].Column.IsRequiredInTLForcastingData() == isLagFeature)
+                    if (this.TrainingDatas[i].Column != null && this.TrainingDatas[i].Column.IsRequiredInTLForcastingData() == isLagFeature)
                     {
                         if (this.TrainingDatas[i].Column != null && this.TrainingDatas[i].Column.GetUsage() != ColumnUsage.TargetColumn)
                         {
