@@ -283,6 +283,7 @@ namespace SodaGui.ViewModels.Overlay.Dataset.Custom
 					else
 					{
 
+						this.ProcessDatasetList = ProcessContentBuilderWrapper.GetStepActivePreviewDatasets(ProcessItemList.Count - 1);
 						var activePreviewDatasetID = ProcessDatasetList[SelectedFileTabIndex].GetDatasetID();
 						var fileName = TabItems[SelectedFileTabIndex].Label;
 						List<string> columnNameList = new List<string>();
@@ -375,13 +376,14 @@ namespace SodaGui.ViewModels.Overlay.Dataset.Custom
 		private async void DispStepPreviewData(int index)
 		{
 			//index : 加工項目のインデックス
+			DispatcherTimer timer = null;
 
 			try
 			{
 				var readTabItem = new ObservableCollection<CustomDetailTabItemContext>();
 
 				// 注釈文を遅らせて表示する
-				var timer = new DispatcherTimer();
+				timer = new DispatcherTimer();
 				timer.Interval = new TimeSpan(0, 0, 0, 0, 500);
 				timer.Tick += (s, e) =>
 				{
@@ -455,6 +457,7 @@ namespace SodaGui.ViewModels.Overlay.Dataset.Custom
 			catch (Exception ex)
 			{
 				string message = Properties.Resources.IDS_CommonError;
+				timer?.Stop();
 				MsgBoxPresenter.ShowOverlayMessageBox("IDS_CommonError", null, message, (state, param) => OverlayViewModel.Instance.CloseOverlay());
 
 				Logger.Error(string.Format("[Error] CustomAddProcessViewModel DispStepPreviewData Error='{0}'", ex.Message));
