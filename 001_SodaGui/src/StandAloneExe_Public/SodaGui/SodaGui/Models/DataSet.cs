@@ -514,7 +514,7 @@ namespace SodaGui.Models
         {
             bool success = false;
             this.UpdateTime = now;
-            this.Save();
+            success = this.Save(now);
             return success;
         }
     }
