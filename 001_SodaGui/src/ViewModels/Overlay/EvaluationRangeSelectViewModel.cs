@@ -263,6 +263,11 @@ namespace SodaGui.ViewModels.Overlay
 		{
 			LogSendManager.TrackEvent("RangeSelectDecision");
 
+			if (SelectedCmbValue == null) {
+				MsgBoxPresenter.ShowOverlayMessageBox("IDS_EvalRange_Error_FailedSetRangeValue", null, Properties.Resources.IDS_EvalRange_Error_FailedSetRangeValue);
+				return;
+			}
+
 			var isSuccess = true;
 
 			try {
