@@ -48,6 +48,7 @@ namespace SodaGui.ViewModels.Overlay.DataInsight
         private double remainSec;
         private double elapsedSec;
         private double estimatedSec;
+        private int timerElapsedSec;
         #endregion
 
         #region ViewModel Property
@@ -91,16 +92,16 @@ namespace SodaGui.ViewModels.Overlay.DataInsight
             this.remainSec = status.RemainTime / 1000.0;
             this.elapsedSec = status.ElapsedTime / 1000.0;
             this.estimatedSec = status.EstimatedTime / 1000.0;
+            this.timerElapsedSec = 0;
             if (this.timer == null)
             {
                 this.UpdateProgress(0);
-                int elapsed = 0;
                 this.timer = new Timer();
                 this.timer.Interval = 1.0 * 1000;
                 this.timer.AutoReset = true;
                 this.timer.Elapsed += (s, e) =>
                 {
-                    this.UpdateProgress(++elapsed);
+                    this.UpdateProgress(++this.timerElapsedSec);
                 };
                 this.timer.Start();
             }
