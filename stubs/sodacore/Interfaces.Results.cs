@@ -97,6 +97,10 @@ namespace sodacore
         public PlotsLists_i* GetPredictionUpperBoundPlotDataMap() => Native.New<PlotsLists_i>(O.PredictionUpper);
         public PlotsLists_i* GetPredictionLowerBoundPlotDataMap() => Native.New<PlotsLists_i>(O.PredictionLower);
         public PlotsLists_i* GetErrorPlotDataMap() => Native.New<PlotsLists_i>(O.ErrorPlots);
+        // バックテスト: 評価期間の各時点から予測した値 (この代替品では評価の予測と同じもの)
+        public PlotsLists_i* GetBackTestResultPlotDataMap() => Native.New<PlotsLists_i>(O.PredictionPlots);
+        public PlotsLists_i* GetBackTestResultUpperBoundMap() => Native.New<PlotsLists_i>(O.PredictionUpper);
+        public PlotsLists_i* GetBackTestResultLowerBoundMap() => Native.New<PlotsLists_i>(O.PredictionLower);
     }
 
     [EngineClass(typeof(ComparationResult))]

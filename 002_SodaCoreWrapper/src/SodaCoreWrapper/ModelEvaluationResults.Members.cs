@@ -140,11 +140,11 @@ namespace SodaCoreWrapper
         public unsafe PlotsListsWrapper GetErrorPlotDataMap() { return new PlotsListsWrapper(Result->GetErrorPlotDataMap()); }
 
         /// <summary>バックテストの予測 (評価データでの予測時点ごとの予測)。</summary>
-        public unsafe PlotsListsWrapper GetBackTestResultPlotDataMap() { return new PlotsListsWrapper(Result->GetPredictionPlotDataMap()); }
+        public unsafe PlotsListsWrapper GetBackTestResultPlotDataMap() { return new PlotsListsWrapper(Result->GetBackTestResultPlotDataMap()); }
 
-        public unsafe PlotsListsWrapper GetBackTestResultUpperBoundMap() { return new PlotsListsWrapper(Result->GetPredictionUpperBoundPlotDataMap()); }
+        public unsafe PlotsListsWrapper GetBackTestResultUpperBoundMap() { return new PlotsListsWrapper(Result->GetBackTestResultUpperBoundMap()); }
 
-        public unsafe PlotsListsWrapper GetBackTestResultLowerBoundMap() { return new PlotsListsWrapper(Result->GetPredictionLowerBoundPlotDataMap()); }
+        public unsafe PlotsListsWrapper GetBackTestResultLowerBoundMap() { return new PlotsListsWrapper(Result->GetBackTestResultLowerBoundMap()); }
     }
 
     public partial class ModelComparationResultWrapper
