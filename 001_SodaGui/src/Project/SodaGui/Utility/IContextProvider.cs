@@ -1,7 +1,0 @@
-namespace SodaGui.Utility
-{
-    public interface INamedValueProvider
-    {
-        string GetValueForKey(string key);
-    }
-}

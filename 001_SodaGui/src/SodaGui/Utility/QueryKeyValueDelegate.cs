@@ -1,4 +1,0 @@
-namespace SodaGui.Utility
-{
-    public delegate string QueryKeyValueDelegate(string key);
-}
