@@ -184,7 +184,7 @@ namespace SodaGui.ViewModels.Overlay
             catch (SodaCoreException ex)
             {
                 flag = true;
-                text = SodaCoreWrapperUtility.GetSodaRetErrorMsgOnDataCombine(((System.Runtime.InteropServices.ExternalException)ex).ErrorCode, out resultMessageCode, out strParam, out strParam2, ex.GetErrorInfo());
+                text = SodaCoreWrapperUtility.GetSodaRetErrorMsgOnDataCombine(ex.ErrorCode, out resultMessageCode, out strParam, out strParam2, ex.GetErrorInfo());
             }
             catch (Exception ex2)
             {
@@ -212,7 +212,7 @@ namespace SodaGui.ViewModels.Overlay
                 int tableCount = dataSetConcatInfo.GetTableCount();
                 int tableRelationCount = dataSetConcatInfo.GetTableRelationCount();
                 DataSetPredictionPreprocWrap.Initialize(dataSetConcatInfo);
-                PathStringWrapper pathStringWrapper = (PathStringWrapper)(object)factory.CreateObject(typeof(PathStringWrapper));
+                PathStringWrapper pathStringWrapper = (PathStringWrapper)factory.CreateObject(typeof(PathStringWrapper));
                 pathStringWrapper.SetStr(SelectedPredictionPath);
                 DataSetWrapper dataSet = DataSetPredictionPreprocWrap.CreateDataSet(pathStringWrapper);
                 DataSetPredictionPreprocWrap.AddDataSetToTable(0, dataSet);
@@ -224,7 +224,7 @@ namespace SodaGui.ViewModels.Overlay
                 ObservableCollection<string> columns = new ObservableCollection<string>();
                 foreach (ColumnWrapper item in list)
                 {
-                    list2.Add(((object)item.GetColumnName()).ToString());
+                    list2.Add(item.GetColumnName().ToString());
                 }
                 if (0 < tableCount)
                 {
@@ -238,10 +238,10 @@ namespace SodaGui.ViewModels.Overlay
                         List<long> list3 = tableRelation.GetRightKeyColumnIndexes().ToList();
                         columns.Add(list2[(int)tableRelation.GetLeftKeyColumnIndexes().ToList().First()]);
                         JGTableWrapper rightTable = dataSetConcatInfo.GetTable(rightTableIndex);
-                        string value = ((object)rightTable.GetName()).ToString();
+                        string value = rightTable.GetName().ToString();
                         conbindingDataItem2.LearningDataName = value;
                         ObservableCollection<string> list4 = new ObservableCollection<string>();
-                        string columnName = ((object)rightTable.GetColumn((int)list3.FirstOrDefault()).GetName()).ToString();
+                        string columnName = rightTable.GetColumn((int)list3.FirstOrDefault()).GetName().ToString();
                         list4.Add(columnName);
                         conbindingDataItem2.ColumnNameList = list4;
                         conbindingDataItem2.SyncCmbInit();
@@ -273,7 +273,7 @@ namespace SodaGui.ViewModels.Overlay
             bool result = true;
             try
             {
-                PathStringWrapper pathStringWrapper = (PathStringWrapper)(object)factory.CreateObject(typeof(PathStringWrapper));
+                PathStringWrapper pathStringWrapper = (PathStringWrapper)factory.CreateObject(typeof(PathStringWrapper));
                 pathStringWrapper.SetStr(SelectedPredictionPath);
                 DataSetWrapper dataSet = DataSetPredictionPreprocWrap.CreateDataSet(pathStringWrapper);
                 DataSetPredictionPreprocWrap.AddDataSetToTable(0, dataSet);
@@ -284,7 +284,7 @@ namespace SodaGui.ViewModels.Overlay
                 ObservableCollection<string> observableCollection = new ObservableCollection<string>();
                 foreach (ColumnWrapper item in list)
                 {
-                    observableCollection.Add(((object)item.GetColumnName()).ToString());
+                    observableCollection.Add(item.GetColumnName().ToString());
                 }
                 conbindingDataItem.ColumnNameList = observableCollection;
                 BaseDataConbindingItem = conbindingDataItem;
@@ -312,7 +312,7 @@ namespace SodaGui.ViewModels.Overlay
                         }
                         else
                         {
-                            PathStringWrapper pathStringWrapper = (PathStringWrapper)(object)factory.CreateObject(typeof(PathStringWrapper));
+                            PathStringWrapper pathStringWrapper = (PathStringWrapper)factory.CreateObject(typeof(PathStringWrapper));
                             pathStringWrapper.SetStr(filePaths[i]);
                             DataSetWrapper item = DataSetPredictionPreprocWrap.CreateDataSet(pathStringWrapper);
                             List<long> list2 = DataSetPredictionPreprocWrap.FindCompatibleTableIndexes(item).ToList();
@@ -368,17 +368,17 @@ namespace SodaGui.ViewModels.Overlay
                         if (item6 == -1)
                         {
                             ConbindingDataItem item3 = new ConbindingDataItem();
-                            item3.LearningDataName = ((object)item7.GetName()).ToString();
+                            item3.LearningDataName = item7.GetName().ToString();
                             item3.IsCandidateMode = false;
-                            item3.InputDataPath = ((object)item7.GetDataPath()).ToString();
+                            item3.InputDataPath = item7.GetDataPath().ToString();
                             VerticalConbindingDataCollection.Add(item3);
                         }
                         else if (!isReadLearningData || ConbindingDataCollection[item6].IsCandidateMode)
                         {
                             ConbindingDataItem item8 = ConbindingDataCollection[item6];
-                            item8.LearningDataName = ((object)item7.GetName()).ToString();
+                            item8.LearningDataName = item7.GetName().ToString();
                             item8.IsCandidateMode = false;
-                            item8.InputDataPath = ((object)item7.GetDataPath()).ToString();
+                            item8.InputDataPath = item7.GetDataPath().ToString();
                             ConbindingDataCollection[item6] = item8;
                         }
                     }
@@ -396,7 +396,7 @@ namespace SodaGui.ViewModels.Overlay
                 string resultMessageCode = string.Empty;
                 if (exList.Count == 1)
                 {
-                    if (exList.FirstOrDefault() is SodaCoreException sodaCoreException && ((System.Runtime.InteropServices.ExternalException)sodaCoreException).ErrorCode == -2147483563)
+                    if (exList.FirstOrDefault() is SodaCoreException sodaCoreException && sodaCoreException.ErrorCode == -2147483563)
                     {
                         iDS_ErrorMsg_CountOverWarning = Resources.IDS_DataCombineError_AlreadyCombineData;
                         resultMessageCode = "IDS_DataCombineError_AlreadyCombineData";
@@ -597,7 +597,7 @@ namespace SodaGui.ViewModels.Overlay
                 DataSetTableWrapper dataSetTableWrapper = dataSetConcatInfo.GetSourceDataSetTable(i);
                 if (0 < ((DataSetTablePredictWrapper)dataSetTableWrapper).GetDataSetCount())
                 {
-                    string value = ((object)((DataSetTablePredictWrapper)dataSetTableWrapper).GetDataSetAt(0).GetDataPath()).ToString();
+                    string value = ((DataSetTablePredictWrapper)dataSetTableWrapper).GetDataSetAt(0).GetDataPath().ToString();
                     learningPathList.Add(value);
                 }
             }
@@ -690,7 +690,7 @@ namespace SodaGui.ViewModels.Overlay
                     return;
                 }
                 string fileName = openFileDialog.FileName;
-                PathStringWrapper pathStringWrapper = (PathStringWrapper)(object)factory.CreateObject(typeof(PathStringWrapper));
+                PathStringWrapper pathStringWrapper = (PathStringWrapper)factory.CreateObject(typeof(PathStringWrapper));
                 pathStringWrapper.SetStr(fileName);
                 DataSetWrapper dataSetWrapper = DataSetPredictionPreprocWrap.CreateDataSet(pathStringWrapper);
                 if (conbindingDataItem.ConbindingType != 0 && conbindingDataItem.ConbindingType == ConbindingDataType.Horizontal)
@@ -707,9 +707,9 @@ namespace SodaGui.ViewModels.Overlay
                         }
                         DataSetPredictionPreprocWrap.AddDataSetToTable(rightTableIndex, dataSetWrapper);
                         ConbindingDataItem conbindingDataItem2 = ConbindingDataCollection[fromIndex];
-                        conbindingDataItem2.LearningDataName = ((object)dataSetWrapper.GetName()).ToString();
+                        conbindingDataItem2.LearningDataName = dataSetWrapper.GetName().ToString();
                         conbindingDataItem2.IsCandidateMode = false;
-                        conbindingDataItem2.InputDataPath = ((object)dataSetWrapper.GetDataPath()).ToString();
+                        conbindingDataItem2.InputDataPath = dataSetWrapper.GetDataPath().ToString();
                         ConbindingDataCollection[fromIndex] = conbindingDataItem2;
                     }
                     else
