@@ -308,7 +308,7 @@ namespace SodaGui.ViewModels.Overlay
                     {
                         if (ConbindingDataCollection.Where((ConbindingDataItem ConbindingData) => !ConbindingData.IsCandidateMode).Any((ConbindingDataItem data) => data.InputDataPath.Equals(filePaths[i])) && !isReadLearningData)
                         {
-                            exList.Add(new SodaCoreException(-2147483563));
+                            exList.Add(new SodaCoreException((int)SodaResult.SODA_E_EXIST_SAME_DATASET));
                         }
                         else
                         {
@@ -396,7 +396,7 @@ namespace SodaGui.ViewModels.Overlay
                 string resultMessageCode = string.Empty;
                 if (exList.Count == 1)
                 {
-                    if (exList.FirstOrDefault() is SodaCoreException sodaCoreException && sodaCoreException.ErrorCode == -2147483563)
+                    if (exList.FirstOrDefault() is SodaCoreException sodaCoreException && sodaCoreException.ErrorCode == (int)SodaResult.SODA_E_EXIST_SAME_DATASET)
                     {
                         iDS_ErrorMsg_CountOverWarning = Resources.IDS_DataCombineError_AlreadyCombineData;
                         resultMessageCode = "IDS_DataCombineError_AlreadyCombineData";
@@ -631,7 +631,7 @@ namespace SodaGui.ViewModels.Overlay
             {
                 if (conbindingDataItem != null)
                 {
-                    if (conbindingDataItem.ConbindingType != 0)
+                    if (conbindingDataItem.ConbindingType != ConbindingDataType.Vertical)
                     {
                         if (conbindingDataItem.ConbindingType == ConbindingDataType.Horizontal)
                         {
@@ -693,7 +693,7 @@ namespace SodaGui.ViewModels.Overlay
                 PathStringWrapper pathStringWrapper = (PathStringWrapper)factory.CreateObject(typeof(PathStringWrapper));
                 pathStringWrapper.SetStr(fileName);
                 DataSetWrapper dataSetWrapper = DataSetPredictionPreprocWrap.CreateDataSet(pathStringWrapper);
-                if (conbindingDataItem.ConbindingType != 0 && conbindingDataItem.ConbindingType == ConbindingDataType.Horizontal)
+                if (conbindingDataItem.ConbindingType != ConbindingDataType.Vertical && conbindingDataItem.ConbindingType == ConbindingDataType.Horizontal)
                 {
                     DataSetConcatInfoWrapper dataSetConcatInfo = Training.Core.DataSetStatistics.GetDataSetConcatInfo();
                     int fromIndex = conbindingDataItem.FromIndex;
