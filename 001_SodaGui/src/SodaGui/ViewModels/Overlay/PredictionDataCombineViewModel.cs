@@ -238,8 +238,7 @@ namespace SodaGui.ViewModels.Overlay
                         List<long> list3 = tableRelation.GetRightKeyColumnIndexes().ToList();
                         columns.Add(list2[(int)tableRelation.GetLeftKeyColumnIndexes().ToList().First()]);
                         JGTableWrapper rightTable = dataSetConcatInfo.GetTable(rightTableIndex);
-                        string value = rightTable.GetName().ToString();
-                        conbindingDataItem2.LearningDataName = value;
+                        conbindingDataItem2.LearningDataName = rightTable.GetName().ToString();
                         ObservableCollection<string> list4 = new ObservableCollection<string>();
                         string columnName = rightTable.GetColumn((int)list3.FirstOrDefault()).GetName().ToString();
                         list4.Add(columnName);
@@ -537,14 +536,12 @@ namespace SodaGui.ViewModels.Overlay
                 OpenFileDialog openFileDialog = new OpenFileDialog();
                 openFileDialog.Filter = filter;
                 openFileDialog.FilterIndex = 1;
-                bool? flag = openFileDialog.ShowDialog();
-                if (!(flag == true))
+                if (!(openFileDialog.ShowDialog() == true))
                 {
                     return;
                 }
                 string fileName = openFileDialog.FileName;
-                string[] array = new string[1] { fileName };
-                AddRelationFile(array.ToList());
+                AddRelationFile(new string[1] { fileName }.ToList());
             }
             catch (Exception ex)
             {
@@ -597,8 +594,7 @@ namespace SodaGui.ViewModels.Overlay
                 DataSetTableWrapper dataSetTableWrapper = dataSetConcatInfo.GetSourceDataSetTable(i);
                 if (0 < ((DataSetTablePredictWrapper)dataSetTableWrapper).GetDataSetCount())
                 {
-                    string value = ((DataSetTablePredictWrapper)dataSetTableWrapper).GetDataSetAt(0).GetDataPath().ToString();
-                    learningPathList.Add(value);
+                    learningPathList.Add(((DataSetTablePredictWrapper)dataSetTableWrapper).GetDataSetAt(0).GetDataPath().ToString());
                 }
             }
             List<string> notFoundLearningFilePath = new List<string>();
@@ -617,8 +613,7 @@ namespace SodaGui.ViewModels.Overlay
             AddRelationFile(learningPathList, isReadLearningData: true);
             if (needShowErrorMessage)
             {
-                string iDS_DataCombineError_NotFindLearnedFile = Resources.IDS_DataCombineError_NotFindLearnedFile;
-                MsgBoxPresenter.ShowOverlayMessageBox("IDS_DataCombineError_NotFindLearnedFile", null, iDS_DataCombineError_NotFindLearnedFile);
+                MsgBoxPresenter.ShowOverlayMessageBox("IDS_DataCombineError_NotFindLearnedFile", null, Resources.IDS_DataCombineError_NotFindLearnedFile);
             }
             CanNext = CanStartLearning();
         }
@@ -684,8 +679,7 @@ namespace SodaGui.ViewModels.Overlay
                 OpenFileDialog openFileDialog = new OpenFileDialog();
                 openFileDialog.Filter = filter;
                 openFileDialog.FilterIndex = 1;
-                bool? flag2 = openFileDialog.ShowDialog();
-                if (!(flag2 == true))
+                if (!(openFileDialog.ShowDialog() == true))
                 {
                     return;
                 }
@@ -731,16 +725,14 @@ namespace SodaGui.ViewModels.Overlay
             }
             if (flag)
             {
-                string iDS_DataCombineError_FailedChangeFile = Resources.IDS_DataCombineError_FailedChangeFile;
-                MsgBoxPresenter.ShowOverlayMessageBox("IDS_DataCombineError_FailedChangeFile", null, iDS_DataCombineError_FailedChangeFile);
+                MsgBoxPresenter.ShowOverlayMessageBox("IDS_DataCombineError_FailedChangeFile", null, Resources.IDS_DataCombineError_FailedChangeFile);
             }
         }
 
         private async void OnClose(object parameter)
         {
             LogSendManager.TrackEvent("PredictionDataCombineClose");
-            string iDS_PredictionProgress_NoSaveMsg = Resources.IDS_PredictionProgress_NoSaveMsg;
-            MsgResultState msgResultState = await MsgBoxPresenter.ShowMessageBoxAsync("PredictionCloseConfirmDialog", null, iDS_PredictionProgress_NoSaveMsg, MsgButtonStyle.OKCancel);
+            MsgResultState msgResultState = await MsgBoxPresenter.ShowMessageBoxAsync("PredictionCloseConfirmDialog", null, Resources.IDS_PredictionProgress_NoSaveMsg, MsgButtonStyle.OKCancel);
             if (msgResultState == MsgResultState.OK)
             {
                 CallCloseEvent();
