@@ -160,11 +160,11 @@ namespace SodaGui.ViewModels.Overlay
         public override void OnLoaded()
         {
             base.OnLoaded();
-            string text = string.Empty;
+            string errorMessage = string.Empty;
             string resultMessageCode = string.Empty;
-            string strParam = string.Empty;
-            string strParam2 = string.Empty;
-            bool flag = false;
+            string manualLink = string.Empty;
+            string manualText = string.Empty;
+            bool hasError = false;
             try
             {
                 if (IsFirstLoad)
@@ -183,23 +183,23 @@ namespace SodaGui.ViewModels.Overlay
             }
             catch (SodaCoreException ex)
             {
-                flag = true;
-                text = SodaCoreWrapperUtility.GetSodaRetErrorMsgOnDataCombine(ex.ErrorCode, out resultMessageCode, out strParam, out strParam2, ex.GetErrorInfo());
+                hasError = true;
+                errorMessage = SodaCoreWrapperUtility.GetSodaRetErrorMsgOnDataCombine(ex.ErrorCode, out resultMessageCode, out manualLink, out manualText, ex.GetErrorInfo());
             }
-            catch (Exception ex2)
+            catch (Exception ex)
             {
-                string text2 = ex2.Message ?? "";
+                string exceptionMessage = ex.Message ?? "";
                 resultMessageCode = "IDS_DataCombineError_SelectPredictonFileNotUsed";
-                text = Resources.IDS_DataCombineError_SelectPredictonFileNotUsed;
-                flag = true;
-                Logger.Error($"[Error]Pred_SetMainTable  Error='{text2}'");
+                errorMessage = Resources.IDS_DataCombineError_SelectPredictonFileNotUsed;
+                hasError = true;
+                Logger.Error($"[Error]Pred_SetMainTable  Error='{exceptionMessage}'");
             }
-            if (flag)
+            if (hasError)
             {
-                MsgBoxPresenter.ShowOverlayMessageBox(resultMessageCode, null, text, delegate
+                MsgBoxPresenter.ShowOverlayMessageBox(resultMessageCode, null, errorMessage, delegate
                 {
                     GoBackEvent();
-                }, MsgButtonStyle.OK, HorizontalAlignment.Center, MsgBoxTextColor.Black, null, null, true, true, false, null, "", "", strParam, strParam2, false, true);
+                }, MsgButtonStyle.OK, HorizontalAlignment.Center, MsgBoxTextColor.Black, null, null, true, true, false, null, "", "", manualLink, manualText, false, true);
             }
         }
 
@@ -219,12 +219,12 @@ namespace SodaGui.ViewModels.Overlay
                 ConbindingDataItem conbindingDataItem = new ConbindingDataItem();
                 conbindingDataItem.LearningDataName = FileUtility.GetFileName(SelectedPredictionPath);
                 conbindingDataItem.ConbindingType = ConbindingDataType.Main;
-                List<ColumnWrapper> list = dataSet.GetAllColumnList().ToList();
-                List<string> list2 = new List<string>();
+                List<ColumnWrapper> mainColumns = dataSet.GetAllColumnList().ToList();
+                List<string> mainColumnNames = new List<string>();
                 ObservableCollection<string> columns = new ObservableCollection<string>();
-                foreach (ColumnWrapper item in list)
+                foreach (ColumnWrapper item in mainColumns)
                 {
-                    list2.Add(item.GetColumnName().ToString());
+                    mainColumnNames.Add(item.GetColumnName().ToString());
                 }
                 if (0 < tableCount)
                 {
@@ -232,26 +232,26 @@ namespace SodaGui.ViewModels.Overlay
                     for (int i = 0; i < tableRelationCount; i++)
                     {
                         int fromIndex = dispToCoreIndex[i];
-                        ConbindingDataItem conbindingDataItem2 = new ConbindingDataItem();
+                        ConbindingDataItem horizontalItem = new ConbindingDataItem();
                         JGTableRelationWrapper tableRelation = dataSetConcatInfo.GetTableRelation(fromIndex);
                         int rightTableIndex = tableRelation.GetRightTableIndex();
-                        List<long> list3 = tableRelation.GetRightKeyColumnIndexes().ToList();
-                        columns.Add(list2[(int)tableRelation.GetLeftKeyColumnIndexes().ToList().First()]);
+                        List<long> rightKeyColumnIndexes = tableRelation.GetRightKeyColumnIndexes().ToList();
+                        columns.Add(mainColumnNames[(int)tableRelation.GetLeftKeyColumnIndexes().ToList().First()]);
                         JGTableWrapper rightTable = dataSetConcatInfo.GetTable(rightTableIndex);
-                        conbindingDataItem2.LearningDataName = rightTable.GetName().ToString();
-                        ObservableCollection<string> list4 = new ObservableCollection<string>();
-                        string columnName = rightTable.GetColumn((int)list3.FirstOrDefault()).GetName().ToString();
-                        list4.Add(columnName);
-                        conbindingDataItem2.ColumnNameList = list4;
-                        conbindingDataItem2.SyncCmbInit();
-                        conbindingDataItem2.IsCandidateMode = true;
-                        conbindingDataItem2.ConbindingType = ConbindingDataType.Horizontal;
-                        conbindingDataItem2.FromIndex = i;
-                        ConbindingDataCollection.Add(conbindingDataItem2);
+                        horizontalItem.LearningDataName = rightTable.GetName().ToString();
+                        ObservableCollection<string> rightKeyColumnNames = new ObservableCollection<string>();
+                        string columnName = rightTable.GetColumn((int)rightKeyColumnIndexes.FirstOrDefault()).GetName().ToString();
+                        rightKeyColumnNames.Add(columnName);
+                        horizontalItem.ColumnNameList = rightKeyColumnNames;
+                        horizontalItem.SyncCmbInit();
+                        horizontalItem.IsCandidateMode = true;
+                        horizontalItem.ConbindingType = ConbindingDataType.Horizontal;
+                        horizontalItem.FromIndex = i;
+                        ConbindingDataCollection.Add(horizontalItem);
                     }
-                    foreach (ConbindingDataItem item2 in ConbindingDataCollection)
+                    foreach (ConbindingDataItem dataItem in ConbindingDataCollection)
                     {
-                        BkpConbindingDataCollection.Add(new ConbindingDataItem(item2));
+                        BkpConbindingDataCollection.Add(new ConbindingDataItem(dataItem));
                     }
                     dataSetConcatInfo.GetSourceDataSetTable(0);
                 }
@@ -279,13 +279,13 @@ namespace SodaGui.ViewModels.Overlay
                 ConbindingDataItem conbindingDataItem = new ConbindingDataItem();
                 conbindingDataItem.LearningDataName = FileUtility.GetFileName(SelectedPredictionPath);
                 conbindingDataItem.ConbindingType = ConbindingDataType.Main;
-                List<ColumnWrapper> list = dataSet.GetAllColumnList().ToList();
-                ObservableCollection<string> observableCollection = new ObservableCollection<string>();
-                foreach (ColumnWrapper item in list)
+                List<ColumnWrapper> columns = dataSet.GetAllColumnList().ToList();
+                ObservableCollection<string> columnNames = new ObservableCollection<string>();
+                foreach (ColumnWrapper item in columns)
                 {
-                    observableCollection.Add(item.GetColumnName().ToString());
+                    columnNames.Add(item.GetColumnName().ToString());
                 }
-                conbindingDataItem.ColumnNameList = observableCollection;
+                conbindingDataItem.ColumnNameList = columnNames;
                 BaseDataConbindingItem = conbindingDataItem;
                 return result;
             }
@@ -300,7 +300,7 @@ namespace SodaGui.ViewModels.Overlay
             List<Exception> exList = new List<Exception>();
             try
             {
-                List<Tuple<int, DataSetWrapper>> list = new List<Tuple<int, DataSetWrapper>>();
+                List<Tuple<int, DataSetWrapper>> addedDataSets = new List<Tuple<int, DataSetWrapper>>();
                 for (int i = 0; i < filePaths.Count(); i++)
                 {
                     try
@@ -313,35 +313,35 @@ namespace SodaGui.ViewModels.Overlay
                         {
                             PathStringWrapper pathStringWrapper = (PathStringWrapper)factory.CreateObject(typeof(PathStringWrapper));
                             pathStringWrapper.SetStr(filePaths[i]);
-                            DataSetWrapper item = DataSetPredictionPreprocWrap.CreateDataSet(pathStringWrapper);
-                            List<long> list2 = DataSetPredictionPreprocWrap.FindCompatibleTableIndexes(item).ToList();
-                            if (list2.Any())
+                            DataSetWrapper dataSet = DataSetPredictionPreprocWrap.CreateDataSet(pathStringWrapper);
+                            List<long> compatibleTableIndexes = DataSetPredictionPreprocWrap.FindCompatibleTableIndexes(dataSet).ToList();
+                            if (compatibleTableIndexes.Any())
                             {
-                                foreach (long item2 in list2)
+                                foreach (long tableIndex in compatibleTableIndexes)
                                 {
-                                    if (DataSetPredictionPreprocWrap.IsCompatibleTable((int)item2, item))
+                                    if (DataSetPredictionPreprocWrap.IsCompatibleTable((int)tableIndex, dataSet))
                                     {
-                                        DataSetTablePredictWrapper dataSetTableForPredict = DataSetPredictionPreprocWrap.GetDataSetTableForPredict((int)item2);
-                                        int item3 = -1;
-                                        if (item2 == 0)
+                                        DataSetTablePredictWrapper dataSetTableForPredict = DataSetPredictionPreprocWrap.GetDataSetTableForPredict((int)tableIndex);
+                                        int dispIndex = -1;
+                                        if (tableIndex == 0)
                                         {
-                                            item3 = -1;
+                                            dispIndex = -1;
                                         }
                                         else
                                         {
-                                            item3 = tableToDispIndex[item2];
+                                            dispIndex = tableToDispIndex[tableIndex];
                                         }
                                         int dataSetCount = dataSetTableForPredict.GetDataSetCount();
                                         if (isReadLearningData && 0 < dataSetCount)
                                         {
                                             continue;
                                         }
-                                        if (item2 != 0 && 0 < dataSetCount)
+                                        if (tableIndex != 0 && 0 < dataSetCount)
                                         {
                                             dataSetTableForPredict.RemoveDataSet(0, dataSetCount);
                                         }
-                                        DataSetPredictionPreprocWrap.AddDataSetToTable((int)item2, item);
-                                        list.Add(new Tuple<int, DataSetWrapper>(item3, item));
+                                        DataSetPredictionPreprocWrap.AddDataSetToTable((int)tableIndex, dataSet);
+                                        addedDataSets.Add(new Tuple<int, DataSetWrapper>(dispIndex, dataSet));
                                     }
                                     else
                                     {
@@ -353,32 +353,32 @@ namespace SodaGui.ViewModels.Overlay
                             exList.Add(new Exception());
                         }
                     }
-                    catch (Exception item4)
+                    catch (Exception ex)
                     {
-                        exList.Add(item4);
+                        exList.Add(ex);
                     }
                 }
-                if (list.Any())
+                if (addedDataSets.Any())
                 {
-                    foreach (Tuple<int, DataSetWrapper> item5 in list)
+                    foreach (Tuple<int, DataSetWrapper> added in addedDataSets)
                     {
-                        int item6 = item5.Item1;
-                        DataSetWrapper item7 = item5.Item2;
-                        if (item6 == -1)
+                        int dispIndex = added.Item1;
+                        DataSetWrapper addedDataSet = added.Item2;
+                        if (dispIndex == -1)
                         {
-                            ConbindingDataItem item3 = new ConbindingDataItem();
-                            item3.LearningDataName = item7.GetName().ToString();
-                            item3.IsCandidateMode = false;
-                            item3.InputDataPath = item7.GetDataPath().ToString();
-                            VerticalConbindingDataCollection.Add(item3);
+                            ConbindingDataItem verticalItem = new ConbindingDataItem();
+                            verticalItem.LearningDataName = addedDataSet.GetName().ToString();
+                            verticalItem.IsCandidateMode = false;
+                            verticalItem.InputDataPath = addedDataSet.GetDataPath().ToString();
+                            VerticalConbindingDataCollection.Add(verticalItem);
                         }
-                        else if (!isReadLearningData || ConbindingDataCollection[item6].IsCandidateMode)
+                        else if (!isReadLearningData || ConbindingDataCollection[dispIndex].IsCandidateMode)
                         {
-                            ConbindingDataItem item8 = ConbindingDataCollection[item6];
-                            item8.LearningDataName = item7.GetName().ToString();
-                            item8.IsCandidateMode = false;
-                            item8.InputDataPath = item7.GetDataPath().ToString();
-                            ConbindingDataCollection[item6] = item8;
+                            ConbindingDataItem horizontalItem = ConbindingDataCollection[dispIndex];
+                            horizontalItem.LearningDataName = addedDataSet.GetName().ToString();
+                            horizontalItem.IsCandidateMode = false;
+                            horizontalItem.InputDataPath = addedDataSet.GetDataPath().ToString();
+                            ConbindingDataCollection[dispIndex] = horizontalItem;
                         }
                     }
                 }
@@ -391,27 +391,27 @@ namespace SodaGui.ViewModels.Overlay
             }
             if (exList.Any())
             {
-                string iDS_ErrorMsg_CountOverWarning = string.Empty;
+                string errorMessage = string.Empty;
                 string resultMessageCode = string.Empty;
                 if (exList.Count == 1)
                 {
                     if (exList.FirstOrDefault() is SodaCoreException sodaCoreException && sodaCoreException.ErrorCode == (int)SodaResult.SODA_E_EXIST_SAME_DATASET)
                     {
-                        iDS_ErrorMsg_CountOverWarning = Resources.IDS_DataCombineError_AlreadyCombineData;
+                        errorMessage = Resources.IDS_DataCombineError_AlreadyCombineData;
                         resultMessageCode = "IDS_DataCombineError_AlreadyCombineData";
                     }
                     else
                     {
-                        iDS_ErrorMsg_CountOverWarning = Resources.IDS_DataCombineError_FailedLoadPredictFile;
+                        errorMessage = Resources.IDS_DataCombineError_FailedLoadPredictFile;
                         resultMessageCode = "IDS_DataCombineError_FailedLoadPredictFile";
                     }
                 }
                 else
                 {
-                    iDS_ErrorMsg_CountOverWarning = Resources.IDS_DataCombineError_FailedLoadPredictFile;
+                    errorMessage = Resources.IDS_DataCombineError_FailedLoadPredictFile;
                     resultMessageCode = "IDS_DataCombineError_FailedLoadPredictFile";
                 }
-                MsgBoxPresenter.ShowOverlayMessageBox(resultMessageCode, null, iDS_ErrorMsg_CountOverWarning);
+                MsgBoxPresenter.ShowOverlayMessageBox(resultMessageCode, null, errorMessage);
             }
         }
 
@@ -560,26 +560,26 @@ namespace SodaGui.ViewModels.Overlay
         {
             LogSendManager.TrackEvent("OpenDataConbinePreview");
             DataSetConcatInfoWrapper dataSetConcatInfo = Training.Core.DataSetStatistics.GetDataSetConcatInfo();
-            List<List<string>> list = new List<List<string>>();
+            List<List<string>> dataSetNamesList = new List<List<string>>();
             int tableCount = dataSetConcatInfo.GetTableCount();
             for (int i = 0; i < tableCount; i++)
             {
                 DataSetTablePredictWrapper dataSetTableWrapper = DataSetPredictionPreprocWrap.GetDataSetTableForPredict(i);
-                int num = dataSetTableWrapper.GetDataSetCount();
-                if (num == 0)
+                int dataSetCount = dataSetTableWrapper.GetDataSetCount();
+                if (dataSetCount == 0)
                 {
                     dataSetTableWrapper = dataSetConcatInfo.GetSourceDataSetTable(i);
-                    num = dataSetTableWrapper.GetDataSetCount();
+                    dataSetCount = dataSetTableWrapper.GetDataSetCount();
                 }
-                List<string> list2 = new List<string>();
-                for (int j = 0; j < num; j++)
+                List<string> dataSetNames = new List<string>();
+                for (int j = 0; j < dataSetCount; j++)
                 {
                     DataSetWrapper dataSetAt = dataSetTableWrapper.GetDataSetAt(j);
-                    list2.Add(dataSetAt.GetName().GetStr());
+                    dataSetNames.Add(dataSetAt.GetName().GetStr());
                 }
-                list.Add(list2);
+                dataSetNamesList.Add(dataSetNames);
             }
-            OverlayOnOverlayViewModel.Instance.ShowOverlay(new SodaGui.Views.Overlay.DataConbinPreviewPage(), new DataConbinPreviewPageViewModel(list, dataSetConcatInfo), VerticalAlignment.Stretch, HorizontalAlignment.Stretch);
+            OverlayOnOverlayViewModel.Instance.ShowOverlay(new SodaGui.Views.Overlay.DataConbinPreviewPage(), new DataConbinPreviewPageViewModel(dataSetNamesList, dataSetConcatInfo), VerticalAlignment.Stretch, HorizontalAlignment.Stretch);
         }
 
         private void OnTakeOverCreateModelCombine(object parameter)
@@ -671,7 +671,7 @@ namespace SodaGui.ViewModels.Overlay
         private void OnAnotherFileSelect(object parameter)
         {
             LogSendManager.TrackEvent("AnotherFileSelect");
-            bool flag = false;
+            bool changeFailed = false;
             try
             {
                 CanDrop = false;
@@ -700,15 +700,15 @@ namespace SodaGui.ViewModels.Overlay
                             dataSetTableForPredict.RemoveDataSet(0, dataSetTableForPredict.GetDataSetCount());
                         }
                         DataSetPredictionPreprocWrap.AddDataSetToTable(rightTableIndex, dataSetWrapper);
-                        ConbindingDataItem conbindingDataItem2 = ConbindingDataCollection[fromIndex];
-                        conbindingDataItem2.LearningDataName = dataSetWrapper.GetName().ToString();
-                        conbindingDataItem2.IsCandidateMode = false;
-                        conbindingDataItem2.InputDataPath = dataSetWrapper.GetDataPath().ToString();
-                        ConbindingDataCollection[fromIndex] = conbindingDataItem2;
+                        ConbindingDataItem horizontalItem = ConbindingDataCollection[fromIndex];
+                        horizontalItem.LearningDataName = dataSetWrapper.GetName().ToString();
+                        horizontalItem.IsCandidateMode = false;
+                        horizontalItem.InputDataPath = dataSetWrapper.GetDataPath().ToString();
+                        ConbindingDataCollection[fromIndex] = horizontalItem;
                     }
                     else
                     {
-                        flag = true;
+                        changeFailed = true;
                     }
                 }
             }
@@ -716,14 +716,14 @@ namespace SodaGui.ViewModels.Overlay
             {
                 string text = ex.Message ?? "";
                 Logger.Error($"[Error]Pred_OnAnotherFileSelect  Error='{text}'");
-                flag = true;
+                changeFailed = true;
             }
             finally
             {
                 CanDrop = true;
                 CanNext = CanStartLearning();
             }
-            if (flag)
+            if (changeFailed)
             {
                 MsgBoxPresenter.ShowOverlayMessageBox("IDS_DataCombineError_FailedChangeFile", null, Resources.IDS_DataCombineError_FailedChangeFile);
             }
