@@ -149,15 +149,13 @@ namespace SodaGui.ViewModels
 						}
 						else
 						{
-							string message4 = Resources.IDS_DatasetAnothorFile_ErrorMsg;
-							MsgBoxPresenter.ShowOverlayMessageBox("IDS_DatasetAnothorFile_ErrorMsg", null, message4);
+							MsgBoxPresenter.ShowOverlayMessageBox("IDS_DatasetAnothorFile_ErrorMsg", null, Resources.IDS_DatasetAnothorFile_ErrorMsg);
 						}
 						return;
 					}
 					catch (OperationCanceledException)
 					{
-						string message = Resources.IDS_DatasetCreate_CancelMsg;
-						MsgBoxPresenter.ShowOverlayMessageBox("IDS_DatasetCreate_CancelMsg", null, message, delegate
+						MsgBoxPresenter.ShowOverlayMessageBox("IDS_DatasetCreate_CancelMsg", null, Resources.IDS_DatasetCreate_CancelMsg, delegate
 						{
 							OverlayOnThirdOverlayViewModel.Instance.CloseOverlay();
 						});
@@ -165,8 +163,7 @@ namespace SodaGui.ViewModels
 					}
 					catch (Exception)
 					{
-						string message2 = Resources.IDS_DatasetAnothorFile_ErrorMsg;
-						MsgBoxPresenter.ShowOverlayMessageBox("IDS_DatasetAnothorFile_ErrorMsg", null, message2);
+						MsgBoxPresenter.ShowOverlayMessageBox("IDS_DatasetAnothorFile_ErrorMsg", null, Resources.IDS_DatasetAnothorFile_ErrorMsg);
 						OverlayOnThirdOverlayViewModel.Instance.CloseOverlay();
 					}
 				}
@@ -182,8 +179,7 @@ namespace SodaGui.ViewModels
 					Token.Cancel();
 				}
 			};
-			string message = Resources.IDS_Dataset_CancelCreateDatasetMsg;
-			MsgBoxPresenter.ShowOverlayMessageBox("IDS_Dataset_CancelCreateDatasetMsg", null, message, result, MsgButtonStyle.OKCancel, HorizontalAlignment.Center, MsgBoxTextColor.Black, null, null, true, true, false, null, "", "", "", "", false, false);
+			MsgBoxPresenter.ShowOverlayMessageBox("IDS_Dataset_CancelCreateDatasetMsg", null, Resources.IDS_Dataset_CancelCreateDatasetMsg, result, MsgButtonStyle.OKCancel, HorizontalAlignment.Center, MsgBoxTextColor.Black, null, null, true, true, false, null, "", "", "", "", false, false);
 		}
 	}
 }
