@@ -95,13 +95,13 @@ namespace SodaGui.ViewModels
 			}
 			else
 			{
-				CustomAnotherFileSelectView view2 = new CustomAnotherFileSelectView();
-				CustomAnotherFileSelectViewModel vm2 = new CustomAnotherFileSelectViewModel(Training, Dataset, DatasetAnothorFileSelectType.Evaluation);
-				view2.DataContext = vm2;
-				vm2.Load();
-				vm2.nextEvent += OnNext;
-				vm2.returnEvent += OnClose;
-				Content = view2;
+				CustomAnotherFileSelectView view = new CustomAnotherFileSelectView();
+				CustomAnotherFileSelectViewModel vm = new CustomAnotherFileSelectViewModel(Training, Dataset, DatasetAnothorFileSelectType.Evaluation);
+				view.DataContext = vm;
+				vm.Load();
+				vm.nextEvent += OnNext;
+				vm.returnEvent += OnClose;
+				Content = view;
 			}
 		}
 
