@@ -114,7 +114,7 @@ namespace SodaGui.ViewModels
         /// <param name="parameter"></param>
         private void OnCopyDataset(object parameter)
         {
-            // 選択して削除状態で実行された場合は、選択して削除状態をキャンセル( #47545 )
+            // 選択して削除状態で実行された場合は、選択して削除状態をキャンセル
             if (observableSettingManager.IsSelectAndDelete)
             {
                 LogSendManager.TrackEvent("CancelSelectAndDelete_OnCopyDataset");
@@ -177,7 +177,7 @@ namespace SodaGui.ViewModels
         /// <param name="parameter"></param>
         private void OnDatasetSameProcessStepUse(object parameter)
         {
-            // 選択して削除状態で実行された場合は、選択して削除状態をキャンセル( #47545 )
+            // 選択して削除状態で実行された場合は、選択して削除状態をキャンセル
             if (observableSettingManager.IsSelectAndDelete)
             {
                 LogSendManager.TrackEvent("CancelSelectAndDelete_OnDatasetSameProcessStepUse");
@@ -317,7 +317,7 @@ namespace SodaGui.ViewModels
         /// <param name="parameter"></param>
         private void OnExportDataInsight(object parameter)
         {
-            // 選択して削除状態で実行された場合は、選択して削除状態をキャンセル( #47545 )
+            // 選択して削除状態で実行された場合は、選択して削除状態をキャンセル
             if (observableSettingManager.IsSelectAndDelete)
             {
                 LogSendManager.TrackEvent("CancelSelectAndDelete_ExportInsight_Clicked");
@@ -567,7 +567,7 @@ namespace SodaGui.ViewModels
         /// <param name="parameter"></param>
         private void OnFavorite(object parameter)
         {
-            // 選択して削除状態で実行された場合は、選択して削除状態をキャンセル( #47545 )
+            // 選択して削除状態で実行された場合は、選択して削除状態をキャンセル
             if (observableSettingManager.IsSelectAndDelete)
             {
                 LogSendManager.TrackEvent("CancelSelectAndDelete_FavoriteChanged");
