@@ -278,7 +278,7 @@ namespace SodaGui.ViewModels
 
         private bool AddDatasetItem(DataSet dt)
         {
-            bool flag = true;
+            bool isSucceeded = true;
 
             try
             {
@@ -310,16 +310,16 @@ namespace SodaGui.ViewModels
             }
             catch (Exception ex)
             {
-                flag = false;
+                isSucceeded = false;
                 Logger.Error($"[Error] ModelSettingPageModel AddDatasetItem Error='{ex.Message}'");
             }
 
-            return flag;
+            return isSucceeded;
         }
 
         private bool AddDataInsightItem(DataInsight di)
         {
-            bool flag = true;
+            bool isSucceeded = true;
 
             try
             {
@@ -351,11 +351,11 @@ namespace SodaGui.ViewModels
             }
             catch (Exception ex)
             {
-                flag = false;
+                isSucceeded = false;
                 Logger.Error($"[Error] ModelSettingPageModel AddDatasetItem Error='{ex.Message}'");
             }
 
-            return flag;
+            return isSucceeded;
         }
 
         private void LearningSuccess(Training tm)
@@ -586,7 +586,7 @@ namespace SodaGui.ViewModels
         
         private bool AddTrainignModel(Training tm)
         {
-            bool flag = true;
+            bool isSucceeded = true;
 
             try
             {
@@ -637,7 +637,7 @@ namespace SodaGui.ViewModels
                 }
                 else
                 {
-                    flag = false;
+                    isSucceeded = false;
                 }
             }
             catch(Exception e)
@@ -645,10 +645,10 @@ namespace SodaGui.ViewModels
                 string message = e.Message ?? string.Empty;
                 Logger.Error($"[Error] AddTrainignModel ErrorMessage = '{message}'");
 
-                flag = false;
+                isSucceeded = false;
             }
 
-            return flag;
+            return isSucceeded;
         }
 
         private void OnCopyNewModel(object parameter)
