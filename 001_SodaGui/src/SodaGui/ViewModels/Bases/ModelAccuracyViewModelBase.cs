@@ -188,7 +188,7 @@ namespace SodaGui.ViewModels.Bases
         }
 
         // モデルレベルのStyarsをセットする
-        protected void SetModelLevel(double value, string memo1)
+        protected void SetModelLevel(double value, string memo)
         {
             int roundNum = 0;
             RoundedModelLevel = (int)value;
@@ -223,7 +223,7 @@ namespace SodaGui.ViewModels.Bases
             }
 
             ModelLevels = starState;
-            ModelLevelMemo = memo1;
+            ModelLevelMemo = memo;
             if (ModelLevelMemo.EndsWith("\r\n"))
             {
                 ModelLevelMemo = ModelLevelMemo.TrimEnd();

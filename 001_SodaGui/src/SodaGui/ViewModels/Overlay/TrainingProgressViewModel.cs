@@ -682,9 +682,9 @@ namespace SodaGui.ViewModels.Overlay
                             lst.CumulativeTime = cumulativeTime;
                         }
 
-                        foreach (KeyValuePair<LearningState, LearningStateTime> state3 in learningStateDict)
+                        foreach (KeyValuePair<LearningState, LearningStateTime> stateTime in learningStateDict)
                         {
-                            totalLearningStateTime += state3.Value.ProcessingTime;
+                            totalLearningStateTime += stateTime.Value.ProcessingTime;
                         }
                         // 計算プロセスタイムをログに格納
                         string estimatedTimeListMsec = $"{learningStateDict[LearningState.CalculateDataSetStat].ProcessingTime.ToString()}_{learningStateDict[LearningState.Learning].ProcessingTime.ToString()}_{learningStateDict[LearningState.Evaluator].ProcessingTime.ToString()}_{learningStateDict[LearningState.Analysis].ProcessingTime.ToString()}";

@@ -47,8 +47,8 @@ namespace SodaGui.ViewModels.Overlay.Dataset.Template
             set 
             {
                 // 仕様変更:IsDecimalValue
-                double value2 = this.IsDecimalValue ? Math.Round(value, 6, MidpointRounding.AwayFromZero) : value;
-                this.SetProperty(ref currentThresholdValue, value2);
+                double thresholdValue = this.IsDecimalValue ? Math.Round(value, 6, MidpointRounding.AwayFromZero) : value;
+                this.SetProperty(ref currentThresholdValue, thresholdValue);
                 this.NotifyPropertyChanged("InputTextBoxValue");
             }
         }
