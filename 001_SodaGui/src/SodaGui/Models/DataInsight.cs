@@ -435,9 +435,9 @@ namespace SodaGui.Models
 
                     xdoc.Load(textReader);
 
-                    foreach (var item2 in xdoc.DocumentElement.ChildNodes)
+                    foreach (var childNode in xdoc.DocumentElement.ChildNodes)
                     {
-                        System.Xml.XmlNode node = item2 as System.Xml.XmlNode;
+                        System.Xml.XmlNode node = childNode as System.Xml.XmlNode;
 
                         if (string.Compare(ElmName_Name, node.Name) == 0)
                         {

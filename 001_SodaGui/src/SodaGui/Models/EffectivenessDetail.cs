@@ -161,9 +161,9 @@ namespace SodaGui.Models
 
             try
             {
-                string str1 = ValueUtility.PredaValueToString(lowerBound);
-                string str2 = ValueUtility.PredaValueToString(upperBound);
-                ret = string.Format("{0}～{1}", str1, str2);
+                string lowerBoundText = ValueUtility.PredaValueToString(lowerBound);
+                string upperBoundText = ValueUtility.PredaValueToString(upperBound);
+                ret = string.Format("{0}～{1}", lowerBoundText, upperBoundText);
             }
             catch (Exception e)
             {

@@ -1582,9 +1582,9 @@ namespace SodaGui.Models
                                 }
                                 else if (String.Compare(ElmName_DataCombineIndexInfos, trainingEl.Name) == 0)
                                 {
-                                    foreach (var item2 in trainingEl.ChildNodes)
+                                    foreach (var indexInfoObj in trainingEl.ChildNodes)
                                     {
-                                        XmlNode indexInfo = item2 as XmlNode;
+                                        XmlNode indexInfo = indexInfoObj as XmlNode;
                                         String tableID = string.Empty;
                                         int index = 0;
                                         foreach (var combineinfo in indexInfo.ChildNodes)
@@ -1715,9 +1715,9 @@ namespace SodaGui.Models
                         }
                         else if (String.Compare(ElmName_Predictions, el.Name) == 0)
                         {
-                            foreach (var item2 in el.ChildNodes)
+                            foreach (var predictionObj in el.ChildNodes)
                             {
-                                XmlNode pEl = item2 as XmlNode;
+                                XmlNode pEl = predictionObj as XmlNode;
                                 var prediction = Prediction.Load(training, pEl);
                                 if (prediction != null)
                                 {
