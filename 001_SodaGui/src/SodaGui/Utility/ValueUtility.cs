@@ -133,8 +133,7 @@ namespace SodaGui.Utility
         {
             if (num != 0)
             {
-                double num1 = Convert.ToDouble(num);
-                int ret = ((int)System.Math.Log10(num1)) + 1;
+                int ret = ((int)System.Math.Log10(Convert.ToDouble(num))) + 1;
                 return (ret);
             }
 
