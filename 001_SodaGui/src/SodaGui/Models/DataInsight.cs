@@ -493,71 +493,71 @@ namespace SodaGui.Models
                             long size;
                             int intvalue;
                             double doublevalue;
-                            foreach (var node2 in node.ChildNodes)
+                            foreach (var trainingDataChildObj in node.ChildNodes)
                             {
-                                System.Xml.XmlNode node3 = node2 as System.Xml.XmlNode;
-                                if (string.Compare(ElmName_FilePath, node3.Name) == 0)
+                                System.Xml.XmlNode trainingDataChild = trainingDataChildObj as System.Xml.XmlNode;
+                                if (string.Compare(ElmName_FilePath, trainingDataChild.Name) == 0)
                                 {
-                                    item.TrainingDataPath = node3.InnerText;
+                                    item.TrainingDataPath = trainingDataChild.InnerText;
                                 }
-                                else if (string.Compare(ElmName_FileSize, node3.Name) == 0)
+                                else if (string.Compare(ElmName_FileSize, trainingDataChild.Name) == 0)
                                 {
-                                    if (!long.TryParse(node3.InnerText, out size))
+                                    if (!long.TryParse(trainingDataChild.InnerText, out size))
                                     {
                                         size = 0;
                                     }
                                     item.TrainingDataSize = size;
                                 }
 
-                                if (string.Compare(ElmName_OriginalFilePath, node3.Name) == 0)
+                                if (string.Compare(ElmName_OriginalFilePath, trainingDataChild.Name) == 0)
                                 {
-                                    item.OriginalTrainingDataPath = node3.InnerText;
+                                    item.OriginalTrainingDataPath = trainingDataChild.InnerText;
                                 }
-                                else if (string.Compare(ElmName_ColumnCount, node3.Name) == 0)
+                                else if (string.Compare(ElmName_ColumnCount, trainingDataChild.Name) == 0)
                                 {
-                                    if (!int.TryParse(node3.InnerText, out intvalue))
+                                    if (!int.TryParse(trainingDataChild.InnerText, out intvalue))
                                     {
                                         intvalue = 0;
                                     }
                                     item.TrainingDataColumnCount = intvalue;
                                 }
-                                else if (string.Compare(ElmName_RowCount, node3.Name) == 0)
+                                else if (string.Compare(ElmName_RowCount, trainingDataChild.Name) == 0)
                                 {
-                                    if (!int.TryParse(node3.InnerText, out intvalue))
+                                    if (!int.TryParse(trainingDataChild.InnerText, out intvalue))
                                     {
                                         intvalue = 0;
                                     }
                                     item.TrainingDataRowCount = intvalue;
                                 }
-                                else if (string.Compare(ElmName_TimelinePeriodUnit, node3.Name) == 0)
+                                else if (string.Compare(ElmName_TimelinePeriodUnit, trainingDataChild.Name) == 0)
                                 {
                                     item.TimelinePeriodUnit =
                                         (PredPeriodUnit)Enum.Parse(typeof(PredPeriodUnit),
-                                        node3.InnerText);
+                                        trainingDataChild.InnerText);
                                 }
-                                else if (string.Compare(ElmName_TimelinePredSeriesName, node3.Name) == 0)
+                                else if (string.Compare(ElmName_TimelinePredSeriesName, trainingDataChild.Name) == 0)
                                 {
-                                    item.TimelinePredSeriesName = node3.InnerText;
+                                    item.TimelinePredSeriesName = trainingDataChild.InnerText;
                                 }
-                                else if (string.Compare(ElmName_TimelinePredStartTimeValue, node3.Name) == 0)
+                                else if (string.Compare(ElmName_TimelinePredStartTimeValue, trainingDataChild.Name) == 0)
                                 {
-                                    if (!double.TryParse(node3.InnerText, out doublevalue))
+                                    if (!double.TryParse(trainingDataChild.InnerText, out doublevalue))
                                     {
                                         doublevalue = 0;
                                     }
                                     item.TimelinePredStartTimeValue = doublevalue;
                                 }
-                                else if (string.Compare(ElmName_TimelinePredEndTimeValue, node3.Name) == 0)
+                                else if (string.Compare(ElmName_TimelinePredEndTimeValue, trainingDataChild.Name) == 0)
                                 {
-                                    if (!double.TryParse(node3.InnerText, out doublevalue))
+                                    if (!double.TryParse(trainingDataChild.InnerText, out doublevalue))
                                     {
                                         doublevalue = 0;
                                     }
                                     item.TimelinePredEndTimeValue = doublevalue;
                                 }
-                                else if (string.Compare(ElmName_TimelineTargetName, node3.Name) == 0)
+                                else if (string.Compare(ElmName_TimelineTargetName, trainingDataChild.Name) == 0)
                                 {
-                                    item.TimelineTargetName = node3.InnerText;
+                                    item.TimelineTargetName = trainingDataChild.InnerText;
                                 }
                             }
                         }

@@ -432,14 +432,14 @@ namespace SodaGui.Models
                         var errorPathString = classFactory.CreateObject(typeof(CoreStringWrapper)) as CoreStringWrapper;
                         errorPathString.SetStr("ErrorPath");
 
-                        var errorList2 = errorList.GetKeyList();
-                        var isExist = errorList2.ToStringList().Contains("ErrorPathList");
+                        var errorKeyList = errorList.GetKeyList();
+                        var isExist = errorKeyList.ToStringList().Contains("ErrorPathList");
                         if (isExist)
                         {
-                            var errorPathList2 = errorList.GetForKey(errorPathNameString).GetErrorInfoList();
-                            for (int i = 0; i < errorPathList2.GetCount(); i++)
+                            var errorPathInfoList = errorList.GetForKey(errorPathNameString).GetErrorInfoList();
+                            for (int i = 0; i < errorPathInfoList.GetCount(); i++)
                             {
-                                var errorPath = errorPathList2.GetAt(i).GetForKey(errorPathString).GetString();
+                                var errorPath = errorPathInfoList.GetAt(i).GetForKey(errorPathString).GetString();
                                 errorPathList.Add(errorPath);
                             }
                         }
