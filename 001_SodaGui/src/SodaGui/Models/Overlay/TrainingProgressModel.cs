@@ -2936,34 +2936,34 @@ namespace SodaGui.Models.Overlay
                     makeText = string.Format(TrainingConsoleText);
                     break;
                 case 1:
-                    MsgParamWrapper param1 = msgParamList.FirstOrDefault();
-                    makeText = string.Format(TrainingConsoleText, param1);
+                    MsgParamWrapper onlyParam = msgParamList.FirstOrDefault();
+                    makeText = string.Format(TrainingConsoleText, onlyParam);
                     break;
                 case 2:
-                    MsgParamWrapper param2 = msgParamList.FirstOrDefault();
-                    MsgParamWrapper param6 = msgParamList.LastOrDefault();
-                    makeText = string.Format(TrainingConsoleText, param2, param6);
+                    MsgParamWrapper firstOfTwo = msgParamList.FirstOrDefault();
+                    MsgParamWrapper lastOfTwo = msgParamList.LastOrDefault();
+                    makeText = string.Format(TrainingConsoleText, firstOfTwo, lastOfTwo);
                     break;
                 case 3:
-                    MsgParamWrapper param3 = msgParamList.FirstOrDefault();
-                    MsgParamWrapper param4 = msgParamList[1];
-                    MsgParamWrapper param5 = msgParamList.LastOrDefault();
-                    makeText = string.Format(TrainingConsoleText, param3, param4, param5);
+                    MsgParamWrapper firstOfThree = msgParamList.FirstOrDefault();
+                    MsgParamWrapper secondOfThree = msgParamList[1];
+                    MsgParamWrapper lastOfThree = msgParamList.LastOrDefault();
+                    makeText = string.Format(TrainingConsoleText, firstOfThree, secondOfThree, lastOfThree);
                     break;
                 case 4:
-                    MsgParamWrapper param7 = msgParamList.FirstOrDefault();
-                    MsgParamWrapper param9 = msgParamList[1];
-                    MsgParamWrapper param10 = msgParamList[2];
-                    MsgParamWrapper param8 = msgParamList.LastOrDefault();
-                    makeText = string.Format(TrainingConsoleText, param7, param9, param10, param8);
+                    MsgParamWrapper firstOfFour = msgParamList.FirstOrDefault();
+                    MsgParamWrapper secondOfFour = msgParamList[1];
+                    MsgParamWrapper thirdOfFour = msgParamList[2];
+                    MsgParamWrapper lastOfFour = msgParamList.LastOrDefault();
+                    makeText = string.Format(TrainingConsoleText, firstOfFour, secondOfFour, thirdOfFour, lastOfFour);
                     break;
                 case 5:
-                    MsgParamWrapper param11 = msgParamList.FirstOrDefault();
-                    MsgParamWrapper param12 = msgParamList[1];
-                    MsgParamWrapper param13 = msgParamList[2];
-                    MsgParamWrapper param14 = msgParamList[3];
-                    MsgParamWrapper param15 = msgParamList.LastOrDefault();
-                    makeText = string.Format(TrainingConsoleText, param11, param12, param13, param14, param15);
+                    MsgParamWrapper firstOfFive = msgParamList.FirstOrDefault();
+                    MsgParamWrapper secondOfFive = msgParamList[1];
+                    MsgParamWrapper thirdOfFive = msgParamList[2];
+                    MsgParamWrapper fourthOfFive = msgParamList[3];
+                    MsgParamWrapper lastOfFive = msgParamList.LastOrDefault();
+                    makeText = string.Format(TrainingConsoleText, firstOfFive, secondOfFive, thirdOfFive, fourthOfFive, lastOfFive);
                     break;
             }
             return makeText;
