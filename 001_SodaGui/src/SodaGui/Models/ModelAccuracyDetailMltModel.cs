@@ -63,16 +63,16 @@ namespace SodaGui.Models
 
             //Row記録
             int col = 0;
-            DataRow row1 = dataTable.NewRow();
+            DataRow headerRow = dataTable.NewRow();
             var emptyCell = new DataGridCellItem(string.Empty, isTitleConvertLineSpace: true);
             emptyCell.BorderPos = DataGridBorderPos.RightBottom;
-            row1[col] = emptyCell;
+            headerRow[col] = emptyCell;
             col++;
             for (i = 0; i < labelCount; i++)
             {
                 DataGridCellItem cellItem = new DataGridCellItem(sortLabels[i].Object.ToString(), isTitleConvertLineSpace: true);
                 cellItem.BorderPos = DataGridBorderPos.TopRightBottom;
-                row1[col] = cellItem;
+                headerRow[col] = cellItem;
                 col++;
             }
 
@@ -81,22 +81,22 @@ namespace SodaGui.Models
             cellItem1.Foreground = DataGridCellColor.Positive;
             cellItem1.BorderPos = DataGridBorderPos.TopRightBottom;
             cellItem1.IsBold = true;
-            row1[col] = cellItem1;
+            headerRow[col] = cellItem1;
             col++;
 
             cellItem1 = new DataGridCellItem(string.Empty, isTitleConvertLineSpace: true);
             cellItem1.BorderPos = DataGridBorderPos.None;
-            row1[col] = cellItem1;
+            headerRow[col] = cellItem1;
             emptyColumnIndex = col;
             col++;
 
             var cellItem4 = new DataGridCellItem("", isTitleConvertLineSpace: false);
             cellItem4.BorderPos = DataGridBorderPos.LeftRightTop;
             var footerItem = cellItem4;
-            row1[col] = cellItem4;
+            headerRow[col] = cellItem4;
             col++;
 
-            dataTable.Rows.Add(row1);
+            dataTable.Rows.Add(headerRow);
 
             //Row取得
             DoubleImmutableMapWrapper mapWrapper = resultMlt.GetRecallMap();
@@ -164,13 +164,13 @@ namespace SodaGui.Models
 
             //Footer作成
             col = 0;
-            DataRow row2 = dataTable.NewRow();
+            DataRow footerRow = dataTable.NewRow();
             DataGridCellItem cellItem5;
             cellItem5 = new DataGridCellItem(Resources.IDS_EvaluationResult_Mlt_RealNumber_Total, isTitleConvertLineSpace: true);
             cellItem5.BorderPos = DataGridBorderPos.LeftRightBottom;
             cellItem5.Foreground = DataGridCellColor.Positive;
             cellItem5.IsBold = true;
-            row2[col] = cellItem5;
+            footerRow[col] = cellItem5;
             col++;
             DoubleImmutableMapWrapper precisionMapWrapper = resultMlt.GetPrecisionMap();
             for (i = 0; i < labelCount; i++)
@@ -191,17 +191,17 @@ namespace SodaGui.Models
                 cellItem5.BorderPos = DataGridBorderPos.RightBottom;
                 cellItem5.Foreground = DataGridCellColor.Positive;
                 cellItem5.IsBold = true;
-                row2[col] = cellItem5;
+                footerRow[col] = cellItem5;
                 col++;
             }
             cellItem5 = new DataGridCellItem(string.Empty, isTitleConvertLineSpace: true);
             cellItem5.BorderPos = DataGridBorderPos.RightBottom;
-            row2[col] = cellItem5;
+            footerRow[col] = cellItem5;
             col++;
 
             footerItem.Text = string.Format(Resources.IDS_EvaluationResult_Mlt_TotalRow, dTotal.ToString());
 
-            dataTable.Rows.Add(row2);
+            dataTable.Rows.Add(footerRow);
 
             dataTable.AcceptChanges();
 
