@@ -49,7 +49,7 @@ namespace SodaGui.Models.Overlay.Dataset.Template
         /// </summary>
         public bool CheckInputFileMatching(string filePath, int targetIndex, bool isPrediction, SodaCoreWrapper.LearningModelWrapper learningModel, SodaCoreWrapper.ProcessContentWrapper contentWrapper)
         {
-            bool flag = false;
+            bool isMatched = false;
             try
             {
                 int fileIndex = -1;
@@ -63,19 +63,19 @@ namespace SodaGui.Models.Overlay.Dataset.Template
                 }
                 if (fileIndex == -1 || fileIndex != targetIndex)
                 {
-                    flag = false;
+                    isMatched = false;
                 }
                 else
                 {
-                    flag = true;
+                    isMatched = true;
                 }
             }
             catch (Exception e)
             {
-                flag = false;
+                isMatched = false;
                 Logger.Error($"[Error] CheckInputFileMatching Error='{e.Message}'");
             }
-            return flag;
+            return isMatched;
         }
 
         /// <summary>

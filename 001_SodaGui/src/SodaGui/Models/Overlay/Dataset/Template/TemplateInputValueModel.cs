@@ -20,12 +20,12 @@ namespace SodaGui.Models.Overlay.Dataset.Template
         /// </summary>
         public bool JudgeDecimal(WzpInputValueWrapper wrapper)
         {
-            bool flag = false;
+            bool isDecimal = false;
             if (wrapper.GetColumnType() == ColumnWrapper.ColumnTypeID.REAL)
             {
-                flag = true;
+                isDecimal = true;
             }
-            return flag;
+            return isDecimal;
         }
 
         /// <summary>
