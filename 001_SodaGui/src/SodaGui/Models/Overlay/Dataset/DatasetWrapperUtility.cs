@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Windows;
 using System.Linq;
 
+using SodaGui.Constants;
 using SodaGui.Utility;
 using SodaCoreWrapper;
 
@@ -102,7 +103,7 @@ namespace SodaGui.Models.Overlay.Dataset
                 using (RowScannerWrapper rowScan = wrapper.GetStepCurrentPreviewScanner())
                 {
                     rowScan.SetColumnFilterWithColumnList(columnlist);
-                    rowScan.SetReadLimit(20);
+                    rowScan.SetReadLimit(CommonConstants.DatasetPreviewRawCount);
                     List<string>[] previewData;
                     CoreStringListWrapper headers = rowScan.GetHeaderInfo();
                     var headerSize = headers.GetSize();

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Windows;
 using System.Linq;
 
+using SodaGui.Constants;
 using SodaGui.Utility;
 using SodaGui.ViewModels.Items;
 using SodaCoreWrapper;
@@ -32,7 +33,7 @@ namespace SodaGui.Models.Overlay.Dataset.Template
                 {
                     var col = columnlist.GetAt(0);
                     rowScan.SetColumnFilterWithColumnList(columnlist);
-                    rowScan.SetReadLimit(20);
+                    rowScan.SetReadLimit(CommonConstants.DatasetPreviewRawCount);
                     List<string>[] previewData;
                     CoreStringListWrapper headers = rowScan.GetHeaderInfo();
                     var headerSize = headers.GetSize();

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Windows;
 using System.Linq;
 
+using SodaGui.Constants;
 using SodaGui.Utility;
 using SodaCoreWrapper;
 
@@ -30,7 +31,7 @@ namespace SodaGui.Models.Overlay.Dataset.Template
                 using (RowScannerWrapper rowScan = wrapper.GetStepCurrentPreviewScanner())
                 {
                     rowScan.SetColumnFilterWithColumnList(columnlist);
-                    rowScan.SetReadLimit(20);
+                    rowScan.SetReadLimit(CommonConstants.DatasetPreviewRawCount);
                     List<string>[] previewData;
                     CoreStringListWrapper headers = rowScan.GetHeaderInfo();
                     var headerSize = headers.GetSize();
