@@ -5,6 +5,7 @@ using System.Windows.Media;
 using LiveCharts;
 using LiveCharts.Wpf;
 using ChartLineSeries = LiveCharts.Wpf.LineSeries;
+using SodaGui.Constants;
 using SodaGui.Utility;
 
 namespace SodaGui.Models
@@ -105,8 +106,8 @@ namespace SodaGui.Models
             LegendCollection = new List<LegendItem>();
             try
             {
-                var valuesListTaken = valuesList.Take(20).ToList();
-                var valuesListSkipCount = valuesList.Skip(20).Count();
+                var valuesListTaken = valuesList.Take(CommonConstants.DrawableMaxSeriesCount).ToList();
+                var valuesListSkipCount = valuesList.Skip(CommonConstants.DrawableMaxSeriesCount).Count();
 
                 for (var i = 0; i < valuesListTaken.Count; i++)
                 {

@@ -1,6 +1,7 @@
 using LiveCharts;
 using LiveCharts.Wpf;
 using SodaCoreWrapper;
+using SodaGui.Constants;
 using SodaGui.Properties;
 using SodaGui.Utility;
 using SodaGui.ViewModels.Items;
@@ -374,7 +375,7 @@ namespace SodaGui.Models
             Dictionary<string, List<DateModel>> lbPredPlots = null, bool needPredictiveDashLine = true)
         {
             int index = 1;
-            var plotDic = graphDic.Take(20).ToDictionary(pair => pair.Key, pair => pair.Value);
+            var plotDic = graphDic.Take(CommonConstants.DrawableMaxSeriesCount).ToDictionary(pair => pair.Key, pair => pair.Value);
             double maxValue = plotDic.Max(pair => pair.Value.Max(val => Math.Abs(val.Value)));
             double intervalValue = maxValue - maxValue * 0.95;
             foreach (var kvp in plotDic)
@@ -599,8 +600,8 @@ namespace SodaGui.Models
         {
             ObservableCollection<LegendItem> legendItems = new ObservableCollection<LegendItem>();
             int index = 1;
-            int excludeCount = graphDic.Count - 20;
-            var plotDic = graphDic.Take(20).ToDictionary(pair => pair.Key, pair => pair.Value);
+            int excludeCount = graphDic.Count - CommonConstants.DrawableMaxSeriesCount;
+            var plotDic = graphDic.Take(CommonConstants.DrawableMaxSeriesCount).ToDictionary(pair => pair.Key, pair => pair.Value);
             foreach (var kvp in graphDic)
             {
                 // 描画対象１つごとにDataContext=MainWindowVM内の"GraphColor"+(index++)を使う
@@ -612,7 +613,7 @@ namespace SodaGui.Models
                 };
                 legendItems.Add(legend);
                 index++;
-                if (index > 20)
+                if (index > CommonConstants.DrawableMaxSeriesCount)
                 {
                     break;
                 }
