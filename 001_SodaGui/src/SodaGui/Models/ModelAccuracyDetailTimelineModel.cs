@@ -393,7 +393,7 @@ namespace SodaGui.Models
             if (basePlotCount < targetList.Count)
             {
                 //400個の点がとれる数を入力から計算する
-                plotCountUnit = Math.Ceiling(targetList.Count / (double)400);
+                plotCountUnit = Math.Ceiling(targetList.Count / (double)basePlotsCount);
 
                 var index = 0;
                 foreach (var dataModel in targetList)
