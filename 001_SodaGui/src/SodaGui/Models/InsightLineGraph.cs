@@ -90,7 +90,7 @@ namespace SodaGui.Models
         {
             var parseDouble = (Func<T, Double>)(val =>
             {
-                return ((val as double?) != null) ? (double)(val as double?) : ((val as long?) != null) ? (double)(val as long?) : (double)double.NaN;
+                return ((val as double?) != null) ? (double)(val as double?) : ((val as long?) != null) ? (double)(val as long?) : double.NaN;
             });
 
             if (valuesList == null || !valuesList.Any() || labels == null || !labels.Any() || seriesList == null || !seriesList.Any())

@@ -143,7 +143,7 @@ namespace SodaGui.Models
             double skipInterval = 1;
             if (ROCBASE_PLOT_COUNT < size)
             {
-                skipInterval =(double)Math.Ceiling(size /(double) ROCBASE_PLOT_COUNT);
+                skipInterval = Math.Ceiling(size /(double) ROCBASE_PLOT_COUNT);
             }
 
             for (ulong i = 0; i < size; i++)
