@@ -604,15 +604,15 @@ namespace SodaGui.Models
         {
             var tempAc = string.Empty;
             int i = 0;
-            foreach (var tmp in confusionMetrix)
+            foreach (var row in confusionMetrix)
             {
-                foreach (var tmp2 in tmp)
+                foreach (var cellValue in row)
                 {
                     if (i != 0)
                     {
                         tempAc += "-";
                     }
-                    tempAc += tmp2.ToString();
+                    tempAc += cellValue.ToString();
                     i++;
                 }
             }

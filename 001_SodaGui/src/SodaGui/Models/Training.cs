@@ -1881,9 +1881,9 @@ namespace SodaGui.Models
                         string seriesName = null;
                         List<int> advIDList = null;
 
-                        foreach (var node2 in (seriesElm as XmlElement).ChildNodes)
+                        foreach (var valueNode in (seriesElm as XmlElement).ChildNodes)
                         {
-                            XmlElement valueElm = node2 as XmlElement;
+                            XmlElement valueElm = valueNode as XmlElement;
                             if (String.Compare(ElmName_Name, valueElm.Name) == 0)
                             {
                                 seriesName = valueElm.FirstChild?.As<XmlText>()?.Data ?? string.Empty;
@@ -1912,9 +1912,9 @@ namespace SodaGui.Models
                         string seriesName = null;
                         List<int> advIDList = null;
 
-                        foreach (var node2 in (seriesElm as XmlElement).ChildNodes)
+                        foreach (var valueNode in (seriesElm as XmlElement).ChildNodes)
                         {
-                            XmlElement valueElm = node2 as XmlElement;
+                            XmlElement valueElm = valueNode as XmlElement;
                             if (String.Compare(ElmName_Name, valueElm.Name) == 0)
                             {
                                 seriesName = valueElm.FirstChild?.As<XmlText>()?.Data ?? string.Empty;
@@ -1942,9 +1942,9 @@ namespace SodaGui.Models
                         string adviceID = string.Empty;
                         AdviceEvaluation adviceEval = AdviceEvaluation.NONE;
 
-                        foreach (var node2 in (adviceInfoElm as XmlElement).ChildNodes)
+                        foreach (var valueNode in (adviceInfoElm as XmlElement).ChildNodes)
                         {
-                            XmlElement valueElm = node2 as XmlElement;
+                            XmlElement valueElm = valueNode as XmlElement;
                             if (String.Compare(ElmName_ID, valueElm.Name) == 0)
                             {
                                 adviceID = valueElm.InnerText;
@@ -2957,17 +2957,17 @@ namespace SodaGui.Models
                     int idx = 0;
                     foreach (var td in this.TrainingDatas)
                     {
-                        foreach (var td2 in olderTraining.TrainingDatas)
+                        foreach (var olderTd in olderTraining.TrainingDatas)
                         {
-                            if( td.Name.Equals(td2.Name) )
+                            if( td.Name.Equals(olderTd.Name) )
                             {
                                 
-                                td.IsUsed = td2.IsUsed;
+                                td.IsUsed = olderTd.IsUsed;
                                 if ( !td.IsUsed)
                                 {
                                     break;
                                 }
-                                td.DataType= td2.DataType;
+                                td.DataType= olderTd.DataType;
                                 break;
                             }
                         }
