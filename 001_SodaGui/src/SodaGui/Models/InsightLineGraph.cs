@@ -5,6 +5,7 @@ using System.Windows.Media;
 using LiveCharts;
 using LiveCharts.Wpf;
 using ChartLineSeries = LiveCharts.Wpf.LineSeries;
+using SodaGui.Constants;
 using SodaGui.Utility;
 
 namespace SodaGui.Models
@@ -89,7 +90,7 @@ namespace SodaGui.Models
         {
             var parseDouble = (Func<T, Double>)(val =>
             {
-                return ((val as double?) != null) ? (double)(val as double?) : ((val as long?) != null) ? (double)(val as long?) : (double)double.NaN;
+                return ((val as double?) != null) ? (double)(val as double?) : ((val as long?) != null) ? (double)(val as long?) : double.NaN;
             });
 
             if (valuesList == null || !valuesList.Any() || labels == null || !labels.Any() || seriesList == null || !seriesList.Any())
@@ -105,8 +106,8 @@ namespace SodaGui.Models
             LegendCollection = new List<LegendItem>();
             try
             {
-                var valuesListTaken = valuesList.Take(20).ToList();
-                var valuesListSkipCount = valuesList.Skip(20).Count();
+                var valuesListTaken = valuesList.Take(CommonConstants.DrawableMaxSeriesCount).ToList();
+                var valuesListSkipCount = valuesList.Skip(CommonConstants.DrawableMaxSeriesCount).Count();
 
                 for (var i = 0; i < valuesListTaken.Count; i++)
                 {
