@@ -29,7 +29,7 @@ namespace SodaGui.Tests
             return File.ReadAllLines(Path.Combine(tm.TrainingPath, Training.Evalution_DataName + ".csv")).Length - 1;
         }
 
-        // ---- job 11: model accuracy ----
+        // ---- model accuracy ----
 
         [Fact]
         public void AccuracyDetail_DefaultThresholdIsTheModelsOwn_CountsAgreeWithTheEvaluationOutput_HigherThresholdsPredictFewerPositives()
@@ -93,7 +93,7 @@ namespace SodaGui.Tests
             Assert.Equal(EvaluationRows(tm), cells.Sum(c => c.expected));
         }
 
-        // ---- job 14: setting detail ----
+        // ---- setting detail ----
 
         [Fact]
         public void SettingDetail_TargetValuesShowTheirShareAndPickYes_DataInfoGivesSizeWithUnit()

@@ -38,7 +38,7 @@ namespace SodaGui.Tests
             base.Dispose();
         }
 
-        // ---- 21. 設定 ----
+        // ---- 設定 ----
 
         /// <summary>
         /// 設定画面 (SettingViewModel) は設定フォルダの中の作業フォルダを示す。画面で変えた設定は終了時に保存され、
@@ -72,7 +72,7 @@ namespace SodaGui.Tests
             Assert.True(SettingManager.PredictReasonCountLimit > 0);
         }
 
-        // ---- 22. ライセンス (期限切れ) ----
+        // ---- ライセンス (期限切れ) ----
 
         [Fact]
         public unsafe void ExpiredLicenceDisablesItsFeatures()
@@ -98,7 +98,7 @@ namespace SodaGui.Tests
             Assert.False(feature.HasLicensedPermission(24));
         }
 
-        // ---- 24. アプリ内ヘルプ ----
+        // ---- アプリ内ヘルプ ----
 
         [Fact]
         public void InAppHelpModelFindsThePageOfAnIdInTheShippedHelp()
@@ -116,7 +116,7 @@ namespace SodaGui.Tests
             Assert.Empty(unknown.ContentList);
         }
 
-        // ---- 27. 自動アップデート ----
+        // ---- 自動アップデート ----
 
         [Fact]
         public void AutoUpdatePicksTheEntryWhoseSourceVersionRangeHoldsTheRunningVersion()
@@ -154,7 +154,7 @@ namespace SodaGui.Tests
             return "{\"SrcAppVersionMin\":\"" + min + "\",\"SrcAppVersionMax\":\"" + max + "\",\"DstAppVersion\":\"" + dst + "\",\"DstAppUrl\":\"" + url + "\"}";
         }
 
-        // ---- 22. ライセンス登録 (エンジンの代替はライセンスを持たず、認証を拒む) ----
+        // ---- ライセンス登録 (エンジンの代替はライセンスを持たず、認証を拒む) ----
 
         [Fact]
         public void LicenseManagerFindsNoLicenceAndReportsIt()
@@ -201,7 +201,7 @@ namespace SodaGui.Tests
             Assert.False(LicenseManager.GetExpirationDate(out _, LicPermFlag.LP_Predict));
         }
 
-        // ---- 23. 社内ライセンスキー ----
+        // ---- 社内ライセンスキー ----
 
         [Fact]
         public void WrongInternalKeyIsRefused()
@@ -220,7 +220,7 @@ namespace SodaGui.Tests
             Assert.Equal(AuthStateIDs.AUTH_ERROR, new InternalLicenseAuthInfoModel("salt").AuthState);
         }
 
-        // ---- 25. チュートリアル ----
+        // ---- チュートリアル ----
 
         [Fact]
         public void TutorialTabFiltersTheTutorialsAndTheShippedListHasTheTemplateTutorial()
@@ -268,7 +268,7 @@ namespace SodaGui.Tests
             Assert.Equal(3, tab.FilteredTutorialItems.Count);
         }
 
-        // ---- 26. アンケート (表示するアンケートの選択と記録) ----
+        // ---- アンケート (表示するアンケートの選択と記録) ----
 
         [Fact]
         public void QuestionnaireSkipsOneWhoseConditionIsNotMetAndRecordsTheShownOne()
