@@ -147,8 +147,7 @@ internal partial class Module1
 
     internal static sodacore.FileOutputFormatIDs ToFileOutputFormatID([In] OutputFileFormat type)
     {
-        int num = ((type != OutputFileFormat.TSV) ? 1 : 2);
-        return (sodacore.FileOutputFormatIDs)num;
+        return (sodacore.FileOutputFormatIDs)((type != OutputFileFormat.TSV) ? 1 : 2);
     }
 
     internal static unsafe void FreeNativeHandle([In][Out] msclr.interop.details.NativeHandleHolder* holder)
@@ -390,9 +389,8 @@ internal partial class Module1
                 zj();
             }
         }
-        catch (Exception ex)
+        catch (Exception nestedException)
         {
-            Exception nestedException = ex;
             ThrowNestedModuleLoadException(innerException, nestedException);
         }
         catch
@@ -461,8 +459,7 @@ internal partial class Module1
     [DebuggerStepThrough]
     internal unsafe static string GetHandleString([In] GcHandleSlot* p)
     {
-        IntPtr intPtr = new IntPtr(*(long*)p);
-        GCHandle gCHandle = (GCHandle)intPtr;
+        GCHandle gCHandle = (GCHandle)new IntPtr(*(long*)p);
         return (string)gCHandle.Target;
     }
 
@@ -470,8 +467,7 @@ internal partial class Module1
     [DebuggerStepThrough]
     internal unsafe static GcHandleSlot* SetHandleString([In] GcHandleSlot* p, [In] string t)
     {
-        IntPtr intPtr = new IntPtr(*(long*)p);
-        GCHandle gCHandle = (GCHandle)intPtr;
+        GCHandle gCHandle = (GCHandle)new IntPtr(*(long*)p);
         gCHandle.Target = t;
         return p;
     }
@@ -480,8 +476,7 @@ internal partial class Module1
     [DebuggerStepThrough]
     internal unsafe static void FreeHandle([In] GcHandleSlot* p)
     {
-        IntPtr intPtr = new IntPtr(*(long*)p);
-        GCHandle gCHandle = (GCHandle)intPtr;
+        GCHandle gCHandle = (GCHandle)new IntPtr(*(long*)p);
         gCHandle.Free();
         *(long*)p = 0L;
     }
@@ -501,8 +496,7 @@ internal partial class Module1
     {
         if (domainObjectHandle != null)
         {
-            IntPtr intPtr = new IntPtr(domainObjectHandle);
-            return GCHandle.FromIntPtr(intPtr);
+            return GCHandle.FromIntPtr(new IntPtr(domainObjectHandle));
         }
 
         return null;
@@ -568,12 +562,10 @@ internal partial class Module1
     [SecurityCritical]
     internal unsafe static int _initatexit_m()
     {
-        bool num = true;
         int result = 0;
-        if (AcquireDomain() == num)
+        if (AcquireDomain())
         {
-            IntPtr intPtr = Marshal.AllocHGlobal(256);
-            pd = (delegate*<void>*)EncodePointer(intPtr.ToPointer());
+            pd = (delegate*<void>*)EncodePointer(Marshal.AllocHGlobal(256).ToPointer());
             ph = pd;
             pe = 32uL;
             result = 1;
@@ -586,11 +578,9 @@ internal partial class Module1
     [DebuggerStepThrough]
     internal unsafe static int _initatexit_app_domain()
     {
-        bool a_ = true;
-        if (AcquireDomain() == a_)
+        if (AcquireDomain())
         {
-            IntPtr intPtr = Marshal.AllocHGlobal(256);
-            __onexitbegin_app_domain = (delegate*<void>*)EncodePointer(intPtr.ToPointer());
+            __onexitbegin_app_domain = (delegate*<void>*)EncodePointer(Marshal.AllocHGlobal(256).ToPointer());
             __onexitend_app_domain = __onexitbegin_app_domain;
             __exit_list_size_app_domain = 32uL;
         }
@@ -608,9 +598,6 @@ internal partial class Module1
     [DebuggerStepThrough]
     internal unsafe static delegate*<void*> ResolveFunctionPointer([In] delegate*<void*> methodToken)
     {
-        ModuleHandle moduleHandle = GetThisModuleHandle();
-        RuntimeMethodHandle runtimeMethodHandle = moduleHandle.ResolveMethodHandle((int)(nint)methodToken);
-        IntPtr functionPointer = runtimeMethodHandle.GetFunctionPointer();
-        return (delegate*<void*>)functionPointer.ToPointer();
+        return (delegate*<void*>)GetThisModuleHandle().ResolveMethodHandle((int)(nint)methodToken).GetFunctionPointer().ToPointer();
     }
 }
