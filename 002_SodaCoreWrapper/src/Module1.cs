@@ -147,7 +147,7 @@ internal partial class Module1
 
     internal static sodacore.FileOutputFormatIDs ToFileOutputFormatID([In] OutputFileFormat type)
     {
-        return (sodacore.FileOutputFormatIDs)((type != OutputFileFormat.TSV) ? 1 : 2);
+        return (type != OutputFileFormat.TSV) ? sodacore.FileOutputFormatIDs.CSV : sodacore.FileOutputFormatIDs.TSV;
     }
 
     internal static unsafe void FreeNativeHandle([In][Out] msclr.interop.details.NativeHandleHolder* holder)
@@ -257,7 +257,7 @@ internal partial class Module1
     [DebuggerStepThrough]
     internal unsafe static int NoOpCallback(void* cookie)
     {
-        GC.KeepAlive(2147483647);
+        GC.KeepAlive(int.MaxValue);
         return 0;
     }
 
