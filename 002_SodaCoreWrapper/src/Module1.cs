@@ -598,6 +598,6 @@ internal partial class Module1
     [DebuggerStepThrough]
     internal unsafe static delegate*<void*> ResolveFunctionPointer([In] delegate*<void*> methodToken)
     {
-        return (delegate*<void*>)GetThisModuleHandle().ResolveMethodHandle((int)(nint)methodToken).GetFunctionPointer().ToPointer();
+        return (delegate*<void*>)GetThisModuleHandle().ResolveMethodHandle((int)methodToken).GetFunctionPointer().ToPointer();
     }
 }

@@ -14,12 +14,12 @@ namespace msclr.interop
 
         private void DestroyBuffer()
         {
-            Module1.aah((void*)_ptr);
+            Module1.aah(_ptr);
         }
 
         private void FinalizeBuffer()
         {
-            Module1.aah((void*)_ptr);
+            Module1.aah(_ptr);
         }
 
         [System.Runtime.ExceptionServices.HandleProcessCorruptedStateExceptions()]
