@@ -366,9 +366,9 @@ internal partial class Module1
     {
         if (initializedFlag != 0 && Interlocked.Exchange(ref uninitializeGuard, 1) == 0)
         {
-            bool flag = Interlocked.Decrement(ref ok) == 0;
+            bool lastReference = Interlocked.Decrement(ref ok) == 0;
             RunAppExitCallbacks();
-            if (flag)
+            if (lastReference)
             {
                 zj();
             }
@@ -382,9 +382,9 @@ internal partial class Module1
     {
         try
         {
-            bool flag = Interlocked.Decrement(ref ok) == 0;
+            bool lastReference = Interlocked.Decrement(ref ok) == 0;
             RunAppExitCallbacks();
-            if (flag)
+            if (lastReference)
             {
                 zj();
             }
@@ -419,7 +419,7 @@ internal partial class Module1
     [ReliabilityContract(Consistency.WillNotCorruptState, Cer.Success)]
     internal unsafe static void InitializeLanguageSupport([In] LanguageSupport* p)
     {
-        int num = 0;
+        int countIncremented = 0;
         RuntimeHelpers.PrepareConstrainedRegions();
         try
         {
@@ -431,13 +431,13 @@ internal partial class Module1
             finally
             {
                 Interlocked.Increment(ref ok);
-                num = 1;
+                countIncremented = 1;
             }
             zg(p);
         }
         catch (Exception innerException)
         {
-            if (num != 0)
+            if (countIncremented != 0)
             {
                 Cleanup(p, innerException);
             }
@@ -446,7 +446,7 @@ internal partial class Module1
         }
         catch
         {
-            if (num != 0)
+            if (countIncremented != 0)
             {
                 Cleanup(p, null);
             }
@@ -459,16 +459,16 @@ internal partial class Module1
     [DebuggerStepThrough]
     internal unsafe static string GetHandleString([In] GcHandleSlot* p)
     {
-        GCHandle gCHandle = (GCHandle)new IntPtr(*(long*)p);
-        return (string)gCHandle.Target;
+        GCHandle handle = (GCHandle)new IntPtr(*(long*)p);
+        return (string)handle.Target;
     }
 
     [SecurityCritical]
     [DebuggerStepThrough]
     internal unsafe static GcHandleSlot* SetHandleString([In] GcHandleSlot* p, [In] string t)
     {
-        GCHandle gCHandle = (GCHandle)new IntPtr(*(long*)p);
-        gCHandle.Target = t;
+        GCHandle handle = (GCHandle)new IntPtr(*(long*)p);
+        handle.Target = t;
         return p;
     }
 
@@ -476,8 +476,8 @@ internal partial class Module1
     [DebuggerStepThrough]
     internal unsafe static void FreeHandle([In] GcHandleSlot* p)
     {
-        GCHandle gCHandle = (GCHandle)new IntPtr(*(long*)p);
-        gCHandle.Free();
+        GCHandle handle = (GCHandle)new IntPtr(*(long*)p);
+        handle.Free();
         *(long*)p = 0L;
     }
 
@@ -485,8 +485,8 @@ internal partial class Module1
     [DebuggerStepThrough]
     internal unsafe static GcHandleSlot* AllocateHandle([In] GcHandleSlot* p)
     {
-        IntPtr intPtr = (IntPtr)GCHandle.Alloc(null);
-        *(long*)p = (long)intPtr.ToPointer();
+        IntPtr handle = (IntPtr)GCHandle.Alloc(null);
+        *(long*)p = (long)handle.ToPointer();
         return p;
     }
 
