@@ -14,9 +14,9 @@ namespace SodaCoreWrapper
         internal void term([MarshalAs(UnmanagedType.U1)] bool fromDestruct) { }
 
         [HandleProcessCorruptedStateExceptions]
-        protected override void Dispose([MarshalAs(UnmanagedType.U1)] bool  A_0)
+        protected override void Dispose([MarshalAs(UnmanagedType.U1)] bool  disposing)
         {
-            base.Dispose(A_0);
+            base.Dispose(disposing);
         }
     }
 }

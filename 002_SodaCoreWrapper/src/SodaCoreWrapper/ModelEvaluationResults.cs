@@ -64,9 +64,9 @@ namespace SodaCoreWrapper {
 
 
 		[HandleProcessCorruptedStateExceptions()]
-		protected override void Dispose([MarshalAs(UnmanagedType.U1)]bool A_0)
+		protected override void Dispose([MarshalAs(UnmanagedType.U1)]bool disposing)
 		{
-			if (A_0) {
+			if (disposing) {
 				base.Dispose(true);
 			} else {
 				base.Dispose(false);
@@ -100,9 +100,9 @@ namespace SodaCoreWrapper {
 		} // term
 
 		[HandleProcessCorruptedStateExceptions()]
-		protected override void Dispose([MarshalAs(UnmanagedType.U1)]bool A_0)
+		protected override void Dispose([MarshalAs(UnmanagedType.U1)]bool disposing)
 		{
-			if (A_0) {
+			if (disposing) {
 				base.Dispose(true);
 			} else {
 				base.Dispose(false);
@@ -136,9 +136,9 @@ namespace SodaCoreWrapper {
 		} // term
 
 		[HandleProcessCorruptedStateExceptions()]
-		protected override void Dispose([MarshalAs(UnmanagedType.U1)]bool A_0)
+		protected override void Dispose([MarshalAs(UnmanagedType.U1)]bool disposing)
 		{
-			if (A_0) {
+			if (disposing) {
 				base.Dispose(true);
 			} else {
 				base.Dispose(false);
@@ -172,9 +172,9 @@ namespace SodaCoreWrapper {
 		} // term
 
 		[HandleProcessCorruptedStateExceptions()]
-		protected override void Dispose([MarshalAs(UnmanagedType.U1)]bool A_0)
+		protected override void Dispose([MarshalAs(UnmanagedType.U1)]bool disposing)
 		{
-			if (A_0) {
+			if (disposing) {
 				base.Dispose(true);
 			} else {
 				base.Dispose(false);
@@ -208,9 +208,9 @@ namespace SodaCoreWrapper {
 		} // term
 
 		[HandleProcessCorruptedStateExceptions()]
-		protected override void Dispose([MarshalAs(UnmanagedType.U1)]bool A_0)
+		protected override void Dispose([MarshalAs(UnmanagedType.U1)]bool disposing)
 		{
-			if (A_0) {
+			if (disposing) {
 				base.Dispose(true);
 			} else {
 				base.Dispose(false);
@@ -244,9 +244,9 @@ namespace SodaCoreWrapper {
 		} // term
 
 		[HandleProcessCorruptedStateExceptions()]
-		protected override void Dispose([MarshalAs(UnmanagedType.U1)]bool A_0)
+		protected override void Dispose([MarshalAs(UnmanagedType.U1)]bool disposing)
 		{
-			if (A_0) {
+			if (disposing) {
 				base.Dispose(true);
 			} else {
 				base.Dispose(false);
@@ -280,9 +280,9 @@ namespace SodaCoreWrapper {
 		} // term
 
 		[HandleProcessCorruptedStateExceptions()]
-		protected override void Dispose([MarshalAs(UnmanagedType.U1)]bool A_0)
+		protected override void Dispose([MarshalAs(UnmanagedType.U1)]bool disposing)
 		{
-			if (A_0) {
+			if (disposing) {
 				base.Dispose(true);
 			} else {
 				base.Dispose(false);
@@ -316,9 +316,9 @@ namespace SodaCoreWrapper {
 		} // term
 
 		[HandleProcessCorruptedStateExceptions()]
-		protected override void Dispose([MarshalAs(UnmanagedType.U1)]bool A_0)
+		protected override void Dispose([MarshalAs(UnmanagedType.U1)]bool disposing)
 		{
-			if (A_0) {
+			if (disposing) {
 				base.Dispose(true);
 			} else {
 				base.Dispose(false);
@@ -352,9 +352,9 @@ namespace SodaCoreWrapper {
 		} // term
 
 		[HandleProcessCorruptedStateExceptions()]
-		protected override void Dispose([MarshalAs(UnmanagedType.U1)]bool A_0)
+		protected override void Dispose([MarshalAs(UnmanagedType.U1)]bool disposing)
 		{
-			if (A_0) {
+			if (disposing) {
 				base.Dispose(true);
 			} else {
 				base.Dispose(false);
@@ -388,9 +388,9 @@ namespace SodaCoreWrapper {
 		} // term
 
 		[HandleProcessCorruptedStateExceptions()]
-		protected override void Dispose([MarshalAs(UnmanagedType.U1)]bool A_0)
+		protected override void Dispose([MarshalAs(UnmanagedType.U1)]bool disposing)
 		{
-			if (A_0) {
+			if (disposing) {
 				base.Dispose(true);
 			} else {
 				base.Dispose(false);
@@ -424,9 +424,9 @@ namespace SodaCoreWrapper {
 		} // term
 
 		[HandleProcessCorruptedStateExceptions()]
-		protected override void Dispose([MarshalAs(UnmanagedType.U1)]bool A_0)
+		protected override void Dispose([MarshalAs(UnmanagedType.U1)]bool disposing)
 		{
-			if (A_0) {
+			if (disposing) {
 				base.Dispose(true);
 			} else {
 				base.Dispose(false);

@@ -29,9 +29,9 @@ namespace SodaCoreWrapper
         internal void term( [MarshalAs(UnmanagedType.U1)] bool fromDestruct )
         {
         }
-        [System.Runtime.ExceptionServices.HandleProcessCorruptedStateExceptions() ] protected override void Dispose( [MarshalAs(UnmanagedType.U1)] bool A_0 )
+        [System.Runtime.ExceptionServices.HandleProcessCorruptedStateExceptions() ] protected override void Dispose( [MarshalAs(UnmanagedType.U1)] bool disposing )
         {
-            if( A_0 )
+            if( disposing )
             {
                 try
                 {
