@@ -23,8 +23,8 @@ namespace SodaCoreWrapper
             }
             sodacore.NativeHandle028 h;
             h.p = p;
-            var w = WrapperFactory.TryWrapEvalResult1(&h) ?? WrapperFactory.TryWrapEvalResult2(&h) ?? WrapperFactory.TryWrapEvalResult3(&h)
-                ?? WrapperFactory.TryWrapEvalResult4(&h) ?? WrapperFactory.TryWrapEvalResult5(&h) ?? WrapperFactory.TryWrapEvalResult6(&h);
+            var w = WrapperFactory.TryWrapWithLiftGraphPlot(&h) ?? WrapperFactory.TryWrapWithGraphPlots(&h) ?? WrapperFactory.TryWrapClassify(&h)
+                ?? WrapperFactory.TryWrapMultiClassify(&h) ?? WrapperFactory.TryWrapRegression(&h) ?? WrapperFactory.TryWrapTimeRegression(&h);
             if (w == null)
             {
                 return new ModelEvaluationResultWrapper(p);

@@ -23,37 +23,37 @@ namespace SodaCoreWrapper {
 
 		private unsafe static ModelEvaluationResultWrapper WrapEvalRet(sodacore.NativeHandle028* sp)
 		{
-			ModelEvaluationResultWrapper first = WrapperFactory.TryWrapEvalResult1(sp);
+			ModelEvaluationResultWrapper first = WrapperFactory.TryWrapWithLiftGraphPlot(sp);
 			if (first != null) {
 				return (first);
 			}
 
 
-			ModelEvaluationResultWrapper second = WrapperFactory.TryWrapEvalResult2(sp);
+			ModelEvaluationResultWrapper second = WrapperFactory.TryWrapWithGraphPlots(sp);
 			if (second != null) {
 				return (second);
 			}
 
 
-			ModelEvaluationResultWrapper third = WrapperFactory.TryWrapEvalResult3(sp);
+			ModelEvaluationResultWrapper third = WrapperFactory.TryWrapClassify(sp);
 			if (third != null) {
 				return (third);
 			}
 
 
-			ModelEvaluationResultWrapper fourth = WrapperFactory.TryWrapEvalResult4(sp);
+			ModelEvaluationResultWrapper fourth = WrapperFactory.TryWrapMultiClassify(sp);
 			if (fourth != null) {
 				return (fourth);
 			}
 
 
-			ModelEvaluationResultWrapper fifth = WrapperFactory.TryWrapEvalResult5(sp);
+			ModelEvaluationResultWrapper fifth = WrapperFactory.TryWrapRegression(sp);
 			if (fifth != null) {
 				return (fifth);
 			}
 
 
-			ModelEvaluationResultWrapper sixth = WrapperFactory.TryWrapEvalResult6(sp);
+			ModelEvaluationResultWrapper sixth = WrapperFactory.TryWrapTimeRegression(sp);
 			if (sixth != null) {
 				return (sixth);
 			}

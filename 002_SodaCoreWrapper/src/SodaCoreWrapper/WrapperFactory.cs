@@ -6,37 +6,37 @@ namespace SodaCoreWrapper
     /// </summary>
     internal static unsafe class WrapperFactory
     {
-        internal static ModelEvaluationResultWrapper TryWrapEvalResult1(sodacore.NativeHandle028* sp)
+        internal static ModelEvaluationResultWrapper TryWrapWithLiftGraphPlot(sodacore.NativeHandle028* sp)
         {
             var p = sodacore.Native.QueryInterface<sodacore.ModelEvaluationResultWithLiftGraphPlot_i>(sp->p);
             return p == null ? null : new ModelEvaluationResultWithLiftGraphPlotWrapper(p);
         }
 
-        internal static ModelEvaluationResultWrapper TryWrapEvalResult2(sodacore.NativeHandle028* sp)
+        internal static ModelEvaluationResultWrapper TryWrapWithGraphPlots(sodacore.NativeHandle028* sp)
         {
             var p = sodacore.Native.QueryInterface<sodacore.ModelEvaluationResultWithGraphPlots_i>(sp->p);
             return p == null ? null : new ModelEvaluationResultWithGraphPlotsWrapper(p);
         }
 
-        internal static ModelEvaluationResultWrapper TryWrapEvalResult3(sodacore.NativeHandle028* sp)
+        internal static ModelEvaluationResultWrapper TryWrapClassify(sodacore.NativeHandle028* sp)
         {
             var p = sodacore.Native.QueryInterface<sodacore.ModelEvaluationResultClassify_i>(sp->p);
             return p == null ? null : new ModelEvaluationResultClassifyWrapper(p);
         }
 
-        internal static ModelEvaluationResultWrapper TryWrapEvalResult4(sodacore.NativeHandle028* sp)
+        internal static ModelEvaluationResultWrapper TryWrapMultiClassify(sodacore.NativeHandle028* sp)
         {
             var p = sodacore.Native.QueryInterface<sodacore.ModelEvaluationResultMultiClassify_i>(sp->p);
             return p == null ? null : new ModelEvaluationResultMultiClassifyWrapper(p);
         }
 
-        internal static ModelEvaluationResultWrapper TryWrapEvalResult5(sodacore.NativeHandle028* sp)
+        internal static ModelEvaluationResultWrapper TryWrapRegression(sodacore.NativeHandle028* sp)
         {
             var p = sodacore.Native.QueryInterface<sodacore.ModelEvaluationResultRegression_i>(sp->p);
             return p == null ? null : new ModelEvaluationResultRegressionWrapper(p);
         }
 
-        internal static ModelEvaluationResultWrapper TryWrapEvalResult6(sodacore.NativeHandle028* sp)
+        internal static ModelEvaluationResultWrapper TryWrapTimeRegression(sodacore.NativeHandle028* sp)
         {
             var p = sodacore.Native.QueryInterface<sodacore.ModelEvaluationResultTimeRegression_i>(sp->p);
             return p == null ? null : new ModelEvaluationResultTimeRegressionWrapper(p);
