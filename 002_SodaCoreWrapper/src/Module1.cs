@@ -565,9 +565,9 @@ internal partial class Module1
         int result = 0;
         if (AcquireDomain())
         {
-            pd = (delegate*<void>*)EncodePointer(Marshal.AllocHGlobal(256).ToPointer());
-            ph = pd;
-            pe = 32uL;
+            __onexitbegin_m = (delegate*<void>*)EncodePointer(Marshal.AllocHGlobal(256).ToPointer());
+            __onexitend_m = __onexitbegin_m;
+            __exit_list_size = 32uL;
             result = 1;
         }
 

@@ -46,9 +46,9 @@ internal partial class Module1
     internal static bool oh;
     internal static bool om;
     internal static int ok;
-    internal static unsafe delegate*<void>* pd;
-    internal static unsafe delegate*<void>* ph;
-    internal static ulong pe;
+    internal static unsafe delegate*<void>* __onexitbegin_m;
+    internal static unsafe delegate*<void>* __onexitend_m;
+    internal static ulong __exit_list_size;
 
     /// <summary>DefaultDomain::HasPerProcess: ネイティブのプロセス単位初期化はない。</summary>
     internal static bool yo() { return false; }
