@@ -15,9 +15,9 @@ namespace sodacore
         public void* p;
     }
 
-    /// <summary>SodaIFPtr&lt;ModelEvaluationResult_i&gt; (逆コンパイラが付けた名前)。</summary>
-    public unsafe struct NativeHandle028
+    /// <summary>インタフェーススマートポインタ SodaIFPtr&lt;T&gt;。</summary>
+    public unsafe struct SodaIFPtr<T> where T : unmanaged
     {
-        public ModelEvaluationResult_i* p;
+        public T* p;
     }
 }

@@ -21,7 +21,7 @@ namespace SodaCoreWrapper
                 sodacore.Native.Release(p);
                 return new ModelComparationResultWrapper(c);
             }
-            sodacore.NativeHandle028 h;
+            sodacore.SodaIFPtr<sodacore.ModelEvaluationResult_i> h;
             h.p = p;
             var w = WrapperFactory.TryWrapWithLiftGraphPlot(&h) ?? WrapperFactory.TryWrapWithGraphPlots(&h) ?? WrapperFactory.TryWrapClassify(&h)
                 ?? WrapperFactory.TryWrapMultiClassify(&h) ?? WrapperFactory.TryWrapRegression(&h) ?? WrapperFactory.TryWrapTimeRegression(&h);

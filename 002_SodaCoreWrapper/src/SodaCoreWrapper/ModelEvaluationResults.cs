@@ -21,7 +21,7 @@ namespace SodaCoreWrapper {
 		{
 		} // term
 
-		private unsafe static ModelEvaluationResultWrapper WrapEvalRet(sodacore.NativeHandle028* sp)
+		private unsafe static ModelEvaluationResultWrapper WrapEvalRet(sodacore.SodaIFPtr<sodacore.ModelEvaluationResult_i>* sp)
 		{
 			ModelEvaluationResultWrapper first = WrapperFactory.TryWrapWithLiftGraphPlot(sp);
 			if (first != null) {
