@@ -147,8 +147,7 @@ internal partial class Module1
 
     internal static sodacore.FileOutputFormatIDs ToFileOutputFormatID([In] OutputFileFormat type)
     {
-        int num = ((type != OutputFileFormat.TSV) ? 1 : 2);
-        return (sodacore.FileOutputFormatIDs)num;
+        return (type != OutputFileFormat.TSV) ? sodacore.FileOutputFormatIDs.CSV : sodacore.FileOutputFormatIDs.TSV;
     }
 
     internal static unsafe void FreeNativeHandle([In][Out] msclr.interop.details.NativeHandleHolder* holder)
@@ -258,7 +257,7 @@ internal partial class Module1
     [DebuggerStepThrough]
     internal unsafe static int NoOpCallback(void* cookie)
     {
-        GC.KeepAlive(2147483647);
+        GC.KeepAlive(int.MaxValue);
         return 0;
     }
 
@@ -367,9 +366,9 @@ internal partial class Module1
     {
         if (initializedFlag != 0 && Interlocked.Exchange(ref uninitializeGuard, 1) == 0)
         {
-            bool flag = Interlocked.Decrement(ref ok) == 0;
+            bool lastReference = Interlocked.Decrement(ref ok) == 0;
             RunAppExitCallbacks();
-            if (flag)
+            if (lastReference)
             {
                 zj();
             }
@@ -383,16 +382,15 @@ internal partial class Module1
     {
         try
         {
-            bool flag = Interlocked.Decrement(ref ok) == 0;
+            bool lastReference = Interlocked.Decrement(ref ok) == 0;
             RunAppExitCallbacks();
-            if (flag)
+            if (lastReference)
             {
                 zj();
             }
         }
-        catch (Exception ex)
+        catch (Exception nestedException)
         {
-            Exception nestedException = ex;
             ThrowNestedModuleLoadException(innerException, nestedException);
         }
         catch
@@ -421,7 +419,7 @@ internal partial class Module1
     [ReliabilityContract(Consistency.WillNotCorruptState, Cer.Success)]
     internal unsafe static void InitializeLanguageSupport([In] LanguageSupport* p)
     {
-        int num = 0;
+        int countIncremented = 0;
         RuntimeHelpers.PrepareConstrainedRegions();
         try
         {
@@ -433,13 +431,13 @@ internal partial class Module1
             finally
             {
                 Interlocked.Increment(ref ok);
-                num = 1;
+                countIncremented = 1;
             }
             zg(p);
         }
         catch (Exception innerException)
         {
-            if (num != 0)
+            if (countIncremented != 0)
             {
                 Cleanup(p, innerException);
             }
@@ -448,7 +446,7 @@ internal partial class Module1
         }
         catch
         {
-            if (num != 0)
+            if (countIncremented != 0)
             {
                 Cleanup(p, null);
             }
@@ -461,18 +459,16 @@ internal partial class Module1
     [DebuggerStepThrough]
     internal unsafe static string GetHandleString([In] GcHandleSlot* p)
     {
-        IntPtr intPtr = new IntPtr(*(long*)p);
-        GCHandle gCHandle = (GCHandle)intPtr;
-        return (string)gCHandle.Target;
+        GCHandle handle = (GCHandle)new IntPtr(*(long*)p);
+        return (string)handle.Target;
     }
 
     [SecurityCritical]
     [DebuggerStepThrough]
     internal unsafe static GcHandleSlot* SetHandleString([In] GcHandleSlot* p, [In] string t)
     {
-        IntPtr intPtr = new IntPtr(*(long*)p);
-        GCHandle gCHandle = (GCHandle)intPtr;
-        gCHandle.Target = t;
+        GCHandle handle = (GCHandle)new IntPtr(*(long*)p);
+        handle.Target = t;
         return p;
     }
 
@@ -480,9 +476,8 @@ internal partial class Module1
     [DebuggerStepThrough]
     internal unsafe static void FreeHandle([In] GcHandleSlot* p)
     {
-        IntPtr intPtr = new IntPtr(*(long*)p);
-        GCHandle gCHandle = (GCHandle)intPtr;
-        gCHandle.Free();
+        GCHandle handle = (GCHandle)new IntPtr(*(long*)p);
+        handle.Free();
         *(long*)p = 0L;
     }
 
@@ -490,8 +485,8 @@ internal partial class Module1
     [DebuggerStepThrough]
     internal unsafe static GcHandleSlot* AllocateHandle([In] GcHandleSlot* p)
     {
-        IntPtr intPtr = (IntPtr)GCHandle.Alloc(null);
-        *(long*)p = (long)intPtr.ToPointer();
+        IntPtr handle = (IntPtr)GCHandle.Alloc(null);
+        *(long*)p = (long)handle.ToPointer();
         return p;
     }
 
@@ -501,8 +496,7 @@ internal partial class Module1
     {
         if (domainObjectHandle != null)
         {
-            IntPtr intPtr = new IntPtr(domainObjectHandle);
-            return GCHandle.FromIntPtr(intPtr);
+            return GCHandle.FromIntPtr(new IntPtr(domainObjectHandle));
         }
 
         return null;
@@ -568,14 +562,12 @@ internal partial class Module1
     [SecurityCritical]
     internal unsafe static int _initatexit_m()
     {
-        bool num = true;
         int result = 0;
-        if (AcquireDomain() == num)
+        if (AcquireDomain())
         {
-            IntPtr intPtr = Marshal.AllocHGlobal(256);
-            pd = (delegate*<void>*)EncodePointer(intPtr.ToPointer());
-            ph = pd;
-            pe = 32uL;
+            __onexitbegin_m = (delegate*<void>*)EncodePointer(Marshal.AllocHGlobal(256).ToPointer());
+            __onexitend_m = __onexitbegin_m;
+            __exit_list_size = 32uL;
             result = 1;
         }
 
@@ -586,11 +578,9 @@ internal partial class Module1
     [DebuggerStepThrough]
     internal unsafe static int _initatexit_app_domain()
     {
-        bool a_ = true;
-        if (AcquireDomain() == a_)
+        if (AcquireDomain())
         {
-            IntPtr intPtr = Marshal.AllocHGlobal(256);
-            __onexitbegin_app_domain = (delegate*<void>*)EncodePointer(intPtr.ToPointer());
+            __onexitbegin_app_domain = (delegate*<void>*)EncodePointer(Marshal.AllocHGlobal(256).ToPointer());
             __onexitend_app_domain = __onexitbegin_app_domain;
             __exit_list_size_app_domain = 32uL;
         }
@@ -608,9 +598,6 @@ internal partial class Module1
     [DebuggerStepThrough]
     internal unsafe static delegate*<void*> ResolveFunctionPointer([In] delegate*<void*> methodToken)
     {
-        ModuleHandle moduleHandle = GetThisModuleHandle();
-        RuntimeMethodHandle runtimeMethodHandle = moduleHandle.ResolveMethodHandle((int)(nint)methodToken);
-        IntPtr functionPointer = runtimeMethodHandle.GetFunctionPointer();
-        return (delegate*<void*>)functionPointer.ToPointer();
+        return (delegate*<void*>)GetThisModuleHandle().ResolveMethodHandle((int)methodToken).GetFunctionPointer().ToPointer();
     }
 }

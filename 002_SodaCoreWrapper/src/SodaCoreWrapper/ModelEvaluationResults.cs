@@ -21,39 +21,39 @@ namespace SodaCoreWrapper {
 		{
 		} // term
 
-		private unsafe static ModelEvaluationResultWrapper WrapEvalRet(sodacore.NativeHandle028* sp)
+		private unsafe static ModelEvaluationResultWrapper WrapEvalRet(sodacore.SodaIFPtr<sodacore.ModelEvaluationResult_i>* sp)
 		{
-			ModelEvaluationResultWrapper first = WrapperFactory.TryWrapEvalResult1(sp);
+			ModelEvaluationResultWrapper first = WrapperFactory.TryWrapWithLiftGraphPlot(sp);
 			if (first != null) {
 				return (first);
 			}
 
 
-			ModelEvaluationResultWrapper second = WrapperFactory.TryWrapEvalResult2(sp);
+			ModelEvaluationResultWrapper second = WrapperFactory.TryWrapWithGraphPlots(sp);
 			if (second != null) {
 				return (second);
 			}
 
 
-			ModelEvaluationResultWrapper third = WrapperFactory.TryWrapEvalResult3(sp);
+			ModelEvaluationResultWrapper third = WrapperFactory.TryWrapClassify(sp);
 			if (third != null) {
 				return (third);
 			}
 
 
-			ModelEvaluationResultWrapper fourth = WrapperFactory.TryWrapEvalResult4(sp);
+			ModelEvaluationResultWrapper fourth = WrapperFactory.TryWrapMultiClassify(sp);
 			if (fourth != null) {
 				return (fourth);
 			}
 
 
-			ModelEvaluationResultWrapper fifth = WrapperFactory.TryWrapEvalResult5(sp);
+			ModelEvaluationResultWrapper fifth = WrapperFactory.TryWrapRegression(sp);
 			if (fifth != null) {
 				return (fifth);
 			}
 
 
-			ModelEvaluationResultWrapper sixth = WrapperFactory.TryWrapEvalResult6(sp);
+			ModelEvaluationResultWrapper sixth = WrapperFactory.TryWrapTimeRegression(sp);
 			if (sixth != null) {
 				return (sixth);
 			}
@@ -64,9 +64,9 @@ namespace SodaCoreWrapper {
 
 
 		[HandleProcessCorruptedStateExceptions()]
-		protected override void Dispose([MarshalAs(UnmanagedType.U1)]bool A_0)
+		protected override void Dispose([MarshalAs(UnmanagedType.U1)]bool disposing)
 		{
-			if (A_0) {
+			if (disposing) {
 				base.Dispose(true);
 			} else {
 				base.Dispose(false);
@@ -100,9 +100,9 @@ namespace SodaCoreWrapper {
 		} // term
 
 		[HandleProcessCorruptedStateExceptions()]
-		protected override void Dispose([MarshalAs(UnmanagedType.U1)]bool A_0)
+		protected override void Dispose([MarshalAs(UnmanagedType.U1)]bool disposing)
 		{
-			if (A_0) {
+			if (disposing) {
 				base.Dispose(true);
 			} else {
 				base.Dispose(false);
@@ -136,9 +136,9 @@ namespace SodaCoreWrapper {
 		} // term
 
 		[HandleProcessCorruptedStateExceptions()]
-		protected override void Dispose([MarshalAs(UnmanagedType.U1)]bool A_0)
+		protected override void Dispose([MarshalAs(UnmanagedType.U1)]bool disposing)
 		{
-			if (A_0) {
+			if (disposing) {
 				base.Dispose(true);
 			} else {
 				base.Dispose(false);
@@ -172,9 +172,9 @@ namespace SodaCoreWrapper {
 		} // term
 
 		[HandleProcessCorruptedStateExceptions()]
-		protected override void Dispose([MarshalAs(UnmanagedType.U1)]bool A_0)
+		protected override void Dispose([MarshalAs(UnmanagedType.U1)]bool disposing)
 		{
-			if (A_0) {
+			if (disposing) {
 				base.Dispose(true);
 			} else {
 				base.Dispose(false);
@@ -208,9 +208,9 @@ namespace SodaCoreWrapper {
 		} // term
 
 		[HandleProcessCorruptedStateExceptions()]
-		protected override void Dispose([MarshalAs(UnmanagedType.U1)]bool A_0)
+		protected override void Dispose([MarshalAs(UnmanagedType.U1)]bool disposing)
 		{
-			if (A_0) {
+			if (disposing) {
 				base.Dispose(true);
 			} else {
 				base.Dispose(false);
@@ -244,9 +244,9 @@ namespace SodaCoreWrapper {
 		} // term
 
 		[HandleProcessCorruptedStateExceptions()]
-		protected override void Dispose([MarshalAs(UnmanagedType.U1)]bool A_0)
+		protected override void Dispose([MarshalAs(UnmanagedType.U1)]bool disposing)
 		{
-			if (A_0) {
+			if (disposing) {
 				base.Dispose(true);
 			} else {
 				base.Dispose(false);
@@ -280,9 +280,9 @@ namespace SodaCoreWrapper {
 		} // term
 
 		[HandleProcessCorruptedStateExceptions()]
-		protected override void Dispose([MarshalAs(UnmanagedType.U1)]bool A_0)
+		protected override void Dispose([MarshalAs(UnmanagedType.U1)]bool disposing)
 		{
-			if (A_0) {
+			if (disposing) {
 				base.Dispose(true);
 			} else {
 				base.Dispose(false);
@@ -316,9 +316,9 @@ namespace SodaCoreWrapper {
 		} // term
 
 		[HandleProcessCorruptedStateExceptions()]
-		protected override void Dispose([MarshalAs(UnmanagedType.U1)]bool A_0)
+		protected override void Dispose([MarshalAs(UnmanagedType.U1)]bool disposing)
 		{
-			if (A_0) {
+			if (disposing) {
 				base.Dispose(true);
 			} else {
 				base.Dispose(false);
@@ -352,9 +352,9 @@ namespace SodaCoreWrapper {
 		} // term
 
 		[HandleProcessCorruptedStateExceptions()]
-		protected override void Dispose([MarshalAs(UnmanagedType.U1)]bool A_0)
+		protected override void Dispose([MarshalAs(UnmanagedType.U1)]bool disposing)
 		{
-			if (A_0) {
+			if (disposing) {
 				base.Dispose(true);
 			} else {
 				base.Dispose(false);
@@ -388,9 +388,9 @@ namespace SodaCoreWrapper {
 		} // term
 
 		[HandleProcessCorruptedStateExceptions()]
-		protected override void Dispose([MarshalAs(UnmanagedType.U1)]bool A_0)
+		protected override void Dispose([MarshalAs(UnmanagedType.U1)]bool disposing)
 		{
-			if (A_0) {
+			if (disposing) {
 				base.Dispose(true);
 			} else {
 				base.Dispose(false);
@@ -424,9 +424,9 @@ namespace SodaCoreWrapper {
 		} // term
 
 		[HandleProcessCorruptedStateExceptions()]
-		protected override void Dispose([MarshalAs(UnmanagedType.U1)]bool A_0)
+		protected override void Dispose([MarshalAs(UnmanagedType.U1)]bool disposing)
 		{
-			if (A_0) {
+			if (disposing) {
 				base.Dispose(true);
 			} else {
 				base.Dispose(false);
