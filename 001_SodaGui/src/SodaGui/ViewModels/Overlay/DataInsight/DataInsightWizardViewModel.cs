@@ -505,7 +505,7 @@ namespace SodaGui.ViewModels.Overlay.DataInsight
 					insCtx.AutoDelete	= (SettingManager.SaveMkInsightInputParam ? false : true);		// 一時ファイルの自動削除
 					insCtx.SetDataFileInfo(trainingFilePath, predictionTargetName, columnList);
 					insCtx.Mode 		= MkInsightMode.ALL;									// 生成ミッションは全て
-					insCtx.ColumnsPerPage = 10;				// １ページあたりの生成数
+					insCtx.ColumnsPerPage = DataInsight.ColumnsPerPage;				// １ページあたりの生成数
 					var tlInfoCtx = insight.TlInfoCtx;
 					if ( tlInfoCtx != null )
 					{
