@@ -27,6 +27,17 @@ namespace sodacore
             return task;
         }
 
+        /// <summary>同期の処理の始まり (done = false) と終わりを処理情報に書く。</summary>
+        internal static void Mark(ProcessInfo_i* procInfo, bool done)
+        {
+            var pi = (ProcessInfo)Native.Target(procInfo);
+            if (pi != null)
+            {
+                pi.Progress = done ? 1.0 : 0.0;
+                pi.Status = done ? 2 : 1;
+            }
+        }
+
         internal static FileFormat Format(int format) => (FileFormat)format;
     }
 
@@ -77,12 +88,13 @@ namespace sodacore
             }
         }
 
-        public int EvaluatorAsync(int kind, LearningModel_i* model, string evalPath, string outPath, int format, ProcessInfo_i* procInfo, AsyncEvaluationTask_i** task)
+        public int EvaluatorAsync(int kind, LearningModel_i* model, string evalPath, string targetValue, string outPath, int format, ProcessInfo_i* procInfo,
+            AsyncEvaluationTask_i** task)
         {
             try
             {
                 *task = Native.New<AsyncEvaluationTask_i>(ProgressTracker.Track(procInfo,
-                    O.EvaluateAsync((ModelKind)kind, (LearningModel)Native.Target(model), evalPath, outPath, (FileFormat)format)));
+                    O.EvaluateAsync((ModelKind)kind, (LearningModel)Native.Target(model), evalPath, outPath, (FileFormat)format, targetValue)));
                 return ResultCodes.S_OK;
             }
             catch (Exception e)
@@ -92,11 +104,11 @@ namespace sodacore
             }
         }
 
-        public int AnalyzeAsync(LearningModel_i* model, string evalPath, long limit, ProcessInfo_i* procInfo, AsyncAnalysisTask_i** task)
+        public int AnalyzeAsync(LearningModel_i* model, string evalPath, string targetValue, long limit, ProcessInfo_i* procInfo, AsyncAnalysisTask_i** task)
         {
             try
             {
-                *task = Native.New<AsyncAnalysisTask_i>(ProgressTracker.Track(procInfo, O.AnalyzeAsync((LearningModel)Native.Target(model), evalPath, limit)));
+                *task = Native.New<AsyncAnalysisTask_i>(ProgressTracker.Track(procInfo, O.AnalyzeAsync((LearningModel)Native.Target(model), evalPath, targetValue, limit)));
                 return ResultCodes.S_OK;
             }
             catch (Exception e)
@@ -142,11 +154,15 @@ namespace sodacore
         public TempTzMaintainer_i* CreateTemporaryTimezoneMaintainer(LearningModel_i* model) =>
             Native.New<TempTzMaintainer_i>(new StringValue(((LearningModel)Native.Target(model))?.TimeZoneId ?? string.Empty));
 
-        public int Evaluate(int kind, LearningModel_i* model, string evalPath, string outPath, int format, ModelEvaluationResult_i** result)
+        public int Evaluate(int kind, LearningModel_i* model, string evalPath, string targetValue, string outPath, int format, ProcessInfo_i* procInfo,
+            ModelEvaluationResult_i** result)
         {
             try
             {
-                *result = Native.New<ModelEvaluationResult_i>(O.Evaluate((ModelKind)kind, (LearningModel)Native.Target(model), evalPath, outPath, (FileFormat)format, CancellationToken.None));
+                ProgressTracker.Mark(procInfo, false);
+                *result = Native.New<ModelEvaluationResult_i>(O.Evaluate((ModelKind)kind, (LearningModel)Native.Target(model), evalPath, outPath, (FileFormat)format,
+                    targetValue, CancellationToken.None));
+                ProgressTracker.Mark(procInfo, true);
                 return ResultCodes.S_OK;
             }
             catch (Exception e)
@@ -156,11 +172,13 @@ namespace sodacore
             }
         }
 
-        public int Analyze(LearningModel_i* model, string evalPath, long limit, AnalysisResult_i** result)
+        public int Analyze(LearningModel_i* model, string evalPath, string targetValue, long limit, ProcessInfo_i* procInfo, AnalysisResult_i** result)
         {
             try
             {
-                *result = Native.New<AnalysisResult_i>(Analyzer.Analyze((LearningModel)Native.Target(model), evalPath, limit, CancellationToken.None));
+                ProgressTracker.Mark(procInfo, false);
+                *result = Native.New<AnalysisResult_i>(Analyzer.Analyze((LearningModel)Native.Target(model), evalPath, targetValue, limit, CancellationToken.None));
+                ProgressTracker.Mark(procInfo, true);
                 return ResultCodes.S_OK;
             }
             catch (Exception e)
@@ -400,13 +418,13 @@ namespace sodacore
         private IntPtr self;
         private EvalComparerHolder O => (EvalComparerHolder)Native.Target(self);
 
-        public int RunEvalCompareAsync(LearningModel_i* newModel, LearningModel_i* oldModel, string evalPath, long reasonCountLimit, int format,
-            ProcessInfo_i* procInfo, AsyncApiTask_i** task)
+        public int RunEvalCompareAsync(LearningModel_i* newModel, LearningModel_i* oldModel, ModelEvaluationResult_i* oldEvalResult, string evalPath,
+            string targetValue, long reasonCountLimit, int format, ProcessInfo_i* procInfo, AsyncApiTask_i** task)
         {
             try
             {
                 *task = Native.New<AsyncApiTask_i>(ProgressTracker.Track(procInfo, O.Comparer.RunAsync(O.Project, (LearningModel)Native.Target(newModel),
-                    (LearningModel)Native.Target(oldModel), evalPath, reasonCountLimit, (FileFormat)format)));
+                    (LearningModel)Native.Target(oldModel), Native.Target(oldEvalResult) as EvalResult, evalPath, targetValue, reasonCountLimit, (FileFormat)format)));
                 return ResultCodes.S_OK;
             }
             catch (Exception e)
@@ -437,11 +455,13 @@ namespace sodacore
         private IntPtr self;
         private AnalysisComparer O => (AnalysisComparer)Native.Target(self);
 
-        public int RunAnalysisCompareAsync(LearningModel_i* newModel, LearningModel_i* oldModel, string evalPath, long limit, ProcessInfo_i* procInfo, AsyncApiTask_i** task)
+        public int RunAnalysisCompareAsync(LearningModel_i* newModel, LearningModel_i* oldModel, string evalPath, string targetValue, long limit, ProcessInfo_i* procInfo,
+            AsyncApiTask_i** task)
         {
             try
             {
-                *task = Native.New<AsyncApiTask_i>(ProgressTracker.Track(procInfo, O.RunAsync((LearningModel)Native.Target(newModel), (LearningModel)Native.Target(oldModel), evalPath, limit)));
+                *task = Native.New<AsyncApiTask_i>(ProgressTracker.Track(procInfo, O.RunAsync((LearningModel)Native.Target(newModel), (LearningModel)Native.Target(oldModel),
+                    evalPath, targetValue, limit)));
                 return ResultCodes.S_OK;
             }
             catch (Exception e)

@@ -96,6 +96,31 @@ namespace SodaGui.Tests
         }
 
         /// <summary>
+        /// SodaCoreWrapperUtility の評価と影響度は、渡された予測対象の値がモデルのもう一方のクラスなら、そのクラスを陽性として数える。
+        /// </summary>
+        [Fact]
+        public void EvaluationAndAnalysis_ForTheOtherClass_CountThatClassAsPositive()
+        {
+            var loaded = TrainAndLoad(project, "other-class", WriteSeparable("train.csv", 0, 300), "y");
+            string eval = WriteSeparable("eval.csv", 300, 100);
+            string other = loaded.PredictionTargetValue == "yes" ? "no" : "yes";
+            var core = loaded.Core;
+
+            Assert.True(core.EvaluatorClassify(core.LearningModelClassify, eval, other, Path.Combine(TempFolder, "out.csv"), null, out var evaluation));
+            Assert.Equal(File.ReadAllLines(eval).Skip(1).Count(l => l.EndsWith("," + other)) / 100.0, evaluation.GetPredDistAverageRate(), 6);
+
+            Func<string, SummarizedResultEntryWrapper> influenceOfX = value =>
+            {
+                Assert.True(core.AnalyzeClassify(core.LearningModelClassify, eval, value, out var analysis, null));
+                var entries = analysis.GetSummarizedResult();
+                return Enumerable.Range(0, entries.GetSize()).Select(i => entries.GetAt(i)).Single(e => e.GetColumnName().GetStr() == "x");
+            };
+            double positive = influenceOfX(loaded.PredictionTargetValue).GetPositiveScore();
+            Assert.True(positive > 0);
+            Assert.Equal(positive, influenceOfX(other).GetNegativeScore(), 6);
+        }
+
+        /// <summary>
         /// 資料作成: CreateSlideWizardViewModel と同じ呼び方で、学習したモデルから MkSlideRunCtx が PredictionOneCmd に資料を作らせる。
         /// </summary>
         [Fact]

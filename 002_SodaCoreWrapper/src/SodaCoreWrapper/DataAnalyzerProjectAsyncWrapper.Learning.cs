@@ -59,11 +59,11 @@ namespace SodaCoreWrapper
         }
 
         private unsafe AsyncEvaluationTaskWrapper Evaluator(LearnModelType kind, LearningModelWrapper model, PathStringWrapper evalDataPath,
-            PathStringWrapper outPath, OutputFileFormat outFormat, ProcessInfoWrapper procInfo)
+            CoreStringWrapper targetValueForROC, PathStringWrapper outPath, OutputFileFormat outFormat, ProcessInfoWrapper procInfo)
         {
             sodacore.AsyncEvaluationTask_i* task;
             SodaError.Check(AsyncProject->EvaluatorAsync((int)kind, model == null ? null : (sodacore.LearningModel_i*)model.m_pIF,
-                PathStringWrapper.Str(evalDataPath), PathStringWrapper.Str(outPath), (int)Module1.ToFileOutputFormatID(outFormat), Ptr(procInfo), &task));
+                PathStringWrapper.Str(evalDataPath), targetValueForROC?.GetStr(), PathStringWrapper.Str(outPath), (int)Module1.ToFileOutputFormatID(outFormat), Ptr(procInfo), &task));
             return new AsyncEvaluationTaskWrapper(task);
         }
 
@@ -71,25 +71,25 @@ namespace SodaCoreWrapper
         public AsyncEvaluationTaskWrapper EvaluatorClassifyAsync(LearningModelClassifyWrapper model, PathStringWrapper evalDataPath,
             CoreStringWrapper targetValueForROC, PathStringWrapper outPath, int unknownTargetValuePolicy, OutputFileFormat outFormat, ProcessInfoWrapper procInfo)
         {
-            return Evaluator(LearnModelType.kType_Classify, model, evalDataPath, outPath, outFormat, procInfo);
+            return Evaluator(LearnModelType.kType_Classify, model, evalDataPath, targetValueForROC, outPath, outFormat, procInfo);
         }
 
         public AsyncEvaluationTaskWrapper EvaluatorMultiClassifyAsync(LearningModelClassifyWrapper model, PathStringWrapper evalDataPath,
             PathStringWrapper outPath, int unknownTargetValuePolicy, OutputFileFormat outFormat, ProcessInfoWrapper procInfo)
         {
-            return Evaluator(LearnModelType.kType_MultiClassify, model, evalDataPath, outPath, outFormat, procInfo);
+            return Evaluator(LearnModelType.kType_MultiClassify, model, evalDataPath, null, outPath, outFormat, procInfo);
         }
 
         public AsyncEvaluationTaskWrapper EvaluatorRegressionAsync(LearningModelRegressionWrapper model, PathStringWrapper evalDataPath,
             PathStringWrapper outPath, int unknownTargetValuePolicy, OutputFileFormat outFormat, ProcessInfoWrapper procInfo)
         {
-            return Evaluator(LearnModelType.kType_Regression, model, evalDataPath, outPath, outFormat, procInfo);
+            return Evaluator(LearnModelType.kType_Regression, model, evalDataPath, null, outPath, outFormat, procInfo);
         }
 
         public AsyncEvaluationTaskWrapper EvaluatorTimeRegressionAsync(LearningModelTimeRegressionWrapper model, PathStringWrapper evalDataPath,
             PathStringWrapper outPath, int unknownTargetValuePolicy, OutputFileFormat outFormat, ProcessInfoWrapper procInfo)
         {
-            return Evaluator(LearnModelType.kType_TimeRegression, model, evalDataPath, outPath, outFormat, procInfo);
+            return Evaluator(LearnModelType.kType_TimeRegression, model, evalDataPath, null, outPath, outFormat, procInfo);
         }
 
         /// <summary>評価データで各列の影響度を分析します。limitCount が正ならその行数まで使います。</summary>
@@ -98,7 +98,7 @@ namespace SodaCoreWrapper
         {
             sodacore.AsyncAnalysisTask_i* task;
             SodaError.Check(AsyncProject->AnalyzeAsync(model == null ? null : (sodacore.LearningModel_i*)model.m_pIF,
-                PathStringWrapper.Str(evalDataPath), limitCount, Ptr(procInfo), &task));
+                PathStringWrapper.Str(evalDataPath), targetValue?.GetStr(), limitCount, Ptr(procInfo), &task));
             return new AsyncAnalysisTaskWrapper(task);
         }
 

@@ -13,11 +13,12 @@ namespace SodaCoreWrapper
         }
 
         private unsafe ModelEvaluationResultWrapper Evaluate(LearnModelType kind, LearningModelWrapper model, PathStringWrapper evalDataPath,
-            PathStringWrapper outPath, OutputFileFormat outFormat)
+            CoreStringWrapper targetValueForROC, PathStringWrapper outPath, OutputFileFormat outFormat, ProcessInfoWrapper procInfo)
         {
             sodacore.ModelEvaluationResult_i* p;
             SodaError.Check(IF<sodacore.DataAnalyzerProject_i>()->Evaluate((int)kind, Ptr(model), PathStringWrapper.Str(evalDataPath),
-                PathStringWrapper.Str(outPath), (int)Module1.ToFileOutputFormatID(outFormat), &p));
+                targetValueForROC?.GetStr(), PathStringWrapper.Str(outPath), (int)Module1.ToFileOutputFormatID(outFormat),
+                procInfo == null ? null : (sodacore.ProcessInfo_i*)procInfo.m_pIF, &p));
             return ModelEvaluationResultWrapper.Wrap(p);
         }
 
@@ -25,25 +26,25 @@ namespace SodaCoreWrapper
         public ModelEvaluationResultWithGraphPlotsWrapper EvaluatorClassify(LearningModelClassifyWrapper model, PathStringWrapper evalDataPath,
             CoreStringWrapper targetValueForROC, PathStringWrapper outPath, int unknownTargetValuePolicy, OutputFileFormat outFormat, ProcessInfoWrapper procInfo)
         {
-            return (ModelEvaluationResultWithGraphPlotsWrapper)Evaluate(LearnModelType.kType_Classify, model, evalDataPath, outPath, outFormat);
+            return (ModelEvaluationResultWithGraphPlotsWrapper)Evaluate(LearnModelType.kType_Classify, model, evalDataPath, targetValueForROC, outPath, outFormat, procInfo);
         }
 
         public ModelEvaluationResultMultiClassifyWrapper EvaluatorMultiClassify(LearningModelClassifyWrapper model, PathStringWrapper evalDataPath,
             PathStringWrapper outPath, int unknownTargetValuePolicy, OutputFileFormat outFormat, ProcessInfoWrapper procInfo)
         {
-            return (ModelEvaluationResultMultiClassifyWrapper)Evaluate(LearnModelType.kType_MultiClassify, model, evalDataPath, outPath, outFormat);
+            return (ModelEvaluationResultMultiClassifyWrapper)Evaluate(LearnModelType.kType_MultiClassify, model, evalDataPath, null, outPath, outFormat, procInfo);
         }
 
         public ModelEvaluationResultRegressionWrapper EvaluatorRegression(LearningModelRegressionWrapper model, PathStringWrapper evalDataPath,
             PathStringWrapper outPath, int unknownTargetValuePolicy, OutputFileFormat outFormat, ProcessInfoWrapper procInfo)
         {
-            return (ModelEvaluationResultRegressionWrapper)Evaluate(LearnModelType.kType_Regression, model, evalDataPath, outPath, outFormat);
+            return (ModelEvaluationResultRegressionWrapper)Evaluate(LearnModelType.kType_Regression, model, evalDataPath, null, outPath, outFormat, procInfo);
         }
 
         public ModelEvaluationResultTimeRegressionWrapper EvaluatorTimeRegression(LearningModelTimeRegressionWrapper model, PathStringWrapper evalDataPath,
             PathStringWrapper outPath, int unknownTargetValuePolicy, OutputFileFormat outFormat, ProcessInfoWrapper procInfo)
         {
-            return (ModelEvaluationResultTimeRegressionWrapper)Evaluate(LearnModelType.kType_TimeRegression, model, evalDataPath, outPath, outFormat);
+            return (ModelEvaluationResultTimeRegressionWrapper)Evaluate(LearnModelType.kType_TimeRegression, model, evalDataPath, null, outPath, outFormat, procInfo);
         }
 
         /// <summary>評価データで各列の影響度を分析します。limitCount が正ならその行数まで使います。</summary>
@@ -51,7 +52,8 @@ namespace SodaCoreWrapper
             CoreStringWrapper targetValue, ProcessInfoWrapper procInfo, int limitCount)
         {
             sodacore.AnalysisResult_i* p;
-            SodaError.Check(IF<sodacore.DataAnalyzerProject_i>()->Analyze(Ptr(model), PathStringWrapper.Str(evalDataPath), limitCount, &p));
+            SodaError.Check(IF<sodacore.DataAnalyzerProject_i>()->Analyze(Ptr(model), PathStringWrapper.Str(evalDataPath), targetValue?.GetStr(), limitCount,
+                procInfo == null ? null : (sodacore.ProcessInfo_i*)procInfo.m_pIF, &p));
             return AnalysisResultWrapper.Wrap(p);
         }
 

@@ -18,7 +18,8 @@ namespace SodaCoreWrapper
             SodaError.Check(IF<sodacore.ModelUpdateEvalRetComparer_i>()->RunEvalCompareAsync(
                 newModel == null ? null : (sodacore.LearningModel_i*)newModel.m_pIF,
                 oldModel == null ? null : (sodacore.LearningModel_i*)oldModel.m_pIF,
-                PathStringWrapper.Str(evalDataPath), reasonCountLimit, (int)Module1.ToFileOutputFormatID(outFormat),
+                oldEvalResult == null ? null : (sodacore.ModelEvaluationResult_i*)oldEvalResult.m_pIF,
+                PathStringWrapper.Str(evalDataPath), targetValue?.GetStr(), reasonCountLimit, (int)Module1.ToFileOutputFormatID(outFormat),
                 procInfo == null ? null : (sodacore.ProcessInfo_i*)procInfo.m_pIF, &task));
             return new AsyncApiTaskWrapper(task);
         }
@@ -59,7 +60,7 @@ namespace SodaCoreWrapper
             SodaError.Check(IF<sodacore.ModelUpdateAnalysisRetComparer_i>()->RunAnalysisCompareAsync(
                 newModel == null ? null : (sodacore.LearningModel_i*)newModel.m_pIF,
                 oldModel == null ? null : (sodacore.LearningModel_i*)oldModel.m_pIF,
-                PathStringWrapper.Str(evalDataPath), limitCount, procInfo == null ? null : (sodacore.ProcessInfo_i*)procInfo.m_pIF, &task));
+                PathStringWrapper.Str(evalDataPath), targetValue?.GetStr(), limitCount, procInfo == null ? null : (sodacore.ProcessInfo_i*)procInfo.m_pIF, &task));
             return new AsyncApiTaskWrapper(task);
         }
 

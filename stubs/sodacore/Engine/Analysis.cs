@@ -97,8 +97,8 @@ namespace sodacore.Engine
 
     public static class Analyzer
     {
-        /// <summary>評価データでの各列の影響度。limit が正ならその行数まで使う。</summary>
-        public static AnalysisResult Analyze(LearningModel model, string evalPath, long limit, CancellationToken token)
+        /// <summary>評価データでの各列の影響度。limit が正ならその行数まで使う。2 値分類は targetValue のクラスへの影響度 (既定はモデルの陽性)。</summary>
+        public static AnalysisResult Analyze(LearningModel model, string evalPath, string targetValue, long limit, CancellationToken token)
         {
             if (model == null)
             {
@@ -140,16 +140,17 @@ namespace sodacore.Engine
             }
             else
             {
-                r.Entries = Entries(model, raw, x2, new[] { 0 }, model.Kind == ModelKind.Classify ? new List<string> { model.Classes[0] } : null);
+                int pi = model.Kind == ModelKind.Classify && model.Classes.IndexOf(targetValue?.Trim()) == 1 ? 1 : 0;
+                r.Entries = Entries(model, raw, x2, new[] { 0 }, model.Kind == ModelKind.Classify ? new List<string> { model.Classes[pi] } : null, pi == 1 ? -1 : 1);
             }
             return r;
         }
 
-        /// <summary>列ごとのまとめ。raw[i][j] は行 i の特徴 j の値。outputs の出力それぞれへの寄与を見る。</summary>
-        private static List<ResultEntry> Entries(LearningModel model, List<string[]> raw, List<double[]> xs, int[] outputs, List<string> classes)
+        /// <summary>列ごとのまとめ。raw[i][j] は行 i の特徴 j の値。outputs の出力それぞれへの寄与 (sign -1 なら 2 値分類の陰性への寄与) を見る。</summary>
+        private static List<ResultEntry> Entries(LearningModel model, List<string[]> raw, List<double[]> xs, int[] outputs, List<string> classes, double sign = 1)
         {
             var list = new List<ResultEntry>();
-            var contrib = outputs.Select(k => xs.Select(x => model.Contributions(x, k)).ToList()).ToList();
+            var contrib = outputs.Select(k => xs.Select(x => model.Contributions(x, k).Select(c => sign * c).ToArray()).ToList()).ToList();
             for (int j = 0; j < model.Features.Count; j++)
             {
                 var f = model.Features[j];
@@ -290,7 +291,7 @@ namespace sodacore.Engine
                 switch (model.Kind)
                 {
                 case ModelKind.Classify:
-                    quality = Evaluator.Classify(model, evalPath, null, FileFormat.Unknown, token).Auc;
+                    quality = Evaluator.Classify(model, evalPath, null, FileFormat.Unknown, null, token).Auc;
                     break;
                 case ModelKind.MultiClassify:
                     quality = Evaluator.MultiClassify(model, evalPath, null, FileFormat.Unknown, token).Accuracy;

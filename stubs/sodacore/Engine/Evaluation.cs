@@ -423,14 +423,15 @@ namespace sodacore.Engine
             return s;
         }
 
-        /// <summary>2 値分類の評価。</summary>
-        public static ClassifyEvalResult Classify(LearningModel model, string evalPath, string outPath, FileFormat format, CancellationToken token)
+        /// <summary>2 値分類の評価。targetValue (ROC の陽性) がモデルのもう一方のクラスなら、そのクラスを陽性として数える。</summary>
+        public static ClassifyEvalResult Classify(LearningModel model, string evalPath, string outPath, FileFormat format, string targetValue, CancellationToken token)
         {
             RequireKind(model, ModelKind.Classify);
             var s = Score(model, evalPath, token);
-            var probs = s.Probs.Select(p => p[0]).ToList();
-            var actual = s.Actual.Select(a => a == model.Classes[0]).ToList();
-            var r = new ClassifyEvalResult { TargetName = model.TargetName, RowCount = probs.Count, Labels = model.Classes.ToList() };
+            int pi = model.Classes.IndexOf(targetValue?.Trim()) == 1 ? 1 : 0;
+            var probs = s.Probs.Select(p => p[pi]).ToList();
+            var actual = s.Actual.Select(a => a == model.Classes[pi]).ToList();
+            var r = new ClassifyEvalResult { TargetName = model.TargetName, RowCount = probs.Count, Labels = new List<string> { model.Classes[pi], model.Classes[1 - pi] } };
             for (int t = 0; t <= 20; t++)
             {
                 r.Metrics.Add(EvalMetrics.Count(t / 20.0, probs, actual));

@@ -107,17 +107,18 @@ namespace sodacore.Engine
             });
         }
 
-        public ApiTask EvaluateAsync(ModelKind kind, LearningModel model, string evalPath, string outPath, FileFormat format)
+        /// <summary>評価。targetValue は 2 値分類の ROC の陽性の値。</summary>
+        public ApiTask EvaluateAsync(ModelKind kind, LearningModel model, string evalPath, string outPath, FileFormat format, string targetValue)
         {
-            return new ApiTask(t => Evaluate(kind, model, evalPath, outPath, format, t.Token));
+            return new ApiTask(t => Evaluate(kind, model, evalPath, outPath, format, targetValue, t.Token));
         }
 
-        public EvalResult Evaluate(ModelKind kind, LearningModel model, string evalPath, string outPath, FileFormat format, System.Threading.CancellationToken token)
+        public EvalResult Evaluate(ModelKind kind, LearningModel model, string evalPath, string outPath, FileFormat format, string targetValue, System.Threading.CancellationToken token)
         {
             switch (kind)
             {
             case ModelKind.Classify:
-                return Evaluator.Classify(model, evalPath, outPath, format, token);
+                return Evaluator.Classify(model, evalPath, outPath, format, targetValue, token);
             case ModelKind.MultiClassify:
                 return Evaluator.MultiClassify(model, evalPath, outPath, format, token);
             case ModelKind.Regression:
@@ -127,9 +128,9 @@ namespace sodacore.Engine
             }
         }
 
-        public ApiTask AnalyzeAsync(LearningModel model, string evalPath, long limit)
+        public ApiTask AnalyzeAsync(LearningModel model, string evalPath, string targetValue, long limit)
         {
-            return new ApiTask(t => Analyzer.Analyze(model, evalPath, limit, t.Token));
+            return new ApiTask(t => Analyzer.Analyze(model, evalPath, targetValue, limit, t.Token));
         }
 
         public ApiTask GenerateAdviceAsync(LearningModel model, string trainPath, string evalPath)
@@ -233,7 +234,9 @@ namespace sodacore.Engine
         private Table merged;
         private Table mergedWithReason;
 
-        public ApiTask RunAsync(Project project, LearningModel newModel, LearningModel oldModel, string evalPath, long reasonCount, FileFormat format)
+        /// <summary>比べる。oldEval は旧モデルの評価結果 (2 値分類はそのしきい値で旧モデルの予測を数える)、targetValue は ROC の陽性の値。</summary>
+        public ApiTask RunAsync(Project project, LearningModel newModel, LearningModel oldModel, EvalResult oldEval, string evalPath, string targetValue,
+            long reasonCount, FileFormat format)
         {
             return new ApiTask(t =>
             {
@@ -243,8 +246,9 @@ namespace sodacore.Engine
                 }
                 var kind = newModel.Kind;
                 var r = new ComparationResult { TargetName = newModel.TargetName };
-                r.New = project.Evaluate(kind, newModel, evalPath, null, format, t.Token);
-                r.Old = oldModel.Kind == kind ? project.Evaluate(kind, oldModel, evalPath, null, format, t.Token) : null;
+                r.New = project.Evaluate(kind, newModel, evalPath, null, format, targetValue, t.Token);
+                r.Old = oldModel.Kind == kind ? project.Evaluate(kind, oldModel, evalPath, null, format, targetValue, t.Token) : null;
+                double oldThres = (oldEval is ComparationResult oc ? oc.New : oldEval) is ClassifyEvalResult ob ? ob.Default.Thres : 0.5;
                 r.ModelLevel = r.New.ModelLevel;
                 r.RowCount = r.New.RowCount;
                 var sNew = Evaluator.Score(newModel, evalPath, t.Token);
@@ -253,7 +257,7 @@ namespace sodacore.Engine
                 var cm = new List<List<double>> { new List<double> { 0, 0 }, new List<double> { 0, 0 } };
                 for (int i = 0; i < n; i++)
                 {
-                    double eNew = Error(newModel, sNew, i), eOld = Error(oldModel, sOld, i);
+                    double eNew = Error(newModel, sNew, i, 0.5), eOld = Error(oldModel, sOld, i, oldThres);
                     double d = eOld - eNew;
                     if (d > 0) r.Improve.Add(i, d);
                     else if (d < 0) r.Worsen.Add(i, d);
@@ -270,8 +274,8 @@ namespace sodacore.Engine
                 var rows = sNew.Rows.Take(n).ToList();
                 var idxOld = oldModel.MapColumns(sNew.Table);
                 var oldXs = rows.Select(x => oldModel.Encode(x, idxOld)).ToList();
-                merged = Predictor.OutputTable(newModel, header, rows, sNew.X.Take(n).ToList(), 0, 0.5, true, null, oldModel, oldXs, 0.5);
-                mergedWithReason = Predictor.OutputTable(newModel, header, rows, sNew.X.Take(n).ToList(), Math.Max(1, reasonCount), 0.5, true, null, oldModel, oldXs, 0.5);
+                merged = Predictor.OutputTable(newModel, header, rows, sNew.X.Take(n).ToList(), 0, 0.5, true, null, oldModel, oldXs, oldThres);
+                mergedWithReason = Predictor.OutputTable(newModel, header, rows, sNew.X.Take(n).ToList(), Math.Max(1, reasonCount), 0.5, true, null, oldModel, oldXs, oldThres);
                 r.MergedHeader = merged.ColumnNames.ToList();
                 r.MergedRows = merged.Rows.ToList();
                 Result = r;
@@ -279,13 +283,13 @@ namespace sodacore.Engine
             });
         }
 
-        /// <summary>行 i の誤差: 分類は外れなら 1, 回帰は絶対誤差。</summary>
-        private static double Error(LearningModel m, Evaluator.Scored s, int i)
+        /// <summary>行 i の誤差: 分類は外れなら 1 (2 値分類は陽性の確率が thres 以上なら陽性と予測), 回帰は絶対誤差。</summary>
+        private static double Error(LearningModel m, Evaluator.Scored s, int i, double thres)
         {
             if (m.IsClassification)
             {
                 var p = s.Probs[i];
-                var pred = m.Kind == ModelKind.Classify ? (p[0] >= 0.5 ? m.Classes[0] : m.Classes[1]) : m.Classes[Evaluator.ArgMax(p)];
+                var pred = m.Kind == ModelKind.Classify ? (p[0] >= thres ? m.Classes[0] : m.Classes[1]) : m.Classes[Evaluator.ArgMax(p)];
                 return pred == s.Actual[i] ? 0 : 1;
             }
             double a;
@@ -308,13 +312,13 @@ namespace sodacore.Engine
     {
         public AnalysisComparation Result { get; private set; }
 
-        public ApiTask RunAsync(LearningModel newModel, LearningModel oldModel, string evalPath, long limit)
+        public ApiTask RunAsync(LearningModel newModel, LearningModel oldModel, string evalPath, string targetValue, long limit)
         {
             return new ApiTask(t =>
             {
                 var r = new AnalysisComparation();
-                r.New = Analyzer.Analyze(newModel, evalPath, limit, t.Token);
-                r.Old = oldModel == null ? null : Analyzer.Analyze(oldModel, evalPath, limit, t.Token);
+                r.New = Analyzer.Analyze(newModel, evalPath, targetValue, limit, t.Token);
+                r.Old = oldModel == null ? null : Analyzer.Analyze(oldModel, evalPath, targetValue, limit, t.Token);
                 r.Entries = r.New.Entries;
                 r.SeriesNames = r.New.SeriesNames;
                 r.Timings = r.New.Timings;
