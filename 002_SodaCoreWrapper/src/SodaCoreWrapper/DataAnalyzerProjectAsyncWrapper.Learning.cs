@@ -4,11 +4,6 @@ namespace SodaCoreWrapper
     {
         private unsafe sodacore.DataAnalyzerProjectAsync_i* AsyncProject => IF<sodacore.DataAnalyzerProjectAsync_i>();
 
-        private static unsafe sodacore.ProcessInfo_i* Ptr(ProcessInfoWrapper procInfo)
-        {
-            return procInfo == null ? null : (sodacore.ProcessInfo_i*)procInfo.m_pIF;
-        }
-
         /// <summary>データファイルを学習用 (8 割) と評価用 (2 割) に分けます。結果は GetPathList (学習, 評価)。</summary>
         public unsafe AsyncDataSplittingTaskWrapper SplitDataSetAsync(PathStringWrapper srcDataPath, OutputFileFormat trainFormat,
             OutputFileFormat evalFormat, bool shuffle, ProcessInfoWrapper procInfo)

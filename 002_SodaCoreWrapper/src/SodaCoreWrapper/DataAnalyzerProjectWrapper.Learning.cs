@@ -12,13 +12,17 @@ namespace SodaCoreWrapper
             return result == null ? null : (sodacore.ModelEvaluationResult_i*)result.m_pIF;
         }
 
+        protected static unsafe sodacore.ProcessInfo_i* Ptr(ProcessInfoWrapper procInfo)
+        {
+            return procInfo == null ? null : (sodacore.ProcessInfo_i*)procInfo.m_pIF;
+        }
+
         private unsafe ModelEvaluationResultWrapper Evaluate(LearnModelType kind, LearningModelWrapper model, PathStringWrapper evalDataPath,
             CoreStringWrapper targetValueForROC, PathStringWrapper outPath, OutputFileFormat outFormat, ProcessInfoWrapper procInfo)
         {
             sodacore.ModelEvaluationResult_i* p;
             SodaError.Check(IF<sodacore.DataAnalyzerProject_i>()->Evaluate((int)kind, Ptr(model), PathStringWrapper.Str(evalDataPath),
-                targetValueForROC?.GetStr(), PathStringWrapper.Str(outPath), (int)Module1.ToFileOutputFormatID(outFormat),
-                procInfo == null ? null : (sodacore.ProcessInfo_i*)procInfo.m_pIF, &p));
+                targetValueForROC?.GetStr(), PathStringWrapper.Str(outPath), (int)Module1.ToFileOutputFormatID(outFormat), Ptr(procInfo), &p));
             return ModelEvaluationResultWrapper.Wrap(p);
         }
 
@@ -52,8 +56,8 @@ namespace SodaCoreWrapper
             CoreStringWrapper targetValue, ProcessInfoWrapper procInfo, int limitCount)
         {
             sodacore.AnalysisResult_i* p;
-            SodaError.Check(IF<sodacore.DataAnalyzerProject_i>()->Analyze(Ptr(model), PathStringWrapper.Str(evalDataPath), targetValue?.GetStr(), limitCount,
-                procInfo == null ? null : (sodacore.ProcessInfo_i*)procInfo.m_pIF, &p));
+            SodaError.Check(IF<sodacore.DataAnalyzerProject_i>()->Analyze(Ptr(model), PathStringWrapper.Str(evalDataPath), targetValue?.GetStr(),
+                limitCount, Ptr(procInfo), &p));
             return AnalysisResultWrapper.Wrap(p);
         }
 
